@@ -1,0 +1,134 @@
+using UnityEngine;
+
+/// <summary>
+/// Panel for equipping owned armour; shows the equipped piece or, when none is equipped, the chosen
+/// item.
+/// </summary>
+public class ArmorWidget : MonoBehaviour
+{
+	public static ArmorWidget instance;
+
+	public UILabel armorNameLabel;
+
+	public UILabel descriptionLabel;
+
+	public UIButton armorSetButton;
+
+	public UILabel buttonTextLabel;
+
+	private ProductItem armorItem;
+
+	private int grade;
+
+	private void Start()
+	{
+		// Set in Start, so ArmorWidget.instance is null until the first frame after creation.
+		instance = this;
+	}
+
+	private void OnEnable()
+	{
+		UpdateInfo();
+	}
+
+	private void OnDisable()
+	{
+		armorNameLabel.text = string.Empty;
+		descriptionLabel.text = string.Empty;
+		// Index 3 is the armour slot, as in ArmorUpgradeWidget; with nothing equipped the preview
+		// armour is removed when the panel closes.
+		if (string.IsNullOrEmpty(Settings.equippedItems[3]))
+		{
+			CharacterAnimation characterAnimation = MainMenuController.instance.ourPlayer.GetComponent<CharacterAnimation>();
+			characterAnimation.SetArmor(null, 0);
+		}
+	}
+
+	private void Update()
+	{
+		if (WindowShopGun.instance == null || WindowShopGun.instance.chooseProductItem == null)
+		{
+			return;
+		}
+	}
+
+	public void UpdateInfo()
+	{
+		if (WindowShopGun.instance == null || WindowShopGun.instance.chooseProductItem == null)
+		{
+			return;
+		}
+
+		if (!string.IsNullOrEmpty(Settings.equippedItems[(int)ShopController.instance.currentShopItemType]))
+		{
+			int i = 0;
+			for (; i < ShopController.productItems.Count; i++)
+			{
+				if (ShopController.productItems[i].idItems == Settings.equippedItems[(int)ShopController.instance.currentShopItemType])
+				{
+					armorItem = ShopController.productItems[i];
+					break;
+				}
+			}
+		}
+		else
+		{
+			armorItem = WindowShopGun.instance.chooseProductItem;
+		}
+
+		if (armorItem == null)
+		{
+			return;
+		}
+
+		// Grade is read for the current shop item, not armorItem, so it can differ from the
+		// equipped piece.
+		grade = ProtectedPrefs.LoadInt(ShopController.currentProductItem.idItems + "Grade");
+		Armor armor = armorItem.baseStoredItem.prefab.GetComponent<Armor>();
+		if (armor == null)
+		{
+			return;
+		}
+
+		int points = Mathf.RoundToInt(armor.armorPoints * Mathf.Pow(armor.upgradeMultiple, grade));
+		armorNameLabel.text = armorItem.titleName;
+		descriptionLabel.text = "Gives you " + points + " Armor";
+		CheckSetButtonState();
+	}
+
+	public void CheckSetButtonState()
+	{
+		if (!ShopController.VerificationBuyProductItem(ShopController.currentProductItem))
+		{
+			armorSetButton.gameObject.SetActive(true);
+			// Disabled while this item is already in its slot, which also switches the label to
+			// EQUIPPED.
+			armorSetButton.isEnabled = Settings.equippedItems[(int)ShopController.currentProductItem.shopItemType] != ShopController.currentProductItem.idItems;
+			buttonTextLabel.text = !armorSetButton.isEnabled ? "EQUIPPED" : "EQUIP";
+		}
+		else
+		{
+			armorSetButton.gameObject.SetActive(false);
+			buttonTextLabel.text = string.Empty;
+			armorSetButton.isEnabled = false;
+		}
+	}
+
+	public void OnBtnEquip()
+	{
+		if (!armorSetButton.isEnabled || ShopController.currentProductItem.shopItemType != ShopItemTypes.Armor)
+		{
+			return;
+		}
+
+		Settings.equippedItems[(int)ShopController.currentProductItem.shopItemType] = ShopController.currentProductItem.idItems;
+		// Saved under "SlotNumber" plus the slot index so the choice survives restarts.
+		ProtectedPrefs.SaveString("SlotNumber" + (int)ShopController.currentProductItem.shopItemType, ShopController.currentProductItem.idItems);
+		ShopController.instance.itemLoader.Refresh();
+		// UpdateInfo runs before SetArmor because it refreshes grade used for the character.
+		UpdateInfo();
+		CharacterAnimation characterAnimation = MainMenuController.instance.ourPlayer.GetComponent<CharacterAnimation>();
+		characterAnimation.SetArmor(null, 0);
+		characterAnimation.SetArmor(ShopController.currentProductItem.idItems, grade);
+	}
+}

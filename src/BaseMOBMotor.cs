@@ -1,0 +1,905 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using Hashtable = ExitGames.Client.Photon.Hashtable;
+public class BaseMOBMotor : Photon.MonoBehaviour
+{
+
+    public GameUnitInfo gameUnitInfo;
+    public BaseMOBAnimation baseMOBAnimation;
+    public UnityEngine.NavMeshAgent navMeshAgent;
+    public DamageReciver damageReciver;
+
+    public Vector3 destinationPoint;
+    public GameObject positionWeapon;
+
+    public AddSettingsWeaponMod[] weapons;
+    public AddSettingsWeaponMod superWeapon;
+
+    private int sumOfAcceptProbabilityWeapons = 0;
+
+    private float lastTimeAttack = 0;
+    private float lastTimeRestart;
+
+    private Vector3 prevDestPoint;
+    private MotorState motorState;
+
+    public GameObject flyingBody;
+
+    private float curFlyingOffcet = 0;
+    private float curY = 0;
+    private float destY = 0;
+
+    public TypeMON typeMON;
+    public float JumpSpeed = 1.5f;
+
+    public float TimeBetweenAttacks = 5.0f;
+    public Transform PointForShoot;
+
+    private GameUnit weaponForAttack = null;
+
+    private AddSettingsWeaponMod curWeapon;
+    private BaseMOBAI BaseMOBAI;
+    private FXAnimator fxanimator;
+    private GameObject lastAttackedUnit;
+
+    private float lastShootTimeForSuper = -100;
+    public bool IsAddToOtherPokemonList = true;
+
+    public bool isInSuperAbilityMode;
+    public GameObject SuperAbilityHighliterPrefab;
+
+    public Transform SuperAbilityFXStartPos;
+	public bool ShouldSuperWeaponFolowTarget;
+
+    public GameObject superAbilityHighliter;
+    public float hudOffsetYForFlying = 1.5f;
+
+	public EffectTypes SuperAbilityEffectType;
+
+    private AudioPlayer MoveAudioPlayer;
+
+    public int masterPhotonViewId;
+    public GameUnit masterGameUnit;
+    private float acceleration;
+    private float angularSpeed;
+    public float dealDamageTimeDelay = 1.5f;
+    public string pathToPref = string.Empty;
+    private bool createMobInBoundOffset = true;
+    public float timeDelayBeforeCreate = 2f;
+    private bool IsFirstTimeSuperAbility;
+    public int startLevel = 1;
+    public int SuperWeaponBulletsQueueLength = 1;
+    public bool isWithoutParent;
+
+    public bool SuperEffectParentIsSelf = true;
+    private float speedMultiplier = 1f;
+
+    public int ccu
+    {
+        get
+        {
+            return _ccu;
+        }
+        set
+        {
+            _ccu = value;
+            GradeLevelChange();
+            if (!PhotonNetwork.offlineMode && PhotonNetwork.inRoom)
+            {
+                photonView.RPC("SendGradeLevelRPC", PhotonTargets.OthersBuffered, _ccu);
+            }
+        }
+    }
+
+    private int _ccu = 0;
+
+    [RPC]
+    void SendGradeLevelRPC(int ccu)
+    {
+        _ccu = ccu;
+        GradeLevelChange();
+    }
+
+    void GradeLevelChange()
+    {
+        baseMOBAnimation.GradeLevelChange();
+        GradeMOBTracker[] trackers = GetComponentsInChildren<GradeMOBTracker>();
+        for (int i = 0; i < trackers.Length; i++)
+        {
+            trackers[i].GradeLevelChange();
+        }
+    }
+
+    void Start()
+    {
+        BaseMOBAI = GetComponent<BaseMOBAI>();
+        MoveAudioPlayer = GetComponent<AudioPlayer>();
+        motorState = MotorState.Idle;
+        sumOfAcceptProbabilityWeapons = 0;
+        acceleration = navMeshAgent.acceleration;
+        angularSpeed = navMeshAgent.angularSpeed;
+
+        CreateAllWeapon();
+        baseMOBAnimation.Idle();
+
+        fxanimator = baseMOBAnimation.animator.GetComponent<FXAnimator>();
+        fxanimator.onPlayAnimation += Shoot;
+        lastTimeRestart = Time.time;
+
+        if (!photonView.isMine)
+        {
+            Destroy(navMeshAgent);
+            if (isWithoutParent)
+            {
+                GameController.AddOtherPokemon(gameObject, null);
+            }
+        }
+        else
+        {
+            if (MainMenuController.Instance == null)
+            {
+                if (!PhotonNetwork.offlineMode)
+                {
+                    if (GameController.GC.photonView.viewID == masterPhotonViewId)
+                    {
+                        GameController.OurPokemon = new GameUnit(gameObject, GameUnitType.Pokemon, GameController.GC);
+                    }
+                    else if (!isWithoutParent)
+                    {
+                        if (IsAddToOtherPokemonList && GameController.OtherPlayerPokemonUnits != null)
+                        {
+                            for (int i = 0; i < GameController.OtherPlayerPokemonUnits.Count; i++)
+                            {
+                                if (GameController.OtherPlayerPokemonUnits[i].photonView.viewID == masterPhotonViewId)
+                                {
+                                    GameController.AddOtherPokemon(gameObject, GameController.OtherPlayerPokemonUnits[i]);
+                                    break;
+                                }
+                            }
+                        }
+                    }
+                    else
+                    {
+                        GameController.AddOtherPokemon(gameObject, null);
+                    }
+                    if (!isWithoutParent)
+                    {
+                        photonView.RPC("ConnectPetWithMasterRPC", PhotonTargets.OthersBuffered, masterPhotonViewId);
+                    }
+                }
+                else
+                {
+                    if (!isWithoutParent)
+                    {
+                        ConnectPetOffline();
+                    }
+                    else
+                    {
+                        GameController.AddOtherPokemon(gameObject, null);
+                    }
+                }
+            }
+        }
+
+        if (flyingBody != null)
+        {
+            curFlyingOffcet = 0;
+            curY = flyingBody.transform.position.y;
+            destY = flyingBody.transform.position.y;
+        }
+
+        StartCoroutine(SetSettingsPet());
+    }
+
+    [RPC]
+    void ConnectPetWithMasterRPC(int _masterPhotonViewId)
+    {
+        masterPhotonViewId = _masterPhotonViewId;
+        if (GameController.GC != null && GameController.GC.photonView.viewID == masterPhotonViewId)
+        {
+            GameController.OurPokemon = new GameUnit(gameObject, GameUnitType.Pokemon, GameController.GC);
+        }
+        else
+        {
+            if (IsAddToOtherPokemonList)
+            {
+                StartCoroutine(ConnectPetToMaster());
+            }
+        }
+    }
+
+    [RPC]
+    public void SetParamsForBoss(float newScale, int boostDamage)
+    {
+        transform.localScale *= newScale;
+        ccu = boostDamage;
+        GradeLevelChange();
+    }
+
+    IEnumerator ConnectPetToMaster()
+    {
+		while (GameController.OtherPlayerPokemonUnits == null || GameController.OtherPlayerPokemonUnits.Count == 0)
+        {
+            yield return null;
+        }
+
+        while (true)
+        {
+            for (int i = 0; i < GameController.OtherPlayerPokemonUnits.Count; i++)
+            {
+                if (GameController.OtherPlayerPokemonUnits[i].photonView.viewID == masterPhotonViewId)
+                {
+					GameController.AddOtherPokemon(gameObject, GameController.OtherPlayerPokemonUnits[i]);
+                    yield break;
+                }
+            }
+            yield return null;
+        }
+    }
+
+    private void ConnectPetOffline()
+    {
+        if(GameController.GC != null && GameController.GC.gameUnitInfo.gameUnit == masterGameUnit)
+        {
+			GameController.OurPokemon = new GameUnit(gameObject, GameUnitType.Pokemon, GameController.GC);
+        } else if (IsAddToOtherPokemonList && GameController.OtherPlayerPokemonUnits != null)
+        {
+            for (int i = 0; i < GameController.OtherPlayerPokemonUnits.Count; i++)
+            {
+                if (GameController.OtherPlayerPokemonUnits[i].gameUnitInfo.gameUnit == masterGameUnit)
+                {
+					GameController.AddOtherPokemon(gameObject, GameController.OtherPlayerPokemonUnits[i]);
+                    break;
+                }
+            }
+        }
+    }
+
+    void OnDestroy()
+    {
+        if (fxanimator != null)
+        {
+            fxanimator.onPlayAnimation -= Shoot;
+        }
+        GameController.RemoveOtherPokemon(gameObject);
+        if (photonView.isMine)
+        {
+            if (GameController.GC != null && masterPhotonViewId == GameController.GC.photonView.viewID)
+            {
+                if (PetManager.Instance != null)
+                {
+                    PetManager.Instance.GetPetInfoByName(gameObject.name).hitPoints = gameUnitInfo.hitPoints;
+                }
+            }
+        }
+        IsFirstTimeSuperAbility = false;
+    }
+
+    void LateUpdate()
+    {
+        if (flyingBody != null)
+        {
+            destY = transform.position.y + curFlyingOffcet;
+            curY = Mathf.MoveTowards(curY, destY, 2.0f * Time.deltaTime);
+            flyingBody.transform.position = new Vector3(flyingBody.transform.position.x, curY, flyingBody.transform.position.z);
+        }
+        else
+        {
+            curY = transform.position.y;
+        }
+        gameUnitInfo.hudObject.transform.position = new Vector3(gameUnitInfo.hudObject.transform.position.x, curY + hudOffsetYForFlying, gameUnitInfo.hudObject.transform.position.z);
+    }
+
+    void Update()
+    {
+        if (MainMenuController.Instance != null)
+        {
+            transform.localPosition = Vector3.zero;
+        }
+
+        if (photonView.isMine)
+        {
+            UpdateLastAttackedUnit();
+            if (prevDestPoint != destinationPoint)
+            {
+                prevDestPoint = destinationPoint;
+                navMeshAgent.SetDestination(destinationPoint);
+            }
+
+            if (gameUnitInfo.hitPoints > 0 && navMeshAgent != null)
+            {
+
+                if (navMeshAgent.velocity.sqrMagnitude > 0)
+                {
+                    if (navMeshAgent.currentOffMeshLinkData.activated)
+                    {
+                        navMeshAgent.speed = JumpSpeed * speedMultiplier;
+                        Jump();
+                    }
+                    else
+                    {
+                        navMeshAgent.speed = NormalSpeed * speedMultiplier;
+                        Run();
+                    }
+                }
+                else if (!navMeshAgent.currentOffMeshLinkData.activated)
+                {
+                    Stop();
+                }
+            }
+
+            UpdateDamageReciver();
+        }
+    }
+
+    IEnumerator SetSettingsPet()
+    {
+        yield return null;
+        if (PhotonNetwork.offlineMode || photonView.isMine)
+        {
+            if (GameController.OurPokemon != null && GameController.OurPokemon.baseMOBMotor == this)
+            {
+                PetInfo pi = PetManager.Instance.GetPetInfoByName(gameObject.name);
+                gameUnitInfo.SetHitPoints(pi.hitPoints);
+                gameUnitInfo.SetArmorPoints(pi.armorPoints);
+            }
+            else
+            {
+                gameUnitInfo.SetHitPoints(gameUnitInfo.baseHitPoints);
+                gameUnitInfo.SetArmorPoints(gameUnitInfo.baseArmorPoints);
+            }
+        }
+    }
+
+    public float NormalSpeed = 5.0f;
+
+    private void UpdateLastAttackedUnit()
+    {
+        if (BaseMOBAI == null || BaseMOBAI.RoadPoint == null)
+        {
+            baseMOBAnimation.attackedParentPhotonViewID = -1;
+            lastAttackedUnit = null;
+
+            if (IsInvoking("BuildLine"))
+            {
+                CancelInvoke("BuildLine");
+            }
+        }
+        else
+        {
+            if ((lastAttackedUnit == null) || (lastAttackedUnit != null && lastAttackedUnit != BaseMOBAI.RoadPoint))
+            {
+                if (!IsInvoking("BuildLine"))
+                {
+                    Invoke("BuildLine", 0.5f);
+                }
+            }
+        }
+    }
+
+    private void BuildLine()
+    {
+        if (BaseMOBAI.RoadPoint == null)
+        {
+            return;
+        }
+        lastAttackedUnit = BaseMOBAI.RoadPoint;
+        PhotonView photonView = BaseMOBAI.RoadPoint.GetComponent<PhotonView>();
+        if (photonView != null)
+        {
+            baseMOBAnimation.attackedParentPhotonViewID = photonView.viewID;
+        }
+    }
+
+    private void CreateAllWeapon()
+    {
+        if (PhotonNetwork.offlineMode || photonView.isMine)
+        {
+            for (int i = 0; i < weapons.Length; i++)
+            {
+                weapons[i].weapon = WeaponManager.Instance.CreateWeapon(weapons[i].weaponPref, gameObject);
+				weapons[i].weapon.speedAttack = PetManager.Instance.GetPetInfoByName(gameObject.name).speedAttack * 0.5f;
+                if (PointForShoot != null)
+                {
+                    weapons[i].weapon.PointForShoot = PointForShoot;
+                }
+
+                sumOfAcceptProbabilityWeapons += weapons[i].applyProbability;
+            }
+
+            if (superWeapon != null && superWeapon.weaponPref != null)
+            {
+                superWeapon.weapon = WeaponManager.Instance.CreateWeapon(superWeapon.weaponPref, gameObject);
+				superWeapon.weapon.speedAttack = PetManager.Instance.GetPetInfoByName(gameObject.name).speedAttack * 0.5f;
+                if (PointForShoot != null)
+                {
+                    superWeapon.weapon.PointForShoot = PointForShoot;
+                }
+            }
+        }
+    }
+
+    private void UpdateDamageReciver()
+    {
+        if (gameUnitInfo.hitPoints <= 0 && !isDeath)
+        {
+            isDeath = true;
+            navMeshAgent.Stop();
+            baseMOBAnimation.Death();
+            BaseMOBAI.Death();
+            StartCoroutine(DestroyMOB());
+
+            if (GameController.OurPokemon == gameUnitInfo.gameUnit)
+            {
+                GameController.OurPokemon = null;
+            }
+
+            if (photonView.isMine)
+            {
+                string colorMaster = string.Empty, colorKiller = string.Empty;
+                string killName = string.Empty;
+                if (gameUnitInfo.gameUnit.parentGameUnit != null && gameUnitInfo.gameUnit.parentGameUnit.gameUnitInfo.hitPoints > 0)
+                {
+                    GameUnit killerGameUnit;
+                    PhotonView attackerPhotonView = PhotonView.Find(gameUnitInfo.lastAttackedPhotonView);
+                    if (attackerPhotonView != null)
+                    {
+                        if (attackerPhotonView.gameObject.GetComponent<BaseMOBMotor>() != null)
+                        {
+                            killerGameUnit = attackerPhotonView.gameObject.GetComponent <BaseMOBMotor>().gameUnitInfo.gameUnit;
+							killName = attackerPhotonView.gameObject.GetComponent<BaseMOBMotor>().MobDisplayName();
+                            if (killerGameUnit.parentGameUnit != null)
+                            {
+                                colorMaster = ChatController.Instance.GetPlayerColorById(killerGameUnit.parentGameUnit.photonView.viewID);
+                            }
+                        }
+                        else
+                        {
+                            killerGameUnit = attackerPhotonView.gameObject.GetComponent<CharacterMotor>().gameUnitInfo.gameUnit;
+                            colorMaster = ChatController.Instance.GetPlayerColorById(attackerPhotonView.viewID);
+                            killName = PhotonNetwork.offlineMode? (attackerPhotonView.gameObject.GetComponent<CharacterMotor>().isBot ? killerGameUnit.offlineName : Settings.playerName) 
+                                : attackerPhotonView.owner.name;
+                        }
+                        colorKiller = ChatController.Instance.GetPlayerColorById(gameUnitInfo.gameUnit.parentGameUnit.photonView.viewID);
+                        string colorOpenMaster = string.Empty;
+                        string colorClosingMaster = string.Empty;
+
+                        if (!string.IsNullOrEmpty(colorMaster))
+                        {
+                            colorOpenMaster = "[" + colorMaster + "]";
+                            colorClosingMaster = "[-]";
+                        }
+                        string colorOpenKiller = string.Empty;
+                        string colorClosingKiller = string.Empty;
+                        if (!string.IsNullOrEmpty(colorKiller))
+                        {
+                            colorOpenKiller = "[" + colorKiller + "]";
+                            colorClosingKiller = "[-]";
+                        }
+
+                        ChatController.Instance.UpdateDeathCount(colorOpenMaster + killName + colorClosingMaster, colorOpenKiller + MobDisplayName() + colorClosingKiller);
+                    }
+                }
+                if (!PhotonNetwork.offlineMode && GameController.GC.gameUnitInfo.hitPoints > 0)
+                {
+                    ChatController.Instance.AddMessageRPC("[FFFFEE]Pixelmon  [" + ChatController.Instance.GetPlayerColorById(gameUnitInfo.gameUnit.parentGameUnit.photonView.viewID) + "]" + MobDisplayName() + "[-]  fall![-]");
+                }
+            }
+        }
+    }
+
+    private bool isDeath = false;
+
+    IEnumerator DestroyMOB()
+    {
+        yield return new WaitForSeconds(3.5f);
+        InstantDestroyMOB(false);
+    }
+
+    public void InstantDestroyMOBFromNet(bool fromTimerAction = false)
+    {
+        if (PhotonNetwork.offlineMode)
+        {
+            InstantDestroyMOBFromNetRPC(fromTimerAction);
+        }
+        else
+        {
+            photonView.RPC("InstantDestroyMOBFromNetRPC", PhotonTargets.All, fromTimerAction);
+        }
+    }
+
+    [RPC]
+    void InstantDestroyMOBFromNetRPC(bool fromTimerAction)
+    {
+        if (!photonView.isMine)
+        {
+            return;
+        }
+        InstantDestroyMOB(fromTimerAction);
+    }
+
+    public void InstantDestroyMOB(bool fromTimerAction = false)
+    {
+        for (int i = 0; i < weapons.Length; i++)
+        {
+            if (weapons[i] != null && weapons[i].weapon != null)
+            {
+                weapons[i].weapon.gameObject.transform.parent = null;
+                weapons[i].weapon.DestroyCurObj();
+            }
+        }
+
+		Vector3 desummonPos = transform.position + new Vector3(0, Mathf.Max(1, baseMOBAnimation.animator.gameObject.transform.GetChild(0).GetChild(0).localPosition.y), 0);
+		ManagerFX.Instance.PlayEffect(EffectTypes.DesummonPet, desummonPos, Vector3.zero, 0f, -1);
+
+        if (!PhotonNetwork.offlineMode)
+        {
+            PhotonNetwork.Destroy(gameObject);
+        }
+        else
+        {
+            Destroy(gameObject);
+        }
+    }
+
+    public void LookAt(GameObject target)
+    {
+        Vector3 oldRot = transform.eulerAngles;
+        transform.LookAt(target.transform.position);
+        float yVal = Mathf.LerpAngle(oldRot.y, transform.eulerAngles.y, Time.deltaTime * 180);
+        transform.eulerAngles = new Vector3(0, yVal, 0);
+    }
+
+    private void Stop()
+    {
+        motorState = MotorState.Idle;
+        baseMOBAnimation.Idle();
+    }
+
+    private void Run()
+    {
+        motorState = MotorState.Run;
+        baseMOBAnimation.Run();
+    }
+
+    private void Jump()
+    {
+        motorState = MotorState.Jump;
+        if (flyingBody == null)
+        {
+            baseMOBAnimation.Jump();
+        }
+    }
+
+    public void Attack(GameUnit targetObj)
+    {
+        if (Time.time - lastTimeRestart < TimeBetweenAttacks)
+        {
+            return;
+        }
+
+        isInSuperAbilityMode = false;
+
+        if (superWeapon != null && superWeapon.weaponPref != null && Time.time - lastShootTimeForSuper > superWeapon.weaponPref.damageAbility.CoolDownDuration)
+        {
+            float randomValue = UnityEngine.Random.value;
+            if (!IsFirstTimeSuperAbility)
+            {
+                if (randomValue < superWeapon.weaponPref.damageAbility.FirstTimeUseProbability)
+                {
+                    isInSuperAbilityMode = true;
+                    IsFirstTimeSuperAbility = true;
+                }
+            } else if (randomValue <= superWeapon.weaponPref.damageAbility.GetAfterFirstTimeUsageProbabilityByGradeIndex(ccu))
+            {
+                isInSuperAbilityMode = true;
+                IsFirstTimeSuperAbility = true;
+            }
+            lastShootTimeForSuper = -100;
+        }
+
+        lastTimeRestart = Time.time;
+        weaponForAttack = targetObj;
+        curWeapon = GetAddSettingsWeapon();
+        if (isInSuperAbilityMode)
+        {
+            if (lastShootTimeForSuper < 0)
+            {
+                lastShootTimeForSuper = Time.time;
+            }
+            curWeapon = superWeapon;
+            baseMOBAnimation.Attack(0, true);
+            ActivateSuperAbilityHighliter();
+        }
+        else
+        {
+            if (curWeapon != null && curWeapon.weapon != null && curWeapon.weapon.isWeaponByItSelf)
+            {
+                baseMOBAnimation.attackedParentPhotonViewID = targetObj.photonView.viewID;
+                for (int i = 0; i < weapons.Length; i++)
+                {
+                    if (weapons[i] == curWeapon)
+                    {
+                        baseMOBAnimation.Attack(i + 1, false);
+                    }
+                }
+            }
+            else
+            {
+                curWeapon = null;
+            }
+        }
+    }
+
+    private void Shoot()
+    {
+        if (weaponForAttack == null || weaponForAttack.gameObject == null)
+        {
+            return;
+        }
+        DamageReciver damage = weaponForAttack.gameObject.GetComponent<DamageReciver>();
+        if (damage == null)
+        {
+            return;
+        }
+        if (curWeapon != null)
+        {
+            ApplyWeapon(curWeapon, weaponForAttack.gameObject, startLevel, ccu);
+            curWeapon = null;
+
+            if (GameTutorialController.Instance != null)
+            {
+                GameTutorialController.Instance.isPetAggro = true;
+            }
+        }
+    }
+
+    private AddSettingsWeaponMod GetAddSettingsWeapon()
+    {
+        int val = UnityEngine.Random.Range(0, sumOfAcceptProbabilityWeapons);
+        int cur = 0;
+        if (weapons.Length > 0)
+        {
+            foreach (AddSettingsWeaponMod wep in weapons)
+            {
+                if (wep.applyProbability + cur >= val)
+                {
+                    return wep;
+                }
+                else
+                {
+                    cur += wep.applyProbability;
+                }
+            }
+        }
+        return null;
+    }
+
+    private void ApplyWeapon(AddSettingsWeaponMod applyWeapon, GameObject selectableObj, int startLevel, int grade)
+    {
+        if (applyWeapon != null && applyWeapon.weapon != null)
+        {
+            applyWeapon.weapon.StartCoolDown();
+
+            if (isInSuperAbilityMode)
+            {
+                StartCoroutine(ShootQueueCRT(applyWeapon, selectableObj, startLevel, grade));
+            }
+            else
+            {
+                int boostDamage = (int)Mathf.Round(gameUnitInfo.modificatorManager.GetIncreaseDamage());
+                applyWeapon.weapon.ShootTo(selectableObj, photonView.viewID, startLevel, grade, boostDamage);
+            }
+
+            if (applyWeapon.weapon.shootTargetType == ShootTargetType.ForTarget)
+            {
+                baseMOBAnimation.ShowStrikeFX(selectableObj.transform.position, positionWeapon.transform.position);
+            }
+        }
+    }
+
+    IEnumerator ShootQueueCRT(AddSettingsWeaponMod applyWeapon, GameObject selectableObj, int startLevel, int grade)
+    {
+        for (int i = 0; i < SuperWeaponBulletsQueueLength; i++)
+        {
+            applyWeapon.weapon.ShootTo(selectableObj, photonView.viewID, startLevel, grade, 0);
+            yield return new WaitForSeconds(0.35f);
+        }
+    }
+
+    public float MobSpeedMultiplier
+    {
+        get
+        {
+            return speedMultiplier;
+        }
+        set
+        {
+            speedMultiplier = value;
+            navMeshAgent.acceleration = acceleration * MobSpeedMultiplier;
+            navMeshAgent.angularSpeed = angularSpeed * MobSpeedMultiplier;
+            baseMOBAnimation.animator.speed = speedMultiplier;
+        }
+    }
+
+    public string MobDisplayName()
+    {
+        string baseStr = null;
+        if (ccu == 0)
+        {
+            baseStr = ShopPreloader.MobProperties[gameObject.name];
+        }
+        else
+        {
+            baseStr = ShopPreloader.MobProperties[gameObject.name + ccu];
+        }
+        return baseStr;
+    }
+
+    public void ActivateSuperAbilityHighliter()
+    {
+        if (photonView.isMine && superWeapon.weapon.damageAbility.damageType == DamageType.DamageDebuff)
+        {
+            if (!PhotonNetwork.offlineMode)
+            {
+                PhotonNetwork.RPC(weaponForAttack.photonView, "AddModificator", PhotonTargets.Others, ModificatorTypes.DecreaseDamage, superWeapon.weapon.damageAbility.Duration, ccu + 1);
+                PhotonNetwork.RPC(photonView, "FollowSuperAbilityTarget", PhotonTargets.All, weaponForAttack.photonView.viewID);
+            }
+            else
+            {
+                weaponForAttack.baseMOBMotor.AddModificator(ModificatorTypes.DecreaseDamage, superWeapon.weapon.damageAbility.Duration, ccu + 1);
+                FollowSuperAbilityTarget(weaponForAttack.photonView.viewID);
+            }
+            return;
+        }
+        else if (photonView.isMine && superWeapon.weapon.damageAbility.damageType == DamageType.DamageBuff)
+        {
+            if (!PhotonNetwork.offlineMode)
+            {
+                PhotonNetwork.RPC(photonView, "AddModificator", PhotonTargets.Others, ModificatorTypes.IncreaseDamage, superWeapon.weapon.damageAbility.Duration, ccu + 1);
+            }
+            else
+            {
+                AddModificator(ModificatorTypes.IncreaseDamage, superWeapon.weapon.damageAbility.Duration, ccu + 1);
+            }
+        }
+
+        if (SuperAbilityFXStartPos != null)
+        {
+			if(ShouldSuperWeaponFolowTarget)
+			{
+				superWeapon.weapon.FXStartPos = SuperAbilityFXStartPos.position;
+			}
+			else{
+				superWeapon.weapon.FXStartPos = weaponForAttack.gameObject.transform.position;
+			}
+        }
+
+		if (SuperAbilityEffectType != EffectTypes.None && superWeapon != null && superWeapon.weaponPref != null)
+        {
+			ManagerFX.Instance.PlayEffect(SuperAbilityEffectType, SuperAbilityFXStartPos.position, SuperAbilityFXStartPos.transform.eulerAngles, SuperEffectParentIsSelf ? 0 : 1, SuperEffectParentIsSelf ? photonView.viewID : weaponForAttack.photonView.viewID);
+        }
+
+        if (SuperAbilityHighliterPrefab != null && superWeapon != null && superWeapon.weaponPref != null)
+        {
+
+            superAbilityHighliter = Instantiate(SuperAbilityHighliterPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            superAbilityHighliter.transform.SetParent(SuperAbilityFXStartPos);
+            superAbilityHighliter.transform.localPosition = Vector3.zero;
+            superAbilityHighliter.transform.localRotation = SuperAbilityFXStartPos.transform.localRotation;
+            superAbilityHighliter.SetActive(true);
+            PlayParticles();
+        }
+        StartCoroutine(DamageInRadius());
+    }
+    private void ApplyGrasbuAttack()
+    {
+        int targetId = -1;
+
+        if (weaponForAttack != null)
+        {
+            targetId = weaponForAttack.photonView.viewID;
+        }
+        if (BaseMOBAI.attackTarget != null)
+        {
+            targetId = BaseMOBAI.attackTarget.photonView.viewID;
+        }
+
+        if (targetId != -1)
+        {
+            photonView.RPC("SpecialGrasbuAttack", PhotonTargets.All, targetId);
+        }
+        Debug.LogWarning("targetId = " + targetId);
+    }
+
+    public void SpecialGrasbuAttack(int targetPhotonId)
+    {
+        if (SuperAbilityHighliterPrefab != null)
+        {
+            GameObject target = PhotonView.Find(targetPhotonId).gameObject;
+            if (target == null)
+            {
+                return;
+            }
+            GameObject toxicAura = Instantiate(SuperAbilityHighliterPrefab) as GameObject;
+            toxicAura.transform.SetParent(target.transform);
+            toxicAura.transform.localPosition = Vector3.up;
+        }
+    }
+
+    private void PlayParticles()
+    {
+        ParticleSystem[] mobParticles = superAbilityHighliter.GetComponentsInChildren<ParticleSystem>();
+        for (int i = 0; i < mobParticles.Length; i++)
+        {
+            if (mobParticles[i].gameObject.activeSelf)
+            {
+                mobParticles[i].Play();
+            }
+        }
+    }
+
+    public void DeactivateSuperAbilityHighliter()
+    {
+        superAbilityHighliter.SetActive(false);
+    }
+
+    public IEnumerator DamageInRadius()
+    {
+        if (superWeapon.weapon.damageAbility.Radius > 0 && superWeapon.weapon.damageAbility.Period > 0)
+        {
+            List<GameUnit> otherGameUnits = new List<GameUnit>();
+            otherGameUnits.AddRange(GameController.OtherPlayerPokemonUnits);
+            otherGameUnits.AddRange(GameController.OtherPlayerCharacterUnits);
+
+            otherGameUnits.Remove(gameUnitInfo.gameUnit);
+            if (gameUnitInfo.gameUnit.parentGameUnit != null)
+            {
+                otherGameUnits.Remove(gameUnitInfo.gameUnit.parentGameUnit);
+            }
+
+            float supAbilityCurTime = 0;
+            float period = 0;
+            while (period < superWeapon.weapon.damageAbility.Duration)
+            {
+                supAbilityCurTime += Time.deltaTime;
+                if (supAbilityCurTime >= superWeapon.weapon.damageAbility.Period)
+                {
+                    foreach (GameUnit guint in otherGameUnits)
+                    {
+                        if ((transform.position - guint.gameObject.transform.position).sqrMagnitude <= superWeapon.weapon.damageAbility.Radius * superWeapon.weapon.damageAbility.Radius)
+                        {
+                            superWeapon.weapon.damageAbility.ApplyAbility(guint.gameObject, photonView.viewID, superWeapon.weapon.boostDamage, superWeapon.weapon.grade);
+                            Debug.Log("guint.name = " + guint.gameObject.name);
+                        }
+                    }
+                    supAbilityCurTime = 0;
+                }
+                yield return null;
+                period += Time.deltaTime;
+            }
+        }
+    }
+    [RPC]
+    void FollowSuperAbilityTarget(int photViewId)
+    {
+        superAbilityHighliter = Instantiate(SuperAbilityHighliterPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        PhotonView photView = PhotonView.Find(photViewId);
+
+        if (photView != null)
+        {
+            superAbilityHighliter.transform.SetParent(photView.gameObject.transform);
+            superAbilityHighliter.transform.localPosition = Vector3.zero;
+        }
+        PlayParticles();
+    }
+    [RPC]
+    public void AddModificator(ModificatorTypes modificatorType, float modificatingPower, float modificatingTime)
+    {
+        if (photonView.isMine)
+        {
+            gameUnitInfo.modificatorManager.AddModificator(modificatorType, modificatingPower, modificatingTime, 1);
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class BtnChooseProductItem : MonoBehaviour
+{
+    private ProductItem parent;
+
+    private void Start()
+    {
+        parent = NGUITools.FindInParents<ProductItem>(transform);
+    }
+
+    private void OnClick()
+    {
+        if (TutorialMenu.stepMenu > 3)
+        {
+            TutorialMenu.canMenuMove = 8;
+        }
+        else
+        {
+            TutorialMenu.canMenuMove = 3;
+        }
+
+        if (WindowShopGun.instance != null)
+        {
+            WindowShopGun.instance.ShowInfoProductItem(parent, 0, true, false);
+        }
+        else
+        {
+            parent.ActivateBut();
+        }
+    }
+}

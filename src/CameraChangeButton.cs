@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CameraChangeButton : BaseGameButton       {
+
+
+    /// <summary>
+    /// Pressing this button does nothing beyond the shared touch handling.
+    /// </summary>
+    public override void OnClickBtn() {
+    }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using System.Collections;
+
+public class FireButton : BaseGameButton       {
+    public Animator FireAnimator;
+
+    public override void OnClickBtn() {
+        // Assumes GameController.player is set; null here would throw.
+        if (GameController.player.characterInputController != null) {
+            FireAnimator.gameObject.SetActive(true);
+            GameController.player.characterInputController.Fire();
+            FireAnimator.SetBool("start", true);
+            StartCoroutine(WaiteOneFrame());
+        }
+    }
+
+    IEnumerator WaiteOneFrame() {
+        // The trigger is cleared after one frame so the animation runs once per press.
+        yield return new WaitForEndOfFrame();
+        FireAnimator.SetBool("start", false);
+    }
+
+    protected override void Update() {
+        base.Update();
+    }
+}

@@ -1,0 +1,93 @@
+using UnityEngine;
+using System.Collections;
+
+public class LevelLoader : MonoBehaviour
+{
+	public UISprite progressLoading;
+
+	public static bool withoutDestroy = false;
+	public static string levelName;
+
+	public static int levelInershore
+	{
+		get
+		{
+			return _levelInershore;
+		}
+	}
+
+	private static int _levelInershore = -1;
+
+	/// <summary>
+	/// Loads the target level while this object survives the switch, updating the progress bar each
+	/// frame.
+	/// </summary>
+	private IEnumerator Start()
+	{
+
+		DontDestroyOnLoad(gameObject);
+		AsyncOperation loadTask = Application.LoadLevelAsync(_levelInershore);
+		while (!loadTask.isDone)
+		{
+			UpdateUI(loadTask.progress);
+			yield return null;
+		}
+	}
+
+	/// <summary>
+	/// Removes the loader once the target level itself has loaded.
+	/// </summary>
+	void OnLevelWasLoaded(int level)
+	{
+		if (level == _levelInershore)
+		{
+			Destroy(gameObject);
+			if (withoutDestroy)
+			{
+				withoutDestroy = false;
+			}
+		}
+	}
+
+	public static void ClearLevel()
+	{
+		_levelInershore = -1;
+	}
+
+	public static void LoadLevel(int level, bool destroyPool = false)
+	{
+		// Asking for the level already pending or loaded does nothing; ClearLevel resets this.
+		if (_levelInershore == level)
+		{
+			return;
+		}
+		if (destroyPool)
+		{
+			if (ShopPreloader.ana != null)
+			{
+				if (ShopPreloader.ana.shopIcons != null)
+				{
+					ShopPreloader.ana.shopIcons.Clear();
+				}
+			}
+		}
+		else
+		{
+			ShopPreloader.LoadIcons();
+		}
+		_levelInershore = level;
+		withoutDestroy = destroyPool;
+		Resources.UnloadUnusedAssets();
+		// Opens scene 2 first; its LevelLoader then loads the stored target level asynchronously.
+		Application.LoadLevel(2);
+	}
+
+	private void UpdateUI(float progress)
+	{
+		if (progressLoading != null)
+		{
+			progressLoading.fillAmount = progress;
+			Debug.Log("progress=" + progress);
+		}
+	}
+}

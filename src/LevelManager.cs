@@ -1,0 +1,55 @@
+using UnityEngine;
+
+public class LevelManager : MonoBehaviour
+{
+	public static LevelManager instance;
+	public GameObject[] ResurrectPoints;
+	public bool useCustomAmbientLight;
+	public Color ambientLight;
+	Color oldYDefaultAmbientLight;
+	public bool isLargeArena;
+	public float minimumY = -10;
+	
+	void Start ()
+	{
+		instance = this;
+		if(useCustomAmbientLight)
+		{
+			oldYDefaultAmbientLight = RenderSettings.ambientLight;
+			RenderSettings.ambientLight = ambientLight;
+		}
+		if ((Settings.lowMemory && !isLargeArena) || (Settings.lowMemoryLargeArena && isLargeArena))
+			LightmapSettings.lightProbes = null;
+		else
+		{
+			GameObject obj = Resources.Load("Levels/" + gameObject.name + "_hr") as GameObject;
+			if(obj != null)
+				Instantiate(obj, Vector3.zero, Quaternion.Euler(0,0,0));
+		}
+	}
+	
+	void CheckMeshRenderers()
+	{
+		Shader shader = Shader.Find("Custom/DiffuseDoubleSide");
+		
+		MeshRenderer[] meshRenderers = GetComponentsInChildren<MeshRenderer>();
+		for(int i = 0; i < meshRenderers.Length; ++i)
+		{
+			if(meshRenderers[i] != null)
+			if(meshRenderers[i].sharedMaterial != null)
+			if(meshRenderers[i].sharedMaterial.shader != null)
+			if(meshRenderers[i].sharedMaterial.shader.name == "Diffuse Detail" || meshRenderers[i].sharedMaterial.shader.name == "MADFINGER/Environment/Lightmap + Wind_NO_LM")
+			{
+				meshRenderers[i].sharedMaterial.shader = shader;
+			}
+		}
+	}
+	
+	void OnDestroy()
+	{
+		if(useCustomAmbientLight)
+		{
+			RenderSettings.ambientLight = oldYDefaultAmbientLight;
+		}
+	}
+}

@@ -1,0 +1,132 @@
+using UnityEngine;
+
+public class PausePvEWindow : BaseWindow
+{
+    public UIButton ResumeButton;
+    public UIButton btnExit;
+	public GameObject listPlayersGO;
+	
+	public UILabel labelCoin;
+	public UILabel labelCrystal;
+	public UILabel labelExp;
+	public UILabel playerLvl;
+	public UISprite expBarSprite;
+	public ItemLoader itemLoader;
+	public PetWidget petWidget;
+	
+	public static PausePvEWindow instance;
+	
+	public Material renderMaterial;
+
+    public Texture renderTexture;
+	private GameObject playerObj;
+	
+    void Awake()
+    {
+		instance = this;
+    }
+	
+	void OnEnable(){
+		StatisticsPlayers.Instance.Init();
+		UpdateInfo();
+		
+		GameController.Instance.cameraBG.SetActive(true);
+		GameController.Instance.playerPlatform.SetActive(true);
+		PlatformWeapon.Instance.gameObject.SetActive(false);
+		petWidget.gameObject.SetActive(false);
+		StartCoroutine(itemLoader.LoadForPvE());
+		playerObj = Resources.Load("Player/MaleNew2") as GameObject;	//  prefab of real player
+		playerObj = Instantiate(playerObj) as GameObject;
+		playerObj.transform.parent = GameController.Instance.playerPlatform.transform.GetChild(0).GetChild(0).transform;
+		playerObj.transform.localPosition = Vector3.zero;
+		playerObj.transform.localEulerAngles = new Vector3(-90,180,0);
+		MainMenuController.PreparePlayer(playerObj,true);
+		playerObj.GetComponent<CharacterAnimation>().SetSkin(Settings.curSkinsPlayer[4]);
+		
+		for (int i = 2; i >= 0;i--)
+		{
+		    if (!string.IsNullOrEmpty(Settings.curSkinsPlayer[i]))
+			{
+			    playerObj.GetComponent<WeaponPlayer>().CreateWeapon ( Settings.curSkinsPlayer[i],(ShopItemTypes)i );
+				break;
+			}
+		}
+		
+		ProductItem.ChangeLayer(playerObj,12);
+	
+		WindowManager.Instance.ShowWindow(typeof(IndicatorsMoneyWindow),null);
+		renderMaterial.mainTexture = renderTexture;
+	}
+	
+	void OnDisable()
+	{
+		if (GameController.Instance != null)
+		{
+			GameController.Instance.cameraBG.SetActive(false);
+		}
+		
+		StatisticsPlayers.ShowInputRecord=false;
+		if (ProductItem.currentSelectedItem != null)
+		{
+			ProductItem.currentSelectedItem.DeactivateBut();
+		}
+		
+		if(itemLoader.productItemlist != null && itemLoader.productItemlist.Count > 0)
+		{
+			while(itemLoader.productItemlist.Count > 0)
+			{
+				Destroy(itemLoader.productItemlist[0].gameObject);
+				itemLoader.productItemlist.RemoveAt(0);
+			}
+		}
+		
+		if ( playerObj != null )
+	    {
+		    Destroy(playerObj);
+	    }
+		
+		WindowManager.Instance.HideWindow(IndicatorsMoneyWindow.NAME);
+	}
+	
+	void UpdateInfo()
+	{
+		labelCoin.text = LootController.Instance.container.coins > 0 ? "+" + LootController.Instance.container.coins : "0";
+		labelCrystal.text = LootController.Instance.container.crystals > 0 ? "+" + LootController.Instance.container.crystals : "0";
+
+		labelExp.text = GameUnitExp.GetExpOnCurrentLevel(Settings.Exp, ExpTableType.Player) + "[a5ff30]+" + LootController.Instance.container.exp + "[-]";
+	    expBarSprite.fillAmount = GameUnitExp.GetProgressToNextLevel(Settings.Exp,ExpTableType.Player);
+	    playerLvl.text = "LEVEL " + GameUnitExp.GetLevelByExp(Settings.Exp,ExpTableType.Player);
+    }
+
+    public override void OnShow( object param = null )
+    {
+        ResumeButton.enabled = true;
+        btnExit.enabled = true;
+        listPlayersGO.SetActive(false); ;
+    }
+
+    public void OnBtnResumeClick()
+    {
+		ResumeButton.enabled = false;
+		GameWindow.Instance.btnMenu.enabled = true;
+        Hide();
+		
+		WindowManager.Instance.ShowWindow(typeof(GameWindow), null);
+    }
+
+    public void OnBtnCheatClick()
+    {
+    }
+
+    public void OnBtnSettingClick()
+    {
+        WindowManager.Instance.ShowWindow(typeof(SettingsWindowPVE), null);
+        Hide();
+    }
+
+    public void OnBtnExitClick()
+    {
+        WindowManager.Instance.ShowWindow(typeof(ExitPVEWindow), null);
+        Hide();
+    }
+}

@@ -1,0 +1,89 @@
+using UnityEngine;
+
+/// <summary>
+/// Unlock panel for the pet platform selected by MainMenuController.petPlatformIndex.
+/// </summary>
+public class PetLockWidget : MonoBehaviour {
+	public static PetLockWidget Instance;
+	public UILabel labelCost;
+	public UILabel labelText;
+	public UIPanel messagePanel;
+	public UILabel messageLabel;
+	public UIButton buyButton;
+	public PetLockWidget()
+	{
+		
+	}
+	void Awake () 
+	{
+		Instance = this;
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+		if(messagePanel.alpha > 0)
+		{
+			// Fades the message out over four seconds after it is set to full opacity.
+			messagePanel.alpha -= Time.deltaTime * 0.25f;
+		}
+	}
+
+	public void UpdateInfo()
+	{
+		
+		labelCost.text = Settings.Gems[MainMenuController.Instance.petPlatformIndex].ToString();
+		int lvl = GameUnitExp.GetLevelByExp(Settings.SelfOfflineExp, ExpTableType.Player);
+		// Below the platform's required level, the buy button is drawn in the default colour
+		// instead of the available colour.
+		if(lvl < Settings.AvalarableLevelFirst[MainMenuController.Instance.petPlatformIndex])
+		{
+			buyButton.defaultColor = Settings.DefaultKeyButtonColor;
+			buyButton.hover = Settings.DefaultKeyButtonColor;
+			buyButton.pressed = Settings.DefaultKeyButtonColor;
+			labelText.text = "Reach " +  Settings.AvalarableLevelFirst[MainMenuController.Instance.petPlatformIndex].ToString() + " level to unlock this platform";
+		}else
+		{
+			buyButton.defaultColor = Settings.AvailableKeyButtonColor;
+			buyButton.hover = Settings.AvailableKeyButtonColor;
+			buyButton.pressed = Settings.AvailableKeyButtonColor;
+			labelText.text = "Now you can unlock this platform";
+		}
+	}
+	public void Unlock()
+	{
+		int lvl = GameUnitExp.GetLevelByExp(Settings.SelfOfflineExp, ExpTableType.Player);
+		if(lvl < Settings.AvalarableLevelFirst[MainMenuController.Instance.petPlatformIndex])
+		{
+			messageLabel.text = "Reach " +  Settings.AvalarableLevelFirst[MainMenuController.Instance.petPlatformIndex].ToString() + " level";
+			messagePanel.alpha = 1f;
+		}
+		else
+		{
+			// Abs treats a negative price as positive, so crystals are always subtracted.
+			if(ProtectedPrefs.LoadInt("CrystalCount_") - Mathf.Abs(Settings.Gems[MainMenuController.Instance.petPlatformIndex]) < 0)
+			{
+				BankController.Instance.ShowGoToBank();
+				return;
+			}
+			// Balance is read again from ProtectedPrefs rather than from Settings.CrystalCount.
+			Settings.CrystalCount = ProtectedPrefs.LoadInt("CrystalCount_") - Mathf.Abs(Settings.Gems[MainMenuController.Instance.petPlatformIndex]);
+			Settings.IsEnablePetPlatform[MainMenuController.Instance.petPlatformIndex] = true;
+			// Saved per platform index so the unlock survives restarts.
+			ProtectedPrefs.SaveBool("PetSlotUnlock" + MainMenuController.Instance.petPlatformIndex, true);
+			IndicatorsMoneyWindow.Instance.UpdateLabelCoinsAndCrystal();
+			WindowShopGun.Instance.ShowInfoProductItem(WindowShopGun.Instance.chooseProductItem, MainMenuController.Instance.petPlatformIndex,false, false);
+			WindowShopGun.Instance.ShowPetWidgets(true);
+			Transform[] children = MainMenuController.Instance.petPlatforms[MainMenuController.Instance.petPlatformIndex].gameObject.GetComponentsInChildren<Transform>();
+			foreach(Transform child in children)
+			{
+				// Hides the lock marker by its instantiated name.
+				if(child.name == "locker(Clone)")
+				{
+					child.gameObject.SetActive(false);
+				}
+			}
+		}
+	}
+
+}

@@ -1,0 +1,199 @@
+using UnityEngine;
+
+public class PrimeBossMOBAI : RangeMOBAI
+{
+	public MobSpawner myMobSpawner;
+
+	public int XP_forKill;
+
+	public int coins_forKill;
+
+	public int keyCount;
+
+	public float spawnTimeMax;
+
+	private float spawnTimeCounter;
+
+	private float LastlifeAdd;
+
+	private float StunnTime;
+
+	private int regenHP;
+
+	private int stunParticle;
+
+	protected override void Start()
+	{
+		base.Start();
+		// Starts stunned, so the first Update clears the flag. It is set again at once if hp is
+		// already at or below 20%.
+		isStunned = true;
+	}
+
+	protected override void Update()
+	{
+		// The stun ends only once the timer has run out and hp has regenerated above 20% of
+		// hp_max.
+		if (StunnTime <= 0f && isStunned && baseMOBInfo.hp > baseMOBInfo.hp_max * 0.2f)
+		{
+			isStunned = false;
+			stunParticle = -1;
+		}
+		// Dropping to 20% of hp_max or below stuns the boss for 17 seconds. With hp_max 1000, that
+		// happens at hp 200.
+		if (!isStunned && baseMOBInfo.hp <= baseMOBInfo.hp_max * 0.2f)
+		{
+			isStunned = true;
+			StunnTime = 17f;
+			if (baseMOBInfo.parentBaseMOBAI.navMeshAgent != null)
+			{
+				baseMOBInfo.parentBaseMOBAI.navMeshAgent.Stop();
+			}
+			Vector3 position = base.transform.position + Vector3.up * MovementController.positionWeapon.transform.localPosition.y;
+			stunParticle = ManagerFX.inst.PlayEffect(EffectTypes.Stun, position, Vector3.zero, 0f);
+		}
+		if (!GamePvETutorialController.InOut)
+		{
+			LifeUpdate();
+		}
+		if (StunnTime > 0f)
+		{
+			StunnTime -= Time.deltaTime;
+			// In the tutorial the stun is refreshed to 17 seconds before it expires, so the boss
+			// stays stunned.
+			if (GamePvETutorialController.InOut && StunnTime <= 1f)
+			{
+				StunnTime = 17f;
+				ManagerFX.inst.StopEffect(stunParticle);
+				Vector3 position2 = base.transform.position + Vector3.up * MovementController.positionWeapon.transform.localPosition.y;
+				stunParticle = ManagerFX.inst.PlayEffect(EffectTypes.Stun, position2, Vector3.zero, 0f);
+			}
+		}
+		else
+		{
+			// The leash counter and normal AI run only while the boss is not stunned.
+			CheckControlZone();
+			base.Update();
+		}
+	}
+
+	private void OnDestroy()
+	{
+		StopStunEffect();
+	}
+
+	private void StopStunEffect()
+	{
+		if (stunParticle >= 0)
+		{
+			ManagerFX.inst.StopEffect(stunParticle);
+			stunParticle = -1;
+		}
+	}
+
+	private void LifeUpdate()
+	{
+		// Regenerates once every 5 seconds, never while dead or at full hp.
+		if (!(Time.time - LastlifeAdd < 5f) && baseMOBInfo.hp != 0 && baseMOBInfo.hp != baseMOBInfo.hp_max)
+		{
+			LastlifeAdd = Time.time;
+			if (regenHP == 0)
+			{
+				// Regen is 1% of hp_max with a minimum of 2, computed once. For example, hp_max
+				// 500 gives 5 and hp_max 100 gives 2.
+				regenHP = Mathf.RoundToInt(Mathf.Max(2f, baseMOBInfo.hp_max * 0.01f));
+			}
+			baseMOBInfo.hp += regenHP;
+		}
+		else if (baseMOBInfo.hp == 0)
+		{
+			StopStunEffect();
+		}
+	}
+
+	public override void Death()
+	{
+		base.Death();
+		if (baseMOBInfo.aggressive_target == 0)
+		{
+			return;
+		}
+		PhotonView photonView = PhotonView.Find(baseMOBInfo.aggressive_target);
+		if (photonView == null)
+		{
+			return;
+		}
+		GameUnitInfo component = photonView.GetComponent<GameUnitInfo>();
+		if (component == null)
+		{
+			return;
+		}
+		// Credit goes to the owning unit when the killer has a parent.
+		if (component.parentBaseMOBAI.parentGameUnit != null)
+		{
+			component = component.parentBaseMOBAI.parentGameUnit.gameUnitInfo;
+		}
+		if (!(component == null) && !(component.parentBaseMOBAI.lootController == null))
+		{
+			if (coins_forKill > 0)
+			{
+				baseMOBInfo.parentBaseMOBAI.lootController.AddCoins(coins_forKill);
+				baseMOBInfo.parentBaseMOBAI.lootController.DropLoot(generateOnly: false, base.transform.position, baseMOBInfo.parentBaseMOBAI.lootController.container.GetData());
+			}
+			if (XP_forKill > 0)
+			{
+				baseMOBInfo.parentBaseMOBAI.lootController.AddExp(XP_forKill);
+				baseMOBInfo.parentBaseMOBAI.lootController.DropLoot(generateOnly: false, base.transform.position, baseMOBInfo.parentBaseMOBAI.lootController.container.GetData());
+			}
+			if (keyCount > 0)
+			{
+				baseMOBInfo.parentBaseMOBAI.lootController.AddCristals(keyCount);
+				baseMOBInfo.parentBaseMOBAI.lootController.DropLoot(generateOnly: false, base.transform.position, baseMOBInfo.parentBaseMOBAI.lootController.container.GetData());
+			}
+		}
+	}
+
+	protected override void UpdateOffensiveMode(bool force = false)
+	{
+		// Once the boss has been outside its zone longer than spawnTimeMax, it drops all targets.
+		if (spawnTimeCounter <= spawnTimeMax)
+		{
+			base.UpdateOffensiveMode(force);
+			return;
+		}
+		OldTargetGameUnit = null;
+		SetTarget(null);
+	}
+
+	protected override void UpdateDefensiveMode(bool force = false)
+	{
+		if (spawnTimeCounter <= spawnTimeMax)
+		{
+			CheckAgressive();
+			CheckForDamage();
+		}
+		else
+		{
+			OldTargetGameUnit = null;
+			SetTarget(null);
+		}
+		MoveByPath();
+		if (instTarget != null && instTarget.parentGameUnit != null && instTarget.parentGameUnit.gameUnitInfo != null && instTarget.parentGameUnit.gameUnitInfo.hp > 0)
+		{
+			OldTargetGameUnit = instTarget.parentGameUnit;
+		}
+	}
+
+	private void CheckControlZone()
+	{
+		// Being inside the spawner's boss zone resets the time-outside counter.
+		if ((base.transform.position - myMobSpawner.transform.position).sqrMagnitude <= myMobSpawner.bossZoneRadiusPow)
+		{
+			spawnTimeCounter = 0f;
+		}
+		else
+		{
+			spawnTimeCounter += Time.deltaTime;
+		}
+	}
+}

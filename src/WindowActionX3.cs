@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class WindowActionX3 : MonoBehaviour {   
+	void Awake()
+	{
+		// This dialog is kept only in scene 1. Elsewhere it is destroyed at once, and OnDestroy
+		// still runs.
+		if(Application.loadedLevel != 1) 
+			Destroy(gameObject);
+	}
+	
+	public void OnBtnBank () {
+		IndicatorsMoneyWindow.instance.ShowBank();
+		Destroy(gameObject);
+	}
+
+	public void OnBtnExit () {		
+		Destroy(gameObject);
+	}
+
+    void OnDestroy()
+    {
+        // Any close, including the early destroy, ends the sale event.
+        EventX3Manager.Instance.IsSaleEvent = false;
+        if (BankController.instance != null)
+        {
+            BankController.instance.ClearBankDialogs();
+        }
+    }
+}
