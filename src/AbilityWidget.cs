@@ -36,6 +36,25 @@ public class AbilityWidget : MonoBehaviour
     }
 
     /// <summary>
+    /// Fills the panel with the pet's special ability; the icon is loaded from "UI/Abilities/" +
+    /// abilityTextureName, as PetWidget loads it.
+    /// </summary>
+    public void SetData(ProductItem currentItem)
+    {
+        if (currentItem == null || currentItem.baseStoredItem == null)
+        {
+            return;
+        }
+        BaseStoredItem item = currentItem.baseStoredItem;
+        Title.text = item.abilityName;
+        Damage.text = "DAMAGE: " + item.abilityDamage;
+        UsageChance.text = "CHANCE: " + item.abilityChance + "%";
+        Cooldown.text = "COOLDOWN: " + item.abilityCoolDown;
+        Description.text = item.abilityDescription;
+        Icon.mainTexture = Resources.Load("UI/Abilities/" + item.abilityTextureName) as Texture;
+    }
+
+    /// <summary>
     /// Hides the panel rather than destroying it, so instance stays valid for reuse.
     /// </summary>
     public void OnOKButtonClick()

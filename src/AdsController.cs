@@ -54,7 +54,7 @@ public class AdsController : MonoBehaviour
 
 	public void ShowAdsOnBattleWindow()
 	{
-		if (PromoActionManager.instance.NotForPayingUsers && PromoActionManager.instance.interstitialOnMPBattleShow)
+		if (PromoActionManager.current.NotForPayingUsers && PromoActionManager.current.interstitialOnMPBattleShow)
 		{
 			ShowAds(1.3f);
 		}
@@ -62,7 +62,7 @@ public class AdsController : MonoBehaviour
 	
 	public void ShowAdsOnSingleWindow() 
 	{
-		if (PromoActionManager.instance.NotForPayingUsers && PromoActionManager.instance.interstitialOnStartSingleShow)
+		if (PromoActionManager.current.NotForPayingUsers && PromoActionManager.current.interstitialOnStartSingleShow)
 		{
 			ShowAds(1.3f);
 		}
@@ -81,19 +81,19 @@ public class AdsController : MonoBehaviour
 	{
 		// Audience rules come first: paying or new users are skipped unless the promo settings
 		// allow them in the lobby.
-		if (!PromoActionManager.instance.LobbyForPayingUsers && PromoActionManager.PayingUser())
+		if (!PromoActionManager.current.LobbyForPayingUsers && PromoActionManager.PayingUser())
 		{
 			return;
 		}
 		
-		if (!PromoActionManager.instance.LobbyForNewUsers && PromoActionManager.NewUser())
+		if (!PromoActionManager.current.LobbyForNewUsers && PromoActionManager.NewUser())
 		{
 			return;
 		}
 		
 		if (IsCorrectWindowForShowingAds() && 
-		    PromoActionManager.instance.NotForPayingUsers && 
-		    PromoActionManager.instance.interstitialOnLobbyShow && 
+		    PromoActionManager.current.NotForPayingUsers && 
+		    PromoActionManager.current.interstitialOnLobbyShow && 
 		    Settings.isGameTutorialDone() && Settings.isMenuTutorialDone())
 		{
 			ShowAds();			
@@ -142,9 +142,9 @@ public class AdsController : MonoBehaviour
 			return false;
 		}
 		
-		if (WindowManager.instance == null)
+		if (WindowManager.Instance == null)
 		{
-			Debug.LogWarning("WindowManager.instance is null");
+			Debug.LogWarning("WindowManager.Instance is null");
 			return false;
 		}
 

@@ -38,7 +38,7 @@ public class AppodealScript : MonoBehaviour, IVideoAdListener
 		Appodeal.initialize(appKey, Appodeal.INTERSTITIAL | VIDEO_AD_TYPE | Appodeal.REWARDED_VIDEO);
 		
 		// This object receives all video callbacks, and each handler checks
-		// DailyCoinsController.videoLoaded before acting.
+		// DailyCoinsController.isEnable before acting.
 		Appodeal.setVideoCallbacks(this);
 	}
 
@@ -68,17 +68,17 @@ public class AppodealScript : MonoBehaviour, IVideoAdListener
 			if (!waitStarted)
 			{
 				WindowShowParams properties = new WindowShowParams(false, null);
-				WindowManager.instance.ShowWindow(typeof(LoadingWindow), properties);
+				WindowManager.Instance.ShowWindow(typeof(LoadingWindow), properties);
 
 				waitStarted = true;
 			}
 			
-			IndicatorLoading.isActive = true;
+			IndicatorLoading.isInLoading = true;
 			
-			if (LoadingWindow.instance != null)
+			if (LoadingWindow.Instance != null)
 			{
-				LoadingWindow.instance.LabelInfo.text = "Please wait";
-				LoadingWindow.instance.ProgresLoading(0f);
+				LoadingWindow.Instance.LabelInfo.text = "Please wait";
+				LoadingWindow.Instance.ProgresLoading(0f);
 			}
 			// The reference is kept so DestroyInterstitial and GoBack can stop this exact chain.
 			waitcoroutine = WaitLoadVideo();
@@ -109,7 +109,7 @@ public class AppodealScript : MonoBehaviour, IVideoAdListener
 				StartCoroutine(waitcoroutine);
 				
 				// Progress is waitTime / failTime, so at 10 seconds the bar shows 0.4.
-				LoadingWindow.instance.ProgresLoading(waitTime / failTime);
+				LoadingWindow.Instance.ProgresLoading(waitTime / failTime);
 				
 				Debug.Log(waitTime);
 			}
@@ -170,9 +170,9 @@ public class AppodealScript : MonoBehaviour, IVideoAdListener
 	
 	void HideLoading()
 	{
-		if (LoadingWindow.instance != null)
+		if (LoadingWindow.Instance != null)
 		{
-			LoadingWindow.instance.Hide();
+			LoadingWindow.Instance.Hide();
 		}
 		
 		waitStarted = false;
@@ -202,7 +202,7 @@ public class AppodealScript : MonoBehaviour, IVideoAdListener
 	
 	void FailedShowVideo()
 	{
-		if (!DailyCoinsController.videoLoaded)
+		if (!DailyCoinsController.isEnable)
 		{
 			return;
 		}
@@ -223,7 +223,7 @@ public class AppodealScript : MonoBehaviour, IVideoAdListener
 	
 	public  void onVideoLoaded() {
 		
-		if (!DailyCoinsController.videoLoaded)
+		if (!DailyCoinsController.isEnable)
 		{
 			return;
 		}
@@ -233,7 +233,7 @@ public class AppodealScript : MonoBehaviour, IVideoAdListener
 	
 	public void onVideoFailedToLoad() {
 		
-		if (!DailyCoinsController.videoLoaded)
+		if (!DailyCoinsController.isEnable)
 		{
 			return;
 		}
@@ -242,7 +242,7 @@ public class AppodealScript : MonoBehaviour, IVideoAdListener
 	}
 	
 	public  void onVideoShown() {
-		if (!DailyCoinsController.videoLoaded)
+		if (!DailyCoinsController.isEnable)
 		{
 			return;
 		}
@@ -252,7 +252,7 @@ public class AppodealScript : MonoBehaviour, IVideoAdListener
 	
 	public  void onVideoClosed() {
 
-		if (!DailyCoinsController.videoLoaded)
+		if (!DailyCoinsController.isEnable)
 		{
 			return;
 		}
@@ -261,7 +261,7 @@ public class AppodealScript : MonoBehaviour, IVideoAdListener
 		dictEvents = new System.Collections.Generic.Dictionary<string, string>();
 		dictEvents.Add("AppodealVideoClosed", "VideoClosed");
 		
-		string strFlurry = "Appodeal Video_" + DailyCoinsController.videoServerType.ToString() + " Closed";
+		string strFlurry = "Appodeal Video_" + DailyCoinsController.PlacementId.ToString() + " Closed";
 		
 		FlurryAndroid.logEvent(strFlurry, dictEvents, true);
 
@@ -272,7 +272,7 @@ public class AppodealScript : MonoBehaviour, IVideoAdListener
 	
 	public  void onVideoFinished() {
 
-		if (!DailyCoinsController.videoLoaded)
+		if (!DailyCoinsController.isEnable)
 		{
 			return;
 		}
@@ -281,7 +281,7 @@ public class AppodealScript : MonoBehaviour, IVideoAdListener
 		dictEvents = new System.Collections.Generic.Dictionary<string, string>();
 		dictEvents.Add("AppodealVideoFinished", "VideoFinished");
 		
-		string strFlurry = "Appodeal Video_" + DailyCoinsController.videoServerType.ToString() + "Finished";
+		string strFlurry = "Appodeal Video_" + DailyCoinsController.PlacementId.ToString() + "Finished";
 		
 		FlurryAndroid.logEvent(strFlurry, dictEvents, true);
 
@@ -292,7 +292,7 @@ public class AppodealScript : MonoBehaviour, IVideoAdListener
 	
 	public  void onVideoClicked() {
 
-		if (!DailyCoinsController.videoLoaded)
+		if (!DailyCoinsController.isEnable)
 		{
 			return;
 		}
@@ -301,7 +301,7 @@ public class AppodealScript : MonoBehaviour, IVideoAdListener
 		dictEvents = new System.Collections.Generic.Dictionary<string, string>();
 		dictEvents.Add("AppodealVideoClicked", "VideoClicked");
 		
-		string strFlurry = "Appodeal Video_" + DailyCoinsController.videoServerType.ToString() + " Click";
+		string strFlurry = "Appodeal Video_" + DailyCoinsController.PlacementId.ToString() + " Click";
 		
 		FlurryAndroid.logEvent(strFlurry, dictEvents, true);
 		

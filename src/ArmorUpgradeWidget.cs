@@ -88,23 +88,23 @@ public class ArmorUpgradeWidget : MonoBehaviour
 		}
 
 		productItem = WindowShopGun.instance.chooseProductItem;
-		if (productItem.baseStoredItem.prefab == null || ProductItem.activeItem == null)
+		if (productItem.baseStoredItem.instance == null || ProductItem.instance == null)
 		{
 			return;
 		}
 
-		// The grade is read for ShopController.currentProductItem while the labels use
+		// The grade is read for ShopController.chooseProductItem while the labels use
 		// WindowShopGun's chosen item, so both must refer to the same product.
-		currentGrade = ProtectedPrefs.LoadInt(ShopController.currentProductItem.idItems + "Grade");
+		currentGrade = ProtectedPrefs.LoadInt(ShopController.chooseProductItem.idItems + "Grade");
 		nextGrade = currentGrade + 1;
 		// Clamped to the last grade, so at max grade nextGrade equals currentGrade and the upgrade
 		// button is hidden below.
-		if (nextGrade >= ShopController.currentProductItem.baseStoredItem.gradeSettings.Length)
+		if (nextGrade >= ShopController.chooseProductItem.baseStoredItem.gradeSettings.Length)
 		{
-			nextGrade = ShopController.currentProductItem.baseStoredItem.gradeSettings.Length - 1;
+			nextGrade = ShopController.chooseProductItem.baseStoredItem.gradeSettings.Length - 1;
 		}
 
-		Armor armor = productItem.baseStoredItem.prefab.GetComponent<Armor>();
+		Armor armor = productItem.baseStoredItem.instance.GetComponent<Armor>();
 		if (armor == null)
 		{
 			return;
@@ -125,11 +125,11 @@ public class ArmorUpgradeWidget : MonoBehaviour
 	{
 		PlatformWeapon.instance.gameObject.SetActive(true);
 		GetComponent<UIWidget>().alpha = 1;
-		currentGrade = ProtectedPrefs.LoadInt(ShopController.currentProductItem.idItems + "Grade");
+		currentGrade = ProtectedPrefs.LoadInt(ShopController.chooseProductItem.idItems + "Grade");
 		nextGrade = currentGrade + 1;
-		if (nextGrade >= ShopController.currentProductItem.baseStoredItem.gradeSettings.Length)
+		if (nextGrade >= ShopController.chooseProductItem.baseStoredItem.gradeSettings.Length)
 		{
-			nextGrade = ShopController.currentProductItem.baseStoredItem.gradeSettings.Length - 1;
+			nextGrade = ShopController.chooseProductItem.baseStoredItem.gradeSettings.Length - 1;
 		}
 
 		playerLevel = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
@@ -143,7 +143,7 @@ public class ArmorUpgradeWidget : MonoBehaviour
 			crystalPic.SetActive(productItem.typePrice == TypePrice.Crystal);
 			// The button stays active but only recoloured; OnBtnBuyOrUpgrade repeats the level
 			// check and shows the warning instead.
-			if (playerLevel < ShopController.currentProductItem.baseStoredItem.playerMinimumLevel)
+			if (playerLevel < ShopController.chooseProductItem.baseStoredItem.playerMinimumLevel)
 			{
 				buyOrUpgradeButton.defaultColor = Settings.disabledButtonColor;
 				buyOrUpgradeButton.hover = Settings.disabledButtonColor;
@@ -163,8 +163,8 @@ public class ArmorUpgradeWidget : MonoBehaviour
 			// gradeSettings[0] from ever being offered as an upgrade.
 			if (nextGrade > 0 && nextGrade > currentGrade)
 			{
-				priceLabel.text = ShopController.currentProductItem.baseStoredItem.gradeSettings[nextGrade].price.ToString();
-				if (ShopController.currentProductItem.baseStoredItem.gradeSettings[nextGrade].typePrice == TypePrice.Coins)
+				priceLabel.text = ShopController.chooseProductItem.baseStoredItem.gradeSettings[nextGrade].price.ToString();
+				if (ShopController.chooseProductItem.baseStoredItem.gradeSettings[nextGrade].typePrice == TypePrice.Coins)
 				{
 					coinPic.SetActive(true);
 					crystalPic.SetActive(false);
@@ -176,13 +176,13 @@ public class ArmorUpgradeWidget : MonoBehaviour
 				}
 
 				buyOrUpgradeButton.gameObject.SetActive(true);
-				if (ShopController.VerificationBuyProductItem(ShopController.currentProductItem))
+				if (ShopController.VerificationBuyProductItem(ShopController.chooseProductItem))
 				{
 					buyOrUpgradeButton.defaultColor = Settings.disabledButtonColor;
 					buyOrUpgradeButton.hover = Settings.disabledButtonColor;
 					buyOrUpgradeButton.pressed = Settings.disabledButtonColor;
 				}
-				else if (playerLevel < ShopController.currentProductItem.baseStoredItem.gradeSettings[nextGrade].playerMinimumLevel)
+				else if (playerLevel < ShopController.chooseProductItem.baseStoredItem.gradeSettings[nextGrade].playerMinimumLevel)
 				{
 					buyOrUpgradeButton.defaultColor = Settings.disabledButtonColor;
 					buyOrUpgradeButton.hover = Settings.disabledButtonColor;
@@ -212,18 +212,18 @@ public class ArmorUpgradeWidget : MonoBehaviour
 	{
 		// Buying checks the item's minimum level; upgrading checks the minimum level of the next
 		// grade.
-		if (ShopController.VerificationBuyProductItem(ShopController.currentProductItem))
+		if (ShopController.VerificationBuyProductItem(ShopController.chooseProductItem))
 		{
-			if (playerLevel < ShopController.currentProductItem.baseStoredItem.playerMinimumLevel)
+			if (playerLevel < ShopController.chooseProductItem.baseStoredItem.playerMinimumLevel)
 			{
-				labelBlockUpgrade.text = "Reach " + ShopController.currentProductItem.baseStoredItem.playerMinimumLevel + " level to buy";
+				labelBlockUpgrade.text = "Reach " + ShopController.chooseProductItem.baseStoredItem.playerMinimumLevel + " level to buy";
 				panelBlockUpgrade.alpha = 1;
 				return;
 			}
 		}
-		else if (playerLevel < ShopController.currentProductItem.baseStoredItem.gradeSettings[nextGrade].playerMinimumLevel)
+		else if (playerLevel < ShopController.chooseProductItem.baseStoredItem.gradeSettings[nextGrade].playerMinimumLevel)
 		{
-			labelBlockUpgrade.text = "Reach " + ShopController.currentProductItem.baseStoredItem.gradeSettings[nextGrade].playerMinimumLevel + " level to upgrade";
+			labelBlockUpgrade.text = "Reach " + ShopController.chooseProductItem.baseStoredItem.gradeSettings[nextGrade].playerMinimumLevel + " level to upgrade";
 			panelBlockUpgrade.alpha = 1;
 			return;
 		}
@@ -234,12 +234,12 @@ public class ArmorUpgradeWidget : MonoBehaviour
 		}
 		else
 		{
-			ShopController.instance.UpgradeProductItemWithId(ShopController.currentProductItem.idItems);
+			ShopController.instance.UpgradeProductItemWithId(ShopController.chooseProductItem.idItems);
 		}
 
 		// Only equipped armour needs the button, widget and menu character refreshed after a
 		// purchase.
-		if (ShopController.currentProductItem.idItems != Settings.equippedItems[3])
+		if (ShopController.chooseProductItem.idItems != Settings.equippedItems[3])
 		{
 			return;
 		}
@@ -249,7 +249,7 @@ public class ArmorUpgradeWidget : MonoBehaviour
 		CharacterAnimation characterAnimation = MainMenuController.instance.ourPlayer.GetComponent<CharacterAnimation>();
 		// Armor is cleared before the new grade is applied so the character model is rebuilt.
 		characterAnimation.SetArmor(null, 0);
-		characterAnimation.SetArmor(ShopController.currentProductItem.idItems, nextGrade);
+		characterAnimation.SetArmor(ShopController.chooseProductItem.idItems, nextGrade);
 		ShopController.instance.itemLoader.Refresh();
 	}
 }

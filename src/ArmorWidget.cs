@@ -62,11 +62,11 @@ public class ArmorWidget : MonoBehaviour
 		if (!string.IsNullOrEmpty(Settings.equippedItems[(int)ShopController.instance.currentShopItemType]))
 		{
 			int i = 0;
-			for (; i < ShopController.productItems.Count; i++)
+			for (; i < ShopController.instance.itemLoader.productItemlist.Count; i++)
 			{
-				if (ShopController.productItems[i].idItems == Settings.equippedItems[(int)ShopController.instance.currentShopItemType])
+				if (ShopController.instance.itemLoader.productItemlist[i].idItems == Settings.equippedItems[(int)ShopController.instance.currentShopItemType])
 				{
-					armorItem = ShopController.productItems[i];
+					armorItem = ShopController.instance.itemLoader.productItemlist[i];
 					break;
 				}
 			}
@@ -83,8 +83,8 @@ public class ArmorWidget : MonoBehaviour
 
 		// Grade is read for the current shop item, not armorItem, so it can differ from the
 		// equipped piece.
-		grade = ProtectedPrefs.LoadInt(ShopController.currentProductItem.idItems + "Grade");
-		Armor armor = armorItem.baseStoredItem.prefab.GetComponent<Armor>();
+		grade = ProtectedPrefs.LoadInt(ShopController.chooseProductItem.idItems + "Grade");
+		Armor armor = armorItem.baseStoredItem.instance.GetComponent<Armor>();
 		if (armor == null)
 		{
 			return;
@@ -98,12 +98,12 @@ public class ArmorWidget : MonoBehaviour
 
 	public void CheckSetButtonState()
 	{
-		if (!ShopController.VerificationBuyProductItem(ShopController.currentProductItem))
+		if (!ShopController.VerificationBuyProductItem(ShopController.chooseProductItem))
 		{
 			armorSetButton.gameObject.SetActive(true);
 			// Disabled while this item is already in its slot, which also switches the label to
 			// EQUIPPED.
-			armorSetButton.isEnabled = Settings.equippedItems[(int)ShopController.currentProductItem.shopItemType] != ShopController.currentProductItem.idItems;
+			armorSetButton.isEnabled = Settings.equippedItems[(int)ShopController.chooseProductItem.shopItemType] != ShopController.chooseProductItem.idItems;
 			buttonTextLabel.text = !armorSetButton.isEnabled ? "EQUIPPED" : "EQUIP";
 		}
 		else
@@ -116,19 +116,19 @@ public class ArmorWidget : MonoBehaviour
 
 	public void OnBtnEquip()
 	{
-		if (!armorSetButton.isEnabled || ShopController.currentProductItem.shopItemType != ShopItemTypes.Armor)
+		if (!armorSetButton.isEnabled || ShopController.chooseProductItem.shopItemType != ShopItemTypes.Armor)
 		{
 			return;
 		}
 
-		Settings.equippedItems[(int)ShopController.currentProductItem.shopItemType] = ShopController.currentProductItem.idItems;
+		Settings.equippedItems[(int)ShopController.chooseProductItem.shopItemType] = ShopController.chooseProductItem.idItems;
 		// Saved under "SlotNumber" plus the slot index so the choice survives restarts.
-		ProtectedPrefs.SaveString("SlotNumber" + (int)ShopController.currentProductItem.shopItemType, ShopController.currentProductItem.idItems);
+		ProtectedPrefs.SaveString("SlotNumber" + (int)ShopController.chooseProductItem.shopItemType, ShopController.chooseProductItem.idItems);
 		ShopController.instance.itemLoader.Refresh();
 		// UpdateInfo runs before SetArmor because it refreshes grade used for the character.
 		UpdateInfo();
 		CharacterAnimation characterAnimation = MainMenuController.instance.ourPlayer.GetComponent<CharacterAnimation>();
 		characterAnimation.SetArmor(null, 0);
-		characterAnimation.SetArmor(ShopController.currentProductItem.idItems, grade);
+		characterAnimation.SetArmor(ShopController.chooseProductItem.idItems, grade);
 	}
 }

@@ -127,12 +127,12 @@ public class BankController : MonoBehaviour
 	//Обновляем таймер обратного отсчета мегаакции
 	private void UpdateActionX3()
 	{
-		if (!isActionX3Enable || EventX3Manager.ins == null)
+		if (!isActionX3Enable || EventX3Manager.Instance == null)
 		     return;
 		
 		if (Time.realtimeSinceStartup - timerActionX3 >= 1.0f)
 		{
-			long a = EventX3Manager.ins.timeToEnd;
+			long a = EventX3Manager.Instance.timeToEnd;
 			
 			var time = TimeSpan.FromSeconds(a);
 			string str = string.Format(
@@ -142,7 +142,7 @@ public class BankController : MonoBehaviour
 			time.Seconds);
 			
 			if (BankWindow.instance != null)
-				BankWindow.instance.textActionX3.text = str;
+				BankWindow.instance.EventSliderWeeklyLabel.text = str;
 				
 			timerActionX3 = Time.realtimeSinceStartup;
 		}
@@ -150,10 +150,10 @@ public class BankController : MonoBehaviour
 	
 	private void OnEventX3Updated()
 	{
-		if (EventX3Manager.ins == null)
+		if (EventX3Manager.Instance == null)
 			return;
 		
-		isActionX3Enable = EventX3Manager.ins.isActive;
+		isActionX3Enable = EventX3Manager.Instance.isActive;
 		
 		if (!IntroWasShown && isActionX3Enable)
 		{
@@ -193,12 +193,12 @@ public class BankController : MonoBehaviour
 
 	IEnumerator WaitIndicatorsMoneyWindow()
 	{
-		while(IndicatorsMoneyWindow.instance == null)
+		while(IndicatorsMoneyWindow.Instance == null)
 		{
 			yield return null;
 		}
 		
-		IndicatorsMoneyWindow.instance.SetActionX3(isActionX3Enable);
+		IndicatorsMoneyWindow.Instance.SetActionX3(isActionX3Enable);
 	}
 	
 	private void OnDestroy()
@@ -217,7 +217,7 @@ public class BankController : MonoBehaviour
 		if (listProducts.Count == 0 || listProducts[0] == null)
 		{
 			listProducts.Clear();
-			listProducts.AddRange(WindowManager.winManager.GetComponentsInChildren<ProductInfo>(true));
+			listProducts.AddRange(WindowManager.Instance.GetComponentsInChildren<ProductInfo>(true));
 			if (this.arr != null && this.arr.Length > 0)
 			{
 				StartCoroutine(InitWithDelay());
@@ -232,7 +232,7 @@ public class BankController : MonoBehaviour
 
         foreach (ProductInfo inf in listProducts)
 		{
-		    if (Settings.shop == Stores.GOOGLE_PLAY)
+		    if (Settings.currentStore == Settings.typeStore.GoogleMarketStore)
 		    {
 		        productIds.Add(inf.ProductIdGoogle);
 		    }
@@ -249,7 +249,7 @@ public class BankController : MonoBehaviour
 	        return;
 	    }
 
-		if (Settings.shop == Stores.GOOGLE_PLAY)
+		if (Settings.currentStore == Settings.typeStore.GoogleMarketStore)
 		{
             Debug.Log("init google");
 		    GoogleIAB.init(Settings.PublicKey);
@@ -268,7 +268,7 @@ public class BankController : MonoBehaviour
 		internetBlock=false;
 		Debug.Log("Enable bank controller");
 		
-		if (Settings.shop == Stores.GOOGLE_PLAY)
+		if (Settings.currentStore == Settings.typeStore.GoogleMarketStore)
 		{
 			GoogleIABManager.billingSupportedEvent += billingSupportedEvent;
 			GoogleIABManager.billingNotSupportedEvent += billingNotSupportedEvent;
@@ -298,7 +298,7 @@ public class BankController : MonoBehaviour
     {
 		StopCoroutine(InternetLockDisable());
 		
-		if (Settings.shop == Stores.GOOGLE_PLAY)
+		if (Settings.currentStore == Settings.typeStore.GoogleMarketStore)
 		{
 			GoogleIABManager.billingSupportedEvent -= billingSupportedEvent;
 			GoogleIABManager.billingNotSupportedEvent -= billingNotSupportedEvent;
@@ -329,7 +329,7 @@ public class BankController : MonoBehaviour
 			Debug.Log("===" + i);
 			for (int j = 0; j < arr.Length; j++)
 			{
-				if (Settings.shop == Stores.GOOGLE_PLAY)
+				if (Settings.currentStore == Settings.typeStore.GoogleMarketStore)
 				{
 					if (i.ProductIdGoogle == arr[j])
 					{
@@ -364,7 +364,7 @@ public class BankController : MonoBehaviour
 	    buyCrystals  = crystals * (isActionX3Enable ? 3 : 1);
 	    price = p;
         Debug.Log("preparing to purchase product: " + id);
-        if (Settings.shop == Stores.GOOGLE_PLAY)
+        if (Settings.currentStore == Settings.typeStore.GoogleMarketStore)
         {
             GoogleIAB.purchaseProduct(id);
         }
@@ -387,7 +387,7 @@ public class BankController : MonoBehaviour
 	{
 	    foreach (ProductInfo productInfo in listProducts)
 	    {
-	        if (Settings.shop == Stores.GOOGLE_PLAY)
+	        if (Settings.currentStore == Settings.typeStore.GoogleMarketStore)
 	        {
 	            if (productInfo.ProductIdGoogle == id)
 	            {
@@ -407,10 +407,10 @@ public class BankController : MonoBehaviour
 	        }
 	    }
 
-	    Settings.Money = ProtectedPrefs.LoadInt("CoinsCount_") + buyCoins;
-	    Settings.Crystals = ProtectedPrefs.LoadInt("CrystalCount_") + buyCrystals;
+	    Settings.CoinsCount = ProtectedPrefs.LoadInt("CoinsCount_") + buyCoins;
+	    Settings.CrystalCount = ProtectedPrefs.LoadInt("CrystalCount_") + buyCrystals;
 	    ProtectedPrefs.SaveBool("ShowDamage", true);
-	    IndicatorsMoneyWindow.instance.UpdateLabelCoinsAndCrystal();
+	    IndicatorsMoneyWindow.Instance.UpdateLabelCoinsAndCrystal();
 		PlayerActionStatistics.BuyCurrency(id, price);
 	}
 	
@@ -419,15 +419,15 @@ public class BankController : MonoBehaviour
 	{
 		if (!b)
 		{
-			if (LoadingWindow.instance == null)
+			if (LoadingWindow.Instance == null)
 				return;
 		
-			LoadingWindow.instance.Hide();
+			LoadingWindow.Instance.Hide();
 		}
 		else
 		{
 			WindowShowParams param = new WindowShowParams(true, null);
-			WindowManager.winManager.ShowWindow(typeof (LoadingWindow), param);
+			WindowManager.Instance.ShowWindow(typeof (LoadingWindow), param);
 		}
 	}
    

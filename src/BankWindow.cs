@@ -35,10 +35,10 @@ public class BankWindow : BaseWindow
 		{
 			// On Escape from the free-coins tab, the daily-coins subscription and the Appodeal
 			// view are closed before leaving.
-			if (ContainerFreeCoins.activeSelf && AppodealScript.instance != null)
+			if (ContainerFreeCoins.activeSelf && AppodealScript.ins != null)
 			{
 				DailyCoinsController.Instance.Unsubscribe();
-				AppodealScript.instance.GoBack();
+				AppodealScript.ins.GoBack();
 			}
 			BackToMenu();
 		}
@@ -56,15 +56,15 @@ public class BankWindow : BaseWindow
 		this.CrystalsBtn.enabled = false;
 		this.CoinsBtn.enabled = true;
 		this.FreeCoinsBtn.enabled = false;
-		BankWindow.instance.EventSliderWeeklyLabel.enabled = EventX3Manager.instance.IsAnyEventActive;
-		this.EventWeeklyEvent.SetActive(EventX3Manager.instance.IsAnyEventActive);
-		if (GameController.instance != null)
+		BankWindow.instance.EventSliderWeeklyLabel.enabled = EventX3Manager.Instance.isActive;
+		this.EventWeeklyEvent.SetActive(EventX3Manager.Instance.isActive);
+		if (GameController.ana != null)
 		{
-			GameController.instance.cameraBG.SetActive(true);
-			GameController.instance.playerPlatform.SetActive(false);
+			GameController.ana.cameraBG.SetActive(true);
+			GameController.ana.playerPlatform.SetActive(false);
 			// Hidden only when a GameController exists, so the static camera offset object is
 			// assumed present in that scene.
-			PlatformWeapon.snipeStaticCamOffset.gameObject.SetActive(false);
+			PlatformWeapon.instance.gameObject.SetActive(false);
 		}
 	}
 
@@ -134,9 +134,9 @@ public class BankWindow : BaseWindow
 	/// </summary>
 	public void BackToMenu()
 	{
-		if (MainMenuController.sharedController != null)
+		if (MainMenuController.instance != null)
 		{
-			MainMenuController.sharedController.ShowLobby3D();
+			MainMenuController.instance.ShowLobby3D();
 			WindowShowParams windowShowParams = new WindowShowParams(true);
 			WindowManager.Instance.ShowWindow((typeof(StartGameWindow)), windowShowParams);
 		}

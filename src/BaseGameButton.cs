@@ -28,7 +28,7 @@ public class BaseGameButton : MonoBehaviour {
 
 	void Start()
 	{
-		 float ks = WindowManager.instance.GetComponent<UIRoot>().manualHeight;
+		 float ks = WindowManager.Instance.GetComponent<UIRoot>().manualHeight;
          // Converts half the sprite width from UI units to pixels, e.g. width 200 at manual height
          // 640 on a 1280-pixel screen gives a radius of 200 pixels.
          btnFingerDelta = OuterSprite.localSize.x * 0.5f * Screen.height / ks;
@@ -37,7 +37,7 @@ public class BaseGameButton : MonoBehaviour {
     }
 
     protected virtual void Update() {
-        BaseWindow topWindow = WindowManager.instance.GetTopWindow();
+        BaseWindow topWindow = WindowManager.Instance.GetTopWindow();
         if (topWindow == null) {
             return;
         }

@@ -52,7 +52,7 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 				// PhotonView, or be -1 to clear the line; other values are silently ignored.
 				if(photonView.isMine)
 				{
-					if(GameController.mInstance.IsPresentPhotonViewId(value) || value == -1)
+					if(GameController.ana.IsPresentPhotonViewId(value) || value == -1)
 					{
 						if(!PhotonNetwork.offlineMode)
 						{
@@ -104,7 +104,7 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 		// В любом случае нужно загрузить - вдруг объект выключался, каждый кадр проверять бессмысленно
 		LoadMeshRenderers();
 		
-		if(MainMenuController.mInstance != null || (PausePvEWindow.mInstance != null && PausePvEWindow.mInstance.gameObject.activeSelf) )
+		if(MainMenuController.instance != null || (PausePvEWindow.instance != null && PausePvEWindow.instance.gameObject.activeSelf) )
 		{
 			animator.SetFloat("IdleParam", 1);
 		}
@@ -133,7 +133,7 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 				meshRenderers.Add(meshRenderers1[i]);
 				
 				// Режим для низких устройств (оптимизация)
-				if(Settings.isMaxPerfomance)
+				if(Settings.versionLow)
 				{
 					meshRenderers1[i].receiveShadows = false;
 					meshRenderers1[i].castShadows = false;
@@ -154,20 +154,20 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 		}
 		
 		// Grade 0 keeps the model's own texture; only higher grades load a replacement.
-		if(motor.GradeLevel == 0)
+		if(motor.ccu == 0)
 			return;
 		
 		LoadMeshRenderers();
 		
 		// The coroutine runs on a long-lived controller instead of this object, so it is not
 		// stopped when this object is disabled.
-		if(MainMenuController.mInstance != null)
+		if(MainMenuController.instance != null)
 		{
-			MainMenuController.mInstance.StartCoroutine(GradeLevelChangeAsync());
+			MainMenuController.instance.StartCoroutine(GradeLevelChangeAsync());
 		}
-		else if(GameController.mInstance != null)
+		else if(GameController.ana != null)
 		{
-			GameController.mInstance.StartCoroutine(GradeLevelChangeAsync());
+			GameController.ana.StartCoroutine(GradeLevelChangeAsync());
 		}
 	}
 	
@@ -179,10 +179,10 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 			unitInfo = GetComponent<GameUnitInfo>();
 		}
 		
-		// Builds the texture path from the unit name minus its last character plus GradeLevel + 1;
+		// Builds the texture path from the unit name minus its last character plus ccu + 1;
 		// for example a unit named "Wolf1" at grade 2 loads "<pathToPref>/Textures/Wolf3". An
 		// empty unit name makes Substring throw.
-		string match_texName_and_path = motor.pathToPref + "/Textures/" + unitInfo.name.Substring(0, unitInfo.name.Length - 1) + ( motor.GradeLevel + 1).ToString();
+		string match_texName_and_path = motor.pathToPref + "/Textures/" + unitInfo.name.Substring(0, unitInfo.name.Length - 1) + ( motor.ccu + 1).ToString();
 
 		if(LocalTextureCache == null)
 		{
@@ -207,7 +207,7 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 			
 			// Loaded textures are cached only in the main menu or on a non-master client; the
 			// master client in a game reloads from Resources each time.
-			if(MainMenuController.mInstance != null || GameController.mInstance.AmIMasterClient == false)
+			if(MainMenuController.instance != null || PhotonNetwork.isMasterClient == false)
 			{
 				// Two coroutines for the same path can both miss the cache and finish loading, so
 				// Add is guarded to avoid a duplicate-key exception.
@@ -247,7 +247,7 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 	{
 		Vector3 cachedPosA = posA + Vector3.up;
 
-		ManagerFX.Instance.PlayEffect(EffectTypes.Strike, (posB + cachedPosA) * 0.5f, Vector3.zero, 0, -1);
+		ManagerFX.instance.PlayEffect(EffectTypes.Strike, (posB + cachedPosA) * 0.5f, Vector3.zero, 0, -1);
 	}
 	
 	/// <summary>
@@ -257,7 +257,7 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 	{
 		// The line is removed once the unit's health reaches zero or the target view is gone, and
 		// rebuilt whenever the target transform changes.
-		if(updateDrawLinePObject != null && unitInfo.health > 0)
+		if(updateDrawLinePObject != null && unitInfo.hitPoints > 0)
 		{
 			if(drawLine == null || drawLine.endPosition != updateDrawLinePObject.transform)
 			{
@@ -266,7 +266,7 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 					drawLine.DestroyLine(true);
 				}
 				
-				drawLine = new DrawLineUnit("line_" + photonView.viewID, transform, updateDrawLinePObject.transform, GameController.mInstance.lineMOBMaterial);
+				drawLine = new DrawLineUnit("line_" + photonView.viewID, transform, updateDrawLinePObject.transform, GameController.ana.lineMOBMaterial);
 			}
 		}
 		else

@@ -137,23 +137,23 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         }
         else
         {
-            if (MainMenuController.Instance == null)
+            if (MainMenuController.instance == null)
             {
                 if (!PhotonNetwork.offlineMode)
                 {
-                    if (GameController.GC.photonView.viewID == masterPhotonViewId)
+                    if (GameController.ourGameUnitPlayer.photonView.viewID == masterPhotonViewId)
                     {
-                        GameController.OurPokemon = new GameUnit(gameObject, GameUnitType.Pokemon, GameController.GC);
+                        GameController.anotherGameUnitPlayer = new GameUnit(gameObject, GameUnitType.Pokemon, GameController.ourGameUnitPlayer);
                     }
                     else if (!isWithoutParent)
                     {
-                        if (IsAddToOtherPokemonList && GameController.OtherPlayerPokemonUnits != null)
+                        if (IsAddToOtherPokemonList && GameController.enemyGameUnitPlayerList != null)
                         {
-                            for (int i = 0; i < GameController.OtherPlayerPokemonUnits.Count; i++)
+                            for (int i = 0; i < GameController.enemyGameUnitPlayerList.Count; i++)
                             {
-                                if (GameController.OtherPlayerPokemonUnits[i].photonView.viewID == masterPhotonViewId)
+                                if (GameController.enemyGameUnitPlayerList[i].photonView.viewID == masterPhotonViewId)
                                 {
-                                    GameController.AddOtherPokemon(gameObject, GameController.OtherPlayerPokemonUnits[i]);
+                                    GameController.AddOtherPokemon(gameObject, GameController.enemyGameUnitPlayerList[i]);
                                     break;
                                 }
                             }
@@ -196,9 +196,9 @@ public class BaseMOBMotor : Photon.MonoBehaviour
     void ConnectPetWithMasterRPC(int _masterPhotonViewId)
     {
         masterPhotonViewId = _masterPhotonViewId;
-        if (GameController.GC != null && GameController.GC.photonView.viewID == masterPhotonViewId)
+        if (GameController.ourGameUnitPlayer != null && GameController.ourGameUnitPlayer.photonView.viewID == masterPhotonViewId)
         {
-            GameController.OurPokemon = new GameUnit(gameObject, GameUnitType.Pokemon, GameController.GC);
+            GameController.anotherGameUnitPlayer = new GameUnit(gameObject, GameUnitType.Pokemon, GameController.ourGameUnitPlayer);
         }
         else
         {
@@ -219,18 +219,18 @@ public class BaseMOBMotor : Photon.MonoBehaviour
 
     IEnumerator ConnectPetToMaster()
     {
-		while (GameController.OtherPlayerPokemonUnits == null || GameController.OtherPlayerPokemonUnits.Count == 0)
+		while (GameController.enemyGameUnitPlayerList == null || GameController.enemyGameUnitPlayerList.Count == 0)
         {
             yield return null;
         }
 
         while (true)
         {
-            for (int i = 0; i < GameController.OtherPlayerPokemonUnits.Count; i++)
+            for (int i = 0; i < GameController.enemyGameUnitPlayerList.Count; i++)
             {
-                if (GameController.OtherPlayerPokemonUnits[i].photonView.viewID == masterPhotonViewId)
+                if (GameController.enemyGameUnitPlayerList[i].photonView.viewID == masterPhotonViewId)
                 {
-					GameController.AddOtherPokemon(gameObject, GameController.OtherPlayerPokemonUnits[i]);
+					GameController.AddOtherPokemon(gameObject, GameController.enemyGameUnitPlayerList[i]);
                     yield break;
                 }
             }
@@ -240,16 +240,16 @@ public class BaseMOBMotor : Photon.MonoBehaviour
 
     private void ConnectPetOffline()
     {
-        if(GameController.GC != null && GameController.GC.gameUnitInfo.gameUnit == masterGameUnit)
+        if(GameController.ourGameUnitPlayer != null && GameController.ourGameUnitPlayer.gameUnitInfo.gameUnit == masterGameUnit)
         {
-			GameController.OurPokemon = new GameUnit(gameObject, GameUnitType.Pokemon, GameController.GC);
-        } else if (IsAddToOtherPokemonList && GameController.OtherPlayerPokemonUnits != null)
+			GameController.anotherGameUnitPlayer = new GameUnit(gameObject, GameUnitType.Pokemon, GameController.ourGameUnitPlayer);
+        } else if (IsAddToOtherPokemonList && GameController.enemyGameUnitPlayerList != null)
         {
-            for (int i = 0; i < GameController.OtherPlayerPokemonUnits.Count; i++)
+            for (int i = 0; i < GameController.enemyGameUnitPlayerList.Count; i++)
             {
-                if (GameController.OtherPlayerPokemonUnits[i].gameUnitInfo.gameUnit == masterGameUnit)
+                if (GameController.enemyGameUnitPlayerList[i].gameUnitInfo.gameUnit == masterGameUnit)
                 {
-					GameController.AddOtherPokemon(gameObject, GameController.OtherPlayerPokemonUnits[i]);
+					GameController.AddOtherPokemon(gameObject, GameController.enemyGameUnitPlayerList[i]);
                     break;
                 }
             }
@@ -265,7 +265,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         GameController.RemoveOtherPokemon(gameObject);
         if (photonView.isMine)
         {
-            if (GameController.GC != null && masterPhotonViewId == GameController.GC.photonView.viewID)
+            if (GameController.ourGameUnitPlayer != null && masterPhotonViewId == GameController.ourGameUnitPlayer.photonView.viewID)
             {
                 if (PetManager.Instance != null)
                 {
@@ -288,12 +288,12 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         {
             curY = transform.position.y;
         }
-        gameUnitInfo.hudObject.transform.position = new Vector3(gameUnitInfo.hudObject.transform.position.x, curY + hudOffsetYForFlying, gameUnitInfo.hudObject.transform.position.z);
+        gameUnitInfo.hpbarPos.transform.position = new Vector3(gameUnitInfo.hpbarPos.transform.position.x, curY + hudOffsetYForFlying, gameUnitInfo.hpbarPos.transform.position.z);
     }
 
     void Update()
     {
-        if (MainMenuController.Instance != null)
+        if (MainMenuController.instance != null)
         {
             transform.localPosition = Vector3.zero;
         }
@@ -338,7 +338,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         yield return null;
         if (PhotonNetwork.offlineMode || photonView.isMine)
         {
-            if (GameController.OurPokemon != null && GameController.OurPokemon.baseMOBMotor == this)
+            if (GameController.anotherGameUnitPlayer != null && GameController.anotherGameUnitPlayer.baseMOBMotor == this)
             {
                 PetInfo pi = PetManager.Instance.GetPetInfoByName(gameObject.name);
                 gameUnitInfo.SetHitPoints(pi.hitPoints);
@@ -346,8 +346,8 @@ public class BaseMOBMotor : Photon.MonoBehaviour
             }
             else
             {
-                gameUnitInfo.SetHitPoints(gameUnitInfo.baseHitPoints);
-                gameUnitInfo.SetArmorPoints(gameUnitInfo.baseArmorPoints);
+                gameUnitInfo.SetHitPoints(gameUnitInfo.maxHitPoints);
+                gameUnitInfo.SetArmorPoints(gameUnitInfo.maxArmorPoints);
             }
         }
     }
@@ -356,9 +356,9 @@ public class BaseMOBMotor : Photon.MonoBehaviour
 
     private void UpdateLastAttackedUnit()
     {
-        if (BaseMOBAI == null || BaseMOBAI.RoadPoint == null)
+        if (BaseMOBAI == null || BaseMOBAI.myTarget == null)
         {
-            baseMOBAnimation.attackedParentPhotonViewID = -1;
+            baseMOBAnimation.UpdateDrawLineToPhotonViewId = -1;
             lastAttackedUnit = null;
 
             if (IsInvoking("BuildLine"))
@@ -368,7 +368,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         }
         else
         {
-            if ((lastAttackedUnit == null) || (lastAttackedUnit != null && lastAttackedUnit != BaseMOBAI.RoadPoint))
+            if ((lastAttackedUnit == null) || (lastAttackedUnit != null && lastAttackedUnit != BaseMOBAI.myTarget))
             {
                 if (!IsInvoking("BuildLine"))
                 {
@@ -380,15 +380,15 @@ public class BaseMOBMotor : Photon.MonoBehaviour
 
     private void BuildLine()
     {
-        if (BaseMOBAI.RoadPoint == null)
+        if (BaseMOBAI.myTarget == null)
         {
             return;
         }
-        lastAttackedUnit = BaseMOBAI.RoadPoint;
-        PhotonView photonView = BaseMOBAI.RoadPoint.GetComponent<PhotonView>();
+        lastAttackedUnit = BaseMOBAI.myTarget;
+        PhotonView photonView = BaseMOBAI.myTarget.GetComponent<PhotonView>();
         if (photonView != null)
         {
-            baseMOBAnimation.attackedParentPhotonViewID = photonView.viewID;
+            baseMOBAnimation.UpdateDrawLineToPhotonViewId = photonView.viewID;
         }
     }
 
@@ -398,11 +398,11 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         {
             for (int i = 0; i < weapons.Length; i++)
             {
-                weapons[i].weapon = WeaponManager.Instance.CreateWeapon(weapons[i].weaponPref, gameObject);
-				weapons[i].weapon.speedAttack = PetManager.Instance.GetPetInfoByName(gameObject.name).speedAttack * 0.5f;
+                weapons[i].weapon = WeaponManager.sharedManager.CreateWeapon(weapons[i].weaponPref, gameObject);
+				weapons[i].weapon.cooldown = PetManager.Instance.GetPetInfoByName(gameObject.name).speedAttack * 0.5f;
                 if (PointForShoot != null)
                 {
-                    weapons[i].weapon.PointForShoot = PointForShoot;
+                    weapons[i].weapon.placeToRunDuplicate = PointForShoot;
                 }
 
                 sumOfAcceptProbabilityWeapons += weapons[i].applyProbability;
@@ -410,11 +410,11 @@ public class BaseMOBMotor : Photon.MonoBehaviour
 
             if (superWeapon != null && superWeapon.weaponPref != null)
             {
-                superWeapon.weapon = WeaponManager.Instance.CreateWeapon(superWeapon.weaponPref, gameObject);
-				superWeapon.weapon.speedAttack = PetManager.Instance.GetPetInfoByName(gameObject.name).speedAttack * 0.5f;
+                superWeapon.weapon = WeaponManager.sharedManager.CreateWeapon(superWeapon.weaponPref, gameObject);
+				superWeapon.weapon.cooldown = PetManager.Instance.GetPetInfoByName(gameObject.name).speedAttack * 0.5f;
                 if (PointForShoot != null)
                 {
-                    superWeapon.weapon.PointForShoot = PointForShoot;
+                    superWeapon.weapon.placeToRunDuplicate = PointForShoot;
                 }
             }
         }
@@ -430,9 +430,9 @@ public class BaseMOBMotor : Photon.MonoBehaviour
             BaseMOBAI.Death();
             StartCoroutine(DestroyMOB());
 
-            if (GameController.OurPokemon == gameUnitInfo.gameUnit)
+            if (GameController.anotherGameUnitPlayer == gameUnitInfo.gameUnit)
             {
-                GameController.OurPokemon = null;
+                GameController.anotherGameUnitPlayer = null;
             }
 
             if (photonView.isMine)
@@ -442,7 +442,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
                 if (gameUnitInfo.gameUnit.parentGameUnit != null && gameUnitInfo.gameUnit.parentGameUnit.gameUnitInfo.hitPoints > 0)
                 {
                     GameUnit killerGameUnit;
-                    PhotonView attackerPhotonView = PhotonView.Find(gameUnitInfo.lastAttackedPhotonView);
+                    PhotonView attackerPhotonView = PhotonView.Find(gameUnitInfo.lastDied);
                     if (attackerPhotonView != null)
                     {
                         if (attackerPhotonView.gameObject.GetComponent<BaseMOBMotor>() != null)
@@ -451,17 +451,17 @@ public class BaseMOBMotor : Photon.MonoBehaviour
 							killName = attackerPhotonView.gameObject.GetComponent<BaseMOBMotor>().MobDisplayName();
                             if (killerGameUnit.parentGameUnit != null)
                             {
-                                colorMaster = ChatController.Instance.GetPlayerColorById(killerGameUnit.parentGameUnit.photonView.viewID);
+                                colorMaster = ChatController.instance.GetPlayerColorById(killerGameUnit.parentGameUnit.photonView.viewID);
                             }
                         }
                         else
                         {
                             killerGameUnit = attackerPhotonView.gameObject.GetComponent<CharacterMotor>().gameUnitInfo.gameUnit;
-                            colorMaster = ChatController.Instance.GetPlayerColorById(attackerPhotonView.viewID);
-                            killName = PhotonNetwork.offlineMode? (attackerPhotonView.gameObject.GetComponent<CharacterMotor>().isBot ? killerGameUnit.offlineName : Settings.playerName) 
+                            colorMaster = ChatController.instance.GetPlayerColorById(attackerPhotonView.viewID);
+                            killName = PhotonNetwork.offlineMode? (attackerPhotonView.gameObject.GetComponent<CharacterMotor>().isBot ? killerGameUnit.offlineName : Settings.PlayerName) 
                                 : attackerPhotonView.owner.name;
                         }
-                        colorKiller = ChatController.Instance.GetPlayerColorById(gameUnitInfo.gameUnit.parentGameUnit.photonView.viewID);
+                        colorKiller = ChatController.instance.GetPlayerColorById(gameUnitInfo.gameUnit.parentGameUnit.photonView.viewID);
                         string colorOpenMaster = string.Empty;
                         string colorClosingMaster = string.Empty;
 
@@ -478,12 +478,12 @@ public class BaseMOBMotor : Photon.MonoBehaviour
                             colorClosingKiller = "[-]";
                         }
 
-                        ChatController.Instance.UpdateDeathCount(colorOpenMaster + killName + colorClosingMaster, colorOpenKiller + MobDisplayName() + colorClosingKiller);
+                        ChatController.instance.UpdateDeathCount(colorOpenMaster + killName + colorClosingMaster, colorOpenKiller + MobDisplayName() + colorClosingKiller);
                     }
                 }
-                if (!PhotonNetwork.offlineMode && GameController.GC.gameUnitInfo.hitPoints > 0)
+                if (!PhotonNetwork.offlineMode && GameController.ourGameUnitPlayer.gameUnitInfo.hitPoints > 0)
                 {
-                    ChatController.Instance.AddMessageRPC("[FFFFEE]Pixelmon  [" + ChatController.Instance.GetPlayerColorById(gameUnitInfo.gameUnit.parentGameUnit.photonView.viewID) + "]" + MobDisplayName() + "[-]  fall![-]");
+                    ChatController.instance.AddMessageRPC("[FFFFEE]Pixelmon  [" + ChatController.instance.GetPlayerColorById(gameUnitInfo.gameUnit.parentGameUnit.photonView.viewID) + "]" + MobDisplayName() + "[-]  fall![-]");
                 }
             }
         }
@@ -531,7 +531,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         }
 
 		Vector3 desummonPos = transform.position + new Vector3(0, Mathf.Max(1, baseMOBAnimation.animator.gameObject.transform.GetChild(0).GetChild(0).localPosition.y), 0);
-		ManagerFX.Instance.PlayEffect(EffectTypes.DesummonPet, desummonPos, Vector3.zero, 0f, -1);
+		ManagerFX.instance.PlayEffect(EffectTypes.DesummonPet, desummonPos, Vector3.zero, 0f, -1);
 
         if (!PhotonNetwork.offlineMode)
         {
@@ -581,17 +581,17 @@ public class BaseMOBMotor : Photon.MonoBehaviour
 
         isInSuperAbilityMode = false;
 
-        if (superWeapon != null && superWeapon.weaponPref != null && Time.time - lastShootTimeForSuper > superWeapon.weaponPref.damageAbility.CoolDownDuration)
+        if (superWeapon != null && superWeapon.weaponPref != null && Time.time - lastShootTimeForSuper > superWeapon.weaponPref.ability.CoolDownDuration)
         {
             float randomValue = UnityEngine.Random.value;
             if (!IsFirstTimeSuperAbility)
             {
-                if (randomValue < superWeapon.weaponPref.damageAbility.FirstTimeUseProbability)
+                if (randomValue < superWeapon.weaponPref.ability.FirstTimeUseProbability)
                 {
                     isInSuperAbilityMode = true;
                     IsFirstTimeSuperAbility = true;
                 }
-            } else if (randomValue <= superWeapon.weaponPref.damageAbility.GetAfterFirstTimeUsageProbabilityByGradeIndex(ccu))
+            } else if (randomValue <= superWeapon.weaponPref.ability.GetAfterFirstTimeUsageProbabilityByGradeIndex(ccu))
             {
                 isInSuperAbilityMode = true;
                 IsFirstTimeSuperAbility = true;
@@ -616,7 +616,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         {
             if (curWeapon != null && curWeapon.weapon != null && curWeapon.weapon.isWeaponByItSelf)
             {
-                baseMOBAnimation.attackedParentPhotonViewID = targetObj.photonView.viewID;
+                baseMOBAnimation.UpdateDrawLineToPhotonViewId = targetObj.photonView.viewID;
                 for (int i = 0; i < weapons.Length; i++)
                 {
                     if (weapons[i] == curWeapon)
@@ -688,7 +688,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
             }
             else
             {
-                int boostDamage = (int)Mathf.Round(gameUnitInfo.modificatorManager.GetIncreaseDamage());
+                int boostDamage = (int)Mathf.Round(gameUnitInfo.modificatorController.GetIncreaseDamage());
                 applyWeapon.weapon.ShootTo(selectableObj, photonView.viewID, startLevel, grade, boostDamage);
             }
 
@@ -728,40 +728,40 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         string baseStr = null;
         if (ccu == 0)
         {
-            baseStr = ShopPreloader.MobProperties[gameObject.name];
+            baseStr = ShopPreloader.Name[gameObject.name];
         }
         else
         {
-            baseStr = ShopPreloader.MobProperties[gameObject.name + ccu];
+            baseStr = ShopPreloader.Name[gameObject.name + ccu];
         }
         return baseStr;
     }
 
     public void ActivateSuperAbilityHighliter()
     {
-        if (photonView.isMine && superWeapon.weapon.damageAbility.damageType == DamageType.DamageDebuff)
+        if (photonView.isMine && superWeapon.weapon.ability.damageType == DamageType.DamageDebuff)
         {
             if (!PhotonNetwork.offlineMode)
             {
-                PhotonNetwork.RPC(weaponForAttack.photonView, "AddModificator", PhotonTargets.Others, ModificatorTypes.DecreaseDamage, superWeapon.weapon.damageAbility.Duration, ccu + 1);
+                PhotonNetwork.RPC(weaponForAttack.photonView, "AddModificator", PhotonTargets.Others, ModificatorTypes.DecreaseDamage, ccu + 1, superWeapon.weapon.ability.Duration);
                 PhotonNetwork.RPC(photonView, "FollowSuperAbilityTarget", PhotonTargets.All, weaponForAttack.photonView.viewID);
             }
             else
             {
-                weaponForAttack.baseMOBMotor.AddModificator(ModificatorTypes.DecreaseDamage, superWeapon.weapon.damageAbility.Duration, ccu + 1);
+                weaponForAttack.baseMOBMotor.AddModificator(ModificatorTypes.DecreaseDamage, ccu + 1, superWeapon.weapon.ability.Duration);
                 FollowSuperAbilityTarget(weaponForAttack.photonView.viewID);
             }
             return;
         }
-        else if (photonView.isMine && superWeapon.weapon.damageAbility.damageType == DamageType.DamageBuff)
+        else if (photonView.isMine && superWeapon.weapon.ability.damageType == DamageType.DamageBuff)
         {
             if (!PhotonNetwork.offlineMode)
             {
-                PhotonNetwork.RPC(photonView, "AddModificator", PhotonTargets.Others, ModificatorTypes.IncreaseDamage, superWeapon.weapon.damageAbility.Duration, ccu + 1);
+                PhotonNetwork.RPC(photonView, "AddModificator", PhotonTargets.Others, ModificatorTypes.IncreaseDamage, ccu + 1, superWeapon.weapon.ability.Duration);
             }
             else
             {
-                AddModificator(ModificatorTypes.IncreaseDamage, superWeapon.weapon.damageAbility.Duration, ccu + 1);
+                AddModificator(ModificatorTypes.IncreaseDamage, ccu + 1, superWeapon.weapon.ability.Duration);
             }
         }
 
@@ -778,7 +778,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
 
 		if (SuperAbilityEffectType != EffectTypes.None && superWeapon != null && superWeapon.weaponPref != null)
         {
-			ManagerFX.Instance.PlayEffect(SuperAbilityEffectType, SuperAbilityFXStartPos.position, SuperAbilityFXStartPos.transform.eulerAngles, SuperEffectParentIsSelf ? 0 : 1, SuperEffectParentIsSelf ? photonView.viewID : weaponForAttack.photonView.viewID);
+			ManagerFX.instance.PlayEffect(SuperAbilityEffectType, SuperAbilityFXStartPos.position, SuperAbilityFXStartPos.transform.eulerAngles, SuperEffectParentIsSelf ? 0 : 1, SuperEffectParentIsSelf ? photonView.viewID : weaponForAttack.photonView.viewID);
         }
 
         if (SuperAbilityHighliterPrefab != null && superWeapon != null && superWeapon.weaponPref != null)
@@ -801,9 +801,9 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         {
             targetId = weaponForAttack.photonView.viewID;
         }
-        if (BaseMOBAI.attackTarget != null)
+        if (BaseMOBAI.instTarget != null)
         {
-            targetId = BaseMOBAI.attackTarget.photonView.viewID;
+            targetId = BaseMOBAI.instTarget.photonView.viewID;
         }
 
         if (targetId != -1)
@@ -813,6 +813,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         Debug.LogWarning("targetId = " + targetId);
     }
 
+    [RPC]
     public void SpecialGrasbuAttack(int targetPhotonId)
     {
         if (SuperAbilityHighliterPrefab != null)
@@ -847,11 +848,11 @@ public class BaseMOBMotor : Photon.MonoBehaviour
 
     public IEnumerator DamageInRadius()
     {
-        if (superWeapon.weapon.damageAbility.Radius > 0 && superWeapon.weapon.damageAbility.Period > 0)
+        if (superWeapon.weapon.ability.Radius > 0 && superWeapon.weapon.ability.Period > 0)
         {
             List<GameUnit> otherGameUnits = new List<GameUnit>();
-            otherGameUnits.AddRange(GameController.OtherPlayerPokemonUnits);
-            otherGameUnits.AddRange(GameController.OtherPlayerCharacterUnits);
+            otherGameUnits.AddRange(GameController.enemyGameUnitPokemonList);
+            otherGameUnits.AddRange(GameController.enemyGameUnitPlayerList);
 
             otherGameUnits.Remove(gameUnitInfo.gameUnit);
             if (gameUnitInfo.gameUnit.parentGameUnit != null)
@@ -861,16 +862,16 @@ public class BaseMOBMotor : Photon.MonoBehaviour
 
             float supAbilityCurTime = 0;
             float period = 0;
-            while (period < superWeapon.weapon.damageAbility.Duration)
+            while (period < superWeapon.weapon.ability.Duration)
             {
                 supAbilityCurTime += Time.deltaTime;
-                if (supAbilityCurTime >= superWeapon.weapon.damageAbility.Period)
+                if (supAbilityCurTime >= superWeapon.weapon.ability.Period)
                 {
                     foreach (GameUnit guint in otherGameUnits)
                     {
-                        if ((transform.position - guint.gameObject.transform.position).sqrMagnitude <= superWeapon.weapon.damageAbility.Radius * superWeapon.weapon.damageAbility.Radius)
+                        if ((transform.position - guint.gameObject.transform.position).sqrMagnitude <= superWeapon.weapon.ability.Radius * superWeapon.weapon.ability.Radius)
                         {
-                            superWeapon.weapon.damageAbility.ApplyAbility(guint.gameObject, photonView.viewID, superWeapon.weapon.boostDamage, superWeapon.weapon.grade);
+                            superWeapon.weapon.ability.ApplyAbility(guint.gameObject, photonView.viewID, superWeapon.weapon.indexAbilityLevel, superWeapon.weapon.grade);
                             Debug.Log("guint.name = " + guint.gameObject.name);
                         }
                     }
@@ -899,7 +900,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
     {
         if (photonView.isMine)
         {
-            gameUnitInfo.modificatorManager.AddModificator(modificatorType, modificatingPower, modificatingTime, 1);
+            gameUnitInfo.modificatorController.AddModificator(modificatorType, modificatingTime, modificatingPower, 1);
         }
     }
 }

@@ -113,21 +113,21 @@ public class BaseStoredItem : MonoBehaviour
 		{
 			// An equipped item is never replaced: only an empty or null slot takes the starter
 			// item.
-			if (string.IsNullOrEmpty(Settings.slots[(int)sIt]))
+			if (string.IsNullOrEmpty(Settings.equippedItems[(int)sIt]))
 			{
 				// Add to slot by default
-				Settings.slots[(int)sIt] = slotName;
+				Settings.equippedItems[(int)sIt] = slotName;
 				// The save key ends in the slot index, e.g. type value 2 saves under
-				// "SlotNumber2", so the stored slot matches Settings.slots[2].
+				// "SlotNumber2", so the stored slot matches Settings.equippedItems[2].
 				ProtectedPrefs.SaveString("SlotNumber" + (int)sIt, slotName);
 			}
 		}
 		else
 		{
-			if (string.IsNullOrEmpty(Settings.petSlots[0]))
+			if (string.IsNullOrEmpty(Settings.pets[0]))
 			{
 				// Add to slot by default
-				Settings.petSlots[0] = slotName;
+				Settings.pets[0] = slotName;
 				ProtectedPrefs.SaveString("PetSlotNumber" + 0, slotName);
 			}
 		}

@@ -31,11 +31,14 @@ public class BaseWindow : MonoBehaviour
 	{
 		get 
 		{
+			// Subclasses that declare their own Awake leave panel unset, so it is fetched here then.
+			if (this.panel == null) this.panel = GetComponent<UIPanel>();
 			// Approximately treats any alpha near zero as hidden; setting writes exactly 1 or 0.
 			return !Mathf.Approximately(this.panel.alpha, 0F);
 		}
 		set
 		{
+			if (this.panel == null) this.panel = GetComponent<UIPanel>();
 			this.panel.alpha = value ? 1F : 0F;
 		} 
 	}

@@ -19,7 +19,7 @@ public class BossMeleeMOBAI : MeleeMOBAI
 	protected override void SelectTarget(float distancePow, Vector3 selfPosition)
 	{
 		bool needNewTarget = myTarget == null;
-		needNewTarget |= instTarget != null && instTarget.gameUnitInfo.hp == 0;
+		needNewTarget |= instTarget != null && instTarget.gameUnitInfo.hitPoints == 0;
 		if (needNewTarget)
 		{
 			SelectFromAllPokemons();

@@ -17,28 +17,28 @@ public class BotAI : Photon.MonoBehaviour
 	float lastPetCommandTime;
 
 	void Start() {
-		if (!RoomData.cba || !characterMotor.isBot) {
+		if (!RoomData.botsEnabled || !characterMotor.isBot) {
 			Destroy (this);
 			return;
 		}
 		SelectRandomPetAndWeapon ();
 		mode = BotAIModes.LookingForTarget;
-		lastHealth = gameUnitInfo.ࢴ;
+		lastHealth = gameUnitInfo.hitPoints;
 		lastPetCommandTime = Time.time;
 	}
 
 	void SelectRandomPetAndWeapon() {
-		int idInShop = Random.Range (0, ShopPreloader.bfl.Count);
+		int idInShop = Random.Range (0, ShopPreloader.primaryItems.Count);
 		for (int i=0; i < 3; i++) {
 			// Tries the same shop item as each of the first three ShopItemTypes in turn and stops
 			// at the first one that yields a current weapon.
-			weaponPlayer.CreateWeapon(ShopPreloader.bfl[idInShop].idItem, (ShopItemTypes)i);
+			weaponPlayer.CreateWeapon(ShopPreloader.primaryItems[idInShop].idItem, (ShopItemTypes)i);
 			if (characterMotor.curWeaponPlayer != null) {
 				break;
 			}
 		}
 		if (characterMotor.curWeaponPlayer == null) {
-			Debug.LogError("Weapon problem=" + ShopPreloader.bfl[idInShop]);
+			Debug.LogError("Weapon problem=" + ShopPreloader.primaryItems[idInShop]);
 		}
 
 		// == Pet ==
@@ -48,8 +48,8 @@ public class BotAI : Photon.MonoBehaviour
 		summonsLeft = 1;
 		// Picks a random pet from the shop and resolves its info by its instantiated name, which
 		// carries the "(Clone)" suffix.
-		idInShop = Random.Range (0, ShopPreloader.ࡖ.Count);
-		petInfo = PetManager.ࢾ.GetPetInfoByName (ShopPreloader.ࢾ[ShopPreloader.ࡖ[idInShop].idItem] +"(Clone)");
+		idInShop = Random.Range (0, ShopPreloader.petItems.Count);
+		petInfo = PetManager.Instance.GetPetInfoByName (ShopPreloader.Prices[ShopPreloader.petItems[idInShop].idItem] +"(Clone)");
 	}
 
 	void OnDestroy() {
@@ -57,10 +57,10 @@ public class BotAI : Photon.MonoBehaviour
 	}
 
 	void Update() {
-		if (!RoomData.cba) {
+		if (!RoomData.botsEnabled) {
 			return;
 		}
-		if (GameController.ana != null && GameController.ana.cco) {
+		if (GameController.ana != null && GameController.ana.isFinishGame) {
 			return;
 		}
 		CheckForPetChange ();
@@ -80,19 +80,19 @@ public class BotAI : Photon.MonoBehaviour
 	void CheckForPetChange() {
 		// Health going from zero to above zero marks a respawn, which is when the bot re-arms and
 		// gets a fresh summon.
-		if(lastHealth == 0 && gameUnitInfo.ࢴ > 0) {
+		if(lastHealth == 0 && gameUnitInfo.hitPoints > 0) {
 			SelectRandomPetAndWeapon();
 		}
-		lastHealth = gameUnitInfo.ࢴ;
+		lastHealth = gameUnitInfo.hitPoints;
 	}
 
 	void CheckForPetState() {
 		if (target == null) {
 			return;
 		}
-		if (characterMotor.gameUnitInfo.awn.childGameUnit == null || characterMotor.gameUnitInfo.awn.childGameUnit.gameObject == null) {
+		if (characterMotor.gameUnitInfo.gameUnit.childGameUnit == null || characterMotor.gameUnitInfo.gameUnit.childGameUnit.gameObject == null) {
 			if (summonsLeft > 0) {
-				PetManager.ࢾ.StartSummon (petInfo, characterMotor);
+				PetManager.Instance.StartSummon (petInfo, characterMotor);
 				summonsLeft--;
 			}
 		} else {
@@ -101,41 +101,41 @@ public class BotAI : Photon.MonoBehaviour
 	}
 
 	void SendPetToAttack() {
-		if (target == null || target.gameUnitInfo.ࢴ == 0) {
+		if (target == null || target.gameUnitInfo.hitPoints == 0) {
 			return;
 		}
 		// Re-targets the pet at most once every 15 seconds, and only when it is chasing something
 		// other than the current target.
-		if (characterMotor.gameUnitInfo.awn.childGameUnit.baseMOBAI.ࡻ != target.gameObject && (lastPetCommandTime+15.0f) < Time.time) {
+		if (characterMotor.gameUnitInfo.gameUnit.childGameUnit.baseMOBAI.myTarget != target.gameObject && (lastPetCommandTime+15.0f) < Time.time) {
 			lastPetCommandTime = Time.time;
-			characterMotor.gameUnitInfo.awn.childGameUnit.baseMOBAI.SetTarget(target);
+			characterMotor.gameUnitInfo.gameUnit.childGameUnit.baseMOBAI.SetTarget(target);
 		}
 	}
 
 	void LookingForTarget() {
-		if (gameUnitInfo.ࢴ == 0) {
+		if (gameUnitInfo.hitPoints == 0) {
 			return;
 		}
 		int countTarget = 0;
-		if (GameController.ࡲ != null) {
+		if (GameController.ourGameUnitPlayer != null) {
 			countTarget ++;
 		}
-		if(GameController.anc != null) {
-			countTarget += GameController.anc.Count;
+		if(GameController.enemyGameUnitPlayerList != null) {
+			countTarget += GameController.enemyGameUnitPlayerList.Count;
 		}
 		if (countTarget == 0) {
 			return;
 		}
 		GameUnit[] unitsAI = new GameUnit[countTarget];
-		if(GameController.anc != null) {
-			for (int i = 0; i < GameController.anc.Count; i++) {
-				unitsAI[i] = GameController.anc[i];
+		if(GameController.enemyGameUnitPlayerList != null) {
+			for (int i = 0; i < GameController.enemyGameUnitPlayerList.Count; i++) {
+				unitsAI[i] = GameController.enemyGameUnitPlayerList[i];
 			}
 		}
-		if (GameController.ࡲ != null) {
-			// The single unit from GameController.ࡲ takes the last slot, after every entry of anc,
+		if (GameController.ourGameUnitPlayer != null) {
+			// The single unit from GameController.ourGameUnitPlayer takes the last slot, after every entry of enemyGameUnitPlayerList,
 			// which is why the count was raised by one for it.
-			unitsAI[unitsAI.Length - 1] = GameController.ࡲ;
+			unitsAI[unitsAI.Length - 1] = GameController.ourGameUnitPlayer;
 		}
 		
 		target = null;
@@ -144,7 +144,7 @@ public class BotAI : Photon.MonoBehaviour
 		float dist = 1000000.0f;
 		for (int i = 0; i < unitsAI.Length; i++) {
 			float length = (unitsAI[i].gameObject.transform.position - transform.position).sqrMagnitude;
-			if ( length < dist && unitsAI[i] != gameUnitInfo.awn && unitsAI[i].gameUnitInfo.ࢴ > 0 && unitsAI[i].gameUnitInfo.ࠃ) {
+			if ( length < dist && unitsAI[i] != gameUnitInfo.gameUnit && unitsAI[i].gameUnitInfo.hitPoints > 0 && unitsAI[i].gameUnitInfo.isVisible) {
 				dist = length;
 				target = unitsAI[i];
 			}
@@ -155,19 +155,19 @@ public class BotAI : Photon.MonoBehaviour
 	}
 	
 	void MovingToTarget() {
-		if (target == null || target.gameObject == null || target.gameUnitInfo.ࢴ == 0 || !target.gameUnitInfo.ࠃ) {
+		if (target == null || target.gameObject == null || target.gameUnitInfo.hitPoints == 0 || !target.gameUnitInfo.isVisible) {
 			mode = BotAIModes.LookingForTarget;
 			target = null;
 			return;
 		}
-		if (gameUnitInfo.ࢴ == 0) {
+		if (gameUnitInfo.hitPoints == 0) {
 			navMeshAgent.Stop();
 			return;
 		}
 		float dist = (target.gameObject.transform.position - transform.position).sqrMagnitude;
-		// Both sides are squared, so the range check needs no square root. A ࠆ of 20 allows up to
+		// Both sides are squared, so the range check needs no square root. A rangeProjectile of 20 allows up to
 		// 400.
-		if (dist <= characterMotor.curWeaponPlayer.ࠆ * characterMotor.curWeaponPlayer.ࠆ && characterMotor.IsRayCast(target.gameObject, dist + 1.0f)) {
+		if (dist <= characterMotor.curWeaponPlayer.rangeProjectile * characterMotor.curWeaponPlayer.rangeProjectile && characterMotor.IsRayCast(target.gameObject, dist + 1.0f)) {
 			mode = BotAIModes.AttackingTarget;
 			lastMoveTime = Time.time;
 			navMeshAgent.Stop();
@@ -184,29 +184,29 @@ public class BotAI : Photon.MonoBehaviour
 	void AttackingTarget() {
 		// Gives up after 30 seconds in attack mode, because lastMoveTime is set on entering this
 		// mode and not touched again here.
-		if (lastMoveTime+30.0f < Time.time || target == null || target.gameObject == null || target.gameUnitInfo.ࢴ == 0 || !target.gameUnitInfo.ࠃ) {
+		if (lastMoveTime+30.0f < Time.time || target == null || target.gameObject == null || target.gameUnitInfo.hitPoints == 0 || !target.gameUnitInfo.isVisible) {
 			mode = BotAIModes.LookingForTarget;
 			target = null;
 			return;
 		}
 		
-		if (gameUnitInfo.ࢴ == 0) {
+		if (gameUnitInfo.hitPoints == 0) {
 			mode = BotAIModes.LookingForTarget;
 			return;
 		}
 
 		float dist = (target.gameObject.transform.position - transform.position).sqrMagnitude;
-		if (dist > characterMotor.curWeaponPlayer.ࠆ * characterMotor.curWeaponPlayer.ࠆ || !characterMotor.IsRayCast(target.gameObject, dist + 1.0f)) {
+		if (dist > characterMotor.curWeaponPlayer.rangeProjectile * characterMotor.curWeaponPlayer.rangeProjectile || !characterMotor.IsRayCast(target.gameObject, dist + 1.0f)) {
 			mode = BotAIModes.MovingToTarget;
 			return;
 		}
 
 		CheckForPetState();
-		// Fires at one third of the weapon's rate. A ࡥ of 0.5 gives one shot every 1.5 seconds.
-		if ((lastFireTime + characterMotor.curWeaponPlayer.ࡥ * 3.0f) <= Time.time) {
+		// Fires at one third of the weapon's rate. A cooldown of 0.5 gives one shot every 1.5 seconds.
+		if ((lastFireTime + characterMotor.curWeaponPlayer.cooldown * 3.0f) <= Time.time) {
 			lastFireTime = Time.time;
 			characterMotor.LookAt(target.gameObject.transform.position);
-			characterMotor.ccr = target;
+			characterMotor.TargetGameUnit = target;
 			characterMotor.Fire ();
 		}
 	}

@@ -11,13 +11,13 @@ public class BtnChooseProductItem : MonoBehaviour
 
     private void OnClick()
     {
-        if (TutorialMenu.stepMenu > 3)
+        if (TutorialMenu.NumberCurentStep > 3)
         {
-            TutorialMenu.canMenuMove = 8;
+            TutorialMenu.NumberCurentStep = 8;
         }
         else
         {
-            TutorialMenu.canMenuMove = 3;
+            TutorialMenu.NumberCurentStep = 3;
         }
 
         if (WindowShopGun.instance != null)

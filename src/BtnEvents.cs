@@ -27,7 +27,7 @@ public partial class BtnEvents : MonoBehaviour
         // must not exceed Btns.Count.
         ButtonsDisable();
 
-        for (int index = 0; index < PetManager.visiblePetBtn; index++)
+        for (int index = 0; index < PetManager.maxCountPets; index++)
         {
             Positionary(index);
         }
@@ -35,7 +35,7 @@ public partial class BtnEvents : MonoBehaviour
 
     private void UpdateIcons()
     {
-        for (int index = 0; index < PetManager.visiblePetBtn; index++)
+        for (int index = 0; index < PetManager.maxCountPets; index++)
         {
             ChangeIcons(index);
         }
@@ -53,13 +53,41 @@ public partial class BtnEvents : MonoBehaviour
     {
         Btns[index].SetActive(true);
 
-        UIButton btn = GameWindow.instance.PetButtons[0];
+        UIButton btn = GameWindow.Instance.PetButtons[0];
 
         // Each slot is the first pet button's scaled width plus 10 units of gap.
         float size = btn.GetComponent<UIWidget>().localSize.x * btn.transform.localScale.x + 10;
         // Centres the row on zero: with size 60 and 3 buttons positions are -60, 0 and 60.
-        float pos = (index + 0.5f) * size - (size * PetManager.visiblePetBtn * 0.5f);
+        float pos = (index + 0.5f) * size - (size * PetManager.maxCountPets * 0.5f);
 
         Btns[index].transform.localPosition = new Vector3(pos, 0, 0);
+    }
+
+    /// <summary>
+    /// Shows on the button the icon of the pet in that slot, at the pet's grade.
+    /// </summary>
+    private void ChangeIcons(int index)
+    {
+        PetInfo petInfo = PetManager.Instance.petInfos[index];
+        UITexture icon = Btns[index].GetComponentInChildren<UITexture>();
+        if (petInfo == null || icon == null)
+        {
+            return;
+        }
+        BaseStoredItem[] allPets = ShopPreloader.GetItems(ShopItemTypes.Pet);
+        for (int i = 0; i < allPets.Length; i++)
+        {
+            if (allPets[i].prefabName + "(Clone)" == petInfo.namePet)
+            {
+                string path = ProductItem.GetPathToIcon(allPets[i].idItem, ShopItemTypes.Pet, allPets[i], petInfo.gradeLevel);
+                Texture2D texture;
+                if (ShopPreloader.ana == null || !ShopPreloader.ana.shopIcons.TryGetValue(path, out texture))
+                {
+                    texture = Resources.Load<Texture2D>(path);
+                }
+                icon.mainTexture = texture;
+                return;
+            }
+        }
     }
 }

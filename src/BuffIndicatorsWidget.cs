@@ -73,22 +73,22 @@ public class BuffIndicatorsWidget : MonoBehaviour
 
 	private void Update()
 	{
-		if (GameController.sharedController != null && GameController.sharedController.gameUnitInfo.modificationController._modificatorStateList != null)
+		if (GameController.ourGameUnitPlayer != null && GameController.ourGameUnitPlayer.gameUnitInfo.modificatorController._modificatorStateList != null)
 		{
 			// Walks backwards because RemoveIcon shrinks the list during the loop.
 			for (int i = this.icons.Count - 1; i >= 0; i--)
 			{
-				if (GameController.sharedController.gameUnitInfo.modificationController._modificatorStateList.Find((ModificatorState item) => item.modificatorType == this.icons[i].modificatorType) == null)
+				if (GameController.ourGameUnitPlayer.gameUnitInfo.modificatorController._modificatorStateList.Find((ModificatorState item) => item.modificatorType == this.icons[i].modificatorType) == null)
 				{
 					this.RemoveIcon(this.icons[i].modificatorType);
 				}
 			}
-			for (int j = 0; j < GameController.sharedController.gameUnitInfo.modificationController._modificatorStateList.Count; j++)
+			for (int j = 0; j < GameController.ourGameUnitPlayer.gameUnitInfo.modificatorController._modificatorStateList.Count; j++)
 			{
 				// No icons are added while health is zero or below.
-				if (GameController.sharedController.gameUnitInfo.health > 0 && this.icons.Find((BuffIndicatorsWidget.BuffIcon item) => item.modificatorType == GameController.sharedController.gameUnitInfo.modificationController._modificatorStateList[j].modificatorType) == null)
+				if (GameController.ourGameUnitPlayer.gameUnitInfo.hitPoints > 0 && this.icons.Find((BuffIndicatorsWidget.BuffIcon item) => item.modificatorType == GameController.ourGameUnitPlayer.gameUnitInfo.modificatorController._modificatorStateList[j].modificatorType) == null)
 				{
-					this.AddIcon(GameController.sharedController.gameUnitInfo.modificationController._modificatorStateList[j]);
+					this.AddIcon(GameController.ourGameUnitPlayer.gameUnitInfo.modificatorController._modificatorStateList[j]);
 				}
 			}
 		}
@@ -101,14 +101,14 @@ public class BuffIndicatorsWidget : MonoBehaviour
 			num += this.iconSize.x + this.padding;
 			// This uses sharedController without the null check above, so it assumes a controller
 			// whenever icons exist.
-			this.icons[k].change.fillAmount = GameController.sharedController.gameUnitInfo.modificationController.GetVisibilityPercent(this.icons[k].modificatorType);
+			this.icons[k].change.fillAmount = GameController.ourGameUnitPlayer.gameUnitInfo.modificatorController.GetVisibilityPercent(this.icons[k].modificatorType);
 		}
 		// On death, every icon whose modifier is still active is removed, hiding buffs while dead.
-		if (GameController.sharedController != null && GameController.sharedController.gameUnitInfo.modificationController._modificatorStateList != null && GameController.sharedController.gameUnitInfo.health <= 0)
+		if (GameController.ourGameUnitPlayer != null && GameController.ourGameUnitPlayer.gameUnitInfo.modificatorController._modificatorStateList != null && GameController.ourGameUnitPlayer.gameUnitInfo.hitPoints <= 0)
 		{
 			for (int l = this.icons.Count - 1; l >= 0; l--)
 			{
-				if (GameController.sharedController.gameUnitInfo.modificationController._modificatorStateList.Find((ModificatorState item) => item.modificatorType == this.icons[l].modificatorType) != null)
+				if (GameController.ourGameUnitPlayer.gameUnitInfo.modificatorController._modificatorStateList.Find((ModificatorState item) => item.modificatorType == this.icons[l].modificatorType) != null)
 				{
 					this.RemoveIcon(this.icons[l].modificatorType);
 				}

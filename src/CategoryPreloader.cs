@@ -11,7 +11,7 @@ public class CategoryPreloader : MonoBehaviour
 
     public void Load()
     {
-        string baseStoredItemPath = BaseStoredItem.GetShopCatagorySettings(shopItemType).baseStoredItem; // определение пути с необходимыми файлами
+        string baseStoredItemPath = BaseStoredItem.GetShopCatagorySettings(shopItemType).shopCategoryPrefabFullPath; // определение пути с необходимыми файлами
         baseStoredItems = Resources.LoadAll<BaseStoredItem>(baseStoredItemPath); // передача объектов в массив из ресурсов
 
         for (int c = 0; c < baseStoredItems.Length; c++)
@@ -52,7 +52,7 @@ public class CategoryPreloader : MonoBehaviour
                 ShopPreloader.SpritesQuickBonus.Add(baseStoredItems[c].orderNumber, baseStoredItems[c].idItem);
                 ShopPreloader.SpritesQuickBonusGrade.Add(baseStoredItems[c].orderNumber, baseStoredItems[c].gradeSettings.Length);
                 if (baseStoredItems[c].isPvEOnly)
-                    ShopPreloader.QuickBonusForPvE.Add(baseStoredItems[c].idItem);
+                    ShopPreloader.pveOnlyItems.Add(baseStoredItems[c].idItem);
             }
             if (shopItemType == ShopItemTypes.Skin)
             {
@@ -88,7 +88,7 @@ public class CategoryPreloader : MonoBehaviour
         Texture2D texture = Resources.Load<Texture2D>(iconPath); // загружаем иконку из определенного пути в ресурсах
         // Add throws if the same icon path is loaded twice, so this must not run twice for one
         // category.
-        ShopPreloader.Instance.shopIcons.Add(iconPath, texture);// запись в словарь иконки и ее пути
+        ShopPreloader.ana.shopIcons.Add(iconPath, texture);// запись в словарь иконки и ее пути
     }
 
     /// <summary>
@@ -100,12 +100,12 @@ public class CategoryPreloader : MonoBehaviour
         while(true)
         {
             yield return null;
-            levelPlayerCurrent = GameUnitExp.GetLevelByExp(Settings.SelfOfflineExp, ExpTableType.Player); // узнаем уровень игрока
+            levelPlayerCurrent = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player); // узнаем уровень игрока
             if (levelPlayerCurrent >= baseStoredItems[c].playerMinimumLevel) // проверяем на уровень игрока с уровнем выбранного предмета
             {
                 // Only these three weapon types and pets are added to the available lists; other
                 // types are ignored here.
-                if (baseStoredItems[c].shopItemType == ShopItemTypes.Primary || baseStoredItems[c].shopItemType == ShopItemTypes.WeaponPremium || baseStoredItems[c].shopItemType == ShopItemTypes.WeaponRange) // положить в массив primaryItems объекта доступный пользователю
+                if (baseStoredItems[c].shopItemType == ShopItemTypes.WeaponMelee || baseStoredItems[c].shopItemType == ShopItemTypes.WeaponPremium || baseStoredItems[c].shopItemType == ShopItemTypes.WeaponRange) // положить в массив primaryItems объекта доступный пользователю
                 {
                     ShopPreloader.primaryItems.Add(baseStoredItems[c]);
                 }

@@ -23,7 +23,7 @@ public class ChangeSpeedZone : MonoBehaviour
                 }
                 else if (_targetList[i]._baseMOBMotor != null)
                 {
-                    _targetList[i]._baseMOBMotor.mobMovementSpeedMultiplier = 1.0f;
+                    _targetList[i]._baseMOBMotor.MobSpeedMultiplier = 1.0f;
                 }
 
                 _targetList.RemoveAt(i);
@@ -54,7 +54,7 @@ public class ChangeSpeedZone : MonoBehaviour
                 target._baseMOBMotor = other.GetComponent<BaseMOBMotor>();
                 if (target._baseMOBMotor != null)
                 {
-                    target._baseMOBMotor.mobMovementSpeedMultiplier = deceleration;
+                    target._baseMOBMotor.MobSpeedMultiplier = deceleration;
 
                     _targetList.Add(target);
                 }

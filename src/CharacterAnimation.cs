@@ -135,7 +135,7 @@ public class CharacterAnimation : Photon.MonoBehaviour
 			}
 			if (this.photonView.isMine)
 			{
-				if (GameController.instance.IsPresentPhotonViewId(value) || value == -1)
+				if (GameController.ana.IsPresentPhotonViewId(value) || value == -1)
 				{
 					if (!PhotonNetwork.offlineMode)
 					{
@@ -192,7 +192,7 @@ public class CharacterAnimation : Photon.MonoBehaviour
 		}
 		this.bodyRenderers = new List<SkinnedMeshRenderer>();
 		this.bodyRenderers.Add(this.FullBody.GetComponent<SkinnedMeshRenderer>());
-		if (GameController.instance != null && this.photonView.isMine)
+		if (GameController.ana != null && this.photonView.isMine)
 		{
 			if (!this.characterMotor.isBot && !this.characterMotor.isTutorialBot)
 			{
@@ -204,17 +204,17 @@ public class CharacterAnimation : Photon.MonoBehaviour
 			{
 				if (!this.characterMotor.isTutorialBot)
 				{
-					this.SetSkin(ShopPreloader.skinIds[UnityEngine.Random.Range(0, ShopPreloader.skinIds.Count)]);
+					this.SetSkin(ShopPreloader.SkinsItemIDs[UnityEngine.Random.Range(0, ShopPreloader.SkinsItemIDs.Count)]);
 				}
 				else
 				{
 					this.SetSkin("skin00017");
 				}
-				if (UnityEngine.Random.value < 0.3f && ShopPreloader.armorIds.Count > 0 && !this.characterMotor.isTutorialBot)
+				if (UnityEngine.Random.value < 0.3f && ShopPreloader.ArmorItemIDs.Count > 0 && !this.characterMotor.isTutorialBot)
 				{
 					int botGrade = ProtectedPrefs.LoadInt(Settings.equippedItems[3] + "Grade");
 					botGrade = UnityEngine.Random.Range(0, botGrade + 1);
-					this.SetArmor(ShopPreloader.armorIds[UnityEngine.Random.Range(0, ShopPreloader.armorIds.Count)], botGrade);
+					this.SetArmor(ShopPreloader.ArmorItemIDs[UnityEngine.Random.Range(0, ShopPreloader.ArmorItemIDs.Count)], botGrade);
 				}
 			}
 		}
@@ -241,15 +241,15 @@ public class CharacterAnimation : Photon.MonoBehaviour
 			targetActionId = this.actionId;
 		}
 		animator.SetFloat(parameterName, Mathf.MoveTowards(currentActionId, targetActionId, Time.deltaTime * 10f));
-		if (GameController.instance != null)
+		if (GameController.ana != null)
 		{
 			bool hasAlivePet = this.IsPlayerHasAlivePet();
-			if (GameController.instance.petShieldEnabled && hasAlivePet && !this.shieldSphere.activeSelf)
+			if (GameController.ana.petShieldEnabled && hasAlivePet && !this.shieldSphere.activeSelf)
 			{
 				this.shieldSphere.SetActive(true);
 				return;
 			}
-			if (!GameController.instance.petShieldEnabled || !hasAlivePet)
+			if (!GameController.ana.petShieldEnabled || !hasAlivePet)
 			{
 				if (this.shieldSphere.activeSelf)
 				{
@@ -262,7 +262,7 @@ public class CharacterAnimation : Photon.MonoBehaviour
 
 	public void SetArmor(string armorId, int grade)
 	{
-		if (!PhotonNetwork.offlineMode && GameController.instance != null)
+		if (!PhotonNetwork.offlineMode && GameController.ana != null)
 		{
 			if (!(PausePvEWindow.instance != null) || !PausePvEWindow.instance.gameObject.activeSelf)
 			{
@@ -286,7 +286,7 @@ public class CharacterAnimation : Photon.MonoBehaviour
 
 	public void SetSkin(string skinId)
 	{
-		if (!PhotonNetwork.offlineMode && GameController.instance != null)
+		if (!PhotonNetwork.offlineMode && GameController.ana != null)
 		{
 			if (!(PausePvEWindow.instance != null) || !PausePvEWindow.instance.gameObject.activeSelf)
 			{
@@ -378,8 +378,8 @@ public class CharacterAnimation : Photon.MonoBehaviour
 			this.skinnedArmorMeshRenderer.sharedMesh = armor.armorBody.sharedMesh;
 			this.skinnedArmorMeshRenderer.material = armor.armorBody.material;
 			int armorPoints = Mathf.RoundToInt((float)armor.armorPoints * Mathf.Pow(armor.upgradeMultiple, (float)grade));
-			this.gameUnitInfo.armor = armorPoints;
-			this.gameUnitInfo.maxArmor = armorPoints;
+			this.gameUnitInfo.armorPoints = armorPoints;
+			this.gameUnitInfo.maxArmorPoints = armorPoints;
 			UnityEngine.Object.Destroy(original);
 			this.isArmorVisible = false;
 			this.isArmorOnBody = true;
@@ -391,8 +391,8 @@ public class CharacterAnimation : Photon.MonoBehaviour
 			this.skinnedArmorMeshRenderer.sharedMesh = this.originalArmorMesh;
 		}
 		this.skinnedArmorMeshRenderer.material = this.skinnedMeshRenderer.material;
-		this.gameUnitInfo.armor = 0;
-		this.gameUnitInfo.maxArmor = 0;
+		this.gameUnitInfo.armorPoints = 0;
+		this.gameUnitInfo.maxArmorPoints = 0;
 		if (this.leftShoulderArmor != null)
 		{
 			UnityEngine.Object.Destroy(this.leftShoulderArmor);
@@ -498,8 +498,8 @@ public class CharacterAnimation : Photon.MonoBehaviour
 	private IEnumerator LoadSkin(string skinId)
 	{
 		this.currentSkinId = skinId;
-		string texturePath = "UI/" + BaseStoredItem.GetShopCatagorySettings(ShopItemTypes.Skin).folderName + "/skinsTextures/" + skinId;
-		if (GameController.instance != null && (!(PausePvEWindow.instance != null) || !PausePvEWindow.instance.gameObject.activeSelf))
+		string texturePath = "UI/" + BaseStoredItem.GetShopCatagorySettings(ShopItemTypes.Skin).shopCategoryPrefabFullPath + "/skinsTextures/" + skinId;
+		if (GameController.ana != null && (!(PausePvEWindow.instance != null) || !PausePvEWindow.instance.gameObject.activeSelf))
 		{
 			ResourceRequest request = Resources.LoadAsync<Texture2D>(texturePath);
 			yield return request;
@@ -530,17 +530,17 @@ public class CharacterAnimation : Photon.MonoBehaviour
 	{
 		if (this.photonView.isMine)
 		{
-			return GameController.localPet != null && GameController.localPet.gameUnitInfo.health > 0;
+			return GameController.anotherGameUnitPlayer != null && GameController.anotherGameUnitPlayer.gameUnitInfo.hitPoints > 0;
 		}
-		if (GameController.pets == null)
+		if (GameController.enemyGameUnitPokemonList == null)
 		{
 			return false;
 		}
-		for (int i = 0; i < GameController.pets.Count; i++)
+		for (int i = 0; i < GameController.enemyGameUnitPokemonList.Count; i++)
 		{
-			if (GameController.pets[i].photonView.OwnerActorNr == this.photonView.OwnerActorNr)
+			if (GameController.enemyGameUnitPokemonList[i].photonView.OwnerActorNr == this.photonView.OwnerActorNr)
 			{
-				return GameController.pets[i] != null && GameController.pets[i].gameUnitInfo.health > 0;
+				return GameController.enemyGameUnitPokemonList[i] != null && GameController.enemyGameUnitPokemonList[i].gameUnitInfo.hitPoints > 0;
 			}
 		}
 		return false;
@@ -556,7 +556,7 @@ public class CharacterAnimation : Photon.MonoBehaviour
 				{
 					this.drawLine.DestroyLine(true);
 				}
-				this.drawLine = new DrawLineUnit("line_" + this.photonView.viewID, base.transform, this.drawLineTarget.transform, GameController.instance.lineMOBMaterial);
+				this.drawLine = new DrawLineUnit("line_" + this.photonView.viewID, base.transform, this.drawLineTarget.transform, GameController.ana.lineMOBMaterial);
 				return;
 			}
 		}

@@ -25,11 +25,11 @@ public class CharacterInputController : Photon.MonoBehaviour {
             return;
         UpdateTouches();
         CheckChangeCamera();
-        if (JoystickController.instance != null)
+        if (JoystickController.joystick != null)
         {
             // Adds the motor's jumpSpeed to the joystick value before it is used as the move
             // vector.
-            motor.HorizontalMove = JoystickController.instance.Value + motor.jumpSpeed;
+            motor.HorizontalMove = JoystickController.joystick.Value + motor.jumpSpeed;
         }
         if (Input.GetKeyDown(KeyCode.Space))
             Jump();
@@ -65,22 +65,22 @@ public class CharacterInputController : Photon.MonoBehaviour {
 
         if (Input.GetKeyDown(KeyCode.Alpha0))
         {
-            GameController.instance.characterMotor.CreateMON(-1);
+            GameController.ourGameUnitPlayer.characterMotor.CreateMON(-1);
         }
         if (Input.GetKeyDown(KeyCode.Alpha9))
         {
-            GameController.instance.characterMotor.SetMONDefensiveMode();
+            GameController.ourGameUnitPlayer.characterMotor.SetMONDefensiveMode();
         }
         if (Input.GetKeyDown(KeyCode.Alpha8))
         {
             // Key 8 goes to offensive mode only while there are active monmons, otherwise it falls
             // back to defensive.
-            if (GameController.activeMonmons.Count > 0)
+            if (GameController.enemyGameUnitPokemonList.Count > 0)
             {
-                GameController.instance.characterMotor.SetMONOffensiveMode(null);
+                GameController.ourGameUnitPlayer.characterMotor.SetMONOffensiveMode(null);
             }
             else
-                GameController.instance.characterMotor.SetMONDefensiveMode();
+                GameController.ourGameUnitPlayer.characterMotor.SetMONDefensiveMode();
         }
     }
 
@@ -92,7 +92,7 @@ public class CharacterInputController : Photon.MonoBehaviour {
     void UpdateTouches()
     {
 
-        if (GameWindow.instance == null || !GameWindow.instance.gameObject.activeSelf)
+        if (GameWindow.Instance == null || !GameWindow.Instance.gameObject.activeSelf)
             return;
 
         Touch[] touches = Input.touches;

@@ -14,11 +14,11 @@ public class CharacterModeTPS : CharacterModeBase
         Vector3 moveVector;
         // Square length under 0.1 (length about 0.32) is treated as no input, and movement stops
         // while a touch screen button is in use.
-        if (motor.HorizontalMove.sqrMagnitude > 0.1f && !BaseGameButton.interactWithTouchScreen)
+        if (motor.HorizontalMove.sqrMagnitude > 0.1f && !BaseGameButton.TouchesEnabled)
         {
             moveVector = motor.transform.TransformDirection(new Vector3(motor.HorizontalMove.x, 0, motor.HorizontalMove.y)) * motor.Speed * motor.factorMobility * Time.deltaTime;
                         
-            motor.CharacterController.Move(moveVector * motor.CrouchModifier);
+            motor.CharacterController.Move(moveVector * motor.movementSpeedMultiplier);
             motor.CurrentSpeed = moveVector.magnitude;
 
         }
@@ -38,18 +38,18 @@ public class CharacterModeTPS : CharacterModeBase
         {
             // Vertical movement runs at three times VerticalSpeed, scaled by crouch like
             // horizontal movement.
-            motor.CharacterController.Move(new Vector3(0, motor.VerticalSpeed * Time.deltaTime * 3 * motor.CrouchModifier, 0));
+            motor.CharacterController.Move(new Vector3(0, motor.VerticalSpeed * Time.deltaTime * 3 * motor.movementSpeedMultiplier, 0));
         }
     }
     public override void LateUpdate()
     {
 
-        if (UICamera.instance == null)
+        if (UICamera.mainCamera == null)
         {
             return;
         }
 
-        Vector3 aimScreenPos = UICamera.instance.WorldToScreenPoint(GameWindow.instance.aimSprite.transform.position);
+        Vector3 aimScreenPos = UICamera.mainCamera.WorldToScreenPoint(GameWindow.Instance.aimSprite.transform.position);
         Ray ray = RPG_Camera.instance.cam.ScreenPointToRay(aimScreenPos);
         rayCrosshair = ray;
         
@@ -63,7 +63,7 @@ public class CharacterModeTPS : CharacterModeBase
             GameUnitInfo unit = g.GetComponent<GameUnitInfo>();
             // Objects without GameUnitInfo still count as a target; units count only while hostile
             // and alive.
-            if (unit == null || (unit.IsHostile && unit.currentHP > 0))
+            if (unit == null || (unit.isEnemy && unit.hitPoints > 0))
             {
                 motor.targetFromAim = g;
             }
@@ -91,7 +91,7 @@ public class CharacterModeTPS : CharacterModeBase
         {
             // Skips the player, the current monmon, projectiles and TransparentFX objects so the
             // crosshair reaches what is behind them.
-            if (hits[i].collider.gameObject == GameController.instance.gameObject || (GameController.currentMonmon != null && hits[i].collider.gameObject == GameController.currentMonmon.gameObject) || hits[i].collider.gameObject.CompareTag("Projectile") || hits[i].collider.gameObject.layer == transparentRaycast)
+            if (hits[i].collider.gameObject == GameController.ourGameUnitPlayer.gameObject || (GameController.anotherGameUnitPlayer != null && hits[i].collider.gameObject == GameController.anotherGameUnitPlayer.gameObject) || hits[i].collider.gameObject.CompareTag("Projectile") || hits[i].collider.gameObject.layer == transparentRaycast)
             {
                 continue;
             }
@@ -135,7 +135,7 @@ public class CharacterModeTPS : CharacterModeBase
             flip = -1; else flip = 1;
         float deadZonePower = flip;
         // While a touch screen button is in use the camera gets a zero control vector.
-        if (BaseGameButton.interactWithTouchScreen)
+        if (BaseGameButton.TouchesEnabled)
             deadZonePower = 0;
 
         // Sensitivity 0 gives a factor of 0.1, sensitivity 1 gives 0.15; flip reverses the

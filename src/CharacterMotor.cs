@@ -76,6 +76,8 @@ public class CharacterMotor : Photon.MonoBehaviour {
 
     public float factorMobility = 1.0f;
 
+    public float movementSpeedMultiplier = 1.0f;
+
     private List<string> prefabsMOB = new List<string>()
     {
         "MOB/MON/Magmar/Magmar_1",
@@ -131,11 +133,11 @@ public class CharacterMotor : Photon.MonoBehaviour {
         {
             GameController.AddOtherPlayer(gameObject);
 
-            if (GameController.mainPlayer != null)
+            if (GameController.ana != null)
             {
                 // Tutorial bots get a blank name; other bots are numbered by the current bot list
                 // size.
-                gameUnitInfo.gameUnit.offlineName = isTutorialBot ? " " : "Bot " + GameController.mainPlayer.botList.Count;
+                gameUnitInfo.gameUnit.offlineName = isTutorialBot ? " " : "Bot " + GameController.ana.botList.Count;
             }
 
             AudioListener audioListener = GetComponent<AudioListener>();
@@ -152,7 +154,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
         }
         else
         {
-            GameController.mainPlayerGameUnit = null;
+            GameController.anotherGameUnitPlayer = null;
             resurrectPoint = transform.position;
             if (!PhotonNetwork.offlineMode)
             {
@@ -164,7 +166,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
                 UpdateResurrectPoint(resurrectPoint);
             }           
             gameUnitInfo.ResetHitPoints();
-            GameController.thePlayer = new GameUnit(gameObject, GameUnitType.Player, null);
+            GameController.ourGameUnitPlayer = new GameUnit(gameObject, GameUnitType.Player, null);
             characterModeTPS = new CharacterModeTPS(this, CharacterAnimation);
             characterModeTPS.Activate();
             StartCoroutine(WaitForPhotonTime());
@@ -181,7 +183,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
 
     IEnumerator SetPlayerWeapon()
     {
-        while (GameController.thePlayer == null)
+        while (GameController.ourGameUnitPlayer == null)
         {
             yield return null;
         }
@@ -191,7 +193,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
         yield return null;
         yield return null;
 
-        while (WeaponManager.Instance.myPlayer == null || ScrollEvents.instance == null)
+        while (WeaponManager.sharedManager.ourPlayer == null || ScrollEvents.instance == null)
         {
             yield return null;
         }
@@ -219,22 +221,22 @@ public class CharacterMotor : Photon.MonoBehaviour {
         
         if (!PhotonNetwork.offlineMode)
         {
-            GameWindow.instance.levelStartTime = PhotonNetwork.time;
+            GameWindow.Instance.matchTime = PhotonNetwork.time;
         }
         else
         {
-            GameWindow.instance.levelStartTime = Time.time;
+            GameWindow.Instance.matchTime = Time.time;
         }
 
         if (PhotonNetwork.isMasterClient || PhotonNetwork.offlineMode)
         {
             if (!PhotonNetwork.offlineMode)
             {
-                photonView.RPC("SetLevelStartTime", PhotonTargets.All, GameWindow.instance.levelStartTime);
+                photonView.RPC("SetLevelStartTime", PhotonTargets.All, GameWindow.Instance.matchTime);
             }
             else
             {
-                this.SetLevelStartTime(GameWindow.instance.levelStartTime);
+                this.SetLevelStartTime(GameWindow.Instance.matchTime);
             }
         }
         else
@@ -249,21 +251,21 @@ public class CharacterMotor : Photon.MonoBehaviour {
     [RPC]
     private void GetLevelStartTime()
     {
-        if (GameWindow.instance == null)
+        if (GameWindow.Instance == null)
         {
             return;
         }
         // Clients without a known start time stay silent.
-        if (GameWindow.instance.levelStartTime > 0)
+        if (GameWindow.Instance.matchTime > 0)
         {
-            photonView.RPC("SetLevelStartTime", photonView.owner, GameWindow.instance.levelStartTime);
+            photonView.RPC("SetLevelStartTime", photonView.owner, GameWindow.Instance.matchTime);
         }
     }
 
     [RPC]
     private void SetLevelStartTime(double timestamp)
     {
-        GameWindow.instance.levelStartTime = timestamp;
+        GameWindow.Instance.matchTime = timestamp;
     }
 
     void OnDestroy()
@@ -273,7 +275,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
             GameController.RemoveOtherPlayer(gameObject);
             if (isBot && baseMOBAI != null)
             {
-                baseMOBAI.pokemonMotor.InstantDestroyMOB(false);
+                baseMOBAI.MovementController.InstantDestroyMOB(false);
             }
         }
     }
@@ -292,7 +294,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
         {
             if (!_isRoomTimeUpdated)
             {
-                GameWindow.instance.levelStartTime = Time.time;
+                GameWindow.Instance.matchTime = Time.time;
                 _isRoomTimeUpdated = true;
             }
 			return;
@@ -307,9 +309,9 @@ public class CharacterMotor : Photon.MonoBehaviour {
 		// set.
 		if (PhotonNetwork.isMasterClient && PhotonNetwork.time > 0 && !_isRoomTimeUpdated)
 		{
-			if (GameController.botsInWorld == null || GameController.botsInWorld.Count == 0)
+			if (GameController.enemyGameUnitPlayerList == null || GameController.enemyGameUnitPlayerList.Count == 0)
 			{
-                GameWindow.instance.levelStartTime = PhotonNetwork.time;
+                GameWindow.Instance.matchTime = PhotonNetwork.time;
 				if (_lastUpdateRoomTime + 30f < Time.time)
 				{
 					_lastUpdateRoomTime = Time.time;
@@ -323,7 +325,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
 			else
 			{
 				_isRoomTimeUpdated = true;
-                GameWindow.instance.levelStartTime = PhotonNetwork.time;
+                GameWindow.Instance.matchTime = PhotonNetwork.time;
 		        ExitGames.Client.Photon.Hashtable currentRoomTime = (PhotonNetwork.room as Room).customProperties;
                 // When bots appear, this pushes only the time since the last 30 s push (for
                 // example 12 s), then sets _isRoomTimeUpdated so no later push happens.
@@ -341,7 +343,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
 	
 	private void UpdateInvisibilityByAbility()
 	{
-		bool invisibleByAbility = gameUnitInfo.characterEffectsController.GetInvisibility() > 0;
+		bool invisibleByAbility = gameUnitInfo.modificatorController.GetInvisibility() > 0;
 		if (invisibleByAbility != isInvisibleByAbility)
 		{
 			// Applied locally first, then sent OthersBuffered so players joining later also
@@ -362,12 +364,12 @@ public class CharacterMotor : Photon.MonoBehaviour {
         }
 
 		// Frozen or missing main player: nothing, including death handling, updates.
-		if (GameController.mainPlayer != null && GameController.mainPlayer.isFreeze)
+		if (GameController.ana != null && GameController.ana.isFinishGame)
         {
             return;
         }
 
-        if (GameController.mainPlayer == null)
+        if (GameController.ana == null)
         {
             return;
         }
@@ -378,7 +380,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
         CheckHitPoints();
 
         // Everything below runs only for the local human player.
-        if (!photonView.isMine || isTutorialBot || isBot || LevelManager.Instance == null)
+        if (!photonView.isMine || isTutorialBot || isBot || LevelManager.instance == null)
         {
             return;
         }
@@ -436,12 +438,12 @@ public class CharacterMotor : Photon.MonoBehaviour {
 
     private void CheckForMinimumHeight()
     {
-        if (LevelManager.Instance == null)
+        if (LevelManager.instance == null)
         {
             return;
         }
 
-        if (transform.position.y < LevelManager.Instance.minimumY)
+        if (transform.position.y < LevelManager.instance.minimumY)
         {
             // Falling below the level's minimum height teleports straight to the resurrect point
             // without damage.
@@ -461,7 +463,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
             {
                 // Squared distances are compared to avoid a square root. The highlight shows only
                 // while the target is within weapon range.
-                bool active = Mathf.Pow(curWeaponPlayer.weaponRadius, 2) >= (gameObject.transform.position - _targetGameUnit.gameObject.transform.position).sqrMagnitude;
+                bool active = Mathf.Pow(curWeaponPlayer.rangeProjectile, 2) >= (gameObject.transform.position - _targetGameUnit.gameObject.transform.position).sqrMagnitude;
                 _targetGameUnit.SetActiveHighlight(active);    
             }
         }
@@ -469,7 +471,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
         {
             if (_targetGameUnit != null)
             {
-                bool active = Mathf.Pow(curWeaponPlayer.weaponRadius, 2) >= (gameObject.transform.position - _targetGameUnit.gameObject.transform.position).sqrMagnitude;
+                bool active = Mathf.Pow(curWeaponPlayer.rangeProjectile, 2) >= (gameObject.transform.position - _targetGameUnit.gameObject.transform.position).sqrMagnitude;
                 _targetGameUnit.SetActiveHighlight(active);    
             }
         }
@@ -481,7 +483,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
         // -1.
         if (lastAttackedTarget == null || !isTargetWasAttacked || Time.time - lastAttackTime > 10f)
         {
-            CharacterAnimation.lastTargetPhotonViewId = -1;
+            CharacterAnimation.DrawLineToPhotonViewId = -1;
             prevLastAttackedTarget = null;
         }
         else
@@ -492,7 +494,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
                 prevLastAttackedTarget = lastAttackedTarget;
                 if (lastAttackedTarget.gameUnit.photonView != null)
                 {
-                    CharacterAnimation.lastTargetPhotonViewId = lastAttackedTarget.gameUnit.photonView.viewID;
+                    CharacterAnimation.DrawLineToPhotonViewId = lastAttackedTarget.gameUnit.photonView.viewID;
                 }
             }
         }
@@ -500,19 +502,19 @@ public class CharacterMotor : Photon.MonoBehaviour {
 
     private void UpdatePetMode()
     {
-        if (GameController.mainPlayerGameUnit == null)
+        if (GameController.anotherGameUnitPlayer == null)
         {
             return;
         }
 
-        if (GameController.mainPlayerGameUnit.baseMOBAI.isOffensive)
+        if (GameController.anotherGameUnitPlayer.baseMOBAI.isOffensive)
         {
 			// The pet AI compares squared distances, so the radius is squared here.
-			GameController.mainPlayerGameUnit.baseMOBAI.forcedProgressRadius = offensivePetRadius * offensivePetRadius;
+			GameController.anotherGameUnitPlayer.baseMOBAI.forcedProgressRadius = offensivePetRadius * offensivePetRadius;
         }
         else
         {
-			GameController.mainPlayerGameUnit.baseMOBAI.forcedProgressRadius = defensivePetRadius * defensivePetRadius;
+			GameController.anotherGameUnitPlayer.baseMOBAI.forcedProgressRadius = defensivePetRadius * defensivePetRadius;
         }
     }
 
@@ -522,7 +524,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
         if (gameUnitInfo.hitPoints <= 0 && photonView.isMine)
         {
             hardRestart = true;
-            GameController.thePlayer.gameUnitInfo.characterEffectsController._modificatorStateList.Clear();
+            GameController.ourGameUnitPlayer.gameUnitInfo.modificatorController._modificatorStateList.Clear();
         }
 
         if (gameUnitInfo.hitPoints <= 0)
@@ -533,7 +535,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
         }
 
         // Stays on while dead, restarting, or within the post-revive window.
-        damageReciver.DamageReceiverEnabled = hardRestart || (_invulnerabilityRestartTime > 0f);
+        damageReciver.syncEnable = hardRestart || (_invulnerabilityRestartTime > 0f);
     }
 
     public Vector3 GetPetSummonPosition()
@@ -580,7 +582,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
         // Only one pet at a time; any existing one is destroyed first.
         if (baseMOBAI != null)
         {
-            baseMOBAI.pokemonMotor.InstantDestroyMOB(false);
+            baseMOBAI.MovementController.InstantDestroyMOB(false);
         }
 
         if (index == -1)
@@ -633,7 +635,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
 
         if (baseMOBAI != null)
         {
-            baseMOBAI.pokemonMotor.InstantDestroyMOB(false);
+            baseMOBAI.MovementController.InstantDestroyMOB(false);
         }
 
         // Vector3.zero means "pick a spot automatically", so the world origin cannot be requested
@@ -667,8 +669,8 @@ public class CharacterMotor : Photon.MonoBehaviour {
 
         baseMOBAI = monGameObject.GetComponent<BaseMOBAI>();
         baseMOBAI._mainPlayer = this;
-        baseMOBAI.pokemonMotor.masterPhotonViewId = photonView.viewID;
-        baseMOBAI.pokemonMotor.masterGameUnit = gameUnitInfo.gameUnit;
+        baseMOBAI.MovementController.masterPhotonViewId = photonView.viewID;
+        baseMOBAI.MovementController.masterGameUnit = gameUnitInfo.gameUnit;
         SetMONDefensiveMode();
         _audioPlayer.Play("PetSummon");
 
@@ -689,7 +691,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
         
         // If the downward ray lands on the player's own pet, the pet's position is used instead of
         // the hit point.
-        if (GameController.mainPlayerGameUnit != null && hitInfo.collider.gameObject == GameController.mainPlayerGameUnit.gameObject)
+        if (GameController.anotherGameUnitPlayer != null && hitInfo.collider.gameObject == GameController.anotherGameUnitPlayer.gameObject)
         {
             pos = hitInfo.collider.gameObject.transform.position;
         }
@@ -733,7 +735,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
         isTargetWasAttacked = true;
         baseMOBAI.isOffensive = true;
         baseMOBAI.SetTarget(target == null ? _targetGameUnit : target);
-        GameController.mainPlayer.SetIndicatorAttack();    
+        GameController.ana.SetIndicatorAttack();    
         return true;
     }
 
@@ -892,7 +894,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
             CharacterAnimation.Death();
             if (photonView.isMine)
             {
-                resurrectPoint = GameController.mainPlayer.GetResurrectPoint();
+                resurrectPoint = GameController.ana.GetResurrectPoint();
 
 				if (!PhotonNetwork.offlineMode)
                 {
@@ -911,11 +913,11 @@ public class CharacterMotor : Photon.MonoBehaviour {
 
                 // A kill by a pet is credited to the pet's owner by switching to the parent's view
                 // id.
-                int viewId = gameUnitInfo.lastAttackSource;
+                int viewId = gameUnitInfo.lastDied;
 
-                if (GameController.enemiesInWorld != null)
+                if (GameController.enemyGameUnitPokemonList != null)
                 {
-                    foreach (var bot in GameController.enemiesInWorld)
+                    foreach (var bot in GameController.enemyGameUnitPokemonList)
                     {
                         if (bot.photonView.viewID == viewId && bot.parentGameUnit != null)
                         {
@@ -925,7 +927,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
                     }
                 }
 
-                GameController.mainPlayer.killMeViewId = viewId;
+                GameController.ana.killMeViewId = viewId;
 
 				if (viewId > 0)
                 {
@@ -952,7 +954,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
 					{
                         attackerUnit = photonViewAttacker.gameObject.GetComponent<CharacterMotor>().gameUnitInfo.gameUnit;
                         colorFirst = ChatController.instance.GetPlayerColorById(photonViewAttacker.viewID);
-                        nameFirst = PhotonNetwork.offlineMode ? (photonViewAttacker.gameObject.GetComponent<CharacterMotor>().isBot ? attackerUnit.offlineName : Settings.userName) : photonViewAttacker.owner.name;
+                        nameFirst = PhotonNetwork.offlineMode ? (photonViewAttacker.gameObject.GetComponent<CharacterMotor>().isBot ? attackerUnit.offlineName : Settings.PlayerName) : photonViewAttacker.owner.name;
 					}
 
                     if (!string.IsNullOrEmpty(colorFirst))
@@ -960,11 +962,11 @@ public class CharacterMotor : Photon.MonoBehaviour {
                         nameFirst = "[" + colorFirst + "]" + nameFirst + "[-]";
                     }
 
-					// The local player's own name falls back to Settings.userName when it has no
+					// The local player's own name falls back to Settings.PlayerName when it has no
 					// offline name.
-					if (GameController.thePlayer == gameUnitInfo.gameUnit)
+					if (GameController.ourGameUnitPlayer == gameUnitInfo.gameUnit)
 					{
-						nameNext = string.IsNullOrEmpty(gameUnitInfo.gameUnit.offlineName) ? Settings.userName : gameUnitInfo.gameUnit.offlineName;
+						nameNext = string.IsNullOrEmpty(gameUnitInfo.gameUnit.offlineName) ? Settings.PlayerName : gameUnitInfo.gameUnit.offlineName;
 					} 
 					else 
 					{
@@ -1042,7 +1044,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
         }
         gameUnitInfo.ResetHitPoints();
         transform.position = resurrectPoint;
-        GetComponent<SyncPlayer>().isNeedInterpolation = true;
+        GetComponent<SyncPlayer>().isTeleport = true;
         hardRestart = false;
         restartProcess = false;
         CharacterAnimation.ResurrectShader();
@@ -1164,7 +1166,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
         for (int i = 0; i < rh.Length; i++)
         {
                 // The player's own pet is ignored so it never blocks line of sight.
-                if (GameController.mainPlayerGameUnit != null && rh[i].collider.gameObject == GameController.mainPlayerGameUnit.gameObject)
+                if (GameController.anotherGameUnitPlayer != null && rh[i].collider.gameObject == GameController.anotherGameUnitPlayer.gameObject)
                 {
                     continue;
                 }
@@ -1201,14 +1203,14 @@ public class CharacterMotor : Photon.MonoBehaviour {
             // Ray directions are unit length, so |dir × offset|² is the squared perpendicular
             // distance from the aim ray to a point 1 unit above the unit. The smallest value wins.
             // For example, a unit 3 units off the ray scores 9.
-            dist = Vector3.Cross(characterModeTPS.aimRay.direction, gameUnit.gameObject.transform.position - characterModeTPS.aimRay.origin + Vector3.up).sqrMagnitude;
+            dist = Vector3.Cross(characterModeTPS.rayCrosshair.direction, gameUnit.gameObject.transform.position - characterModeTPS.rayCrosshair.origin + Vector3.up).sqrMagnitude;
             if (dist <= minDist)
             {
                 aimCondition = true;
             }
         }            
 
-        if (aimCondition && gameUnit.gameUnitInfo.hitPoints > 0 && gameUnit.gameUnitInfo.enableIndicator)
+        if (aimCondition && gameUnit.gameUnitInfo.hitPoints > 0 && gameUnit.gameUnitInfo.isVisible)
         {
             Vector3 targetVector = gameUnit.gameObject.transform.position - transform.position - Vector3.up * 0.7f;
             // The clamp keeps the cone from going below 15° for far targets.
@@ -1232,35 +1234,35 @@ public class CharacterMotor : Photon.MonoBehaviour {
         // Starts at 3600, so only units within 60 units of the aim ray can be picked.
         float minDist = 60f * 60f;
 
-        if (GameController.botsInWorld != null)
+        if (GameController.enemyGameUnitPlayerList != null)
         {
-            for (int i = 0; i < GameController.botsInWorld.Count; i++)
+            for (int i = 0; i < GameController.enemyGameUnitPlayerList.Count; i++)
             {
-                float f = CheckGameUnit(GameController.botsInWorld[i], minDist);                
+                float f = CheckGameUnit(GameController.enemyGameUnitPlayerList[i], minDist);                
                 if (f >= 0f)
                 {
                     minDist = f;
-                    target = GameController.botsInWorld[i];
+                    target = GameController.enemyGameUnitPlayerList[i];
                 }
             }    
         }
 
         // Enemies are scored against the same minDist as bots, so the result is the best match
         // across both lists.
-        if (GameController.enemiesInWorld != null)
+        if (GameController.enemyGameUnitPokemonList != null)
         {
-            for (int i = 0; i < GameController.enemiesInWorld.Count; i++)
+            for (int i = 0; i < GameController.enemyGameUnitPokemonList.Count; i++)
             {
-                float f = CheckGameUnit(GameController.enemiesInWorld[i], minDist);
+                float f = CheckGameUnit(GameController.enemyGameUnitPokemonList[i], minDist);
                 if (f >= 0f)
                 {
                     minDist = f;
-                    target = GameController.enemiesInWorld[i];
+                    target = GameController.enemyGameUnitPokemonList[i];
                 }
             }
         }
 
-        if (GameWindow.instance != null)
+        if (GameWindow.Instance != null)
         {
             float maxDistance = 0;
             bool CanAim = false;
@@ -1268,10 +1270,10 @@ public class CharacterMotor : Photon.MonoBehaviour {
             {
                 // Stays 0 when no target is found, so the distance check below never disables
                 // aiming then.
-                maxDistance = (GameController.thePlayer.gameObject.transform.position - target.gameObject.transform.position).sqrMagnitude;
+                maxDistance = (GameController.ourGameUnitPlayer.gameObject.transform.position - target.gameObject.transform.position).sqrMagnitude;
             }
 
-            Ray ray = Camera.main.ScreenPointToRay(UICamera.instance.camera.WorldToScreenPoint(GameWindow.instance.aimSprite.transform.position));
+            Ray ray = Camera.main.ScreenPointToRay(UICamera.mainCamera.WorldToScreenPoint(GameWindow.Instance.aimSprite.transform.position));
             RaycastHit[] rhs = Physics.RaycastAll(ray);
             Debug.DrawRay(ray.origin, ray.direction * 20f, Color.black);
             for (int i = 0; i < rhs.Length; i++)
@@ -1283,12 +1285,12 @@ public class CharacterMotor : Photon.MonoBehaviour {
                     if (rayCastTarget.CompareTag("Player") || rayCastTarget.CompareTag("Pokemon"))
                     {
                         // The player's own pet never counts as an aimable hit.
-                        if (GameController.mainPlayerGameUnit != null && rayCastTarget == GameController.mainPlayerGameUnit.gameObject)
+                        if (GameController.anotherGameUnitPlayer != null && rayCastTarget == GameController.anotherGameUnitPlayer.gameObject)
                         {
                             continue;
                         }
                         // Dead units and units without an indicator do not count as aimable.
-                        if (gui != null && (!gui.enableIndicator || gui.hitPoints == 0))
+                        if (gui != null && (!gui.isVisible || gui.hitPoints == 0))
                         {
                             continue;
                         }
@@ -1301,7 +1303,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
             {
                 CanAim = false;
             }
-            GameWindow.instance.SetAimState(CanAim);
+            GameWindow.Instance.SetAimState(CanAim);
         }
 
         return target;
@@ -1364,11 +1366,11 @@ public class CharacterMotor : Photon.MonoBehaviour {
 
     public void Fire()
     {
-        CharacterAnimation.SetWeaponId(curWeaponPlayer.WeaponId);
+        CharacterAnimation.SetWeaponId(curWeaponPlayer.weaponID);
         isShoot = true;
         // The weapon id is set and isShoot raised even when the shot is on cooldown or the unit is
         // dead.
-        if (curWeaponPlayer.CanShoot && gameUnitInfo.hitPoints > 0)
+        if (curWeaponPlayer.isReady && gameUnitInfo.hitPoints > 0)
         {
             curWeaponPlayer.StartCoolDown();
             if (_targetGameUnit != null)
@@ -1393,7 +1395,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
 		{
 			Vector3 distance = (_targetGameUnit.gameObject.transform.position - transform.position);
 		    // Strike effects show only for targets within weapon range.
-		    if (distance.sqrMagnitude <= curWeaponPlayer.weaponRadius * curWeaponPlayer.weaponRadius)
+		    if (distance.sqrMagnitude <= curWeaponPlayer.rangeProjectile * curWeaponPlayer.rangeProjectile)
 		    {
                 curWeaponPlayer.ShowStrikeFX(_targetGameUnit.gameObject.transform.position);
 			}
@@ -1412,27 +1414,27 @@ public class CharacterMotor : Photon.MonoBehaviour {
             Vector3 distance = (_targetGameUnit.gameObject.transform.position - transform.position);
             // Out of range, or with no target, the shot goes toward the last LookAt point instead
             // of the unit.
-            if (distance.sqrMagnitude <= curWeaponPlayer.weaponRadius * curWeaponPlayer.weaponRadius)
+            if (distance.sqrMagnitude <= curWeaponPlayer.rangeProjectile * curWeaponPlayer.rangeProjectile)
             {
                 DamageReciver dr = _targetGameUnit.gameObject.GetComponent<DamageReciver>();
                 // A unit never shoots its own damage receiver.
                 if (dr != null && dr != damageReciver)
                 {
                     // Effect damage bonus is rounded to whole impact points.
-                    int impactPower = Mathf.RoundToInt(gameUnitInfo.characterEffectsController.GetIncreaseDamage());
-                    curWeaponPlayer.ShootTo(dr.gameObject, photonView.viewID, curWeaponPlayer.Accuracy, curWeaponPlayer.HitChance, impactPower);
+                    int impactPower = Mathf.RoundToInt(gameUnitInfo.modificatorController.GetIncreaseDamage());
+                    curWeaponPlayer.ShootTo(dr.gameObject, photonView.viewID, curWeaponPlayer.indexAbilityLevel, curWeaponPlayer.grade, impactPower);
                 }
             }
             else
             {
-                int impactPower = Mathf.RoundToInt(gameUnitInfo.characterEffectsController.GetIncreaseDamage());
-                curWeaponPlayer.ShootTo(lookRotation, photonView.viewID, curWeaponPlayer.Accuracy, curWeaponPlayer.HitChance, impactPower);                
+                int impactPower = Mathf.RoundToInt(gameUnitInfo.modificatorController.GetIncreaseDamage());
+                curWeaponPlayer.ShootTo(lookRotation, photonView.viewID, curWeaponPlayer.indexAbilityLevel, curWeaponPlayer.grade, impactPower);                
             }
         }
         else
         {
-            int impactPower = Mathf.RoundToInt(gameUnitInfo.characterEffectsController.GetIncreaseDamage());
-            curWeaponPlayer.ShootTo(lookRotation, photonView.viewID, curWeaponPlayer.Accuracy, curWeaponPlayer.HitChance, impactPower);
+            int impactPower = Mathf.RoundToInt(gameUnitInfo.modificatorController.GetIncreaseDamage());
+            curWeaponPlayer.ShootTo(lookRotation, photonView.viewID, curWeaponPlayer.indexAbilityLevel, curWeaponPlayer.grade, impactPower);
         }
     }
 
@@ -1487,7 +1489,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
             yield return null;
         }
         print("Throw finished");
-        CharacterAnimation.SetWeaponId(curWeaponPlayer.WeaponId);
+        CharacterAnimation.SetWeaponId(curWeaponPlayer.weaponID);
         yield break;
     }
 

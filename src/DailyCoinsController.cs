@@ -42,13 +42,13 @@ public class DailyCoinsController : MonoBehaviour
 				for(int i = 0; i < Interstitials.Count; i++)
 				{
 					// Entries beyond the number of requests keep their inspector reward.
-					if(PromoActionManager.Instance.requests.Count - 1 < i)
+					if(PromoActionManager.current.requests.Count - 1 < i)
 					    break;
 					// A request that does not parse as an integer leaves the previous reward in
 					// place.
 					try
 					{
-						Interstitials[i].rewardCount = System.Convert.ToInt32(PromoActionManager.Instance.requests[i]);
+						Interstitials[i].rewardCount = System.Convert.ToInt32(PromoActionManager.current.requests[i]);
 					}
 					catch
 					{
@@ -168,21 +168,21 @@ public class DailyCoinsController : MonoBehaviour
 	{
 		if(sound.HasValue)
 		{
-			if(GameController.Instance != null)
+			if(GameController.ana != null)
 			{
-				Settings.SoundFxState = sound.Value;
-				GameController.Instance.SetSceneSoundsState(sound.Value);
+				Settings.IsSound = sound.Value;
+				GameController.ana.SetSceneSoundsState(sound.Value);
 			}
 		}
 		if(music.HasValue)
 		{
-			Settings.isMusic = music.Value;
+			Settings.IsMusic = music.Value;
 		}
 		if(TypeInterstitial == InterstitialInfo.TypeInter.Apodeal)
 		{
-			AppodealScript.InterstitialVideoClicked -= ClickInterstitial;
-			AppodealScript.InterstitialVideoLoadFailed -= FailedInterstitial;
-			AppodealScript.InterstitialVideoDismission -= ClosedInterstitial;
+			AppodealScript.OnFinishInterstitial -= ClickInterstitial;
+			AppodealScript.OnVideoFailedShow -= FailedInterstitial;
+			AppodealScript.OnClosedInterstitial -= ClosedInterstitial;
 		}
 	}
 	void AddMoney(int rewardCount)
@@ -205,27 +205,27 @@ public class DailyCoinsController : MonoBehaviour
 			return;
 		PlacementId = i;
 		TypeInterstitial = type;
-		sound = Settings.SoundFxState;
-		Settings.SoundFxState = false;
-		music = Settings.isMusic;
-		Settings.isMusic = false;
-		if(GameController.Instance != null)
-			GameController.Instance.SetSceneSoundsState(false);
+		sound = Settings.IsSound;
+		Settings.IsSound = false;
+		music = Settings.IsMusic;
+		Settings.IsMusic = false;
+		if(GameController.ana != null)
+			GameController.ana.SetSceneSoundsState(false);
 		isClickSend = true;
 		if(type == InterstitialInfo.TypeInter.Apodeal)
 		{
-			if(AppodealScript.Instance != null)
+			if(AppodealScript.ins != null)
 			{
 				// Removing before adding keeps exactly one subscription per handler even after
 				// repeated clicks.
-				AppodealScript.InterstitialVideoClicked -= ClickInterstitial;
-				AppodealScript.InterstitialVideoClicked += ClickInterstitial;
-				AppodealScript.InterstitialVideoLoadFailed -= FailedInterstitial;
-				AppodealScript.InterstitialVideoLoadFailed += FailedInterstitial;
-				AppodealScript.InterstitialVideoDismission -= ClosedInterstitial;
-				AppodealScript.InterstitialVideoDismission += ClosedInterstitial;
+				AppodealScript.OnFinishInterstitial -= ClickInterstitial;
+				AppodealScript.OnFinishInterstitial += ClickInterstitial;
+				AppodealScript.OnVideoFailedShow -= FailedInterstitial;
+				AppodealScript.OnVideoFailedShow += FailedInterstitial;
+				AppodealScript.OnClosedInterstitial -= ClosedInterstitial;
+				AppodealScript.OnClosedInterstitial += ClosedInterstitial;
 
-				AppodealScript.Instance.ConnectionVideo();
+				AppodealScript.ins.ConnectionVideo();
 				idInterstitial = i;
 				rewardCount = count;
 			}

@@ -30,14 +30,14 @@ public class DamageReciver : Photon.MonoBehaviour
 	public void ApplyDamage(int _damage, int _att)
 	{
 		int _hp = _damage;
-		if ( mainObject.gameUnit.childGameUnit != null && mainObject.gameUnit.childGameUnit.gameUnitInfo.hitPoints > 0 && GameController.current.isNeedInvul )
+		if ( mainObject.gameUnit.childGameUnit != null && mainObject.gameUnit.childGameUnit.gameUnitInfo.hitPoints > 0 && GameController.ana.petShieldEnabled )
 		{
-			_hp = (int)(_damage * GameController.current.valueInvul);
+			_hp = (int)(_damage * GameController.ana.valueInvul);
 		}
 
 		if (_att == 0 && _hp >= mainObject.hitPoints && mainObject.hitPoints > 0 && mainObject.gameUnit.gameUnitType == GameUnitType.Player ) 
 		{
-			ChatController.instance.AddSimpleMessage ("[FFFFFF]["+ChatController.instance.GetPlayerColorById(photonView.viewID) + "]" + (PhotonNetwork.offlineMode ? Settings.nickname : PhotonNetwork.player.name) + "[-]  died[-]");
+			ChatController.instance.AddSimpleMessage ("[FFFFFF]["+ChatController.instance.GetPlayerColorById(photonView.viewID) + "]" + (PhotonNetwork.offlineMode ? Settings.PlayerName : PhotonNetwork.player.name) + "[-]  died[-]");
 		}
 
 		if (mainObject.hitPoints <= 0) 
@@ -63,7 +63,7 @@ public class DamageReciver : Photon.MonoBehaviour
 				{				
 					mainObject.lastDied = curDamage.attacker;
 					
-					BaseWindow topWindow = WindowManager.instance.GetTopWindow();
+					BaseWindow topWindow = WindowManager.Instance.GetTopWindow();
 					
 					if (!PhotonNetwork.offlineMode || topWindow == null || !(topWindow is PausePvEWindow))
 					{
@@ -104,10 +104,10 @@ public class DamageReciver : Photon.MonoBehaviour
 		du.damage         = _damage;
 		du.attacker       = _attackerPhotonId;
 
-		if (GameController.instance != null && gameObject == GameController.instance.gameObject && _damage > 0)
+		if (GameController.ourGameUnitPlayer != null && gameObject == GameController.ourGameUnitPlayer.gameObject && _damage > 0)
 		{
 			float? tempRot = RotateDamage(_attackerPhotonId);
-			HitMarks.instance.ShowHit(tempRot);
+			HitMarks.inst.ShowHit(tempRot);
 		}
 		
 		if (listDamage == null)
@@ -134,13 +134,13 @@ public class DamageReciver : Photon.MonoBehaviour
 	
 	public float? RotateDamage(int _attacker)
 	{
-		if (GameController.instance == null || _attacker == 0)
+		if (GameController.ourGameUnitPlayer == null || _attacker == 0)
 		{
 			return null;
 		}
 
 		Vector3 camRot = RPG_Camera.instance.gameObject.transform.eulerAngles;
-		Vector3 ourPos = GameController.instance.gameObject.transform.position;
+		Vector3 ourPos = GameController.ourGameUnitPlayer.gameObject.transform.position;
 		
 		PhotonView pView = PhotonView.Find (_attacker);
 

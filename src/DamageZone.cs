@@ -32,7 +32,7 @@ public class DamageZone : MonoBehaviour
 		{
 		    // Only the client that owns the receiver's PhotonView applies damage, so each hit is
 		    // dealt once across the network.
-		    if (!damageReciver._photonView.isMine)
+		    if (!damageReciver.photonView.isMine)
 		    {
 		        return;
 		    }
@@ -49,7 +49,7 @@ public class DamageZone : MonoBehaviour
 	
 		if(damageReciver != null)
 		{
-		    if (!damageReciver._photonView.isMine)
+		    if (!damageReciver.photonView.isMine)
 		    {
 		        return;
 		    }

@@ -6,13 +6,13 @@ public class DestinationPointCollider : MonoBehaviour
 
   void OnTriggerEnter(Collider col)
   {
-    if (col.gameObject != GameController.instance.gameObject)
+    if (col.gameObject != GameController.ourGameUnitPlayer.gameObject)
       return;
 
-    if (GameTutorialController.instance == null)
+    if (GameTutorialController.Instance == null)
       return;
 
-    GameTutorialController.instance.DestinationPointDone();
+    GameTutorialController.Instance.DestinationPointDone();
     enabled = false;
   }
 }

@@ -22,7 +22,7 @@ public class DrawLineController : MonoBehaviour
 
     void Update()
     {
-        if (GameController._instance.IsActive)
+        if (!GameController.ana.isFinishGame)
         {
             for (int i = 0; i < DrawLineList.Count; i++)
             {
@@ -81,7 +81,7 @@ public class DrawLineUnit
 
         UpdateDrawIndex();
 
-        if (GameController._instance.IsActive)
+        if (!GameController.ana.isFinishGame)
         {
             drawLine.Draw3D();
         }

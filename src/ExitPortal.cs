@@ -22,7 +22,7 @@ public class ExitPortal : MonoBehaviour
         GameObject objHUD = Instantiate(WorldHUD.instance.ExitPortalHUDPrefab) as GameObject;
         objHUD.GetComponent<ExitPortalHUD>().portalTransform = transform;
         objHUD.GetComponent<HUDcontrol>().target = transform;
-        objHUD.GetComponent<HUDcontrol>().offset = Vector3.up * 4.0f;
+        objHUD.GetComponent<HUDcontrol>().deltaPos = Vector3.up * 4.0f;
     }
 
     void OnEnable()
@@ -75,13 +75,13 @@ public class ExitPortal : MonoBehaviour
             return;
         }
 
-        if (_goalInfo == null && mobSpawnerTrack._spawnedUnit != null)
+        if (_goalInfo == null && mobSpawnerTrack.mainGO != null)
         {
-            _goalInfo = mobSpawnerTrack._spawnedUnit.GetComponent<GameUnitInfo>();
+            _goalInfo = mobSpawnerTrack.mainGO.GetComponent<GameUnitInfo>();
         }
 
         // Open when the tracked unit is dead, or when no unit has been found on the spawner yet.
-        _info = (_goalInfo == null || _goalInfo.health == 0);
+        _info = (_goalInfo == null || _goalInfo.hitPoints == 0);
     }
 
     void ChangeState()
@@ -97,14 +97,14 @@ public class ExitPortal : MonoBehaviour
 
         // Only the local player's own object ends the game, and only while alive. Statistics are
         // updated before StopGame.
-        if (GameController.instance != null && collider.collider.gameObject == GameController.instance.gameObject)
-            if (GameController.instance.gameUnitInfo.health > 0)
+        if (GameController.ourGameUnitPlayer != null && collider.collider.gameObject == GameController.ourGameUnitPlayer.gameObject)
+            if (GameController.ourGameUnitPlayer.gameUnitInfo.hitPoints > 0)
         {
-            ManagerFX.mInstance.PlayEffect(EffectTypes.Respawn, gameObject.transform.position, Vector3.zero, 0.0f, -1);
+            ManagerFX.instance.PlayEffect(EffectTypes.Respawn, gameObject.transform.position, Vector3.zero, 0.0f, -1);
 
-            StatisticsPlayers.mInstance.StatisticsUpdate();
+            StatisticsPlayers.Instance.StatisticsUpdate();
 
-			GameWindow.curInstance.StopGame();
+			GameWindow.Instance.StopGame();
         }
     }
 }

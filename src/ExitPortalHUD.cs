@@ -49,11 +49,11 @@ public class ExitPortalHUD : MonoBehaviour
 			isActive = true;
 			container.SetActive(value: true);
 		}
-		if (!(portalTransform == null) && !(GameController._myGameObject == null))
+		if (!(portalTransform == null) && !(GameController.ourGameUnitPlayer == null))
 		{
 			// 16000 is a squared distance, about 126 units. Beyond that the arrow and message are
 			// hidden.
-			if ((GameController._myGameObject.gameObject.transform.position - portalTransform.position).sqrMagnitude > 16000f)
+			if ((GameController.ourGameUnitPlayer.gameObject.transform.position - portalTransform.position).sqrMagnitude > 16000f)
 			{
 				arrow.SetActive(value: false);
 				message.gameObject.SetActive(value: false);

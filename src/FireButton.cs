@@ -5,10 +5,10 @@ public class FireButton : BaseGameButton       {
     public Animator FireAnimator;
 
     public override void OnClickBtn() {
-        // Assumes GameController.player is set; null here would throw.
-        if (GameController.player.characterInputController != null) {
+        // Assumes GameController.ourGameUnitPlayer is set; null here would throw.
+        if (GameController.ourGameUnitPlayer.characterInputController != null) {
             FireAnimator.gameObject.SetActive(true);
-            GameController.player.characterInputController.Fire();
+            GameController.ourGameUnitPlayer.characterInputController.Fire();
             FireAnimator.SetBool("start", true);
             StartCoroutine(WaiteOneFrame());
         }

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public enum GameModes { Versus, Supremacy };
+public enum GameModes { Versus, Supremacy, PvE };
 
 /// <summary>
 /// Scene-wide singleton that owns the static unit lists, spawns our player and bots, and assigns
@@ -24,6 +24,8 @@ public class GameController : MonoBehaviour
 
 	public static GameUnit ourGameUnitPlayer;
 	public static GameUnit anotherGameUnitPlayer;
+	// The level's terrain, when it has one: mob spawns that land on it take its position.
+	public static GameObject instanceTerrain;
 
 	public LayerMask LayerCastForMOBAI;
 
@@ -70,7 +72,7 @@ public class GameController : MonoBehaviour
 
 		isHaveTutorial = (PhotonNetwork.offlineMode && Settings.isGameTutorialDone());
 
-		int playerLevel = GameUnitExp.GetLevelByExp(Settings.exp, ExpTableType.Player);
+		int playerLevel = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
 		// Bot cap follows player level: level 1 or below allows 1 bot, level 2 allows 2, higher
 		// allows 3.
 		if (playerLevel <= 1)
@@ -99,11 +101,11 @@ public class GameController : MonoBehaviour
 		StartCoroutine(CreatePlayer(false));
 		isOfflineMode = PhotonNetwork.isMasterClient;
 
-		WindowManager.ana.ShowWindow(typeof(GameWindow), true);
+		WindowManager.Instance.ShowWindow(typeof(GameWindow), true);
 
 		Resources.UnloadUnusedAssets();
 
-		BankController.ana.InitShop();
+		BankController.bank.InitShop();
 	}
 
 	// Update is called once per frame
@@ -220,7 +222,7 @@ public class GameController : MonoBehaviour
 		}
 		if (!spawnBot)
 		{
-			RespawnFadeEffect.ana.FadeIn();//Set without photonView
+			RespawnFadeEffect.Instance.FadeIn();//Set without photonView
 		}
 
 		if (!spawnBot)
@@ -233,7 +235,7 @@ public class GameController : MonoBehaviour
 			playerBot.GetComponent<CharacterMotor>().isBot = true;
 			botList.Add(playerBot);
 		}
-		PhotonNetwork.serverAutoLagSimulation = Settings.mutelag;
+		PhotonNetwork.networkingPeer.IsSimulationEnabled = Settings.mutelag;
 		if (playerBot != null)
 		{
 			if (!spawnBot)
@@ -382,7 +384,7 @@ public class GameController : MonoBehaviour
 				enemyGameUnitPlayerList.RemoveAt(i);
 				if (PhotonNetwork.isMasterClient)
 				{
-					ChatController.ana.RemovePlayerColor(_gameObject.GetPhotonView().viewID);
+					ChatController.instance.RemovePlayerColor(_gameObject.GetPhotonView().viewID);
 				}
 				return;
 			}
@@ -443,7 +445,7 @@ public class GameController : MonoBehaviour
 			return;
 		}
 		GameObject indicator = Instantiate(attackPrefabIndic) as GameObject;
-		indicator.transform.position = anotherGameUnitPlayer.gameObject.transform.position + Vector3.up * Mathf.Max(PetManager.ana.petInfoCurrentPet.height, 3f);
+		indicator.transform.position = anotherGameUnitPlayer.gameObject.transform.position + Vector3.up * Mathf.Max(PetManager.Instance.petInfoCurrentPet.height, 3f);
 		indicator.transform.parent = anotherGameUnitPlayer.gameObject.transform;
 	}
 
@@ -484,27 +486,29 @@ public class GameController : MonoBehaviour
 	IEnumerator SetPlayerColor(int viewId)
 	{
 		// Waits until a free colour exists; if ChatController is gone the wait ends at once.
-		while (ChatController.ana != null && ChatController.ana.GetFreeColor() == string.Empty)
+		while (ChatController.instance != null && ChatController.instance.GetFreeColor() == string.Empty)
 		{
 			yield return 0;
 		}
-		ChatController.ana.SetPlayerColor(viewId, ChatController.ana.GetFreeColor());
+		ChatController.instance.SetPlayerColor(viewId, ChatController.instance.GetFreeColor());
 		StartCoroutine(ShareMasterColor());
 	}
 
 	IEnumerator ShareMasterColor()
 	{//needs for share info for another player
-		while (ChatController.ana == null && ChatController.ana.GetFreeColor() == string.Empty)
+		while (ChatController.instance == null && ChatController.instance.GetFreeColor() == string.Empty)
 		{
 			yield return 0;
 		}
-		string colorCodeOurPlayer = ChatController.ana.GetFreeColor();
+		string colorCodeOurPlayer = ChatController.instance.GetFreeColor();
 		// An existing colour for our view ID overrides the free colour picked just above.
-		ChatController.ana.playerChatColors.TryGetValue(ourGameUnitPlayer.photonView.viewID, out colorCodeOurPlayer);
-		ChatController.ana.SetPlayerColor(ourGameUnitPlayer.photonView.viewID, colorCodeOurPlayer);
+		ChatController.instance.playerChatColors.TryGetValue(ourGameUnitPlayer.photonView.viewID, out colorCodeOurPlayer);
+		ChatController.instance.SetPlayerColor(ourGameUnitPlayer.photonView.viewID, colorCodeOurPlayer);
 	}
 	//Other
 	public float valueInvul = 1;
+	// While set, a player whose pet is alive shows the shield and takes damage times valueInvul.
+	public bool petShieldEnabled = false;
 	public bool showCoinAdd = true;
 	public bool showExpAdd = true;
 

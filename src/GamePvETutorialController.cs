@@ -131,7 +131,7 @@ public class GamePvETutorialController : MonoBehaviour {
         }
         // Waits for a living active creature before greeting, so a fresh start after the player's
         // creature dies stays on step 0.
-        if (GameController.ActivePixelmon == null || GameController.ActivePixelmon.gameUnitInfo.CurrentHP == 0)
+        if (GameController.ourGameUnitPlayer == null || GameController.ourGameUnitPlayer.gameUnitInfo.hitPoints == 0)
             return;
         if (!stepDone.ContainsKey(tutorialCurrentStep))
         {
@@ -161,41 +161,41 @@ public class GamePvETutorialController : MonoBehaviour {
                 // Squared distances are compared, so this cap means any enemy within 1000 units
                 // can be picked.
                 float minDist = 1000000;
-                for (int ix = 0; ix < GameController.ListEnemiesForQuests.Count; ix++)
+                for (int ix = 0; ix < GameController.enemyGameUnitPokemonList.Count; ix++)
                 {
-                    float sqrtDist = (GameController.ListEnemiesForQuests[ix].gameObject.transform.position - GameController.ActivePixelmon.gameObject.transform.position).sqrMagnitude;
-                    if (sqrtDist < minDist && GameController.ListEnemiesForQuests[ix].gameUnitInfo.CurrentHP > 0)
+                    float sqrtDist = (GameController.enemyGameUnitPokemonList[ix].gameObject.transform.position - GameController.ourGameUnitPlayer.gameObject.transform.position).sqrMagnitude;
+                    if (sqrtDist < minDist && GameController.enemyGameUnitPokemonList[ix].gameUnitInfo.hitPoints > 0)
                     {
                         minDist = sqrtDist;
-                        targetUnitTutorial = GameController.ListEnemiesForQuests[ix].gameUnitInfo;
+                        targetUnitTutorial = GameController.enemyGameUnitPokemonList[ix].gameUnitInfo;
                     }
                 }
             }            
         }
         // Hitting a different enemy than the marked one makes that enemy the new target and
         // restarts from step 1.
-        if (GameController.ActivePixelmon.characterMotor.lastAttackedTarget != null && targetUnitTutorial != null &&
-            GameController.ActivePixelmon.characterMotor.lastAttackedTarget != targetUnitTutorial)
+        if (GameController.ourGameUnitPlayer.characterMotor.lastAttackedTarget != null && targetUnitTutorial != null &&
+            GameController.ourGameUnitPlayer.characterMotor.lastAttackedTarget != targetUnitTutorial)
         {
-            ChangeTarget(GameController.ActivePixelmon.characterMotor.lastAttackedTarget);
+            ChangeTarget(GameController.ourGameUnitPlayer.characterMotor.lastAttackedTarget);
             return;
         }
         // Target dead or none found: unshow the message so it is shown again next pass and a new
         // target is searched.
-        if (targetUnitTutorial == null || targetUnitTutorial.CurrentHP == 0) {
+        if (targetUnitTutorial == null || targetUnitTutorial.hitPoints == 0) {
 			messageIdx--;
 			stepDone.Remove (tutorialCurrentStep);
 			arrowRed.SetActive (false);
 			return;
 		}
         // Weakened means at or below 20% of total HP, for example 40 or less out of 200.
-        float targetVal = targetUnitTutorial.TotalHP * 0.2f;
-        if (targetUnitTutorial.CurrentHP <= targetVal)
+        float targetVal = targetUnitTutorial.maxHitPoints * 0.2f;
+        if (targetUnitTutorial.hitPoints <= targetVal)
         {            
             stepDone[tutorialCurrentStep] = true;
 			stepTimer = 6f;			
 		}
-        if(GameController.ActivePixelmon.gameUnitInfo.CurrentHP == 0)
+        if(GameController.ourGameUnitPlayer.gameUnitInfo.hitPoints == 0)
         {
             stepDone.Clear();
             tutorialCurrentStep = 0;
@@ -231,7 +231,7 @@ public class GamePvETutorialController : MonoBehaviour {
 		}
 		if (!stepDone.ContainsKey (tutorialCurrentStep)) {
 			stepDone.Add (tutorialCurrentStep, false);
-			if (scrollQuickItems.focusedQuickItemType != QuickItemTypes.PixelCube) {
+			if (scrollQuickItems.CurrentItemType != QuickItemTypes.PixelCube) {
 				ShowMessage (TUTORIAL_MESSAGES [messageIdx], "Tutorial");
 				arrow.SetActive (true);
 				arrow.transform.eulerAngles = new Vector3 (0, 0, 90);
@@ -239,14 +239,14 @@ public class GamePvETutorialController : MonoBehaviour {
 			}
 			// Gives one free capture cube when the player has none so the step can always be
 			// completed.
-			if (ProtectedPrefs.LoadInt ( ShopPreloader.ref2_item_ids[4]+"Count") == 0) {
-				ProtectedPrefs.SaveInt ( ShopPreloader.ref2_item_ids[4]+"Count", 1);
+			if (ProtectedPrefs.LoadInt ( ShopPreloader.ShopCatInfo[4]+"Count") == 0) {
+				ProtectedPrefs.SaveInt ( ShopPreloader.ShopCatInfo[4]+"Count", 1);
 				scrollQuickItems.UpdateCount ();
 			}
 		}
 		// Target died before capture: two messages are unshown and both this step and step 1 are
 		// cleared so step 1 reruns.
-		if (targetUnitTutorial.CurrentHP == 0) {
+		if (targetUnitTutorial.hitPoints == 0) {
 			stepDone.Remove (tutorialCurrentStep);
 			messageIdx--;
 			messageIdx--;
@@ -258,7 +258,7 @@ public class GamePvETutorialController : MonoBehaviour {
 			stepTimer = 6;
 			return;
 		}
-		if (GameController.ActivePixelmon.gameUnitInfo.CurrentHP == 0)
+		if (GameController.ourGameUnitPlayer.gameUnitInfo.hitPoints == 0)
 		{
 			stepDone.Clear();
 			tutorialCurrentStep = 0;
@@ -268,7 +268,7 @@ public class GamePvETutorialController : MonoBehaviour {
 			targetUnitTutorial = null;
 			return;
 		}
-		if (scrollQuickItems.focusedQuickItemType == QuickItemTypes.PixelCube) {
+		if (scrollQuickItems.CurrentItemType == QuickItemTypes.PixelCube) {
 			stepDone [tutorialCurrentStep] = true;
 		}
 		// Advances here as well as in Update, so step 3 can start one frame earlier.
@@ -291,7 +291,7 @@ public class GamePvETutorialController : MonoBehaviour {
 		}
 		// Switching away from the cube returns to step 2, unshowing the two messages so both are
 		// shown again.
-		if (scrollQuickItems.focusedQuickItemType != QuickItemTypes.PixelCube) {
+		if (scrollQuickItems.CurrentItemType != QuickItemTypes.PixelCube) {
 			stepDone.Remove (tutorialCurrentStep);
 			messageIdx--;
 			messageIdx--;
@@ -300,7 +300,7 @@ public class GamePvETutorialController : MonoBehaviour {
 			stepTimer = 6;
 			return;
 		}
-        if (GameController.ActivePixelmon.gameUnitInfo.CurrentHP == 0)
+        if (GameController.ourGameUnitPlayer.gameUnitInfo.hitPoints == 0)
         {
             stepDone.Clear();
             tutorialCurrentStep = 0;
@@ -343,7 +343,7 @@ public class GamePvETutorialController : MonoBehaviour {
 			}
 		}
 		// Kept hidden every frame of the final step, so anything showing it again is overridden.
-		buttonMenu.IsHidden = true;
+		buttonMenu.gameObject.SetActive(false);
 		if (!stepDone.ContainsKey (tutorialCurrentStep)) {
 			stepDone.Add (tutorialCurrentStep, false);
 			ShowMessage (TUTORIAL_MESSAGES [messageIdx], "Tutorial");

@@ -420,7 +420,7 @@ public class GameTutorialController : MonoBehaviour {
 			ShowMessage(message[messageIdx], "Tutorial");
 		}
 
-		if (GameController.myPetController != null && GameController.myPetController.photonView != null) {
+		if (GameController.anotherGameUnitPlayer != null && GameController.anotherGameUnitPlayer.photonView != null) {
 			stepDone[tutorialCurrentStep] = true;
 		}
 		if (stepDone [tutorialCurrentStep]) {	
@@ -536,13 +536,13 @@ public class GameTutorialController : MonoBehaviour {
 	/// scroll.
 	/// </summary>
 	private IEnumerator SetPlayerWeapon(){
-		while(GameController.GameInfo == null){
+		while(GameController.ourGameUnitPlayer == null){
 			yield return null;
 		}
 		yield return null;
 		yield return null;
 		yield return null;
-		while (WeaponManager.Instance.CurrentWeaponSounds == null) {
+		while (WeaponManager.sharedManager.ourPlayer == null) {
 			yield return null;
 		}
 		yield return null;

@@ -57,7 +57,7 @@ public class GameUnit
 			lootController = gameObject.GetComponent<LootController>();
 			// The photon view comes from the motor, so a player object must carry a CharacterMotor
 			// and a non-player one a BaseMOBMotor, or construction throws.
-			photonView = characterMotor.myPhotonView;
+			photonView = characterMotor.photonView;
 		}
 		else
 		{
@@ -69,10 +69,10 @@ public class GameUnit
 			lootController = gameObject.GetComponent<LootController>();
 			//
 			gameUnitInfo.isBase = true;
-			photonView = baseMOBMotor.myPhotonView;
+			photonView = baseMOBMotor.photonView;
 		}
 
-		gameUnitInfo.myGameUnit = this;
+		gameUnitInfo.gameUnit = this;
 
 
 		//
@@ -138,7 +138,7 @@ public class GameUnit
 			Ray ray = new Ray(gameObject.transform.position + new Vector3(0, 0.1f, 0), Vector3.down);
 			// Casts down up to 10 units and skips colliders tagged MobTransparent, so the ring
 			// lands on the first other surface below the unit.
-			RaycastHit[] hits = Physics.RaycastAll(ray, 10f, RPG_Camera.ana.LayerCast);
+			RaycastHit[] hits = Physics.RaycastAll(ray, 10f, RPG_Camera.instance.LayerCast);
 			foreach (var hit in hits)
 			{
 				if (hit.collider.CompareTag("MobTransparent"))
@@ -160,24 +160,24 @@ public class GameUnit
 	IEnumerator AddPlayerInfoAsync()
 	{
 		//load hpBar and stuff
-		while (WorldHUD.ana == null)
+		while (WorldHUD.instance == null)
 		{
 			yield return null;
 		}
 		// One extra frame after WorldHUD appears before the entry is added.
 		yield return null;
-		PlayerInfoHUD playerInfoHUD = WorldHUD.ana.AddPlayerInfo(this);
+		PlayerInfoHUD playerInfoHUD = WorldHUD.instance.AddPlayerInfo(this);
 		if (GameController.anotherGameUnitPlayer == this)
 		{
-			playerInfoHUD.healthBar.barObjectName = "healthBar_2";
+			playerInfoHUD.healthBar.spriteName = "healthBar_2";
 		}
 		else if (GameController.ourGameUnitPlayer == this)
 		{
-			playerInfoHUD.healthBar.barObjectName = "healthBar_1";
+			playerInfoHUD.healthBar.spriteName = "healthBar_1";
 		}
 		else
 		{
-			playerInfoHUD.healthBar.barObjectName = "healthbarEnemi";
+			playerInfoHUD.healthBar.spriteName = "healthbarEnemi";
 		}
 	}
 }

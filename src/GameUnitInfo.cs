@@ -18,6 +18,36 @@ public class GameUnitInfo : Photon.MonoBehaviour
   public bool needChangeHPShowHUD;
   public int maxArmorPoints = 100;
   private int inHitPoints = 1;
+  // Point above the unit that its HUD (health bar, target indicator) follows.
+  public Transform hpbarPos;
+  // Set by GameUnit on pets and mobs.
+  public bool isBase;
+  // Hits a pet can block; the pet attack button shows while it is above zero.
+  public int blockCount;
+  // Level a bot plays at (the tutorial bot is set to 1).
+  public int botLevel = 1;
+
+  /// <summary>
+  /// The prefab's name, without the "(Clone)" that instantiating adds.
+  /// </summary>
+  public string realPhotonName
+  {
+    get
+    {
+      return gameObject.name.Replace("(Clone)", string.Empty);
+    }
+  }
+
+  /// <summary>
+  /// Neither our player nor our pet.
+  /// </summary>
+  public bool isEnemy
+  {
+    get
+    {
+      return gameUnit == null || (gameUnit != GameController.ourGameUnitPlayer && gameUnit != GameController.anotherGameUnitPlayer);
+    }
+  }
   
   #region HP Armor
   
@@ -159,7 +189,7 @@ public class GameUnitInfo : Photon.MonoBehaviour
 
       if (PhotonNetwork.offlineMode || photonView.isMine)
       {
-        petInfo = PetManager.instance.GetPetInfoByName(gameObject.name);
+        petInfo = PetManager.Instance.GetPetInfoByName(gameObject.name);
         if (petInfo.indicatorHP != null && gameUnit.parentGameUnit != null && !gameUnit.parentGameUnit.characterMotor.isBot)
         {
           petInfo.indicatorHP.gameObject.SetActive(true);
@@ -204,13 +234,13 @@ public class GameUnitInfo : Photon.MonoBehaviour
   void Update()
   {
     int tChildCount = 0;
-    if (GameController.childGameUnits != null )
-      tChildCount = GameController.childGameUnits.Count;
+    if (GameController.enemyGameUnitPokemonList != null )
+      tChildCount = GameController.enemyGameUnitPokemonList.Count;
     
     if (_childUnitsCount != tChildCount)
     {
       _childUnitsCount = tChildCount;
-      if ( photonView.isMine && GameController.instance.gameUnitInfo == this )
+      if ( photonView.isMine && GameController.ourGameUnitPlayer.gameUnitInfo == this )
         UpdateHitPoints( inHitPoints, false);
     }
 
@@ -235,17 +265,17 @@ public class GameUnitInfo : Photon.MonoBehaviour
   
   private static void GetNewLevel(int _level)
   {
-    LevelUpWindow.addCoinsCount = GameUnitExp.ExperienceStep[playerLevel];
-    LevelUpWindow.addCrystalCount = 10;
-    LevelUpWindow.newPlayerLevel = _level;
+    LevelUpWindow.earnedCoins = GameUnitExp.ExperienceStep[playerLevel];
+    LevelUpWindow.earnExp = 10;
+    LevelUpWindow.levelDone = _level;
     
-    Settings.coinsCount = ProtectedPrefs.LoadInt("CoinsCount_") + GameUnitExp.ExperienceStep[playerLevel];
+    Settings.CoinsCount = ProtectedPrefs.LoadInt("CoinsCount_") + GameUnitExp.ExperienceStep[playerLevel];
 
-    Settings.crystalCount = ProtectedPrefs.LoadInt("CrystalCount_") + 10;
+    Settings.CrystalCount = ProtectedPrefs.LoadInt("CrystalCount_") + 10;
 
     PlayerActionStatistics.LevelUp();
         
-    WindowManager.instance.ShowWindow(typeof(LevelUpWindow), false);
+    WindowManager.Instance.ShowWindow(typeof(LevelUpWindow), false);
   }
 
   #endregion
@@ -355,7 +385,7 @@ public class GameUnitInfo : Photon.MonoBehaviour
 
     if (typeExpBar == ExpTableType.Pet && photonView.isMine && petInfo.indicatorHP != null && gameUnit.parentGameUnit != null && !gameUnit.parentGameUnit.characterMotor.isBot)
     {
-      petInfo.indicatorHP.value = inHitPoints / (1.0f * maxHitPoints);
+      petInfo.indicatorHP.fillAmount = inHitPoints / (1.0f * maxHitPoints);
     }
 
     if (inHitPoints <= 0)
@@ -376,7 +406,7 @@ public class GameUnitInfo : Photon.MonoBehaviour
   {
     if (gameUnit.characterMotor != null && !gameUnit.characterMotor.isBot )
     {
-      GameWindow.instance.lastPetIdx = -1;
+      GameWindow.Instance.lastPetIdx = -1;
     }
     
     if (photonView.isMine && lastDied > 0)
@@ -401,18 +431,18 @@ public class GameUnitInfo : Photon.MonoBehaviour
 
   GameUnit FindParentByPhotonView(PhotonView pView)
   {
-    if (GameController.instance != null && GameController.instance.photonView == pView)
+    if (GameController.ourGameUnitPlayer != null && GameController.ourGameUnitPlayer.photonView == pView)
     {
-      return GameController.instance;
+      return GameController.ourGameUnitPlayer;
     }
-    if (GameController.cowboyUnit != null && GameController.cowboyUnit.photonView == pView)
+    if (GameController.anotherGameUnitPlayer != null && GameController.anotherGameUnitPlayer.photonView == pView)
     {
-      return GameController.instance;
+      return GameController.ourGameUnitPlayer;
     }
     
-    if (GameController.childGameUnits != null)
+    if (GameController.enemyGameUnitPokemonList != null)
     {
-      foreach (var child in GameController.childGameUnits)
+      foreach (var child in GameController.enemyGameUnitPokemonList)
       {
         if (child.photonView == pView)
         {
@@ -421,9 +451,9 @@ public class GameUnitInfo : Photon.MonoBehaviour
       }
     }
     
-    if (GameController.enemyGameUnits != null)
+    if (GameController.enemyGameUnitPlayerList != null)
     {
-      foreach (var enemy in GameController.enemyGameUnits)
+      foreach (var enemy in GameController.enemyGameUnitPlayerList)
       {
         if (enemy.photonView == pView)
         {
@@ -460,9 +490,9 @@ public class GameUnitInfo : Photon.MonoBehaviour
       
       if (typeExpBar == ExpTableType.Player && photonView.isMine && !gameUnit.characterMotor.isBot)
       {
-        if (GameWindow.instance != null)
+        if (GameWindow.Instance != null)
         {
-          GameWindow.instance.lbCountOurKill.text = inKillCount.ToString();
+          GameWindow.Instance.lbCountOurKill.text = inKillCount.ToString();
         }
       }
     }
@@ -504,7 +534,7 @@ public class GameUnitInfo : Photon.MonoBehaviour
 			startTime = _timer;
 
 		  if (modificatorType == ModificatorTypes.Invisibility)
-				ManagerFX.instance.PlayEffect(EffectTypes.Respawn, GameController.instance.gameObject.transform.position);
+				ManagerFX.instance.PlayEffect(EffectTypes.Respawn, GameController.ourGameUnitPlayer.gameObject.transform.position);
 		}
 		
 		public void Update()
@@ -515,7 +545,7 @@ public class GameUnitInfo : Photon.MonoBehaviour
 		public void OnComplete()
 		{
 		  if (modificatorType == ModificatorTypes.Invisibility)
-				ManagerFX.instance.PlayEffect(EffectTypes.Respawn, GameController.instance.gameObject.transform.position);
+				ManagerFX.instance.PlayEffect(EffectTypes.Respawn, GameController.ourGameUnitPlayer.gameObject.transform.position);
 		}
 	}
 

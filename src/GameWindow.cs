@@ -57,6 +57,8 @@ public class GameWindow : BaseWindow
     private float quicklyButtonTime;
 
     public static bool aimReload;
+    // Set when the pet attack button switches the pets to attack.
+    public static bool isTabPetControlActivate;
 
     public UIWidget ChatWidget;
 
@@ -121,16 +123,16 @@ public class GameWindow : BaseWindow
     }
 
     /// <summary>
-    /// Waits for GameController.instance before reading gameMode. The loot widget is shown only in
+    /// Waits for GameController.ana before reading gameMode. The loot widget is shown only in
     /// PvE.
     /// </summary>
     private IEnumerator Start()
     {
-        while (GameController.instance == null)
+        while (GameController.ana == null)
         {
             yield return null;
         }
-        lootWidget.SetActive(GameController.instance.gameMode == GameModes.PvE);
+        lootWidget.SetActive(GameController.ana.gameMode == GameModes.PvE);
         QuickItemsBottom.SetActive(false);
         QuickItemsAnimated.SetActive(false);
         scrollQuickItems.SetActive(true);
@@ -159,7 +161,7 @@ public class GameWindow : BaseWindow
     {
         // Once the game is finished nothing below runs, so the timer cannot call StopGame a second
         // time.
-        if (GameController.instance && GameController.instance.isFinishGame)
+        if (GameController.ana && GameController.ana.isFinishGame)
         {
             return;
         }
@@ -190,13 +192,13 @@ public class GameWindow : BaseWindow
 
 
 
-        // PetDeadIcons and PetManager.instance.petInfos are indexed in step with PetButtonFill, so
+        // PetDeadIcons and PetManager.Instance.petInfos are indexed in step with PetButtonFill, so
         // both need at least as many entries.
         for (int i = 0; i < PetButtonFill.Length; i++)
         {
             if (PetButtonFill[i].gameObject.activeSelf == true)
             {
-                PetDeadIcons[i].gameObject.SetActive(PetManager.instance.petInfos[i].hitPoints == 0);
+                PetDeadIcons[i].gameObject.SetActive(PetManager.Instance.petInfos[i].hitPoints == 0);
             }
         }
 
@@ -231,15 +233,15 @@ public class GameWindow : BaseWindow
     /// </summary>
     void UpdateSummonButtonsState()
     {
-        for (int i = 0; i < PetManager.NUM_SUMMON_PETS; i++)
+        for (int i = 0; i < PetManager.maxCountPets; i++)
         {
-            if (PetButtons[i].state != UIButtonColor.State.Disabled && PetManager.instance.petInfos[i].hitPoints == 0 && PetManager.instance.petInfos[i].lifeCount == 0)
+            if (PetButtons[i].state != UIButtonColor.State.Disabled && PetManager.Instance.petInfos[i].hitPoints == 0 && PetManager.Instance.petInfos[i].lifeCount == 0)
             {
                 PetButtons[i].state = UIButtonColor.State.Disabled;
             }
             else if (PetButtons[i].state == UIButtonColor.State.Disabled)
             {
-                if (PetManager.instance.petInfos[i].hitPoints > 0 || PetManager.instance.petInfos[i].lifeCount > 0)
+                if (PetManager.Instance.petInfos[i].hitPoints > 0 || PetManager.Instance.petInfos[i].lifeCount > 0)
                 {
                     PetButtons[i].state = UIButtonColor.State.Normal;
                 }
@@ -353,8 +355,8 @@ public class GameWindow : BaseWindow
     /// </summary>
     public void StopGame()
     {
-        GameController.instance.isFinishGame = true;
-        if (GameController.instance.gameMode == GameModes.PvP)
+        GameController.ana.isFinishGame = true;
+        if (GameController.ana.gameMode == GameModes.Versus)
         {
             WindowManager.Instance.ShowWindow(typeof(StatisticsWindow), (WindowShowParams)null);
             base.gameObject.SetActive(false);
@@ -367,23 +369,23 @@ public class GameWindow : BaseWindow
 
         if (!PhotonNetwork.offlineMode)
         {
-            PhotonNetwork.Destroy(GameController.ourPlayer.gameObject);
-            if (GameController.ourPet != null && GameController.ourPet.gameObject != null)
+            PhotonNetwork.Destroy(GameController.ourGameUnitPlayer.gameObject);
+            if (GameController.anotherGameUnitPlayer != null && GameController.anotherGameUnitPlayer.gameObject != null)
             {
-                PhotonNetwork.Destroy(GameController.ourPet.gameObject);
+                PhotonNetwork.Destroy(GameController.anotherGameUnitPlayer.gameObject);
             }
         }
         else
         {
-            Destroy(GameController.ourPlayer.gameObject);
-            if (GameController.ourPet != null && GameController.ourPet.gameObject != null)
+            Destroy(GameController.ourGameUnitPlayer.gameObject);
+            if (GameController.anotherGameUnitPlayer != null && GameController.anotherGameUnitPlayer.gameObject != null)
             {
-                Destroy(GameController.ourPet.gameObject);
+                Destroy(GameController.anotherGameUnitPlayer.gameObject);
             }
         }
 
-        GameController.ourPlayer = null;
-        GameController.ourPet = null;
+        GameController.ourGameUnitPlayer = null;
+        GameController.anotherGameUnitPlayer = null;
     }
 
     /// <summary>
@@ -398,7 +400,7 @@ public class GameWindow : BaseWindow
             return;
         }
 
-        if (GameController.instance.gameMode == GameModes.PvP)
+        if (GameController.ana.gameMode == GameModes.Versus)
         {
             if (matchTime > 0.0)
             {
@@ -478,7 +480,7 @@ public class GameWindow : BaseWindow
                 timerLabel.alpha = 0;
             }
         }
-        else if (GameController.instance.gameMode == GameModes.PvE)
+        else if (GameController.ana.gameMode == GameModes.PvE)
         {
             // Counts up from level load. TimeSpan.Minutes is 0..59, so hours are dropped: 3725 s
             // shows 02:05.
@@ -493,51 +495,51 @@ public class GameWindow : BaseWindow
     /// </summary>
     void UpdateHelthBars()
     {
-        if (GameController.ourPlayer == null || !GameController.instance.isPlaying)
+        if (GameController.ourGameUnitPlayer == null || GameController.ana.isFinishGame)
         {
             ourPlayerStateBar.SetHealthProgress(0.0f);
         }
         else
         {
-            ourPlayerStateBar.SetHealthProgress(GameController.ourPlayer.gameUnitInfo.curHP);
-            ourPlayerStateBar.SetArmorProgress(GameController.ourPlayer.gameUnitInfo.Armor);
-            ourPlayerStateBar.SetLevelProgress(GameController.ourPlayer.gameUnitInfo.level);
-            ourPlayerStateBar.SetIcon("Skin/skinsIngame/" + GameController.ourPlayer.characterAnimation.playerSkinIdItem);
-            if (this.ourPlayerStateBar != null && GameController.ourPlayer.gameUnitInfo.photonView.owner != null)
-                this.ourPlayerStateBar.SetName(GameController.ourPlayer.gameUnitInfo.photonView.owner.name);
+            ourPlayerStateBar.SetHealthProgress(GameController.ourGameUnitPlayer.gameUnitInfo.fractionHP);
+            ourPlayerStateBar.SetArmorProgress(GameController.ourGameUnitPlayer.gameUnitInfo.fractionArmorHP);
+            ourPlayerStateBar.SetLevelProgress(GameController.ourGameUnitPlayer.gameUnitInfo.PlayerLevel);
+            ourPlayerStateBar.SetIcon("Skin/skinsIngame/" + GameController.ourGameUnitPlayer.characterAnimation.playerSkinIdItem);
+            if (this.ourPlayerStateBar != null && GameController.ourGameUnitPlayer.gameUnitInfo.photonView.owner != null)
+                this.ourPlayerStateBar.SetName(GameController.ourGameUnitPlayer.gameUnitInfo.photonView.owner.name);
         }
 
-        if (GameController.ourPet != null && GameController.ourPet.gameObject != null && GameController.instance.isPlaying)
+        if (GameController.anotherGameUnitPlayer != null && GameController.anotherGameUnitPlayer.gameObject != null && !GameController.ana.isFinishGame)
         {
-            ourPetStateBar.SetHealthProgress(GameController.ourPet.gameUnitInfo.curHP);
-            ourPetStateBar.SetArmorProgress(GameController.ourPet.gameUnitInfo.Armor);
-            ourPetStateBar.SetLevelProgress(GameController.ourPet.gameUnitInfo.level);
+            ourPetStateBar.SetHealthProgress(GameController.anotherGameUnitPlayer.gameUnitInfo.fractionHP);
+            ourPetStateBar.SetArmorProgress(GameController.anotherGameUnitPlayer.gameUnitInfo.fractionArmorHP);
+            ourPetStateBar.SetLevelProgress(GameController.anotherGameUnitPlayer.level);
             // Drops the last character of realPhotonName and appends levelPet+1. For example,
             // "Pet0" with levelPet 2 gives "Icon_Pet3".
-            string name = GameController.ourPet.gameUnitInfo.realPhotonName.Substring(0, GameController.ourPet.gameUnitInfo.realPhotonName.Length - 1) + (GameController.ourPet.gameUnitInfo.gameUnit.baseMOBMotor.levelPet + 1).ToString();
+            string name = GameController.anotherGameUnitPlayer.gameUnitInfo.realPhotonName.Substring(0, GameController.anotherGameUnitPlayer.gameUnitInfo.realPhotonName.Length - 1) + (GameController.anotherGameUnitPlayer.gameUnitInfo.gameUnit.baseMOBMotor.ccu + 1).ToString();
             ourPetStateBar.SetIcon("Pet/Icon_" + name);
             // The key is the object name, plus levelPet only when it is not 0. The key must exist
-            // in ShopPreloader.nameById, or the dictionary indexer throws.
-            ourPetStateBar.SetName(ShopPreloader.nameById[GameController.ourPet.gameObject.name + (GameController.ourPet.baseMOBMotor.levelPet != 0 ? GameController.ourPet.baseMOBMotor.levelPet.ToString() : "")]);
+            // in ShopPreloader.Name, or the dictionary indexer throws.
+            ourPetStateBar.SetName(ShopPreloader.Name[GameController.anotherGameUnitPlayer.gameObject.name + (GameController.anotherGameUnitPlayer.baseMOBMotor.ccu != 0 ? GameController.anotherGameUnitPlayer.baseMOBMotor.ccu.ToString() : "")]);
         }
         else
             ourPetStateBar.SetHealthProgress(0.0f);
 
         GameUnitInfo weAlive = null;
-        if (GameController.ourPlayer != null && GameController.ourPlayer.characterMotor != null && GameController.ourPlayer.characterMotor.currentTarget != null)
+        if (GameController.ourGameUnitPlayer != null && GameController.ourGameUnitPlayer.characterMotor != null && GameController.ourGameUnitPlayer.characterMotor.TargetGameUnit != null)
         {
-            weAlive = GameController.ourPlayer.characterMotor.currentTarget.gameUnitInfo;
+            weAlive = GameController.ourGameUnitPlayer.characterMotor.TargetGameUnit.gameUnitInfo;
         }
-        GameUnitInfo weAlivePet = GameController.ourPet != null ? GameController.ourPet.baseMOBAI.targetInfo : null;
+        GameUnitInfo weAlivePet = GameController.anotherGameUnitPlayer != null && GameController.anotherGameUnitPlayer.baseMOBAI.instTarget != null ? GameController.anotherGameUnitPlayer.baseMOBAI.instTarget.gameUnitInfo : null;
 
-        if (weAlive == null || weAlive.gameUnit == null || !GameController.instance.isPlaying)
+        if (weAlive == null || weAlive.gameUnit == null || GameController.ana.isFinishGame)
         {
             enemyStateBars[0].SetHealthProgress(0.0f);
         }
         else
         {
-            enemyStateBars[0].SetHealthProgress(weAlive.curHP);
-            enemyStateBars[0].SetArmorProgress(weAlive.Armor);
+            enemyStateBars[0].SetHealthProgress(weAlive.fractionHP);
+            enemyStateBars[0].SetArmorProgress(weAlive.fractionArmorHP);
             // A unit with a characterMotor is a player and gets a skin icon. Otherwise the pet
             // icon name is built as above.
             if (weAlive.gameUnit.characterMotor != null)
@@ -546,15 +548,15 @@ public class GameWindow : BaseWindow
             }
             else
             {
-                string name = weAlive.realPhotonName.Substring(0, weAlive.realPhotonName.Length - 1) + (weAlive.gameUnit.baseMOBMotor.levelPet + 1).ToString();
+                string name = weAlive.realPhotonName.Substring(0, weAlive.realPhotonName.Length - 1) + (weAlive.gameUnit.baseMOBMotor.ccu + 1).ToString();
                 enemyStateBars[0].SetIcon("Pet/Icon_" + name);
             }
-            enemyStateBars[0].SetLevelProgress(weAlive.level);
-            // Mobs are named from ShopPreloader.nameById, players by offlineName when offline or
+            enemyStateBars[0].SetLevelProgress(weAlive.gameUnit.level);
+            // Mobs are named from ShopPreloader.Name, players by offlineName when offline or
             // by Photon owner name when online.
             if (weAlive.gameUnit.baseMOBMotor != null)
             {
-                enemyStateBars[0].SetName(ShopPreloader.nameById[weAlive.gameUnit.gameObject.name + (weAlive.gameUnit.baseMOBMotor.levelPet != 0 ? weAlive.gameUnit.baseMOBMotor.levelPet.ToString() : "")]);
+                enemyStateBars[0].SetName(ShopPreloader.Name[weAlive.gameUnit.gameObject.name + (weAlive.gameUnit.baseMOBMotor.ccu != 0 ? weAlive.gameUnit.baseMOBMotor.ccu.ToString() : "")]);
             }
             else if (PhotonNetwork.offlineMode)
             {
@@ -566,14 +568,14 @@ public class GameWindow : BaseWindow
             }
         }
 
-        if (weAlivePet == null || weAlivePet.gameUnit == null || !GameController.instance.isPlaying)
+        if (weAlivePet == null || weAlivePet.gameUnit == null || GameController.ana.isFinishGame)
         {
             enemyStateBars[1].SetHealthProgress(0.0f);
         }
         else
         {
-            enemyStateBars[1].SetHealthProgress(weAlivePet.curHP);
-            enemyStateBars[1].SetArmorProgress(weAlivePet.Armor);
+            enemyStateBars[1].SetHealthProgress(weAlivePet.fractionHP);
+            enemyStateBars[1].SetArmorProgress(weAlivePet.fractionArmorHP);
             if (weAlivePet != null)
             {
                 if (weAlivePet.gameUnit.characterMotor != null)
@@ -582,14 +584,14 @@ public class GameWindow : BaseWindow
                 }
                 else
                 {
-                    string name = weAlivePet.realPhotonName.Substring(0, weAlivePet.realPhotonName.Length - 1) + (weAlivePet.gameUnit.baseMOBMotor.levelPet + 1).ToString();
+                    string name = weAlivePet.realPhotonName.Substring(0, weAlivePet.realPhotonName.Length - 1) + (weAlivePet.gameUnit.baseMOBMotor.ccu + 1).ToString();
                     enemyStateBars[1].SetIcon("Pet/Icon_" + name);
                 }
             }
-            enemyStateBars[1].SetLevelProgress(weAlivePet.level);
+            enemyStateBars[1].SetLevelProgress(weAlivePet.gameUnit.level);
             if (weAlivePet.gameUnit.baseMOBMotor != null)
             {
-                enemyStateBars[1].SetName(ShopPreloader.nameById[weAlivePet.gameUnit.gameObject.name + (weAlivePet.gameUnit.baseMOBMotor.levelPet != 0 ? weAlivePet.gameUnit.baseMOBMotor.levelPet.ToString() : "")]);
+                enemyStateBars[1].SetName(ShopPreloader.Name[weAlivePet.gameUnit.gameObject.name + (weAlivePet.gameUnit.baseMOBMotor.ccu != 0 ? weAlivePet.gameUnit.baseMOBMotor.ccu.ToString() : "")]);
             }
             else if (PhotonNetwork.offlineMode)
             {
@@ -611,7 +613,7 @@ public class GameWindow : BaseWindow
         petsReadyToSpawn[idx] = false;
         while (totalTime > 0f)
         {
-            if (GameController.ourPet == null || GameController.ourPet.gameUnitInfo.curHP <= 0f)
+            if (GameController.anotherGameUnitPlayer == null || GameController.anotherGameUnitPlayer.gameUnitInfo.fractionHP <= 0f)
             {
                 totalTime -= Time.deltaTime * 2f;
             }
@@ -648,12 +650,12 @@ public class GameWindow : BaseWindow
 
     public void OpenChat()
     {
-        if (ChatController.Instance == null)
+        if (ChatController.instance == null)
         {
             return;
         }
 
-        ChatController.Instance.OpenKeyboard();
+        ChatController.instance.OpenKeyboard();
     }
 
     public void SetAimEnabled(bool enabled)
@@ -703,7 +705,7 @@ public class GameWindow : BaseWindow
         // leaves it active.
         btnMenu.enabled = false;
 
-        if (GameController.instance.gameMode == GameModes.PvP)
+        if (GameController.ana.gameMode == GameModes.Versus)
         {
             WindowManager.Instance.ShowWindow(typeof(PauseWindow), (WindowShowParams)null);
         }
@@ -721,9 +723,9 @@ public class GameWindow : BaseWindow
         PetsWindow.Instance.PetSelect.SetActive(false);
         PetsWindow.Instance.PetControl.SetActive(true);
 
-        if (GameController.ourPlayer != null)
+        if (GameController.ourGameUnitPlayer != null)
         {
-            GameController.ourPlayer.characterMotor.SetMONDefensiveMode();
+            GameController.ourGameUnitPlayer.characterMotor.SetMONDefensiveMode();
         }
     }
 
@@ -749,7 +751,7 @@ public class GameWindow : BaseWindow
         isPetSpawnCooldown = true;
         petSpawnCooldown = 0f;
 
-        GameController.ourPlayer.characterMotor.CreateMON(-1);
+        GameController.ourGameUnitPlayer.characterMotor.CreateMON(-1);
     }
 
     /// <summary>
@@ -759,12 +761,12 @@ public class GameWindow : BaseWindow
     /// </summary>
     private void SummonPet(int id)
     {
-        if (GameController.ourPlayer != null)
+        if (GameController.ourGameUnitPlayer != null)
         {
-            if (lastPetIdx != id && petsReadyToSpawn[id] && (PetManager.instance.petInfos[id].hitPoints != 0 || PetManager.instance.petInfos[id].lifeCount != 0) && PetButtonFill[id].fillAmount >= 1f)
+            if (lastPetIdx != id && petsReadyToSpawn[id] && (PetManager.Instance.petInfos[id].hitPoints != 0 || PetManager.Instance.petInfos[id].lifeCount != 0) && PetButtonFill[id].fillAmount >= 1f)
             {
                 lastPetIdx = id;
-                PetManager.instance.StartSummon(id, GameController.ourPlayer.characterMotor);
+                PetManager.Instance.StartSummon(id, GameController.ourGameUnitPlayer.characterMotor);
                 StartCoroutine(UpdatePetChangeButtons(id, SPAWN_TIME));
             }
         }
@@ -845,7 +847,7 @@ public class GameWindow : BaseWindow
     /// </summary>
     private void UpdatePetAttackButtons()
     {
-        if (GameController.ourPet != null && GameController.ourPet.gameUnitInfo.blockCount > 0)
+        if (GameController.anotherGameUnitPlayer != null && GameController.anotherGameUnitPlayer.gameUnitInfo.blockCount > 0)
         {
             btnPetAttackMode.gameObject.SetActive(true);
         }
@@ -857,9 +859,9 @@ public class GameWindow : BaseWindow
 
     public void RotatePlayerToPet()
     {
-        if (GameController.ourPet != null && GameController.ourPlayer != null)
+        if (GameController.anotherGameUnitPlayer != null && GameController.ourGameUnitPlayer != null)
         {
-            GameController.ourPlayer.characterMotor.LookAt(GameController.ourPet.gameObject.transform.position);
+            GameController.ourGameUnitPlayer.characterMotor.LookAt(GameController.anotherGameUnitPlayer.gameObject.transform.position);
         }
     }
 
@@ -869,7 +871,7 @@ public class GameWindow : BaseWindow
         var enemy = GameController.GetEnemyByNum(0);
         if (enemy != null)
         {
-            GameController.ourPlayer.characterMotor.LookAt(enemy.gameObject.transform.position);
+            GameController.ourGameUnitPlayer.characterMotor.LookAt(enemy.gameObject.transform.position);
         }
     }
     public void RotatePlayerToEnemyPet()
@@ -877,7 +879,7 @@ public class GameWindow : BaseWindow
         var enemy = GameController.GetEnemyPetByNum(0);
         if (enemy != null)
         {
-            GameController.ourPlayer.characterMotor.LookAt(enemy.gameObject.transform.position);
+            GameController.ourGameUnitPlayer.characterMotor.LookAt(enemy.gameObject.transform.position);
         }
     }
 }

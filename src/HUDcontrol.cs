@@ -14,7 +14,7 @@ public class HUDcontrol : MonoBehaviour
 
 	private void Start()
 	{
-		gameCam = RPG_Camera.inst.GetComponent<Camera>();
+		gameCam = RPG_Camera.instance.GetComponent<Camera>();
 		guiCam = NGUITools.FindCameraForLayer(base.gameObject.layer);
 	}
 
@@ -31,7 +31,7 @@ public class HUDcontrol : MonoBehaviour
 		if (Mathf.Abs(viewportPoint.x) <= 1f && Mathf.Abs(viewportPoint.y) <= 1f && viewportPoint.z >= 0f)
 		{
 			// Also hidden while the pause or bank window is open.
-			bool isHidden = PausePvEWindow._this != null && PausePvEWindow._this.gameObject.activeSelf || BankWindow.inst != null && BankWindow.inst.gameObject.activeSelf;
+			bool isHidden = PausePvEWindow.instance != null && PausePvEWindow.instance.gameObject.activeSelf || BankWindow.instance != null && BankWindow.instance.gameObject.activeSelf;
 			container.alpha = ((!isHidden) ? 1 : 0);
 			if (isHidden)
 			{

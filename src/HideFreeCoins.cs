@@ -14,7 +14,7 @@ public class HideFreeCoins : MonoBehaviour
 	private void OnEnable()
 	{
 		var RewardsTotalDays = ProtectedPrefs.LoadInt("RewardsTotalDays");
-		var DailyRewardSystemSettingsTotalDays = DailyCoinsController.TotalDays;
+		var DailyRewardSystemSettingsTotalDays = DailyCoinsController.DayInstall;
 		var RewardsInterstatialIndex = ProtectedPrefs.LoadInt("RewardsInterstatialIndex");
 
 		if (RewardsInterstatialIndex < minInterstatialValue || (DailyRewardSystemSettingsTotalDays - RewardsTotalDays > 0))

@@ -16,7 +16,7 @@ public class IndicatorTarget : MonoBehaviour
 	{
 		if (targetIndicator != null)
 		{
-			tempTarget = targetIndicator.GetComponent<GameUnitInfo>().endTargetPosition;
+			tempTarget = targetIndicator.GetComponent<GameUnitInfo>().hpbarPos;
 			tempTime = timeForDeactivate;
 		}
 	}

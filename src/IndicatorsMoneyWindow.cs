@@ -84,17 +84,17 @@ public class IndicatorsMoneyWindow : BaseWindow
 	
 	public void UpdateLabelCoinsAndCrystal()
 	{
-		LabelCoins.text  = Settings.MyCoins.ToString();
-		LabelCrystalls.text = Settings.MyCrystall.ToString();
+		LabelCoins.text  = Settings.CoinsCount.ToString();
+		LabelCrystalls.text = Settings.CrystalCount.ToString();
 	}
 
 	public void ShowBankFree()
 	{
 		// DailyCoinsClick runs whenever a bank instance exists, even if ShowBank returned early.
 		ShowBank();
-		if (BankWindow.Instance != null)
+		if (BankWindow.instance != null)
 		{
-			BankWindow.Instance.DailyCoinsClick();
+			BankWindow.instance.DailyCoinsClick();
 		}
 	}
 	
@@ -107,14 +107,14 @@ public class IndicatorsMoneyWindow : BaseWindow
 		// Players who have not finished the tutorial are sent to it instead of the bank.
 		if (!Settings.isGameTutorialDone())
 		{
-		    MainMenuController.sharedController.LoadTutorialGame();
+		    MainMenuController.instance.LoadTutorialGame();
 			return;
 		}
 
 		var windowTop = WindowManager.Instance.GetTopWindow ();
 		// Shop and scene-change windows are backed out and the 3D lobby hidden before the bank
 		// opens over the menu.
-		if (MainMenuController.sharedController != null)
+		if (MainMenuController.instance != null)
 		{
 			if(windowTop != null) 
 			{
@@ -124,14 +124,14 @@ public class IndicatorsMoneyWindow : BaseWindow
 				}
 				else if (windowTop is WindowShopGun)
 				{
-					WindowShopGun.sharedInstance.BackToMenu();
+					WindowShopGun.instance.BackToMenu();
 				}
 				else if (windowTop is ChangeSceneWindow)
 				{
-					ChangeSceneWindow.sharedInstance.OnBtnBackClick();
+					ChangeSceneWindow.instance.OnBtnBackClick();
 				}
 			}
-			MainMenuController.sharedController.HideLobby3D();
+			MainMenuController.instance.HideLobby3D();
 		}
 
 		var bank = new WindowShowParams (true, null);
@@ -140,6 +140,6 @@ public class IndicatorsMoneyWindow : BaseWindow
 	
 	public void SetActionX3(bool param = false)
 	{
-		ActionX3.SetActive(EventX3Manager.Instance.InWorking);
+		ActionX3.SetActive(EventX3Manager.Instance.isActive);
 	}
 }

@@ -147,11 +147,11 @@ public class ItemLoader : MonoBehaviour
         isReady = false;
 
         // One entry per collected pet, in collection order, so grade and count match by index.
-        BaseStoredItem[] items = new BaseStoredItem[LootController.Instance.container.petIdItemCollectList.Count];
+        BaseStoredItem[] items = new BaseStoredItem[LootController.inst.container.petIdItemCollectList.Count];
 
         for (int i = 0; i < items.Length; i++)
         {
-            items[i] = ItemLoader.FindByItemId(LootController.Instance.container.petIdItemCollectList[i].id, ShopItemTypes.Pet);
+            items[i] = ItemLoader.FindByItemId(LootController.inst.container.petIdItemCollectList[i].petId, ShopItemTypes.Pet);
         }
         for (int i = 0; i < items.Length; i++)
         {
@@ -162,8 +162,8 @@ public class ItemLoader : MonoBehaviour
             obj.transform.localPosition = new Vector3(grid.cellWidth * i, 0, 0);
             obj.transform.localScale = Vector3.one;
             ProductItem buttonItem = obj.GetComponent<ProductItem>();
-            buttonItem.Grade = LootController.Instance.container.petIdItemCollectList[i].grade;
-            buttonItem.Amount = LootController.Instance.container.petIdItemCollectList[i].count;
+            buttonItem.Grade = LootController.inst.container.petIdItemCollectList[i].itemPickupId;
+            buttonItem.Amount = LootController.inst.container.petIdItemCollectList[i].remainingTicks;
             // A collected id missing from the pet category gives a null entry here and this line
             // throws.
             buttonItem.idItems = items[i].idItem;
@@ -195,11 +195,11 @@ public class ItemLoader : MonoBehaviour
         SpringPanel sp = transform.parent.gameObject.GetComponent<SpringPanel>();
         if (sp != null)
             sp.enabled = true;
-        if (PausePvEWindow.Instance != null)
+        if (PausePvEWindow.instance != null)
         {
-            PausePvEWindow.Instance.chooseGranadesButton.gameObject
+            PausePvEWindow.instance.petWidget.gameObject
                 .SetActive(items.Length > 0);
-            PlatformWeapon.Instance.gameObject.SetActive(items.Length > 0);
+            PlatformWeapon.instance.gameObject.SetActive(items.Length > 0);
         }
         yield break;
     }

@@ -6,12 +6,12 @@ public class JumpButton : BaseGameButton {
     public Animator JumpAnimator;
 
     public override void OnClickBtn() {
-        if (GameController.player == null) {
+        if (GameController.ourGameUnitPlayer == null) {
             return;
         }
 
-        if (GameController.player.characterInputController != null && GameController.player.gameUnitInfo.CurrentHealth > 0) {
-            GameController.player.characterInputController.Jump();
+        if (GameController.ourGameUnitPlayer.characterInputController != null && GameController.ourGameUnitPlayer.gameUnitInfo.hitPoints > 0) {
+            GameController.ourGameUnitPlayer.characterInputController.Jump();
             JumpAnimator.SetBool("start", true);
             StartCoroutine(WaiteOneFrame());
         }

@@ -6,7 +6,7 @@ public class JumpPlatform : MonoBehaviour {
     {
         CharacterMotor character = other.GetComponent<CharacterMotor>();
 		// Only our own non-bot character is launched, since each client moves its own player.
-		if (character != null && character.myPhotonView.isMine && !character.isBot)
+		if (character != null && character.photonView.isMine && !character.isBot)
         {
 			// The pad's up direction, in the character's local space, gives horizontal speed; its
 			// world y gives vertical speed.

@@ -475,9 +475,9 @@ public class LeaderBoardWindow : BaseWindow
 	/// </summary>
 	public void BackToMenu()
 	{
-		if (MainMenuController.sharedController != null)
+		if (MainMenuController.instance != null)
 		{
-			MainMenuController.sharedController.ShowLobby3D();
+			MainMenuController.instance.ShowLobby3D();
 			WindowShowParams showParams = new WindowShowParams(true, null);
 			WindowManager.Instance.ShowWindow(typeof(StartGameWindow), showParams);
 		}

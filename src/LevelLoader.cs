@@ -7,6 +7,8 @@ public class LevelLoader : MonoBehaviour
 
 	public static bool withoutDestroy = false;
 	public static string levelName;
+	// True from LoadLevel until the target level has loaded.
+	public static bool isInLoading = false;
 
 	public static int levelInershore
 	{
@@ -41,6 +43,7 @@ public class LevelLoader : MonoBehaviour
 	{
 		if (level == _levelInershore)
 		{
+			isInLoading = false;
 			Destroy(gameObject);
 			if (withoutDestroy)
 			{
@@ -76,6 +79,7 @@ public class LevelLoader : MonoBehaviour
 			ShopPreloader.LoadIcons();
 		}
 		_levelInershore = level;
+		isInLoading = true;
 		withoutDestroy = destroyPool;
 		Resources.UnloadUnusedAssets();
 		// Opens scene 2 first; its LevelLoader then loads the stored target level asynchronously.

@@ -43,7 +43,7 @@ public class LevelUpWindow : BaseWindow
 	private void SelectProducts()
 	{
 		selectedCont.Clear();
-		int levelByExp = GameUnitExp.GetLevelByExp(Settings.commonExp, ExpTableType.Player);
+		int levelByExp = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
 		foreach (BaseStoredItem value in ShopPreloader.ItemsCatalogs)
 		{
 			if (levelByExp >= value.playerMinimumLevel && !ProtectedPrefs.LoadBool(value.idItem))

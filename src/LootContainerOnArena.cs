@@ -150,7 +150,7 @@ public class LootContainerOnArena : Photon.MonoBehaviour
         if (container.lootType == LootContainer.LootType.Backpack)
         {
             GetComponent<BoxCollider>().enabled = false;
-            Vector3 targetPoint = GameController.mainCharacter.characterMotor.GetPetSummonPosition();
+            Vector3 targetPoint = GameController.ourGameUnitPlayer.characterMotor.GetPetSummonPosition();
             Vector3 startPoint = transform.position;
             targetPoint = targetPoint + (targetPoint - startPoint) * 1.6f;
             float time = 0;
@@ -179,17 +179,17 @@ public class LootContainerOnArena : Photon.MonoBehaviour
             return;
 		if(stayTime < 4f && container.lootType == LootContainer.LootType.Backpack)
 			return;
-        if (GameController.mainCharacter != null)
-            if (GameController.mainCharacter.gameObject == c.gameObject)
-                if (GameController.mainCharacter.gameUnitInfo.health > 0)
+        if (GameController.ourGameUnitPlayer != null)
+            if (GameController.ourGameUnitPlayer.gameObject == c.gameObject)
+                if (GameController.ourGameUnitPlayer.gameUnitInfo.hitPoints > 0)
                 {
 					if( !PhotonNetwork.offlineMode )
 					{
-						photonView.RPC("GetLoot", PhotonTargets.All, GameController.mainCharacter.photonView.viewID);
+						photonView.RPC("GetLoot", PhotonTargets.All, GameController.ourGameUnitPlayer.photonView.viewID);
 					}
 					else 
 					{
-						GetLoot( GameController.mainCharacter.photonView.viewID );
+						GetLoot( GameController.ourGameUnitPlayer.photonView.viewID );
 					}
                     isActive = false;
                 }
@@ -201,10 +201,10 @@ public class LootContainerOnArena : Photon.MonoBehaviour
         isActive = false;
 		if(viewId <= 0)
 			return;
-		if(GameController.mainCharacter != null)
-		if(GameController.mainCharacter.photonView.viewID == viewId)
+		if(GameController.ourGameUnitPlayer != null)
+		if(GameController.ourGameUnitPlayer.photonView.viewID == viewId)
 		{
-			LootController lc = GameController.mainCharacter.lootController;
+			LootController lc = GameController.ourGameUnitPlayer.lootController;
 			if(lc != null)
 			{
 				if( !PhotonNetwork.offlineMode )

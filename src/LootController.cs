@@ -16,11 +16,11 @@ public class LootController : Photon.MonoBehaviour {
 
 	IEnumerator Start() {
 
-		while (GameController.instance == null) {
+		while (GameController.ourGameUnitPlayer == null) {
 			yield return null;
 		}
 
-		if (GameController.instance.lootController == this) {
+		if (GameController.ourGameUnitPlayer.lootController == this) {
 			inst = this;
 		}
 	}
@@ -33,13 +33,13 @@ public class LootController : Photon.MonoBehaviour {
 			}
 		}
 
-		if (gameUnitInfo.hp == 0) {
+		if (gameUnitInfo.hitPoints == 0) {
 
 			if (container.coins > 0 ||
 				container.petIdItemCollectList.Count > 0 ||
 				container.crystals > 0) {
 
-				if (gameUnitInfo.ccu.gameUnitType == GameUnitType.Hero) {
+				if (gameUnitInfo.gameUnit.gameUnitType == GameUnitType.Player) {
 					container.lootType = LootContainer.LootType.Backpack;
 				} else {
 					container.lootType = (container.coins < container.crystals) ? LootContainer.LootType.Crystals : LootContainer.LootType.Backpack;
@@ -57,7 +57,7 @@ public class LootController : Photon.MonoBehaviour {
 	IEnumerator DropLootWithDelay(Vector3 point, object[] data) {
 		yield return new WaitForSeconds(1f);
 
-		if (gameUnitInfo.ccu.gameUnitType == GameUnitType.Pokemon) {
+		if (gameUnitInfo.gameUnit.gameUnitType == GameUnitType.Pokemon) {
 			Debug.LogError("pokemon ");
 		}
 
@@ -89,7 +89,7 @@ public class LootController : Photon.MonoBehaviour {
 	[RPC]
 	void DropLootRPC(bool isNotify, Vector3 point, object[] data) {
 
-		if (GameController.inst == null || GameController.inst.gameMode != GameModes.PvE) {
+		if (GameController.ana == null || GameController.ana.gameMode != GameModes.PvE) {
 			return;
 		}
 
@@ -116,7 +116,7 @@ public class LootController : Photon.MonoBehaviour {
 			ClearLoot();
 
 			// refresh moneyHUD
-			LootWidget.instance.UpdateInfo();
+			LootWidget.inst.UpdateInfo();
 		}
 	}
 
@@ -133,7 +133,7 @@ public class LootController : Photon.MonoBehaviour {
 		AddExp(lootContainer.exp);
 
 		for (int i = 0; i < lootContainer.petIdItemCollectList.Count; i++) {
-			AddPetIdItem(lootContainer.petIdItemCollectList[i].petId, lootContainer.petIdItemCollectList[i].count, lootContainer.petIdItemCollectList[i].level);
+			AddPetIdItem(lootContainer.petIdItemCollectList[i].petId, lootContainer.petIdItemCollectList[i].remainingTicks, lootContainer.petIdItemCollectList[i].itemPickupId);
 		}
 	}
 
@@ -153,7 +153,7 @@ public class LootController : Photon.MonoBehaviour {
 
 		container.exp += exp;
 
-		LootWidget.instance.UpdateInfo();
+		LootWidget.inst.UpdateInfo();
 	}
 
 	public void AddCoins(int coins) {
@@ -179,7 +179,7 @@ public class LootController : Photon.MonoBehaviour {
 
 	[RPC]
 	void SetCristalsRPC(int crystals) {
-		LootWidget.instance.UpdateInfo();
+		LootWidget.inst.UpdateInfo();
 	}
 
 	IEnumerator SetCoinsWithDelay(int count) {
@@ -187,7 +187,7 @@ public class LootController : Photon.MonoBehaviour {
 
 		container.coins = count;
 
-		LootWidget.instance.UpdateInfo();
+		LootWidget.inst.UpdateInfo();
 	}
 
 	public void AddPetIdItem(string petId, int count, int level) {
@@ -207,9 +207,9 @@ public class LootController : Photon.MonoBehaviour {
 
 		bool isExist = false;
 		for (int i = 0; i < container.petIdItemCollectList.Count; i++) {
-			if(container.petIdItemCollectList[i].petId == petId && container.petIdItemCollectList[i].level == level) {
+			if(container.petIdItemCollectList[i].petId == petId && container.petIdItemCollectList[i].itemPickupId == level) {
 				isExist = true;
-				container.petIdItemCollectList[i].count += count;
+				container.petIdItemCollectList[i].remainingTicks += count;
 				break;
 			}
 		}
@@ -218,7 +218,7 @@ public class LootController : Photon.MonoBehaviour {
 			container.petIdItemCollectList.Add(new PetLootRecord(petId, count, level));
 		}
 
-		LootWidget.instance.UpdateInfo();
+		LootWidget.inst.UpdateInfo();
 	}
 
 	public void ClearLoot() {
@@ -241,7 +241,7 @@ public class LootController : Photon.MonoBehaviour {
 
 		container.Clear();
 
-		LootWidget.instance.UpdateInfo();
+		LootWidget.inst.UpdateInfo();
 	}
 
 }

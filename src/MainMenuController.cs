@@ -134,7 +134,7 @@ public class MainMenuController : MonoBehaviour
     /// </summary>
     IEnumerator Start()
     {
-        BankController.instance.InitShop();
+        BankController.bank.InitShop();
 
         while (!ShopPreloader.isLoad)
         {
@@ -143,7 +143,7 @@ public class MainMenuController : MonoBehaviour
 
         if (PhotonNetwork.connectionState == ConnectionState.Disconnected)
         {
-            WindowManager.instance.ShowWindow(typeof (StartGameWindow), null);
+            WindowManager.Instance.ShowWindow(typeof (StartGameWindow), null);
         }
 
         if (ourPlayer == null)

@@ -39,7 +39,7 @@ public class MessageBox : BaseWindow
 				coolDown = 0f;
 			}
 			// Alpha falls linearly. For example, 0.5 s left of 2 s gives 0.25.
-			mTexture.alpha = coolDown / colingDownTime;
+			panel.alpha = coolDown / colingDownTime;
 			if (coolDown == 0f)
 			{
 				UnityEngine.Object.Destroy(base.gameObject);

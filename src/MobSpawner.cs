@@ -85,7 +85,7 @@ public class MobSpawnerUnit {
 		BaseMOBMotor baseMOBMotor = mobSpawner.mainGO.GetComponent<BaseMOBMotor>();
 
 		baseMOBMotor.startLevel += mainAdditionalPowerLevel;
-		baseMOBMotor.gradeLevel = gradeLevel;
+		baseMOBMotor.ccu = gradeLevel;
 		baseMOBMotor.hudOffsetYForFlying = baseMOBMotor.hudOffsetYForFlying * mainScale;
 
 		if (!PhotonNetwork.offlineMode) {
@@ -99,15 +99,15 @@ public class MobSpawnerUnit {
 		mobAI.isAgressive = isAgressive;
 		mobAI.agroDistance = agroDistance;
 
-		mobAI.spawner = mobSpawner;
+		mobAI.myMobSpawner = mobSpawner;
 
-		mobAI.timeOutOfControlZoneForSelfDestroy = mobSpawner.timeOutOfControlZone;
+		mobAI.spawnTimeMax = mobSpawner.timeOutOfControlZone;
 
-		mobAI.bonusExp = bonusExp;
-		mobAI.bonusCoins = bonusCoins;
-		mobAI.bonusCrystals = bonusCrystals;
+		mobAI.XP_forKill = bonusExp;
+		mobAI.coins_forKill = bonusCoins;
+		mobAI.keyCount = bonusCrystals;
 
-		mobAI.attackDistance *= mainScale;
+		mobAI.attackDist *= mainScale;
 		mobAI.distanceToDestinationDefault *= mainScale;
 	}
 
@@ -153,7 +153,7 @@ public class MobSpawner : MonoBehaviour {
 	};
 
 	void Start() {
-		GameController.inst.gameMode = GameModes.PvE;
+		GameController.ana.gameMode = GameModes.PvE;
 
 		squaredInitRadius = initRadius * initRadius;
 		squaredMaxRadus = squaredInitRadius * 1.5f;
@@ -176,7 +176,7 @@ public class MobSpawner : MonoBehaviour {
 
 	void Update() {
 
-		if (sumWeight == 0 || GameController.instance == null) {
+		if (sumWeight == 0 || GameController.ourGameUnitPlayer == null) {
 			return;
 		}
 
@@ -221,9 +221,9 @@ public class MobSpawner : MonoBehaviour {
 		}
 
 		// Hero
-		if (GameController.instance != null && GameController.instance.gameObject != null) {
+		if (GameController.ourGameUnitPlayer != null && GameController.ourGameUnitPlayer.gameObject != null) {
 
-			float tempSquredDistance = (tempMainGOTransform.position - GameController.instance.gameObject.transform.position).sqrMagnitude;
+			float tempSquredDistance = (tempMainGOTransform.position - GameController.ourGameUnitPlayer.gameObject.transform.position).sqrMagnitude;
 
 			if (squaredMinRadius > tempSquredDistance) {
 				squaredMinRadius = tempSquredDistance;
@@ -235,13 +235,13 @@ public class MobSpawner : MonoBehaviour {
 		}
 
 		// ai
-		if (GameController.allCCU == null) {
+		if (GameController.enemyGameUnitPlayerList == null) {
 			return squaredMinRadius;
 		}
 
-		for (int i = 0; i < GameController.allCCU.Count; i++) {
-			if (GameController.allCCU[i] != null && GameController.allCCU[i].gameObject != null) {
-				float tempSquredDistance = (tempMainGOTransform.position - GameController.allCCU[i].gameObject.transform.position).sqrMagnitude;
+		for (int i = 0; i < GameController.enemyGameUnitPlayerList.Count; i++) {
+			if (GameController.enemyGameUnitPlayerList[i] != null && GameController.enemyGameUnitPlayerList[i].gameObject != null) {
+				float tempSquredDistance = (tempMainGOTransform.position - GameController.enemyGameUnitPlayerList[i].gameObject.transform.position).sqrMagnitude;
 
 				if (squaredMinRadius > tempSquredDistance) {
 					squaredMinRadius = tempSquredDistance;
@@ -269,9 +269,9 @@ public class MobSpawner : MonoBehaviour {
 		float squaredMaxRadius = squaredMaxRadus - 10f;
 
 		// Hero
-		if (GameController.instance != null && GameController.instance.gameObject != null) {
+		if (GameController.ourGameUnitPlayer != null && GameController.ourGameUnitPlayer.gameObject != null) {
 
-			float tempSquredDistance = (tempMainGOTransform.position - GameController.instance.gameObject.transform.position).sqrMagnitude;
+			float tempSquredDistance = (tempMainGOTransform.position - GameController.ourGameUnitPlayer.gameObject.transform.position).sqrMagnitude;
 
 			if (squaredMaxRadius < tempSquredDistance) {
 				squaredMaxRadius = tempSquredDistance;
@@ -283,13 +283,13 @@ public class MobSpawner : MonoBehaviour {
 		}
 
 		// ai
-		if (GameController.allCCU == null) {
+		if (GameController.enemyGameUnitPlayerList == null) {
 			return squaredMaxRadius;
 		}
 
-		for (int i = 0; i < GameController.allCCU.Count; i++) {
-			if (GameController.allCCU[i] != null && GameController.allCCU[i].gameObject != null) {
-				float tempSquredDistance = (tempMainGOTransform.position - GameController.allCCU[i].gameObject.transform.position).sqrMagnitude;
+		for (int i = 0; i < GameController.enemyGameUnitPlayerList.Count; i++) {
+			if (GameController.enemyGameUnitPlayerList[i] != null && GameController.enemyGameUnitPlayerList[i].gameObject != null) {
+				float tempSquredDistance = (tempMainGOTransform.position - GameController.enemyGameUnitPlayerList[i].gameObject.transform.position).sqrMagnitude;
 
 				if (squaredMaxRadius < tempSquredDistance) {
 					squaredMaxRadius = tempSquredDistance;

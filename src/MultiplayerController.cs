@@ -101,7 +101,7 @@ catch
 public void ConnectOffline()
 {
 PhotonNetwork.offlineMode = true;
-WindowManager.instance.ShowWindow(typeof (ChangeSceneWindow), true);
+WindowManager.Instance.ShowWindow(typeof (ChangeSceneWindow), true);
 playOffline = false;
 }
 
@@ -159,7 +159,7 @@ if (StartGameWindow.instance != null)
 {
 StartGameWindow.instance.Hide();
 }
-WindowManager.instance.ShowWindow(typeof (ChangeSceneWindow), true);
+WindowManager.Instance.ShowWindow(typeof (ChangeSceneWindow), true);
 }
 }
 else 
@@ -182,7 +182,7 @@ LevelLoader.LoadLevel(1, false);
 private void OnPhotonCreateRoomFailed()
 {
 Debug.Log("OnPhotonCreateRoomFailed");
-WindowManager.instance.ShowWindow(typeof(MessageBox),new WindowShowParams(false,"Room exists"));
+WindowManager.Instance.ShowWindow(typeof(MessageBox),new WindowShowParams(false,"Room exists"));
 dontLeftRoom = false;
 if (RoomCreateWindow.instance != null)
 {
@@ -193,7 +193,7 @@ RoomCreateWindow.instance.btnCreateRoom.isEnabled = true;
 private void OnPhotonJoinRoomFailed()
 {
 Debug.Log("OnPhotonJoinRoomFailed");
-WindowManager.instance.ShowWindow(typeof (ChangeSceneWindow));
+WindowManager.Instance.ShowWindow(typeof (ChangeSceneWindow));
 }
 
 private void OnPhotonRandomJoinFailed()
@@ -206,7 +206,7 @@ ExitGames.Client.Photon.Hashtable roomProperties = new ExitGames.Client.Photon.H
 roomProperties.Add("password", "");
 
 int kf;
-int currentPlayerLevel = GameUnitExp.GetLevelByExp(Settings.userExp, ExpTableType.Player);
+int currentPlayerLevel = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
 
 if(currentPlayerLevel == 0){
 kf = 0;
@@ -259,7 +259,7 @@ LoadGameLevel();
 public void RandomRoom(int _levelId)
 {
 int kf;
-int currentPlayerLevel = GameUnitExp.GetLevelByExp(Settings.userExp, ExpTableType.Player);
+int currentPlayerLevel = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
 
 if(currentPlayerLevel == 0){
 kf = 0;
@@ -296,10 +296,10 @@ if (playOffline == true)
 {
 if (LevelLoader.isInLoading == false)
 {
-if (WindowManager.instance != null)
+if (WindowManager.Instance != null)
 {
-WindowManager.instance.ShowWindow(typeof(ChangeSceneWindow),true);
-if (WindowManager.instance.GetTopWindow().GetType() == typeof(ChangeSceneWindow))
+WindowManager.Instance.ShowWindow(typeof(ChangeSceneWindow),true);
+if (WindowManager.Instance.GetTopWindow().GetType() == typeof(ChangeSceneWindow))
 {
 playOffline = false;
 }
@@ -372,7 +372,7 @@ LevelLoader.LoadLevel(ChangeSceneWindow.curIdLevel, true);
 
 private void OnLevelWasLoaded(int level)
 {
-if (level == LevelLoader.mapLevelId)
+if (level == LevelLoader.levelInershore)
 {
 Debug.Log("OnLevelWasLoaded: " + Application.loadedLevelName);	
 
@@ -393,7 +393,7 @@ LevelLoader.LoadLevel(1, false);
 }
 else
 {
-WindowManager.instance.ShowWindow(typeof(StartGameWindow),new WindowShowParams(true,null));
+WindowManager.Instance.ShowWindow(typeof(StartGameWindow),new WindowShowParams(true,null));
 }
 }
 

@@ -32,22 +32,22 @@ public class PVEWindow : BaseWindow
 
 	private void OnDisable()
 	{
-		if (GameController.Instance != null)
+		if (GameController.ana != null)
 		{
-			GameController.Instance.cameraBG.SetActive(false);
+			GameController.ana.cameraBG.SetActive(false);
 		}
-		if (ProductItem.Instance != null)
+		if (ProductItem.selectedProduct != null)
 		{
-			ProductItem.Instance.DeactivateBut();
+			ProductItem.selectedProduct.DeactivateBut();
 		}
-		WindowManager.Instance.HideWindow(IndicatorsMoneyWindow.chLoaded);
+		WindowManager.Instance.HideWindow(IndicatorsMoneyWindow.Instance);
 	}
 
 	public void UpdateInfo()
 	{
-		coins.text = ((LootController.Instance.container.coins > 0) ? ("+" + LootController.Instance.container.coins) : "0");
-		crystals.text = ((LootController.Instance.container.crystals > 0) ? ("+" + LootController.Instance.container.crystals) : "0");
-		exp.text = ((LootController.Instance.container.exp > 0) ? ("+" + LootController.Instance.container.exp) : "0");
+		coins.text = ((LootController.inst.container.coins > 0) ? ("+" + LootController.inst.container.coins) : "0");
+		crystals.text = ((LootController.inst.container.crystals > 0) ? ("+" + LootController.inst.container.crystals) : "0");
+		exp.text = ((LootController.inst.container.exp > 0) ? ("+" + LootController.inst.container.exp) : "0");
 	}
 
 	public override void OnShow(object data)
@@ -63,13 +63,13 @@ public class PVEWindow : BaseWindow
 	public void OnBtnAgaineClick()
 	{
 		BuyLootPetAndMoney();
-		if (GameController.Instance != null)
+		if (GameController.ana != null)
 		{
-			GameController.Instance.isFinishGame = true;
+			GameController.ana.isFinishGame = true;
 		}
 		if (PhotonNetwork.offlineMode)
 		{
-			int num = LevelLoader.CurrentLevel;
+			int num = LevelLoader.levelInershore;
 			LevelLoader.ClearLevel();
 			LevelLoader.LoadLevel(num, true);
 		}
@@ -86,23 +86,23 @@ public class PVEWindow : BaseWindow
 	/// </summary>
 	public void BuyLootPetAndMoney()
 	{
-		ProtectedPrefs.SaveInt("CoinsCount_", ProtectedPrefs.LoadInt("CoinsCount_") + LootController.Instance.container.coins);
-		ProtectedPrefs.SaveInt("CrystalCount_", ProtectedPrefs.LoadInt("CrystalCount_") + LootController.Instance.container.crystals);
-		ProtectedPrefs.SaveInt("PlayerExp", ProtectedPrefs.LoadInt("PlayerExp") + LootController.Instance.container.exp);
-		if (LootController.Instance.container.petIdItemCollectList.Count == 0)
+		ProtectedPrefs.SaveInt("CoinsCount_", ProtectedPrefs.LoadInt("CoinsCount_") + LootController.inst.container.coins);
+		ProtectedPrefs.SaveInt("CrystalCount_", ProtectedPrefs.LoadInt("CrystalCount_") + LootController.inst.container.crystals);
+		ProtectedPrefs.SaveInt("PlayerExp", ProtectedPrefs.LoadInt("PlayerExp") + LootController.inst.container.exp);
+		if (LootController.inst.container.petIdItemCollectList.Count == 0)
 		{
 			return;
 		}
-		int levelByExp = GameUnitExp.GetLevelByExp(Settings.commonExp, ExpTableType.Player);
-		for (int i = 0; i < LootController.Instance.container.petIdItemCollectList.Count; i++)
+		int levelByExp = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
+		for (int i = 0; i < LootController.inst.container.petIdItemCollectList.Count; i++)
 		{
-			string petId = LootController.Instance.container.petIdItemCollectList[i].petId;
+			string petId = LootController.inst.container.petIdItemCollectList[i].petId;
 			BaseStoredItem baseStoredItem = ItemLoader.FindByItemId(petId, ShopItemTypes.Pet);
 			if (!(baseStoredItem != null))
 			{
 				continue;
 			}
-			int grade = LootController.Instance.container.petIdItemCollectList[i].grade;
+			int grade = LootController.inst.container.petIdItemCollectList[i].itemPickupId;
 			// A pet unlocks when it is not owned, or when the new grade is higher, but only if the
 			// player level allows it. One copy is kept and the rest pay PetItemCoins each. For
 			// example, 3 copies at 70 give 140 coins.
@@ -112,17 +112,17 @@ public class PVEWindow : BaseWindow
 				{
 					ProtectedPrefs.SaveBool(petId, true);
 					ProtectedPrefs.SaveInt(petId + "Grade", grade);
-					ProtectedPrefs.SaveInt("CoinsCount_", ProtectedPrefs.LoadInt("CoinsCount_") + PetItemCoins * (LootController.Instance.container.petIdItemCollectList[i].petCounts - 1));
+					ProtectedPrefs.SaveInt("CoinsCount_", ProtectedPrefs.LoadInt("CoinsCount_") + PetItemCoins * (LootController.inst.container.petIdItemCollectList[i].remainingTicks - 1));
 					// petCounts is zeroed so that a second call in the same match does not pay the
 					// same pets again.
-					LootController.Instance.container.petIdItemCollectList[i].petCounts = 0;
+					LootController.inst.container.petIdItemCollectList[i].remainingTicks = 0;
 					continue;
 				}
 			}
 			// Pets that are owned at an equal or higher grade, or that are still locked by level,
 			// are paid out in full: petCounts × PetItemCoins.
-			ProtectedPrefs.SaveInt("CoinsCount_", ProtectedPrefs.LoadInt("CoinsCount_") + PetItemCoins * LootController.Instance.container.petIdItemCollectList[i].petCounts);
-			LootController.Instance.container.petIdItemCollectList[i].petCounts = 0;
+			ProtectedPrefs.SaveInt("CoinsCount_", ProtectedPrefs.LoadInt("CoinsCount_") + PetItemCoins * LootController.inst.container.petIdItemCollectList[i].remainingTicks);
+			LootController.inst.container.petIdItemCollectList[i].remainingTicks = 0;
 		}
 	}
 
@@ -130,9 +130,9 @@ public class PVEWindow : BaseWindow
 	{
 		BuyLootPetAndMoney();
 		MultiplayerController.Instance.gameFinal = true;
-		if (GameController.Instance != null)
+		if (GameController.ana != null)
 		{
-			GameController.Instance.isFinishGame = true;
+			GameController.ana.isFinishGame = true;
 		}
 		if (PhotonNetwork.offlineMode)
 		{

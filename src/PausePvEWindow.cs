@@ -30,24 +30,24 @@ public class PausePvEWindow : BaseWindow
 		StatisticsPlayers.Instance.Init();
 		UpdateInfo();
 		
-		GameController.Instance.cameraBG.SetActive(true);
-		GameController.Instance.playerPlatform.SetActive(true);
-		PlatformWeapon.Instance.gameObject.SetActive(false);
+		GameController.ana.cameraBG.SetActive(true);
+		GameController.ana.playerPlatform.SetActive(true);
+		PlatformWeapon.instance.gameObject.SetActive(false);
 		petWidget.gameObject.SetActive(false);
 		StartCoroutine(itemLoader.LoadForPvE());
 		playerObj = Resources.Load("Player/MaleNew2") as GameObject;	//  prefab of real player
 		playerObj = Instantiate(playerObj) as GameObject;
-		playerObj.transform.parent = GameController.Instance.playerPlatform.transform.GetChild(0).GetChild(0).transform;
+		playerObj.transform.parent = GameController.ana.playerPlatform.transform.GetChild(0).GetChild(0).transform;
 		playerObj.transform.localPosition = Vector3.zero;
 		playerObj.transform.localEulerAngles = new Vector3(-90,180,0);
 		MainMenuController.PreparePlayer(playerObj,true);
-		playerObj.GetComponent<CharacterAnimation>().SetSkin(Settings.curSkinsPlayer[4]);
+		playerObj.GetComponent<CharacterAnimation>().SetSkin(Settings.equippedItems[4]);
 		
 		for (int i = 2; i >= 0;i--)
 		{
-		    if (!string.IsNullOrEmpty(Settings.curSkinsPlayer[i]))
+		    if (!string.IsNullOrEmpty(Settings.equippedItems[i]))
 			{
-			    playerObj.GetComponent<WeaponPlayer>().CreateWeapon ( Settings.curSkinsPlayer[i],(ShopItemTypes)i );
+			    playerObj.GetComponent<WeaponPlayer>().CreateWeapon ( Settings.equippedItems[i],(ShopItemTypes)i );
 				break;
 			}
 		}
@@ -60,15 +60,15 @@ public class PausePvEWindow : BaseWindow
 	
 	void OnDisable()
 	{
-		if (GameController.Instance != null)
+		if (GameController.ana != null)
 		{
-			GameController.Instance.cameraBG.SetActive(false);
+			GameController.ana.cameraBG.SetActive(false);
 		}
 		
 		StatisticsPlayers.ShowInputRecord=false;
-		if (ProductItem.currentSelectedItem != null)
+		if (ProductItem.selectedProduct != null)
 		{
-			ProductItem.currentSelectedItem.DeactivateBut();
+			ProductItem.selectedProduct.DeactivateBut();
 		}
 		
 		if(itemLoader.productItemlist != null && itemLoader.productItemlist.Count > 0)
@@ -85,17 +85,17 @@ public class PausePvEWindow : BaseWindow
 		    Destroy(playerObj);
 	    }
 		
-		WindowManager.Instance.HideWindow(IndicatorsMoneyWindow.NAME);
+		WindowManager.Instance.HideWindow(IndicatorsMoneyWindow.Instance);
 	}
 	
 	void UpdateInfo()
 	{
-		labelCoin.text = LootController.Instance.container.coins > 0 ? "+" + LootController.Instance.container.coins : "0";
-		labelCrystal.text = LootController.Instance.container.crystals > 0 ? "+" + LootController.Instance.container.crystals : "0";
+		labelCoin.text = LootController.inst.container.coins > 0 ? "+" + LootController.inst.container.coins : "0";
+		labelCrystal.text = LootController.inst.container.crystals > 0 ? "+" + LootController.inst.container.crystals : "0";
 
-		labelExp.text = GameUnitExp.GetExpOnCurrentLevel(Settings.Exp, ExpTableType.Player) + "[a5ff30]+" + LootController.Instance.container.exp + "[-]";
-	    expBarSprite.fillAmount = GameUnitExp.GetProgressToNextLevel(Settings.Exp,ExpTableType.Player);
-	    playerLvl.text = "LEVEL " + GameUnitExp.GetLevelByExp(Settings.Exp,ExpTableType.Player);
+		labelExp.text = GameUnitExp.GetExpOnCurrentLevel(Settings.playerExp, ExpTableType.Player) + "[a5ff30]+" + LootController.inst.container.exp + "[-]";
+	    expBarSprite.fillAmount = GameUnitExp.GetProgressToNextLevel(Settings.playerExp,ExpTableType.Player);
+	    playerLvl.text = "LEVEL " + GameUnitExp.GetLevelByExp(Settings.playerExp,ExpTableType.Player);
     }
 
     public override void OnShow( object param = null )

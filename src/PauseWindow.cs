@@ -49,9 +49,9 @@ public class PauseWindow : BaseWindow
     public void OnBtnExitClick()
     {
         MultiplayerController.Instance.gameFinal = true;
-        if (GameController.Instance != null)
+        if (GameController.ana != null)
         {
-            GameController.Instance.isFinishGame = true;
+            GameController.ana.isFinishGame = true;
         }
         if (PhotonNetwork.offlineMode)
         {

@@ -8,7 +8,7 @@ public class PetAttackButton : BaseGameButton {
 
     public override void OnClickBtn() {
         // At most one activation per second, counted only when the mode switch succeeds.
-        if (Time.time - curTime > 1f && GameController.player != null && GameController.player.characterMotor.SetMONOffensiveMode(null)) {
+        if (Time.time - curTime > 1f && GameController.ourGameUnitPlayer != null && GameController.ourGameUnitPlayer.characterMotor.SetMONOffensiveMode(null)) {
             curTime = Time.time;
             PetAttackAnimator.SetBool("start", true);
             StartCoroutine(WaiteOneFrame());

@@ -32,49 +32,49 @@ public class PetLockWidget : MonoBehaviour {
 	public void UpdateInfo()
 	{
 		
-		labelCost.text = Settings.Gems[MainMenuController.Instance.petPlatformIndex].ToString();
-		int lvl = GameUnitExp.GetLevelByExp(Settings.SelfOfflineExp, ExpTableType.Player);
+		labelCost.text = Settings.Gems[MainMenuController.instance.petPlatformIndex].ToString();
+		int lvl = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
 		// Below the platform's required level, the buy button is drawn in the default colour
 		// instead of the available colour.
-		if(lvl < Settings.AvalarableLevelFirst[MainMenuController.Instance.petPlatformIndex])
+		if(lvl < Settings.AvalarableLevelFirst[MainMenuController.instance.petPlatformIndex])
 		{
-			buyButton.defaultColor = Settings.DefaultKeyButtonColor;
-			buyButton.hover = Settings.DefaultKeyButtonColor;
-			buyButton.pressed = Settings.DefaultKeyButtonColor;
-			labelText.text = "Reach " +  Settings.AvalarableLevelFirst[MainMenuController.Instance.petPlatformIndex].ToString() + " level to unlock this platform";
+			buyButton.defaultColor = Settings.disabledButtonColor;
+			buyButton.hover = Settings.disabledButtonColor;
+			buyButton.pressed = Settings.disabledButtonColor;
+			labelText.text = "Reach " +  Settings.AvalarableLevelFirst[MainMenuController.instance.petPlatformIndex].ToString() + " level to unlock this platform";
 		}else
 		{
-			buyButton.defaultColor = Settings.AvailableKeyButtonColor;
-			buyButton.hover = Settings.AvailableKeyButtonColor;
-			buyButton.pressed = Settings.AvailableKeyButtonColor;
+			buyButton.defaultColor = Settings.enabledButtonColor;
+			buyButton.hover = Settings.enabledButtonColor;
+			buyButton.pressed = Settings.enabledButtonColor;
 			labelText.text = "Now you can unlock this platform";
 		}
 	}
 	public void Unlock()
 	{
-		int lvl = GameUnitExp.GetLevelByExp(Settings.SelfOfflineExp, ExpTableType.Player);
-		if(lvl < Settings.AvalarableLevelFirst[MainMenuController.Instance.petPlatformIndex])
+		int lvl = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
+		if(lvl < Settings.AvalarableLevelFirst[MainMenuController.instance.petPlatformIndex])
 		{
-			messageLabel.text = "Reach " +  Settings.AvalarableLevelFirst[MainMenuController.Instance.petPlatformIndex].ToString() + " level";
+			messageLabel.text = "Reach " +  Settings.AvalarableLevelFirst[MainMenuController.instance.petPlatformIndex].ToString() + " level";
 			messagePanel.alpha = 1f;
 		}
 		else
 		{
 			// Abs treats a negative price as positive, so crystals are always subtracted.
-			if(ProtectedPrefs.LoadInt("CrystalCount_") - Mathf.Abs(Settings.Gems[MainMenuController.Instance.petPlatformIndex]) < 0)
+			if(ProtectedPrefs.LoadInt("CrystalCount_") - Mathf.Abs(Settings.Gems[MainMenuController.instance.petPlatformIndex]) < 0)
 			{
-				BankController.Instance.ShowGoToBank();
+				BankController.bank.ShowGoToBank();
 				return;
 			}
 			// Balance is read again from ProtectedPrefs rather than from Settings.CrystalCount.
-			Settings.CrystalCount = ProtectedPrefs.LoadInt("CrystalCount_") - Mathf.Abs(Settings.Gems[MainMenuController.Instance.petPlatformIndex]);
-			Settings.IsEnablePetPlatform[MainMenuController.Instance.petPlatformIndex] = true;
+			Settings.CrystalCount = ProtectedPrefs.LoadInt("CrystalCount_") - Mathf.Abs(Settings.Gems[MainMenuController.instance.petPlatformIndex]);
+			Settings.IsEnablePetPlatform[MainMenuController.instance.petPlatformIndex] = true;
 			// Saved per platform index so the unlock survives restarts.
-			ProtectedPrefs.SaveBool("PetSlotUnlock" + MainMenuController.Instance.petPlatformIndex, true);
+			ProtectedPrefs.SaveBool("PetSlotUnlock" + MainMenuController.instance.petPlatformIndex, true);
 			IndicatorsMoneyWindow.Instance.UpdateLabelCoinsAndCrystal();
-			WindowShopGun.Instance.ShowInfoProductItem(WindowShopGun.Instance.chooseProductItem, MainMenuController.Instance.petPlatformIndex,false, false);
-			WindowShopGun.Instance.ShowPetWidgets(true);
-			Transform[] children = MainMenuController.Instance.petPlatforms[MainMenuController.Instance.petPlatformIndex].gameObject.GetComponentsInChildren<Transform>();
+			WindowShopGun.instance.ShowInfoProductItem(WindowShopGun.instance.chooseProductItem, MainMenuController.instance.petPlatformIndex,false, false);
+			WindowShopGun.instance.ShowPetWidgets(true);
+			Transform[] children = MainMenuController.instance.petPlatforms[MainMenuController.instance.petPlatformIndex].gameObject.GetComponentsInChildren<Transform>();
 			foreach(Transform child in children)
 			{
 				// Hides the lock marker by its instantiated name.

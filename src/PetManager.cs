@@ -42,7 +42,7 @@ Instance = this;
 }
 
 listPetInfoAll = new List<PetInfo>();
-string tPath = BaseStoredItem.GetShopCatagorySettings(ShopItemTypes.Pet).resourcesPath;
+string tPath = BaseStoredItem.GetShopCatagorySettings(ShopItemTypes.Pet).shopCategoryPrefabFullPath;
 
 BaseStoredItem[] allPets = Resources.LoadAll<BaseStoredItem>(tPath);
 
@@ -78,16 +78,16 @@ int gradeLevel = ProtectedPrefs.LoadInt(tpItemId + "Grade");
 // The weapon is instantiated only to read its config and is destroyed right after.
 Weapon tWeapon = (Instantiate(tBaseMOBMotor.weapons[0].weaponPref.gameObject) as GameObject).GetComponent<Weapon>();
 float weaponKf = 1f;
-if (tWeapon.typeWeapon == TypeWeapon.Attack)
+if (tWeapon.howUse != HowUseWeapon.SendProjectile)
 {
 // Attack weapons keep their config directly; other weapon types read it from config_reload.
-weaponKf = AbilityModification.GetValueKf(tWeapon.config.arrConfigAbility[0], tBaseMOBMotor.startLevel, gradeLevel);
-tPetInfo.gradeKf = tWeapon.config.arrConfigAbility[0].damageGradeProgress;
+weaponKf = AbilityModification.GetValueKf(tWeapon.ability.arrConfigAbility[0], tBaseMOBMotor.startLevel, gradeLevel);
+tPetInfo.gradeKf = tWeapon.ability.arrConfigAbility[0].damageGradeProgress;
 }
 else
 {
-weaponKf = AbilityModification.GetValueKf(tWeapon.config_reload.config.arrConfigAbility[0], tBaseMOBMotor.startLevel, gradeLevel);
-tPetInfo.gradeKf = tWeapon.config_reload.config.arrConfigAbility[0].damageGradeProgress;
+weaponKf = AbilityModification.GetValueKf(tWeapon.weaponProjectilePref.ability.arrConfigAbility[0], tBaseMOBMotor.startLevel, gradeLevel);
+tPetInfo.gradeKf = tWeapon.weaponProjectilePref.ability.arrConfigAbility[0].damageGradeProgress;
 }
 Destroy(tWeapon.gameObject);
 
@@ -118,9 +118,9 @@ tPetInfo.mobility = Mathf.RoundToInt(sTank.mobility * weaponKf);
 tPetInfo.speedAttack = sTank.speedAttack;
 }
 tPetInfo.hitPoints = gameUnitInfos[i].hitPoints;
-tPetInfo.armorPoints = gameUnitInfos[i].armourPoints;
+tPetInfo.armorPoints = gameUnitInfos[i].armorPoints;
 // Height is never below 1, so the summon effect size has a floor.
-tPetInfo.height = Mathf.Max(1f, gameUnitInfos[i].animationController.animator.gameObject.transform.GetChild(0).GetChild(0).position.y);
+tPetInfo.height = Mathf.Max(1f, gameUnitInfos[i].mobAudio.animator.gameObject.transform.GetChild(0).GetChild(0).position.y);
 listPetInfoAll.Add(tPetInfo);
 }
 
@@ -131,13 +131,13 @@ Resources.UnloadUnusedAssets();
 public void UpdatePetInfos()
 {
 List<string> user = new List<string>();
-for (int i = 0; i < Settings.petSelect.Length; i++)
+for (int i = 0; i < Settings.pets.Length; i++)
 {
-if (string.IsNullOrEmpty(Settings.petSelect[i]))
+if (string.IsNullOrEmpty(Settings.pets[i]))
 {
 continue;
 }
-user.Add(Settings.petSelect[i]);
+user.Add(Settings.pets[i]);
 }
 
 // maxCountPets becomes the number of non-empty selected slots, so SetNewPet only resets those.
@@ -190,7 +190,7 @@ Instance = null;
 
 private void Update()
 {
-if (GameController.playerCharacter == null)
+if (GameController.ourGameUnitPlayer == null)
 {
 return;
 }
@@ -232,8 +232,8 @@ if(!_targetCharacter.isBot) {
     summonPosition = _targetCharacter.GetPetSummonPosition();
 
     petInfoCurrentPet = _petInfo;
-    petInfoCurrentPet.indicatorHP = GameWindow.instance.PetHPBacks[curPetInfoIdx];
-    petInfoCurrentPet.petActiveSprite = GameWindow.instance.PetButtonBg[curPetInfoIdx];
+    petInfoCurrentPet.indicatorHP = GameWindow.Instance.PetHPBacks[curPetInfoIdx];
+    petInfoCurrentPet.petActiveSprite = GameWindow.Instance.PetButtonBg[curPetInfoIdx];
         // A pet at zero HP is revived to full only while it has lives left; otherwise no summon
         // happens.
         if (petInfoCurrentPet.hitPoints == 0 && petInfoCurrentPet.lifeCount > 0)
@@ -283,7 +283,7 @@ public void SetSettingsTypePet(GameObject _potGO)
 {
 // Relies on the spawned object keeping the "(Clone)" name that namePet was built with.
 PetInfo curPet = GetPetInfoByName(_potGO.name);
-_potGO.GetComponent<BaseMOBMotor>().gradeLevel = curPet.gradeLevel;
+_potGO.GetComponent<BaseMOBMotor>().ccu = curPet.gradeLevel;
 // A fixed 0.05 seconds is added to the configured attack interval.
 _potGO.GetComponent<BaseMOBMotor>().TimeBetweenAttacks = curPet.speedAttack + 0.05f;
 _potGO.GetComponent<BaseMOBMotor>().NormalSpeed = curPet.mobility;

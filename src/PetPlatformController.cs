@@ -68,9 +68,9 @@ public class PetPlatformController : MonoBehaviour
         if (lastIndex != index && index == 0 && isShop)
         {
             int resultIndex = -1;
-            for (int i = 0; i < ShopController.shopItems.Count; i++)
+            for (int i = 0; i < ShopController.instance.itemLoader.productItemlist.Count; i++)
             {
-                if (ShopController.shopItems[i].idItems == Settings.pets[startIndex])
+                if (ShopController.instance.itemLoader.productItemlist[i].idItems == Settings.pets[startIndex])
                 {
                     resultIndex = i;
                     break;
@@ -94,7 +94,7 @@ public class PetPlatformController : MonoBehaviour
             }
             else
             {
-                WindowShopGun.instance.ShowInfoProductItem(ShopController.shopItems[resultIndex], 0, true, false);
+                WindowShopGun.instance.ShowInfoProductItem(ShopController.instance.itemLoader.productItemlist[resultIndex], 0, true, false);
             }
         }
         

@@ -31,9 +31,9 @@ public class PetSetButton : MonoBehaviour
             bool isWearNow = false;
             // Checks every slot, so a pet worn on another platform also shows as equipped and
             // cannot be set twice.
-            for (int i = 0; i < Settings.idNowPet.Length; i++)
+            for (int i = 0; i < Settings.pets.Length; i++)
             {
-                if (Settings.idNowPet[i] == ShopController.chooseProductItem.idItems)
+                if (Settings.pets[i] == ShopController.chooseProductItem.idItems)
                 {
                     isWearNow = true;
                     break;
@@ -51,9 +51,9 @@ public class PetSetButton : MonoBehaviour
         }
         else
         {
-            setButton.defaultColor = Settings.bronzen;
-            setButton.pressed = Settings.bronzen;
-            setButton.disabledColor = Settings.grayBtnColorB;
+            setButton.defaultColor = Settings.enabledButtonColor;
+            setButton.pressed = Settings.enabledButtonColor;
+            setButton.disabledColor = Settings.disabledButtonColor;
             priceObject.SetActive(true);
             labelText.text = textBuy;
             labelText.alignment = NGUIText.Alignment.Left;
@@ -73,9 +73,9 @@ public class PetSetButton : MonoBehaviour
         {
             int idPlatform = GetCurrentPetSlot();
 
-            Settings.idNowPet[idPlatform] = ShopController.chooseProductItem.idItems;
+            Settings.pets[idPlatform] = ShopController.chooseProductItem.idItems;
             // Persists per slot under "PetSlotNumber" plus the slot index, matching
-            // Settings.idNowPet.
+            // Settings.pets.
             ProtectedPrefs.SaveString("PetSlotNumber" + idPlatform, ShopController.chooseProductItem.idItems);
 
             // Awake is called again so PetManager rebuilds from the changed slot data before pet
@@ -85,12 +85,12 @@ public class PetSetButton : MonoBehaviour
         }
         else
         {
-            ShopController.Instance.BuyChooseProductItem();
+            ShopController.instance.BuyChooseProductItem();
         }
 
         PetUpgradeWidget.instance.UpdateInfo();
         CheckSetButtonState();
-        ShopController.Instance.itemLoader.Refresh();
+        ShopController.instance.itemLoader.Refresh();
     }
 
     #endregion
@@ -103,11 +103,11 @@ public class PetSetButton : MonoBehaviour
     /// </summary>
     private int GetCurrentPetSlot()
     {
-        for (int i = 0; i < MainMenuController.mainMenuController.petPlatforms.Length; i++)
+        for (int i = 0; i < MainMenuController.instance.petPlatforms.Length; i++)
         {
-            if (MainMenuController.mainMenuController.petPlatforms[i].index == 0)
+            if (MainMenuController.instance.petPlatforms[i].index == 0)
             {
-                return MainMenuController.mainMenuController.petPlatforms[i].startIndex;
+                return MainMenuController.instance.petPlatforms[i].startIndex;
             }
         }
 

@@ -41,7 +41,7 @@ IEnumerator UpdateColorWithDelay()
 // with no limit on retries.
 yield return new WaitForSeconds(2f);
 
-if (GameController.otherPlayers == null || ChatController.instance == null || ChatController.instance.playerChatColors == null)
+if (GameController.enemyGameUnitPlayerList == null || ChatController.instance == null || ChatController.instance.playerChatColors == null)
 {
 yield return new WaitForSeconds(1);
 UpdateColor();
@@ -49,20 +49,20 @@ yield break;
 }
 
 // Assumes otherPlayers has no more entries than buttons and sprites.
-for (int i = 0; i < GameController.otherPlayers.Count; i++)
+for (int i = 0; i < GameController.enemyGameUnitPlayerList.Count; i++)
 {
 // Skips slots already coloured for the same owner; an owner id of 0 matches the initial array
 // value.
-if (lastUserColorIds[i] == GameController.otherPlayers[i].photonView.ownerId)
+if (lastUserColorIds[i] == GameController.enemyGameUnitPlayerList[i].photonView.viewID)
 {
 continue;
 }
 
 string tColor = "FFFFFF";
 
-if (GameController.otherPlayers[i].photonView != null && ChatController.instance.playerChatColors.TryGetValue(GameController.otherPlayers[i].photonView.ownerId, out tColor))
+if (GameController.enemyGameUnitPlayerList[i].photonView != null && ChatController.instance.playerChatColors.TryGetValue(GameController.enemyGameUnitPlayerList[i].photonView.viewID, out tColor))
 {
-lastUserColorIds[i] = GameController.otherPlayers[i].photonView.ownerId;
+lastUserColorIds[i] = GameController.enemyGameUnitPlayerList[i].photonView.viewID;
 sprites[i].color = HexToColor(tColor);
 }
 }
@@ -104,12 +104,12 @@ PetAttackEnemy(3);
 
 void PetAttackEnemy(int _idx)
 {
-if (GameController.playerCharacter == null || GameController.myPet == null || GameController.myPet.baseMOBAI == null)
+if (GameController.ourGameUnitPlayer == null || GameController.anotherGameUnitPlayer == null || GameController.anotherGameUnitPlayer.baseMOBAI == null)
 {
 return;
 }
 // The index selects an entry in otherPlayers, matching the button order.
-GameController.playerCharacter.characterMotor.SetMONOffensiveMode(GameController.otherPlayers[_idx]);
+GameController.ourGameUnitPlayer.characterMotor.SetMONOffensiveMode(GameController.enemyGameUnitPlayerList[_idx]);
 }
 
 }

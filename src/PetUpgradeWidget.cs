@@ -74,12 +74,12 @@ public class PetUpgradeWidget : MonoBehaviour
 
 		currentItem = WindowShopGun.instance.chooseProductItem;
 
-		if (currentItem == null || ProductItem.currentItemObject == null)
+		if (currentItem == null || ProductItem.instance == null)
 		{
 			return;
 		}
 
-		BaseMOBMotor motor = ProductItem.currentItemObject.GetComponent<BaseMOBMotor>();
+		BaseMOBMotor motor = ProductItem.instance.GetComponent<BaseMOBMotor>();
 
 		if (motor == null)
 		{
@@ -130,7 +130,7 @@ public class PetUpgradeWidget : MonoBehaviour
             labelPetName.text = currentItem.titleName;
         }
 
-        PetInfo p = PetManager.Instance.GetPetInfoByName(ProductItem.currentItemObject.name);
+        PetInfo p = PetManager.Instance.GetPetInfoByName(ProductItem.instance.name);
         int health = p.maxHitPoints;
         int mobility = Mathf.RoundToInt(p.mobility);
 
@@ -156,30 +156,30 @@ public class PetUpgradeWidget : MonoBehaviour
             }
 
             // Cached here for OnBtnUpgrade, which reads it without recomputing.
-            player_now_level = GameUnitExp.GetLevelByExp(Settings.experience, ExpTableType.Player);
+            player_now_level = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
 
             buttonUpgrade.gameObject.SetActive(true);
             // Both gray states keep the button clickable so OnBtnUpgrade can explain why the
             // upgrade is blocked.
             if (ShopController.VerificationBuyProductItem(ShopController.chooseProductItem))
             {
-                buttonUpgrade.defaultColor = Settings.grayBtnColorB;
-                buttonUpgrade.pressed = Settings.grayBtnColorB;
-                buttonUpgrade.disabledColor = Settings.grayBtnColorB;
+                buttonUpgrade.defaultColor = Settings.disabledButtonColor;
+                buttonUpgrade.pressed = Settings.disabledButtonColor;
+                buttonUpgrade.disabledColor = Settings.disabledButtonColor;
             }
 
             else if (player_now_level < ShopController.chooseProductItem.baseStoredItem.gradeSettings[grade_next].playerMinimumLevel)
             {
-                buttonUpgrade.defaultColor = Settings.grayBtnColorB;
-                buttonUpgrade.pressed = Settings.grayBtnColorB;
-                buttonUpgrade.disabledColor = Settings.grayBtnColorB;
+                buttonUpgrade.defaultColor = Settings.disabledButtonColor;
+                buttonUpgrade.pressed = Settings.disabledButtonColor;
+                buttonUpgrade.disabledColor = Settings.disabledButtonColor;
             }
 
             else
             {
-                buttonUpgrade.defaultColor = Settings.bronzen;
-                buttonUpgrade.pressed = Settings.bronzen;
-                buttonUpgrade.disabledColor = Settings.bronzen;
+                buttonUpgrade.defaultColor = Settings.enabledButtonColor;
+                buttonUpgrade.pressed = Settings.enabledButtonColor;
+                buttonUpgrade.disabledColor = Settings.enabledButtonColor;
             }
 
             // Grade factor applies to health and mobility only when an upgrade is previewed.
@@ -193,24 +193,24 @@ public class PetUpgradeWidget : MonoBehaviour
             panelBlockUpgrade.alpha = 0;
         }
 
-        if (weapon.bulletType == BulletType.Melee)
+        if (weapon.howUse != HowUseWeapon.SendProjectile)
 		{
             // Damage uses grade_next, so it shows the upgraded value; example minValue 10 and
             // factor 1.5 shows 15.
-            float expKf = AbilityModification.GetValueKf(weapon.melee.arrConfigAbility[0], weapon.var_ability, grade_next);
-            minDamage = Mathf.RoundToInt(weapon.melee.arrConfigAbility[0].minValue * expKf);
-			maxDamage = Mathf.RoundToInt(weapon.melee.arrConfigAbility[0].maxValue * expKf);
+            float expKf = AbilityModification.GetValueKf(weapon.ability.arrConfigAbility[0], weapon.indexAbilityLevel, grade_next);
+            minDamage = Mathf.RoundToInt(weapon.ability.arrConfigAbility[0].minValue * expKf);
+			maxDamage = Mathf.RoundToInt(weapon.ability.arrConfigAbility[0].maxValue * expKf);
 		}
 		else
 		{
-            float expKf = AbilityModification.GetValueKf(weapon.bullet.arrConfigAbility[0], weapon.var_ability, grade_next);
-            minDamage = Mathf.RoundToInt(weapon.bullet.arrConfigAbility[0].minValue * expKf);
-            maxDamage = Mathf.RoundToInt(weapon.bullet.arrConfigAbility[0].maxValue * expKf);
+            float expKf = AbilityModification.GetValueKf(weapon.weaponProjectilePref.ability.arrConfigAbility[0], weapon.indexAbilityLevel, grade_next);
+            minDamage = Mathf.RoundToInt(weapon.weaponProjectilePref.ability.arrConfigAbility[0].minValue * expKf);
+            maxDamage = Mathf.RoundToInt(weapon.weaponProjectilePref.ability.arrConfigAbility[0].maxValue * expKf);
 		}
 
 		labelDamage.text = "DAMAGE: " + minDamage + "-" + maxDamage;
 		labelHealth.text = "HEALTH: " + health;
-		labelType.text = "TYPE: " + BaseStoredItem.typeNames[(int)motor.typeMON];
+		labelType.text = "TYPE: " + BaseStoredItem.REALLY_DAMAGE_TYPE_STRINGS[(int)motor.typeMON];
         labelAbility.text = "ABILITY: " + currentItem.baseStoredItem.abilityName;
 		labelMobility.text = "MOBILITY: " + mobility.ToString();
 
@@ -239,7 +239,7 @@ public class PetUpgradeWidget : MonoBehaviour
 
         // After upgrading, pet data is rebuilt before both widgets refresh so they read the new
         // grade.
-        ShopController.Instance.UpgradeProductItemWithId(ShopController.chooseProductItem.idItems);
+        ShopController.instance.UpgradeProductItemWithId(ShopController.chooseProductItem.idItems);
         PetManager.Instance.Awake();
         PetManager.Instance.UpdatePetInfos();
         UpdateInfo();

@@ -84,14 +84,14 @@ public partial class PetWidget : MonoBehaviour
             return;
         }
 
-        if (ProductItem.itemForPvE != currentItem)
+        if (ProductItem.selectedProduct != currentItem)
         {
             UpdateInfo();
         }
     }
 
 	/// <summary>
-	/// Shows current-grade stats for the shop selection, or for ProductItem.itemForPvE when only
+	/// Shows current-grade stats for the shop selection, or for ProductItem.selectedProduct when only
 	/// the pause window is open.
 	/// </summary>
 	public void UpdateInfo()
@@ -110,7 +110,7 @@ public partial class PetWidget : MonoBehaviour
         }
         else
         {
-            currentItem = ProductItem.itemForPvE;
+            currentItem = ProductItem.selectedProduct;
         }
 
         // No selection clears all labels and hides the set button and background.
@@ -147,12 +147,12 @@ public partial class PetWidget : MonoBehaviour
         background.SetActive(true);
 
 
-		if (ProductItem.currentItemObject == null)
+		if (ProductItem.instance == null)
 		{
 			return;
 		}
 
-        BaseMOBMotor motor = ProductItem.currentItemObject.GetComponent<BaseMOBMotor>();
+        BaseMOBMotor motor = ProductItem.instance.GetComponent<BaseMOBMotor>();
 
 		if (motor == null)
 		{
@@ -172,7 +172,7 @@ public partial class PetWidget : MonoBehaviour
 
         // Without ShopController the grade comes from the item itself; an unowned pet in the shop
         // is shown at grade 0.
-        if (ShopController.Instance != null)
+        if (ShopController.instance != null)
         {
             now_grade = ProtectedPrefs.LoadInt(ShopController.chooseProductItem.idItems + "Grade");
 
@@ -209,27 +209,27 @@ public partial class PetWidget : MonoBehaviour
             labelPetName.text = currentItem.titleName;
         }
 
-        PetInfo p = PetManager.Instance.GetPetInfoByName(ProductItem.currentItemObject.name);
+        PetInfo p = PetManager.Instance.GetPetInfoByName(ProductItem.instance.name);
         // Unlike the upgrade panel, health and mobility here are base values without the grade
         // factor.
         int health = p.maxHitPoints;
 
-		if (weapon.bulletType == BulletType.Melee)
+		if (weapon.howUse != HowUseWeapon.SendProjectile)
 		{
-            float expKf = AbilityModification.GetValueKf(weapon.melee.arrConfigAbility[0], weapon.var_ability, now_grade);
-            minDamage = Mathf.RoundToInt(weapon.melee.arrConfigAbility[0].minValue * expKf);
-			maxDamage = Mathf.RoundToInt(weapon.melee.arrConfigAbility[0].maxValue * expKf);
+            float expKf = AbilityModification.GetValueKf(weapon.ability.arrConfigAbility[0], weapon.indexAbilityLevel, now_grade);
+            minDamage = Mathf.RoundToInt(weapon.ability.arrConfigAbility[0].minValue * expKf);
+			maxDamage = Mathf.RoundToInt(weapon.ability.arrConfigAbility[0].maxValue * expKf);
 		}
 		else
 		{
-            float expKf = AbilityModification.GetValueKf(weapon.bullet.arrConfigAbility[0], weapon.var_ability, now_grade);
-            minDamage = Mathf.RoundToInt(weapon.bullet.arrConfigAbility[0].minValue * expKf);
-            maxDamage = Mathf.RoundToInt(weapon.bullet.arrConfigAbility[0].maxValue * expKf);
+            float expKf = AbilityModification.GetValueKf(weapon.weaponProjectilePref.ability.arrConfigAbility[0], weapon.indexAbilityLevel, now_grade);
+            minDamage = Mathf.RoundToInt(weapon.weaponProjectilePref.ability.arrConfigAbility[0].minValue * expKf);
+            maxDamage = Mathf.RoundToInt(weapon.weaponProjectilePref.ability.arrConfigAbility[0].maxValue * expKf);
 		}
 
 		labelDamage.text = "DAMAGE: " + minDamage + "-" + maxDamage;
 		labelHealth.text = "HEALTH: " + health;
-		labelType.text = "TYPE: " + BaseStoredItem.typeNames[(int)motor.typeMON];
+		labelType.text = "TYPE: " + BaseStoredItem.REALLY_DAMAGE_TYPE_STRINGS[(int)motor.typeMON];
         labelAbility.text = "ABILITY: " + currentItem.baseStoredItem.abilityName;
         int mobility = Mathf.RoundToInt(p.mobility);
         labelMobility.text = "MOBILITY: " + mobility.ToString();
@@ -244,10 +244,26 @@ public partial class PetWidget : MonoBehaviour
 		Destroy(weapon.gameObject);
 	}
 
+    /// <summary>
+    /// Both ability textures show the icon of the current pet's ability, loaded from
+    /// "UI/Abilities/" + abilityTextureName.
+    /// </summary>
+    public void UpdateAbilityIcons()
+    {
+        if (currentItem == null || currentItem.baseStoredItem == null)
+        {
+            return;
+        }
+
+        Texture icon = Resources.Load("UI/Abilities/" + currentItem.baseStoredItem.abilityTextureName) as Texture;
+        AbilityTaexture1.mainTexture = icon;
+        AbilityTexture2.mainTexture = icon;
+    }
+
     public void OnAbilityInfoButtonClick()
     {
         abilityWidget.SetActive(true);
-        AbilityWidget.Instance.SetData(currentItem);
+        AbilityWidget.instance.SetData(currentItem);
         print("OnAbilityInfoButtonClick");
     }
 

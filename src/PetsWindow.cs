@@ -5,6 +5,9 @@ public class PetsWindow : BaseWindow
 {
     public GameObject DamageButtons;
     public GameObject ProtectionButtons;
+    // The pet choice panel and the pet command panel; GameWindow swaps them in defence mode.
+    public GameObject PetSelect;
+    public GameObject PetControl;
 
     private List<HUDAbility> damageAbilities = new List<HUDAbility>();
     private List<HUDAbility> protectionAbilities = new List<HUDAbility>();

@@ -21,11 +21,11 @@ public class PixelCube : MonoBehaviour {
 	IEnumerator Start () {
 		yield return null;
 		#region LootPixalBlock
-		int xx = Mathf.RoundToInt(BaseStoredItem.CELL_SIZE.x);
-		int yy = Mathf.RoundToInt(BaseStoredItem.CELL_SIZE.y);
+		int xx = Mathf.RoundToInt(BaseStoredItem.sizeTexture.x);
+		int yy = Mathf.RoundToInt(BaseStoredItem.sizeTexture.y);
 
-		int x1 = Mathf.RoundToInt(BaseStoredItem.GRID_POSITIONS[4,1].x);
-		int y1 = Mathf.RoundToInt(BaseStoredItem.GRID_POSITIONS[4,1].y);
+		int x1 = Mathf.RoundToInt(BaseStoredItem.itemPrefabNames[4,1].x);
+		int y1 = Mathf.RoundToInt(BaseStoredItem.itemPrefabNames[4,1].y);
 
 
 		SetTextureFromAtlas[] spriteMgs = this.GetComponentsInChildren<SetTextureFromAtlas> ();
@@ -74,13 +74,13 @@ public class PixelCube : MonoBehaviour {
 						{
 							print ("Soulmon_flyGameObject NOT created");
 							yield return new WaitForSeconds(1.99f);
-							LootWidget.Instance.SetPixelCubeState (false, string.Empty);
+							LootWidget.inst.SetPixelCubeState (false, string.Empty);
 							StartCoroutine ("OnClose");
 							yield break;
 						}
 		    	GameObject soulmon_;
 						if(pokenon != null &&  pokenon.baseMOBMotor != null){
-		        LootWidget.Instance.SetPixelCubeState(true,pokenon.baseMOBMotor.MobDisplayName());
+		        LootWidget.inst.SetPixelCubeState(true,pokenon.baseMOBMotor.MobDisplayName());
 				 soulmon_ = (GameObject)Instantiate(soulmon);
 					 soulmon_.transform.position = pokenon.gameObject.transform.position + Vector3.up;
 

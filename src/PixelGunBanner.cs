@@ -56,12 +56,12 @@ public partial class PixelGunBanner : MonoBehaviour
 	
 	void CheckBannerShowing()
 	{
-		if (!PromoActionManager.instance.LobbyForPayingUsers && PromoActionManager.PayingUser())
+		if (!PromoActionManager.current.LobbyForPayingUsers && PromoActionManager.PayingUser())
 		{
 			return;
 		}
 		
-		if (!PromoActionManager.instance.LobbyForNewUsers && PromoActionManager.NewUser())
+		if (!PromoActionManager.current.LobbyForNewUsers && PromoActionManager.NewUser())
 		{
 			return;
 		}		
@@ -79,6 +79,18 @@ public partial class PixelGunBanner : MonoBehaviour
 	{
 		PixelGunBanner.bannerShow = false;
 		bannerContainer.SetActive(false);
+	}
+	
+	/// <summary>
+	/// Puts the loaded texture into the banner and shows it; the next check waits a full interval
+	/// from now.
+	/// </summary>
+	void ShowBanner()
+	{
+		banner.mainTexture = currentBannerTexture;
+		bannerContainer.SetActive(true);
+		PixelGunBanner.bannerShow = true;
+		lastShowedTime = Time.time;
 	}
 	
 	void SetupBannerParams()
@@ -113,11 +125,11 @@ public partial class PixelGunBanner : MonoBehaviour
 	{
 		// Multiplayer lobby settings differ for the master client and other players, and a
 		// disabled setting hides the banner.
-		if ((WindowManager.instance.GetTopWindow().GetType() == typeof(ChangeSceneWindow) 
+		if ((WindowManager.Instance.GetTopWindow().GetType() == typeof(ChangeSceneWindow) 
 		     && PhotonNetwork.isMasterClient && !PromoActionManager.current.bannerOnLobbyWindowMP)
-		    || (WindowManager.instance.GetTopWindow().GetType() == typeof(ChangeSceneWindow) 
+		    || (WindowManager.Instance.GetTopWindow().GetType() == typeof(ChangeSceneWindow) 
 		    && !PhotonNetwork.isMasterClient && !PromoActionManager.current.bannerOnLobbyWindowPE)
-		    || (WindowManager.instance.GetTopWindow().GetType() == typeof(StartGameWindow)
+		    || (WindowManager.Instance.GetTopWindow().GetType() == typeof(StartGameWindow)
 		    && !PromoActionManager.current.bannerOnLobbyWindowD))
 		{
 			return false;
@@ -220,8 +232,8 @@ public partial class PixelGunBanner : MonoBehaviour
  		int gems = PromoActionManager.current.gemsMetka[bannerIndex];
 		
 		// Rewards are added to the saved totals, not the in-memory counts.
-		Settings.countCoins = ProtectedPrefs.LoadInt("CoinsCount_") + coins;
-		Settings.countGems = ProtectedPrefs.LoadInt("CrystalCount_") + gems;
+		Settings.CoinsCount = ProtectedPrefs.LoadInt("CoinsCount_") + coins;
+		Settings.CrystalCount = ProtectedPrefs.LoadInt("CrystalCount_") + gems;
 
 		labelCrystal.enabled = gems > 0;
 		labelCrystal.text = "YOUR REWARD " + gems.ToString() + " CRYSTALS";

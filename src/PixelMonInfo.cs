@@ -18,17 +18,17 @@ public class PixelMonInfo : MonoBehaviour
 	{
 		// Pays for the whole Count, although only one record entry is decremented below.
 		LootController.inst.container.coins += Sell * Count;
-		PVEWindow.inst.UpdateInfo();
+		PVEWindow.Instance.UpdateInfo();
 		for (int i = 0; i < LootController.inst.container.petIdItemCollectList.Count; i++)
 		{
 			PetLootRecord petLootRecord = LootController.inst.container.petIdItemCollectList[i];
-			if (petLootRecord.id_pet == IdItems && petLootRecord.grade == Grade)
+			if (petLootRecord.petId == IdItems && petLootRecord.itemPickupId == Grade)
 			{
 				// A record is removed only when its last unit is sold. Otherwise its count drops
 				// by one.
-				if (LootController.inst.container.petIdItemCollectList[i].count > 1)
+				if (LootController.inst.container.petIdItemCollectList[i].remainingTicks > 1)
 				{
-					LootController.inst.container.petIdItemCollectList[i].count--;
+					LootController.inst.container.petIdItemCollectList[i].remainingTicks--;
 				}
 				else
 				{

@@ -9,12 +9,12 @@ public class PlatformRotateButton : MonoBehaviour
 
     public void ChangePetPlatformLeft()
     {
-        MainMenuController.mainMenuController.ChangePetPlatformIndex(1);
+        MainMenuController.instance.ChangePetPlatformIndex(1);
     }
 
     public void ChangePetPlatformRight()
     {
-        MainMenuController.mainMenuController.ChangePetPlatformIndex(-1);
+        MainMenuController.instance.ChangePetPlatformIndex(-1);
     }
 
     #endregion

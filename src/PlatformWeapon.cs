@@ -40,7 +40,7 @@ public class PlatformWeapon : MonoBehaviour
     void Update()
     {
         // Stays idle whenever a GameController exists.
-        if (GameController.instance != null)
+        if (GameController.ana != null)
         {
             return;
         }

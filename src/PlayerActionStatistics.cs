@@ -21,26 +21,26 @@ public class PlayerActionStatistics
 	public static void BuyItem(string price, ShopItemTypes currentType, bool firstBuy)
 	{
 		// Only pets and the three weapon types are reported. Other types send nothing.
-		if (currentType != ShopItemTypes.Pet && currentType != ShopItemTypes.MeleeWeapon && currentType != ShopItemTypes.WeaponRange && currentType != ShopItemTypes.WeaponPremium)
+		if (currentType != ShopItemTypes.Pet && currentType != ShopItemTypes.WeaponMelee && currentType != ShopItemTypes.WeaponRange && currentType != ShopItemTypes.WeaponPremium)
 		{
 			return;
 		}
 		// StatisticDonateLevel is set by BuyCurrency: 1 when the payment total is below 9.5, 2 at
 		// 9.5 or more. Anything not positive is shown as " (non payed)".
 		int num = ProtectedPrefs.LoadInt("StatisticDonateLevel");
-		int levelByExp = GameUnitExp.GetLevelByExp(Settings.userInfo, ExpTableType.Player);
+		int levelByExp = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
 		Dictionary<string, string> dictionary = new Dictionary<string, string>();
 		DevToDevCustomEventParams devToDevCustomEventParams = new DevToDevCustomEventParams();
 		if (!firstBuy)
 		{
-			dictionary.Add(BaseStoredItem.arrShopIcons[(int)currentType].map.ToUpper(), price);
-			devToDevCustomEventParams.Put(BaseStoredItem.arrShopIcons[(int)currentType].map.ToUpper(), price);
+			dictionary.Add(BaseStoredItem.shopCategorySettings_[(int)currentType].catName.ToUpper(), price);
+			devToDevCustomEventParams.Put(BaseStoredItem.shopCategorySettings_[(int)currentType].catName.ToUpper(), price);
 		}
 		else
 		{
 			// firstBuy adds " (UP)" to the key, so first buys and repeat buys are counted apart.
-			dictionary.Add(BaseStoredItem.arrShopIcons[(int)currentType].map.ToUpper() + " (UP)", price);
-			devToDevCustomEventParams.Put(BaseStoredItem.arrShopIcons[(int)currentType].map.ToUpper() + " (UP)", price);
+			dictionary.Add(BaseStoredItem.shopCategorySettings_[(int)currentType].catName.ToUpper() + " (UP)", price);
+			devToDevCustomEventParams.Put(BaseStoredItem.shopCategorySettings_[(int)currentType].catName.ToUpper() + " (UP)", price);
 		}
 		Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
 		Dictionary<string, string> dictionary3 = new Dictionary<string, string>();
@@ -145,7 +145,7 @@ public class PlayerActionStatistics
 		{
 			ProtectedPrefs.SaveInt("StatisticDonateLevel", 1);
 		}
-		int levelByExp = GameUnitExp.GetLevelByExp(Settings.userInfo, ExpTableType.Player);
+		int levelByExp = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
 		Dictionary<string, string> dictionary = new Dictionary<string, string>();
 		Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
 		DevToDevCustomEventParams devToDevCustomEventParams = new DevToDevCustomEventParams();
@@ -166,7 +166,7 @@ public class PlayerActionStatistics
 		DevToDevCustomEventParams devToDevCustomEventParams4 = new DevToDevCustomEventParams();
 		// The "Action x3" key marks payments made while EventX3Manager's event is active.
 		// Otherwise the key is "None".
-		if (EventX3Manager.current.isEventActive)
+		if (EventX3Manager.Instance.isActive)
 		{
 			dictionary3.Add("Action x3", defaultDonateMessage);
 			devToDevCustomEventParams3.Put("Action x3", defaultDonateMessage);
@@ -203,7 +203,7 @@ public class PlayerActionStatistics
 
 	public static void LevelUp()
 	{
-		int levelByExp = GameUnitExp.GetLevelByExp(Settings.userInfo, ExpTableType.Player);
+		int levelByExp = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
 		int num = ProtectedPrefs.LoadInt("StatisticDonateLevel");
 		string value = "Level" + levelByExp;
 		Dictionary<string, string> dictionary = new Dictionary<string, string>();

@@ -105,8 +105,8 @@ public class PlayerInfoHUD : MonoBehaviour
         {
             playerName.gameObject.SetActive(true);
 
-            var hp = getUnit.gameUnitInfo.curHealth == getUnit.gameUnitInfo.maxHealth;
-            var ar = getUnit.gameUnitInfo.curArmor == getUnit.gameUnitInfo.maxArmor;
+            var hp = getUnit.gameUnitInfo.hitPoints == getUnit.gameUnitInfo.maxHitPoints;
+            var ar = getUnit.gameUnitInfo.armorPoints == getUnit.gameUnitInfo.maxArmorPoints;
 
             // Bars show only for damaged enemies while bar display is enabled.
             if ((hp && ar) || !Settings.showBars || !getUnit.gameUnitInfo.isEnemy)
@@ -119,14 +119,14 @@ public class PlayerInfoHUD : MonoBehaviour
             else
             {
                 healthBar.gameObject.SetActive(true);
-                armorBar.gameObject.SetActive(getUnit.gameUnitInfo.curArmor > 0);
+                armorBar.gameObject.SetActive(getUnit.gameUnitInfo.armorPoints > 0);
                 // The armour frame needs the armour bar active, so it stays hidden when current
                 // armour is zero.
-                frameArmor.gameObject.SetActive(armorBar.gameObject.activeSelf && getUnit.gameUnitInfo.maxArmor > 0);
+                frameArmor.gameObject.SetActive(armorBar.gameObject.activeSelf && getUnit.gameUnitInfo.maxArmorPoints > 0);
                 frameHealth.gameObject.SetActive(true);
 
-                healthBar.fillAmount = getUnit.gameUnitInfo.healthProgress;
-                armorBar.fillAmount = getUnit.gameUnitInfo.armorProgress;
+                healthBar.fillAmount = getUnit.gameUnitInfo.fractionHP;
+                armorBar.fillAmount = getUnit.gameUnitInfo.fractionArmorHP;
             }
         }
 
@@ -176,7 +176,7 @@ public class PlayerInfoHUD : MonoBehaviour
             isPet ? 
                 getUnit.baseMOBMotor.MobDisplayName() :
                     PhotonNetwork.offlineMode ?
-                        (string.IsNullOrEmpty(getUnit.offlineName) ? Settings.playerName : getUnit.offlineName) : getUnit.photonView.owner.name;
+                        (string.IsNullOrEmpty(getUnit.offlineName) ? Settings.PlayerName : getUnit.offlineName) : getUnit.photonView.owner.name;
 
 
         // A pet with no parent has no owner colour to wait for, so it keeps the default colour.
@@ -204,10 +204,10 @@ public class PlayerInfoHUD : MonoBehaviour
             return;
         }
 
-        if(GameController.selfPlayerUnit != null && GameController.selfPlayerUnit.baseMOBAI.attackTarget != null)
+        if(GameController.anotherGameUnitPlayer != null && GameController.anotherGameUnitPlayer.baseMOBAI.myTarget != null)
         {
             // The marker shows only on the unit that the local player is attacking.
-            targetMarker.gameObject.SetActive(getUnit.gameObject == GameController.selfPlayerUnit.baseMOBAI.attackTarget);
+            targetMarker.gameObject.SetActive(getUnit.gameObject == GameController.anotherGameUnitPlayer.baseMOBAI.myTarget);
         }
         else
         {

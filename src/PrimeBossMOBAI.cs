@@ -34,25 +34,25 @@ public class PrimeBossMOBAI : RangeMOBAI
 	{
 		// The stun ends only once the timer has run out and hp has regenerated above 20% of
 		// hp_max.
-		if (StunnTime <= 0f && isStunned && baseMOBInfo.hp > baseMOBInfo.hp_max * 0.2f)
+		if (StunnTime <= 0f && isStunned && baseMOBInfo.hitPoints > baseMOBInfo.maxHitPoints * 0.2f)
 		{
 			isStunned = false;
 			stunParticle = -1;
 		}
 		// Dropping to 20% of hp_max or below stuns the boss for 17 seconds. With hp_max 1000, that
 		// happens at hp 200.
-		if (!isStunned && baseMOBInfo.hp <= baseMOBInfo.hp_max * 0.2f)
+		if (!isStunned && baseMOBInfo.hitPoints <= baseMOBInfo.maxHitPoints * 0.2f)
 		{
 			isStunned = true;
 			StunnTime = 17f;
-			if (baseMOBInfo.parentBaseMOBAI.navMeshAgent != null)
+			if (baseMOBInfo.gameUnit.navMeshAgent != null)
 			{
-				baseMOBInfo.parentBaseMOBAI.navMeshAgent.Stop();
+				baseMOBInfo.gameUnit.navMeshAgent.Stop();
 			}
 			Vector3 position = base.transform.position + Vector3.up * MovementController.positionWeapon.transform.localPosition.y;
-			stunParticle = ManagerFX.inst.PlayEffect(EffectTypes.Stun, position, Vector3.zero, 0f);
+			stunParticle = ManagerFX.instance.PlayEffect(EffectTypes.Stun, position, Vector3.zero, 0f);
 		}
-		if (!GamePvETutorialController.InOut)
+		if (!GamePvETutorialController.isStartedTutorial)
 		{
 			LifeUpdate();
 		}
@@ -61,12 +61,12 @@ public class PrimeBossMOBAI : RangeMOBAI
 			StunnTime -= Time.deltaTime;
 			// In the tutorial the stun is refreshed to 17 seconds before it expires, so the boss
 			// stays stunned.
-			if (GamePvETutorialController.InOut && StunnTime <= 1f)
+			if (GamePvETutorialController.isStartedTutorial && StunnTime <= 1f)
 			{
 				StunnTime = 17f;
-				ManagerFX.inst.StopEffect(stunParticle);
+				ManagerFX.instance.StopEffect(stunParticle);
 				Vector3 position2 = base.transform.position + Vector3.up * MovementController.positionWeapon.transform.localPosition.y;
-				stunParticle = ManagerFX.inst.PlayEffect(EffectTypes.Stun, position2, Vector3.zero, 0f);
+				stunParticle = ManagerFX.instance.PlayEffect(EffectTypes.Stun, position2, Vector3.zero, 0f);
 			}
 		}
 		else
@@ -86,7 +86,7 @@ public class PrimeBossMOBAI : RangeMOBAI
 	{
 		if (stunParticle >= 0)
 		{
-			ManagerFX.inst.StopEffect(stunParticle);
+			ManagerFX.instance.StopEffect(stunParticle);
 			stunParticle = -1;
 		}
 	}
@@ -94,18 +94,18 @@ public class PrimeBossMOBAI : RangeMOBAI
 	private void LifeUpdate()
 	{
 		// Regenerates once every 5 seconds, never while dead or at full hp.
-		if (!(Time.time - LastlifeAdd < 5f) && baseMOBInfo.hp != 0 && baseMOBInfo.hp != baseMOBInfo.hp_max)
+		if (!(Time.time - LastlifeAdd < 5f) && baseMOBInfo.hitPoints != 0 && baseMOBInfo.hitPoints != baseMOBInfo.maxHitPoints)
 		{
 			LastlifeAdd = Time.time;
 			if (regenHP == 0)
 			{
 				// Regen is 1% of hp_max with a minimum of 2, computed once. For example, hp_max
 				// 500 gives 5 and hp_max 100 gives 2.
-				regenHP = Mathf.RoundToInt(Mathf.Max(2f, baseMOBInfo.hp_max * 0.01f));
+				regenHP = Mathf.RoundToInt(Mathf.Max(2f, baseMOBInfo.maxHitPoints * 0.01f));
 			}
-			baseMOBInfo.hp += regenHP;
+			baseMOBInfo.hitPoints += regenHP;
 		}
-		else if (baseMOBInfo.hp == 0)
+		else if (baseMOBInfo.hitPoints == 0)
 		{
 			StopStunEffect();
 		}
@@ -114,11 +114,11 @@ public class PrimeBossMOBAI : RangeMOBAI
 	public override void Death()
 	{
 		base.Death();
-		if (baseMOBInfo.aggressive_target == 0)
+		if (baseMOBInfo.lastDied == 0)
 		{
 			return;
 		}
-		PhotonView photonView = PhotonView.Find(baseMOBInfo.aggressive_target);
+		PhotonView photonView = PhotonView.Find(baseMOBInfo.lastDied);
 		if (photonView == null)
 		{
 			return;
@@ -129,26 +129,26 @@ public class PrimeBossMOBAI : RangeMOBAI
 			return;
 		}
 		// Credit goes to the owning unit when the killer has a parent.
-		if (component.parentBaseMOBAI.parentGameUnit != null)
+		if (component.gameUnit.parentGameUnit != null)
 		{
-			component = component.parentBaseMOBAI.parentGameUnit.gameUnitInfo;
+			component = component.gameUnit.parentGameUnit.gameUnitInfo;
 		}
-		if (!(component == null) && !(component.parentBaseMOBAI.lootController == null))
+		if (!(component == null) && !(component.gameUnit.lootController == null))
 		{
 			if (coins_forKill > 0)
 			{
-				baseMOBInfo.parentBaseMOBAI.lootController.AddCoins(coins_forKill);
-				baseMOBInfo.parentBaseMOBAI.lootController.DropLoot(generateOnly: false, base.transform.position, baseMOBInfo.parentBaseMOBAI.lootController.container.GetData());
+				baseMOBInfo.gameUnit.lootController.AddCoins(coins_forKill);
+				baseMOBInfo.gameUnit.lootController.DropLoot(isNotify: false, base.transform.position, baseMOBInfo.gameUnit.lootController.container.GetData());
 			}
 			if (XP_forKill > 0)
 			{
-				baseMOBInfo.parentBaseMOBAI.lootController.AddExp(XP_forKill);
-				baseMOBInfo.parentBaseMOBAI.lootController.DropLoot(generateOnly: false, base.transform.position, baseMOBInfo.parentBaseMOBAI.lootController.container.GetData());
+				baseMOBInfo.gameUnit.lootController.AddExp(XP_forKill);
+				baseMOBInfo.gameUnit.lootController.DropLoot(isNotify: false, base.transform.position, baseMOBInfo.gameUnit.lootController.container.GetData());
 			}
 			if (keyCount > 0)
 			{
-				baseMOBInfo.parentBaseMOBAI.lootController.AddCristals(keyCount);
-				baseMOBInfo.parentBaseMOBAI.lootController.DropLoot(generateOnly: false, base.transform.position, baseMOBInfo.parentBaseMOBAI.lootController.container.GetData());
+				baseMOBInfo.gameUnit.lootController.AddCristals(keyCount);
+				baseMOBInfo.gameUnit.lootController.DropLoot(isNotify: false, base.transform.position, baseMOBInfo.gameUnit.lootController.container.GetData());
 			}
 		}
 	}
@@ -178,7 +178,7 @@ public class PrimeBossMOBAI : RangeMOBAI
 			SetTarget(null);
 		}
 		MoveByPath();
-		if (instTarget != null && instTarget.parentGameUnit != null && instTarget.parentGameUnit.gameUnitInfo != null && instTarget.parentGameUnit.gameUnitInfo.hp > 0)
+		if (instTarget != null && instTarget.parentGameUnit != null && instTarget.parentGameUnit.gameUnitInfo != null && instTarget.parentGameUnit.gameUnitInfo.hitPoints > 0)
 		{
 			OldTargetGameUnit = instTarget.parentGameUnit;
 		}
@@ -187,7 +187,7 @@ public class PrimeBossMOBAI : RangeMOBAI
 	private void CheckControlZone()
 	{
 		// Being inside the spawner's boss zone resets the time-outside counter.
-		if ((base.transform.position - myMobSpawner.transform.position).sqrMagnitude <= myMobSpawner.bossZoneRadiusPow)
+		if ((base.transform.position - myMobSpawner.transform.position).sqrMagnitude <= myMobSpawner.squaredControlRadius)
 		{
 			spawnTimeCounter = 0f;
 		}

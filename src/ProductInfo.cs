@@ -58,8 +58,8 @@ public class ProductInfo : MonoBehaviour
     public void CheckActionX3()
     {
         // Normal amount and promotion object are mutually exclusive.
-        LabelAmount.transform.parent.gameObject.SetActive(!EventX3Manager.Instance.ActionStart);
-        objectActionX3.SetActive(EventX3Manager.Instance.ActionStart);
+        LabelAmount.transform.parent.gameObject.SetActive(!EventX3Manager.Instance.isActive);
+        objectActionX3.SetActive(EventX3Manager.Instance.isActive);
     }
 
 	public void BtnClick()
@@ -67,22 +67,22 @@ public class ProductInfo : MonoBehaviour
         WindowShowParams wsp = new WindowShowParams(false, null);
         WindowManager.Instance.ShowWindow(typeof(LoadingWindow), wsp);
         // Purchase is not started if the loading window failed to appear.
-        if (LoadingWindow.instance == null)
+        if (LoadingWindow.Instance == null)
         {
             return;
         }
 
-        LoadingWindow.instance.HideLoaderBar();
-        LoadingWindow.instance.LabelInfo.text = "Waiting";
+        LoadingWindow.Instance.HideLoaderBar();
+        LoadingWindow.Instance.LabelInfo.text = "Waiting";
 
-		if(Settings.buildType == BuildType.Google)
+		if(Settings.currentStore == Settings.typeStore.GoogleMarketStore)
 		{
-			BankController.Instance.BuyProductWithId(ProductIdGoogle, AmountCoins, AmountCrystals, Price);
+			BankController.bank.BuyProductWithId(ProductIdGoogle, AmountCoins, AmountCrystals, Price);
 			Debug.Log("Btn_click");
 		}
 		else
 		{
-			BankController.Instance.BuyProductWithId(ProductIdAmazone, AmountCoins, AmountCrystals, Price);
+			BankController.bank.BuyProductWithId(ProductIdAmazone, AmountCoins, AmountCrystals, Price);
 			Debug.Log("Btn_click");
 		}		
 	}

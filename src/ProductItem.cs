@@ -91,6 +91,24 @@ public partial class ProductItem : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Shows the icon of this item at its current grade: taken from the icons ShopPreloader has
+	/// loaded, or from Resources when that path is not among them.
+	/// </summary>
+	private void LoadIcon()
+	{
+		if(baseStoredItem == null)
+			return;
+
+		string path = GetPathToIcon(idItems, shopItemType, baseStoredItem, Grade);
+		Texture2D texture;
+
+		if(ShopPreloader.ana == null || !ShopPreloader.ana.shopIcons.TryGetValue(path, out texture))
+			texture = Resources.Load<Texture2D>(path);
+
+		itemIcon.mainTexture = texture;
+	}
+
+	/// <summary>
 	/// Builds a Resources-style path "UI/&lt;atlas&gt;/&lt;texture&gt;". Pets and quick items
 	/// append grade+1, so grade 0 maps to a texture ending in 1.
 	/// </summary>
@@ -125,7 +143,7 @@ public partial class ProductItem : MonoBehaviour
 			textureName = id;
 		}
 		
-		string str = "UI/" + BaseStoredItem.GetShopCatagorySettings(typeShopItem).textureAtlasIconName + "/" + textureName;
+		string str = "UI/" + BaseStoredItem.GetShopCatagorySettings(typeShopItem).shopCategoryPrefabFullPath + "/" + textureName;
 
 		return str;
 	}
@@ -133,7 +151,7 @@ public partial class ProductItem : MonoBehaviour
 
 	public void UpdateInfo()
 	{
-		ShopPreloader.instance.StartCoroutine(UpdateInfoWithDelay());
+		ShopPreloader.ana.StartCoroutine(UpdateInfoWithDelay());
 	}
 
 	/// <summary>
@@ -187,17 +205,17 @@ public partial class ProductItem : MonoBehaviour
 			if(shopItemType != ShopItemTypes.Pet)
 			{
 				// The equipped id is stored per item type, indexed by the enum value, so
-				// ShopItemTypes order must match Settings.allModels.
-				equippedSign.SetActive(Settings.allModels[(int)shopItemType] == idItems);
+				// ShopItemTypes order must match Settings.equippedItems.
+				equippedSign.SetActive(Settings.equippedItems[(int)shopItemType] == idItems);
 			}
 			else
 			{
 				bool foo = false;
 
 				// A pet counts as equipped if it sits in any pet slot.
-				for(int i = 0; i < Settings.petModels.Length; i++)
+				for(int i = 0; i < Settings.pets.Length; i++)
 				{
-					if(Settings.petModels[i] == idItems)
+					if(Settings.pets[i] == idItems)
 					{
 						foo = true;
 						break;
@@ -291,16 +309,16 @@ public partial class ProductItem : MonoBehaviour
 		bool isActive = true;
 		// Matching relies on Unity's "(Clone)" suffix on instantiated objects; renaming the
 		// preview forces a rebuild every time.
-		if(ProductItem.instance  == null  ||   ProductItem.instance.name != baseStoredItem.prefabData.name + "(Clone)")
+		if(ProductItem.instance  == null  ||   ProductItem.instance.name != baseStoredItem.instance.name + "(Clone)")
 		{
 			if(instance != null)
 				UnityEngine.Object.Destroy(instance);
 
 			isActive = false;
-			instance = GameObject.Instantiate(baseStoredItem.prefabData) as GameObject;
+			instance = GameObject.Instantiate(baseStoredItem.instance) as GameObject;
 		}
 
-		if(GameController.instance != null )
+		if(GameController.ana != null )
 		{
 			if(selectedProduct != null)
 				selectedProduct.DeactivateBut();
@@ -347,7 +365,7 @@ public partial class ProductItem : MonoBehaviour
 				// In-game the pet preview is made inert: its motor, AI, navigation and unit info
 				// are switched off so it cannot move or act. It is turned 180 degrees and scaled
 				// up by 1.2.
-				if(GameController.instance != null )
+				if(GameController.ana != null )
 				{
 					ChangeLayer(instance,12);
 					instance.transform.localEulerAngles += new Vector3 (0,180,0);
@@ -366,11 +384,11 @@ public partial class ProductItem : MonoBehaviour
 		
 		if(shopItemType != ShopItemTypes.Pet)
 		{
-			if(shopItemType == ShopItemTypes.Weapon || shopItemType == ShopItemTypes.WeaponRange || shopItemType == ShopItemTypes.WeaponPremium)
+			if(shopItemType == ShopItemTypes.WeaponMelee || shopItemType == ShopItemTypes.WeaponRange || shopItemType == ShopItemTypes.WeaponPremium)
 			{
-				WeaponWidget.instance.weaponSetButton.CheckSetButtonState();
-				WeaponUpgradeWidget.instance.UpdateInfo(true);
-				WeaponWidget.instance.UpdateInfo();
+				WeaponWidget.current.weaponSetButton.CheckSetButtonState();
+				WeaponUpgradeWidget.current.UpdateInfo(true);
+				WeaponWidget.current.UpdateInfo();
 			}
 			
 			if(shopItemType == ShopItemTypes.Armor)
@@ -398,7 +416,7 @@ public partial class ProductItem : MonoBehaviour
 			// Out of game the preview shows the next grade. If the pet can still be bought it
 			// shows grade 1. The grade is clamped to the last gradeSettings entry; with 4 entries
 			// and stored grade 3, 4 becomes 3.
-			if(GameController.instance == null)
+			if(GameController.ana == null)
 			{
 				petUpgradeGrade = grade + 1;
 
@@ -407,11 +425,11 @@ public partial class ProductItem : MonoBehaviour
 				else if(petUpgradeGrade >= ShopController.chooseProductItem.baseStoredItem.gradeSettings.Length)
 					petUpgradeGrade = ShopController.chooseProductItem.baseStoredItem.gradeSettings.Length - 1;
 
-				instance.GetComponent<BaseMOBMotor>().gradeNumber = petUpgradeGrade;
+				instance.GetComponent<BaseMOBMotor>().ccu = petUpgradeGrade;
 			}
 			else
 			{
-				instance.GetComponent<BaseMOBMotor>().gradeNumber = grade;
+				instance.GetComponent<BaseMOBMotor>().ccu = grade;
 			}
 
 			instance.GetComponent<BaseMOBMotor>().flyingBody = null;

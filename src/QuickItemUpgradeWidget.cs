@@ -124,7 +124,7 @@ public class QuickItemUpgradeWidget : MonoBehaviour
 		// spawned.
 		if(itemInstance != null)
 			Destroy(itemInstance);
-		itemInstance = GameObject.Instantiate(ShopController.chooseProductItem.baseStoredItem.prefabData) as GameObject;
+		itemInstance = GameObject.Instantiate(ShopController.chooseProductItem.baseStoredItem.instance) as GameObject;
 		itemInstance.transform.localScale = ShopController.chooseProductItem.baseStoredItem.shopLocalScale;
 		itemInstance.transform.parent = PlatformWeapon.instance.child.transform;
 		itemInstance.transform.localPosition = ShopController.chooseProductItem.baseStoredItem.shopLocalPosition;

@@ -29,7 +29,7 @@ public class QuickItemsController {
 
         int count = 0;
         if (checkCount) {
-            count = ProtectedPrefs.LoadInt(ShopPreloader.quickItemTypeName[currentItemTypeIndex] + "Count");
+            count = ProtectedPrefs.LoadInt(ShopPreloader.ShopCatInfo[currentItemTypeIndex] + "Count");
             if (count <= 0) {
                 return false;
             }
@@ -56,9 +56,9 @@ public class QuickItemsController {
 
                 // While the tutorial waits for a capture, the throw always counts as used and the
                 // tutorial is flagged.
-                if (GamePvETutorialController.isWaitForPixelcube) {
+                if (GamePvETutorialController.isStartedTutorial) {
                     result = true;
-                    GamePvETutorialController.PixelcubeCapture = true;
+                    GamePvETutorialController.onTrainingCatch = true;
                 }
                 break;
         }
@@ -66,10 +66,10 @@ public class QuickItemsController {
         // A failed use (dead player, full health, no target) leaves the stored count untouched.
         if (checkCount && result == true) {
             count--;
-            ProtectedPrefs.SaveInt(ShopPreloader.quickItemTypeName[currentItemTypeIndex] + "Count", count);
+            ProtectedPrefs.SaveInt(ShopPreloader.ShopCatInfo[currentItemTypeIndex] + "Count", count);
 
-            if (ScrollQuickItemsEvents.widget != null) {
-                ScrollQuickItemsEvents.widget.UpdateCount();
+            if (ScrollQuickItemsEvents.instance != null) {
+                ScrollQuickItemsEvents.instance.UpdateCount();
             }
         }
         return result;
@@ -77,7 +77,7 @@ public class QuickItemsController {
 
 
     static bool isPlayerAlive() {
-        return GameController.player != null && GameController.player.gameUnitInfo.CurrentHealth > 0;
+        return GameController.ourGameUnitPlayer != null && GameController.ourGameUnitPlayer.gameUnitInfo.hitPoints > 0;
     }
 
 
@@ -89,9 +89,9 @@ public class QuickItemsController {
         if (isPlayerAlive()) {
             // Grade feeds the modifier strength directly; a missing key loads as whatever LoadInt
             // returns for no value.
-            int itemGrade = ProtectedPrefs.LoadInt(ShopPreloader.quickItemTypeName[currentItemTypeIndex] + "Grade");
+            int itemGrade = ProtectedPrefs.LoadInt(ShopPreloader.ShopCatInfo[currentItemTypeIndex] + "Grade");
 
-            GameController.player.gameUnitInfo.PlayerModificatorsController.AddModificator(ModificatorTypes.IncreaseDamage, 10f, 3f + itemGrade, itemGrade);
+            GameController.ourGameUnitPlayer.gameUnitInfo.modificatorController.AddModificator(ModificatorTypes.IncreaseDamage, 10f, 3f + itemGrade, itemGrade);
             return true;
         }
         return false;
@@ -103,10 +103,10 @@ public class QuickItemsController {
         }
 
         if (isPlayerAlive()) {
-            int itemGrade = ProtectedPrefs.LoadInt(ShopPreloader.quickItemTypeName[currentItemTypeIndex] + "Grade");
+            int itemGrade = ProtectedPrefs.LoadInt(ShopPreloader.ShopCatInfo[currentItemTypeIndex] + "Grade");
 
             // Duration grows by 2 per grade, e.g. grade 2 gives 8 + 4 = 12.
-            GameController.player.gameUnitInfo.PlayerModificatorsController.AddModificator(ModificatorTypes.Invisibility, 8f + 2f * itemGrade, 0f, itemGrade);
+            GameController.ourGameUnitPlayer.gameUnitInfo.modificatorController.AddModificator(ModificatorTypes.Invisibility, 8f + 2f * itemGrade, 0f, itemGrade);
             return true;
         }
         return false;
@@ -118,12 +118,12 @@ public class QuickItemsController {
         }
 
         // Refused at full health so the item is not wasted.
-        if (isPlayerAlive() && GameController.player.gameUnitInfo.CurrentHealth < GameController.player.gameUnitInfo.MaxHealth) {
-            int itemGrade = ProtectedPrefs.LoadInt(ShopPreloader.quickItemTypeName[currentItemTypeIndex] + "Grade");
+        if (isPlayerAlive() && GameController.ourGameUnitPlayer.gameUnitInfo.hitPoints < GameController.ourGameUnitPlayer.gameUnitInfo.maxHitPoints) {
+            int itemGrade = ProtectedPrefs.LoadInt(ShopPreloader.ShopCatInfo[currentItemTypeIndex] + "Grade");
             // Heal share of max health: grade 0 is 50%, grade 2 is 100%, e.g. 0.5 + 0.25 * 2 =
             // 1.0.
             float percent = 0.5f + 0.25f * itemGrade;
-            GameController.player.damageReciver.Heal(Mathf.RoundToInt(percent * GameController.player.gameUnitInfo.MaxHealth), GameController.player.photonView.viewID);
+            GameController.ourGameUnitPlayer.damageReciver.Heal(Mathf.RoundToInt(percent * GameController.ourGameUnitPlayer.gameUnitInfo.maxHitPoints), GameController.ourGameUnitPlayer.photonView.viewID);
             return true;
         }
         return false;
@@ -136,11 +136,11 @@ public class QuickItemsController {
         }
 
         if (isPlayerAlive()) {
-            ManagerFX.instance.PlayEffect(EffectTypes.Respawn, GameController.player.gameObject.transform.position, Vector3.zero, 0f, -1);
+            ManagerFX.instance.PlayEffect(EffectTypes.Respawn, GameController.ourGameUnitPlayer.gameObject.transform.position, Vector3.zero, 0f, -1);
             // Statistics are updated before the game stops so this run is recorded.
             StatisticsPlayers.Instance.StatisticsUpdate();
 
-            GameWindow.instance.StopGame();
+            GameWindow.Instance.StopGame();
             return true;
         }
         return false;
@@ -152,14 +152,14 @@ public class QuickItemsController {
         }
 
         // With no mobs the cube is not spent.
-        if (GameController.mobs == null || GameController.mobs.Count == 0) {
+        if (GameController.enemyGameUnitPokemonList == null || GameController.enemyGameUnitPokemonList.Count == 0) {
             return false;
         }
 
         //Проверка, есть ли вообще мобы, которые стоят на месте.
         bool isZeroStunned = true;
-        for (int i = 0; i < GameController.mobs.Count; i++) {
-            if (GameController.mobs[i].baseMOBAI.isStuned()) {
+        for (int i = 0; i < GameController.enemyGameUnitPokemonList.Count; i++) {
+            if (GameController.enemyGameUnitPokemonList[i].baseMOBAI.isStuned()) {
                 isZeroStunned = false;
                 break;
             }
@@ -169,20 +169,20 @@ public class QuickItemsController {
         }
 
         bool isPixelCubeActive = false;
-        for (int i = 0; i < GameController.mobs.Count; i++) {
+        for (int i = 0; i < GameController.enemyGameUnitPokemonList.Count; i++) {
             // Only live, stunned, uncaptured mobs with no parent unit are targets.
-            if (GameController.mobs[i].gameUnitInfo.CurrentHealth == 0 || !GameController.mobs[i].baseMOBAI.isStuned() || GameController.mobs[i].parentGameUnit != null || GameController.mobs[i].baseMOBAI.isCaptured()) {
+            if (GameController.enemyGameUnitPokemonList[i].gameUnitInfo.hitPoints == 0 || !GameController.enemyGameUnitPokemonList[i].baseMOBAI.isStuned() || GameController.enemyGameUnitPokemonList[i].parentGameUnit != null || GameController.enemyGameUnitPokemonList[i].baseMOBAI.isCaptured()) {
                 continue;
             }
             // Range is compared squared: within 20 units.
-            if ((GameController.player.gameObject.transform.position - GameController.mobs[i].gameObject.transform.position).sqrMagnitude <= 20 * 20) {
+            if ((GameController.ourGameUnitPlayer.gameObject.transform.position - GameController.enemyGameUnitPokemonList[i].gameObject.transform.position).sqrMagnitude <= 20 * 20) {
                 
                 //-10% к шансу пикселкуба за каждые 5 лвл моба
-                int levelMult = (GameController.mobs[i].baseMOBMotor.startLevel - 1) / 5;
+                int levelMult = (GameController.enemyGameUnitPokemonList[i].baseMOBMotor.startLevel - 1) / 5;
 
                 int rndResult = Random.Range(0, 100);
 
-                if (GamePvETutorialController.isWaitForPixelcube) {
+                if (GamePvETutorialController.isStartedTutorial) {
                     rndResult = 0;
                 }
 
@@ -192,19 +192,19 @@ public class QuickItemsController {
                 // level 26 up the threshold is below 0 and only a forced tutorial roll of 0 can
                 // still succeed at level 26-30.
                 if (rndResult <= 40 - 10 * levelMult) {
-                    foreach (var pair in ShopPreloader.petItemNameBattlefield) {
-                        if (pair.Value + "(Clone)" == GameController.mobs[i].gameObject.name) {
-                            GameController.player.lootController.AddPetIdItem(pair.Key, 1, GameController.mobs[i].baseMOBMotor.petId);
+                    foreach (var pair in ShopPreloader.Prices) {
+                        if (pair.Value + "(Clone)" == GameController.enemyGameUnitPokemonList[i].gameObject.name) {
+                            GameController.ourGameUnitPlayer.lootController.AddPetIdItem(pair.Key, 1, GameController.enemyGameUnitPokemonList[i].baseMOBMotor.ccu);
                             break;
                         }
                     }
 
                     isPixelCubeActive = true;
-                    GameController.player.characterMotor.ThoowPixelCubeStart(GameController.mobs[i]);
-                    GameController.mobs[i].baseMOBAI.CaptureByPixelcube();
+                    GameController.ourGameUnitPlayer.characterMotor.ThoowPixelCubeStart(GameController.enemyGameUnitPokemonList[i]);
+                    GameController.enemyGameUnitPokemonList[i].baseMOBAI.CaptureByPixelcube();
                 }
                 else {
-                    GameController.player.characterMotor.ThoowPixelCubeStart(null);
+                    GameController.ourGameUnitPlayer.characterMotor.ThoowPixelCubeStart(null);
                 }
                 // Only the first mob in range gets the throw, hit or miss.
                 break;

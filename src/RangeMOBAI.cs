@@ -16,9 +16,9 @@ public class RangeMOBAI : BaseMOBAI
 
 	protected override void UpdateOffensiveMode(bool force = false)
 	{
-		if (instTarget == null || instTarget.gameUnitInfo.hp == 0 || !instTarget.gameUnitInfo.is_alive)
+		if (instTarget == null || instTarget.gameUnitInfo.hitPoints == 0 || !instTarget.gameUnitInfo.isVisible)
 		{
-			if (OldTargetGameUnit == null || OldTargetGameUnit.gameUnitInfo.hp == 0 || !OldTargetGameUnit.gameUnitInfo.is_alive)
+			if (OldTargetGameUnit == null || OldTargetGameUnit.gameUnitInfo.hitPoints == 0 || !OldTargetGameUnit.gameUnitInfo.isVisible)
 			{
 				if (!force)
 				{

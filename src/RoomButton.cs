@@ -30,11 +30,11 @@ public class RoomButton : MonoBehaviour
         }
         else
         {
-            WindowManager.instance.ShowWindow(typeof (RequestPasswordWindow), null);
-            var pwdWindow = RequestPasswordWindow.instance;
+            WindowManager.Instance.ShowWindow(typeof (RequestPasswordWindow), null);
+            var pwdWindow = RequestPasswordWindow.Instance;
             if (pwdWindow != null)
             {
-                pwdWindow.FocusedRoomInfo = RoomInfo;
+                pwdWindow.ri = RoomInfo;
             }
         }
     }

@@ -34,7 +34,7 @@ public class RotatePlatformByTouch : MonoBehaviour
 
 		widgetPlane = GetComponent<UIWidget>();
 		
-		Vector3 currentPosition = UICamera.instance.camera.WorldToScreenPoint(transform.position);
+		Vector3 currentPosition = UICamera.mainCamera.WorldToScreenPoint(transform.position);
 		
 		XMin = currentPosition.x - (widgetPlane.width * 0.5f);
 		YMin = currentPosition.y - (widgetPlane.height * 0.5f);
@@ -157,10 +157,10 @@ public class RotatePlatformByTouch : MonoBehaviour
 
 			// When both controllers exist, both platforms turn, and the eased return follows the
 			// GameController one.
-			if(GameController.instance != null)
+			if(GameController.ana != null)
 			{
-				GameController.instance.playerPlatform.transform.eulerAngles += new Vector3(0,value,0);
-				foundTransfom = GameController.instance.playerPlatform.transform;
+				GameController.ana.playerPlatform.transform.eulerAngles += new Vector3(0,value,0);
+				foundTransfom = GameController.ana.playerPlatform.transform;
 			}
 	
 			break;

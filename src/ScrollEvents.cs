@@ -86,7 +86,7 @@ public partial class ScrollEvents : MonoBehaviour
         for (int i = 0; i < 3; i++)
         {
             // Loading Icons
-            string path = "UI/" + BaseStoredItem.GetShopCatagorySettings((ShopItemTypes)i).folderName + "/" + Settings.categoryIconNames[i];
+            string path = "UI/" + BaseStoredItem.GetShopCatagorySettings((ShopItemTypes)i).shopCategoryPrefabFullPath + "/" + Settings.CategoryIconNames[i];
 
             var texture = Resources.Load( path ) as Texture;
                         
@@ -102,24 +102,129 @@ public partial class ScrollEvents : MonoBehaviour
 		yield return new WaitForEndOfFrame();
 		areaSize = new Vector2((float)OuterSprite.width, (float)OuterSprite.height);
 	}
+
+	/// <summary>
+	/// Same steps as ScrollQuickItemsEvents.Update: touches while idle, the ease-back after a drag
+	/// that did not switch, and the 10-unit-per-frame slide that switches the weapon category once.
+	/// </summary>
+	void Update()
+	{
+		if (BaseGameButton.TouchesEnabled)
+		{
+			return;
+		}
+		
+		if (refreshIcons)
+		{
+			refreshIcons = false;
+			LoadIcon();
+		}
+		
+		if(!cameraReady)
+	    {
+	    	if(UICamera.currentCamera != null)
+	    	{
+	    		cameraReady = true;
+	    		areaCenter = (Vector2)UICamera.currentCamera.WorldToScreenPoint(this.transform.position);
+	    	}
+	    }
+		if(!isSwitching)
+		{
+			// isLocked lets the next slide switch the category exactly once.
+			isLocked = false;
+			
+			CheeckTouches();
+			
+			if(fingerId == -1 && isDragged)
+			{
+				if(Mathf.Abs(Buttons[currentButton].transform.localPosition.x) >= 1.0f)
+				{
+						if(Buttons[currentButton].transform.localPosition.x > 0.0f)
+						{
+							Buttons[currentButton].transform.localPosition += new Vector3(-1.0f, 0.0f, 0.0f);
+						}
+						else
+						{
+							Buttons[currentButton].transform.localPosition += new Vector3(1.0f, 0.0f, 0.0f);
+						}
+						ButtonScale(currentButton);
+				}
+				else
+				{
+					isDragged = false;
+				}
+			}
+		}
+		else
+		{
+			if(Buttons[currentButton].transform.localPosition.x >= 1.0f)
+			{
+				Buttons[0].transform.localPosition += new Vector3(-10.0f, 0.0f, 0.0f);
+				Buttons[1].transform.localPosition += new Vector3(-10.0f, 0.0f, 0.0f);
+				if(!isLocked)
+				{
+					isLocked = true;
+					Next();
+				}
+			}
+			else
+			{ 
+				Buttons[0].transform.localPosition += new Vector3(10.0f, 0.0f, 0.0f);
+				Buttons[1].transform.localPosition += new Vector3(10.0f, 0.0f, 0.0f);
+				if(!isLocked)
+				{
+					isLocked = true;
+					Prev();
+				}
+			}
+			
+			ButtonScale(0);
+			ButtonScale(1);
+			
+			if(Mathf.Abs(Buttons[currentButton].transform.localPosition.x)<10.0f)
+			{
+				isSwitching = false;
+				int i = (currentButton == 0) ? 1 : 0;
+				Buttons[currentButton].transform.localPosition = Vector3.zero;
+				Buttons[i].gameObject.SetActive(false);
+			}
+		}
+	}
+	
+	/// <summary>
+	/// Shows the icon of the weapon category in the player's hand on the visible button; while the
+	/// icons are not loaded yet, the refresh is asked for again.
+	/// </summary>
+	void LoadIcon()
+	{
+		Texture texture;
+		if (icons != null && icons.TryGetValue((int)WeaponPlayer.GetLastShopItemType(), out texture))
+		{
+			Buttons[currentButton].mainTexture = texture;
+		}
+		else
+		{
+			refreshIcons = true;
+		}
+	}
     
     public void Next()
     {
 		
-        if (WeaponManager.instance.player != null)
+        if (WeaponManager.sharedManager.ourPlayer != null)
         {
             // The argument 3 is passed to the weapon manager unchanged. The icon is refreshed only
             // when a player exists.
-            WeaponManager.instance.player.SetNextGameWeapon(3);
+            WeaponManager.sharedManager.ourPlayer.SetNextGameWeapon(3);
             LoadIcon();
         }
     }
     
     void Prev() 
     {
-        if (WeaponManager.instance.player != null)
+        if (WeaponManager.sharedManager.ourPlayer != null)
         {
-            WeaponManager.instance.player.SetPreviousGameWeapon(3);
+            WeaponManager.sharedManager.ourPlayer.SetPreviousGameWeapon(3);
             LoadIcon();
         }
     }

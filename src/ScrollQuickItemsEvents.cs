@@ -58,7 +58,7 @@ public partial class ScrollQuickItemsEvents : MonoBehaviour
     IEnumerator Start()
     {
         instance = this;
-        // currentItem indexes ShopPreloader.quickItemIds, so its range is 0..4.
+        // currentItem indexes ShopPreloader.ShopCatInfo, so its range is 0..4.
         currentItem = 0;
         icons = new Dictionary<int, Texture>();
         yield return null;
@@ -90,8 +90,8 @@ public partial class ScrollQuickItemsEvents : MonoBehaviour
         {
             // The icon file name is the item id followed by the stored grade plus one. For
             // example, grade 0 loads "<id>1".
-            int grade = ProtectedPrefs.LoadInt(ShopPreloader.quickItemIds[i] + "Grade");
-            string path = "UI/" + BaseStoredItem.GetShopCatagorySettings(ShopItemTypes.QuickItems).folderName + "/" + ShopPreloader.quickItemIds[i] + (grade + 1);
+            int grade = ProtectedPrefs.LoadInt(ShopPreloader.ShopCatInfo[i] + "Grade");
+            string path = "UI/" + BaseStoredItem.GetShopCatagorySettings(ShopItemTypes.QuickItems).shopCategoryPrefabFullPath + "/" + ShopPreloader.ShopCatInfo[i] + (grade + 1);
 
             var texture = Resources.Load(path) as Texture;
 
@@ -112,9 +112,22 @@ public partial class ScrollQuickItemsEvents : MonoBehaviour
 
 	}
 
+    /// <summary>
+    /// Shows the current item's icon on the visible button and refreshes its count.
+    /// </summary>
+    void LoadIcon()
+    {
+        Texture texture;
+        if (icons != null && icons.TryGetValue(currentItem, out texture))
+        {
+            Buttons[currentButton].mainTexture = texture;
+        }
+        UpdateCount();
+    }
+
     public void UpdateCount()
     {
-        labelCount[currentButton].text = ProtectedPrefs.LoadInt(ShopPreloader.quickItemIds[currentItem] + "Count").ToString();
+        labelCount[currentButton].text = ProtectedPrefs.LoadInt(ShopPreloader.ShopCatInfo[currentItem] + "Count").ToString();
         labelCount[currentButton].fontSize = 36;
         // Toggling the label off and on makes NGUI rebuild it with the new text and size.
         labelCount[currentButton].gameObject.SetActive(false);
@@ -124,7 +137,7 @@ public partial class ScrollQuickItemsEvents : MonoBehaviour
 	
 	void Update()
 	{
-		if (BaseGameButton.isPaused)
+		if (BaseGameButton.TouchesEnabled)
 		{
 			return;
 		}
@@ -229,7 +242,7 @@ public partial class ScrollQuickItemsEvents : MonoBehaviour
 
         // Outside PvE, PvE-only items are skipped recursively. If all five items were PvE-only,
         // this recursion would never end.
-        if (GameController.instance.gameMode != GameModes.PvE && ShopPreloader.pveOnlyItems.Contains(ShopPreloader.quickItemIds[currentItem]))
+        if (GameController.ana.gameMode != GameModes.PvE && ShopPreloader.pveOnlyItems.Contains(ShopPreloader.ShopCatInfo[currentItem]))
         {
             Next(); 
         }
@@ -246,7 +259,7 @@ public partial class ScrollQuickItemsEvents : MonoBehaviour
         if (currentItem >= 5)
             currentItem = 0;
 
-        if (GameController.instance.gameMode != GameModes.PvE && ShopPreloader.pveOnlyItems.Contains(ShopPreloader.quickItemIds[currentItem]))
+        if (GameController.ana.gameMode != GameModes.PvE && ShopPreloader.pveOnlyItems.Contains(ShopPreloader.ShopCatInfo[currentItem]))
         {
             Prev();
         }

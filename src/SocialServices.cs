@@ -37,10 +37,10 @@ public class SocialServices : MonoBehaviour {
         Prime31.TwitterAndroid.init("YOUR_TWITTER_CONSUMER_KEY", "YOUR_TWITTER_CONSUMER_SECRET", "twitterplugin");
         Prime31.FacebookAndroid.init(true);
         // For any other store the link stays empty, so shares and the market button carry no link.
-        if (Settings.CountryStore == Settings.typeStore.GooglePlay) {
+        if (Settings.currentStore == Settings.typeStore.GoogleMarketStore) {
             appStoreLink = "https://play.google.com/store/apps/details?id=YOUR_PACKAGE_ID&hl=";
         }
-        else if (Settings.CountryStore == Settings.typeStore.AmazonStore) {
+        else if (Settings.currentStore == Settings.typeStore.AmazonStore) {
             appStoreLink = "http://www.amazon.com/mobile-apps/b?node=2350149011";
         }
 
@@ -136,7 +136,7 @@ public class SocialServices : MonoBehaviour {
     public void PostLevelUpToTwitter() {
         twitterShareType = TwitterShareType.LevelUpShare;
         // Level is derived from the displayed experience, not read directly.
-        shareLink = "Я достиг " + GameUnitExp.GetLevelByExp(Settings.currentExpForNextLevelToShow, ExpTableType.Player) + " уровня в игре Pixelmon Hunter. Присоединйся ко мне! " + appStoreLink;
+        shareLink = "Я достиг " + GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player) + " уровня в игре Pixelmon Hunter. Присоединйся ко мне! " + appStoreLink;
 
         if (!TwitterAndroid.isLoggedIn()) {
             TwitterAndroid.showLoginDialog(false);
@@ -156,7 +156,7 @@ public class SocialServices : MonoBehaviour {
         
         hashtable.Add("link", appStoreLink);
         hashtable.Add("name", "PixelMon Hunter");
-        hashtable.Add("caption", " Я достиг " + GameUnitExp.GetLevelByExp(Settings.currentExpForNextLevelToShow, ExpTableType.Player) + " уровня в игре Pixelmon Hunter. Присоединйся ко мне! ");
+        hashtable.Add("caption", " Я достиг " + GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player) + " уровня в игре Pixelmon Hunter. Присоединйся ко мне! ");
         hashtable.Add("description", string.Empty);
 
         FacebookAndroid.showFacebookShareDialog(hashtable);

@@ -45,6 +45,23 @@ public class StateBar : MonoBehaviour
         Level.text = value.ToString();
     }
 
+    /// <summary>
+    /// Shows the texture at the Resources path; each path is loaded once and kept.
+    /// </summary>
+    public void SetIcon(string resourcePath)
+    {
+        Texture texture;
+        if (!mLoadedTextures.TryGetValue(resourcePath, out texture))
+        {
+            texture = Resources.Load(resourcePath) as Texture;
+            mLoadedTextures[resourcePath] = texture;
+        }
+        if (Icon != null && Icon.mainTexture != texture)
+        {
+            Icon.mainTexture = texture;
+        }
+    }
+
     public void SetName(string value)
     {
         // A null name keeps the previous label text.

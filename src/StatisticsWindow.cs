@@ -26,7 +26,7 @@ public class StatisticsWindow :BaseWindow {
         {
             // The level id is read before ClearLevel, so the same level is loaded again in offline
             // mode.
-            int curLevel = LevelLoader.idLoadedLevel;
+            int curLevel = LevelLoader.levelInershore;
             LevelLoader.ClearLevel();
             LevelLoader.LoadLevel(curLevel, true);
 
@@ -143,8 +143,8 @@ public class StatisticsWindow :BaseWindow {
     /// </summary>
     public void CreateWins()
     {
-        WindowManager.instance.ShowWindow(typeof (RewardWindow), null);
-        string idPlayer = Settings.cloudID;
+        WindowManager.Instance.ShowWindow(typeof (RewardWindow), null);
+        string idPlayer = Settings.PlayerId;
         if (!PhotonNetwork.offlineMode)
         {
             if (idPlayer != "")
@@ -161,9 +161,9 @@ public class StatisticsWindow :BaseWindow {
 
         form.AddField("action", "round_won");
         form.AddField("id", idPlayer);
-        form.AddField("app_version", LeaderBoardWindow.app_version);
+        form.AddField("app_version", LeaderBoardWindow.actualVersion);
 
-        WWW w = new WWW(LeaderBoardWindow.baseUrl, form);
+        WWW w = new WWW(LeaderBoardWindow.serverUrl, form);
         yield return w;
         // Neither a network error nor a "fail" reply is retried. A "fail" reply is not logged.
         if (!string.IsNullOrEmpty(w.error))
@@ -201,8 +201,8 @@ public class StatisticsWindow :BaseWindow {
 
 	void OnEnable()
 	{
-	    BaseGameButton.isShopKeyActive = true;
-        BaseWindow topWindow = WindowManager.instance.GetTopWindow();
+	    BaseGameButton.TouchesEnabled = true;
+        BaseWindow topWindow = WindowManager.Instance.GetTopWindow();
         if (topWindow.gameObject.name == "GameWindow")
         {
             // StatisticsShow runs in both branches. Any top window other than GameWindow is hidden

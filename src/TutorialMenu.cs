@@ -132,7 +132,7 @@ public class TutorialMenu : MonoBehaviour
         }
 
         // The coin label is refreshed after the balance is changed.
-        IndicatorsMoneyWindow.instance.UpdateLabelCoinsAndCrystal();
+        IndicatorsMoneyWindow.Instance.UpdateLabelCoinsAndCrystal();
         ContainerSingleBattle.SetActive(false);
         ContainerPVEBattle.SetActive(false);
 
@@ -148,11 +148,11 @@ public class TutorialMenu : MonoBehaviour
         // PetGolem_1 is marked not owned and removed from the first chosen slot, both in memory
         // and in prefs, so it can be bought again during the guide.
         ProtectedPrefs.SaveBool(namePet, false);
-        for (int i = 0; i < Settings.ChoosedPetConteiner.Length; i++)
+        for (int i = 0; i < Settings.pets.Length; i++)
         {
-            if (Settings.ChoosedPetConteiner[i] == namePet)
+            if (Settings.pets[i] == namePet)
             {
-                Settings.ChoosedPetConteiner[i] = string.Empty;
+                Settings.pets[i] = string.Empty;
                 ProtectedPrefs.SaveString("PetSlotNumber" + i, string.Empty);
                 break;
             }
@@ -302,7 +302,7 @@ public class TutorialMenu : MonoBehaviour
             // This sets at least 130 coins. Saving status 1 makes a restart resume at step 5.
             Settings.CoinsCount = 130;
         }
-        IndicatorsMoneyWindow.instance.UpdateLabelCoinsAndCrystal();
+        IndicatorsMoneyWindow.Instance.UpdateLabelCoinsAndCrystal();
         ProtectedPrefs.SaveInt("TutorialMenuStatus", 1);
         ContainerSingleBattle.SetActive(false);
         ContainerPVEBattle.SetActive(false);
@@ -312,11 +312,11 @@ public class TutorialMenu : MonoBehaviour
         // WeaponMeleeKirka is marked not owned and cleared from the first melee slot that holds
         // it.
         ProtectedPrefs.SaveBool(nameItem, false);
-        for (int i = 0; i < Settings.WeaponMeleeConteiner.Length; i++)
+        for (int i = 0; i < Settings.equippedItems.Length; i++)
         {
-            if (Settings.WeaponMeleeConteiner[i] == nameItem)
+            if (Settings.equippedItems[i] == nameItem)
             {
-                Settings.WeaponMeleeConteiner[i] = string.Empty;
+                Settings.equippedItems[i] = string.Empty;
                 break;
             }
         }

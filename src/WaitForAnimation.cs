@@ -20,7 +20,7 @@ using UnityEngine;
 
 		private void ThrowPixelCube()
 		{
-			GameController.instance.characterMotor.ThrowPixelCube ();
+			GameController.ourGameUnitPlayer.characterMotor.ThrowPixelCube ();
 		}
 
 		public void Step()

@@ -27,7 +27,9 @@ public enum TypeActivationDamage {
 
 public enum TypeMaleBot {
 	God,
-	Balanser
+	Balanser,
+	MaleMelee,
+	MaleRange
 }
 
 public enum TypeTrackingProjectile {
@@ -79,6 +81,12 @@ public class Weapon : Photon.MonoBehaviour {
 	public int damageValue = 0;
 	public int indexAbilityLevel = 0;
 	public int indicatorRandomDamage = 0;
+	public int grade = 0;
+	public int weaponID = 0;
+	public float mobilityFactor = 1;
+	public bool isWeaponByItSelf;
+	public ShootTargetType shootTargetType;
+	public Vector3 FXStartPos;
 	
 	public Transform skinStrickWeapon;
 	public ParticleSystem particleOnStrick;
@@ -101,7 +109,7 @@ public class Weapon : Photon.MonoBehaviour {
 			characterMotor.curWeaponPlayer = this;
 		}
 		
-		if(Settings.lowShadow) {
+		if(Settings.versionLow) {
 			MeshRenderer[] mrs = GetComponentsInChildren<MeshRenderer>(true);
 			for(int i =0 ; i < mrs.Length;i++) {
 				mrs[i].useLightProbes = false;
@@ -111,7 +119,7 @@ public class Weapon : Photon.MonoBehaviour {
 		}
 		
 		if(weaponProjectilePref!=null)
-		if(GameController.instance != null)
+		if(GameController.ana != null)
 		if(!GamePoolManager.ContainsGameObjectInPool("Weapon", weaponProjectilePref.gameObject)) {
 			
 			GamePoolManager.AddGameObjectToPool(
@@ -142,7 +150,7 @@ public class Weapon : Photon.MonoBehaviour {
 				}
 				
 				if(tempInfo != null)
-				if(tempInfo.health <= 0) {
+				if(tempInfo.hitPoints <= 0) {
 					DestroyCurObj();
 					return;
 				}
@@ -224,7 +232,7 @@ public class Weapon : Photon.MonoBehaviour {
 	}
 	
 	public void PlaySoundEffect() {
-		AudioContainer.instance.PlaySound(weaponSound, 1);
+		AudioContainer.Instance.PlaySound(weaponSound, 1);
 	}
 	
 	public void ShowStrikeFX(Vector3 pointTarget) {
@@ -379,12 +387,12 @@ public class Weapon : Photon.MonoBehaviour {
 		if(!PhotonNetwork.offlineMode && !photonView.isMine) return;
 		
 		List<GameUnit> all1 = new List<GameUnit>();
-		all1.AddRange(GetDamageUnitList(GameController.myTeam));
-		all1.AddRange(GetDamageUnitList(GameController.botTeam));
+		all1.AddRange(GetDamageUnitList(GameController.enemyGameUnitPlayerList));
+		all1.AddRange(GetDamageUnitList(GameController.enemyGameUnitPokemonList));
 		
 		List<GameUnit> baseList = new List<GameUnit>();
-		if(GameController.myBase != null) baseList.Add(GameController.myBase);
-		if(GameController.botBase != null) baseList.Add(GameController.botBase);
+		if(GameController.ourGameUnitPlayer != null) baseList.Add(GameController.ourGameUnitPlayer);
+		if(GameController.anotherGameUnitPlayer != null) baseList.Add(GameController.anotherGameUnitPlayer);
 		
 		if(baseList.Count > 0) {
 			all1.AddRange(GetDamageUnitList(baseList));	

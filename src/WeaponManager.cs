@@ -24,13 +24,13 @@ public class WeaponManager : MonoBehaviour
     {
         // In the menu one frame is enough; in a match we wait until GameController exists, since
         // Init reads the player from it.
-        if (MainMenuController.sharedController != null)
+        if (MainMenuController.instance != null)
         {
             yield return null;
         }
         else
         {
-            while (GameController.Instance == null)
+            while (GameController.ourGameUnitPlayer == null)
             {
                 yield return null;
             }
@@ -41,13 +41,13 @@ public class WeaponManager : MonoBehaviour
     // Находим нашего игрока.
     void Init()
     {
-        if (MainMenuController.sharedController != null)
+        if (MainMenuController.instance != null)
         {
-             ourPlayer = MainMenuController.sharedController.ourPlayer.GetComponent<WeaponPlayer>();
+             ourPlayer = MainMenuController.instance.ourPlayer.GetComponent<WeaponPlayer>();
         }
         else
         {
-            ourPlayer = GameController.Instance.gameObject.GetComponent<WeaponPlayer>();
+            ourPlayer = GameController.ourGameUnitPlayer.gameObject.GetComponent<WeaponPlayer>();
         }
     }
 
@@ -64,7 +64,7 @@ public class WeaponManager : MonoBehaviour
     public void NextOurGameWeapon()
     {
         // Switches only among ranged weapons.
-        if (ourPlayer != null) ourPlayer.SetNextGameWeapon(TypeMaleBot.MaleRange);
+        if (ourPlayer != null) ourPlayer.SetNextGameWeapon((int)TypeMaleBot.MaleRange);
     }
 
     /// <summary>
@@ -124,14 +124,14 @@ public class WeaponManager : MonoBehaviour
         // Local instantiation is used when PhotonNetwork.connected is true, in the main menu, or
         // while the pause preview window is active; only the remaining case goes through the
         // networked spawn below.
-        if (PhotonNetwork.connected || MainMenuController.sharedController != null || (PausePvEWindow.sharedController != null && PausePvEWindow.sharedController.gameObject.activeSelf))
+        if (PhotonNetwork.connected || MainMenuController.instance != null || (PausePvEWindow.instance != null && PausePvEWindow.instance.gameObject.activeSelf))
         {
             GameObject weap = GameObject.Instantiate(CurrentWeapon.gameObject) as GameObject;
             theWeapons = weap.GetComponent<Weapon>();
             theWeapons.AddAsChildToParentObj(parObj); // и получаем в руку
             // The preview copy is moved to the pause preview layer so it is drawn in the pause
             // window.
-            if (PausePvEWindow.sharedController != null && PausePvEWindow.sharedController.gameObject.activeSelf) ProductItem.ChangeLayer(theWeapons.gameObject, GameLayer.PausePreview_Layer);
+            if (PausePvEWindow.instance != null && PausePvEWindow.instance.gameObject.activeSelf) ProductItem.ChangeLayer(theWeapons.gameObject, GameLayer.PausePreview_Layer);
         }
         else
         {
@@ -144,7 +144,7 @@ public class WeaponManager : MonoBehaviour
             {
                 string PathToSpawn = "";
                 string typeAnimWeapon;
-                switch (CurrentWeapon.currentType)
+                switch (CurrentWeapon.typeMaleBot)
                 {
                     case TypeMaleBot.MaleMelee: typeAnimWeapon = "Melee"; break;
                     case TypeMaleBot.MaleRange: typeAnimWeapon = "Range"; break;

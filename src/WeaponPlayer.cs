@@ -92,8 +92,8 @@ public class WeaponPlayer : Photon.MonoBehaviour
 		// With _shopType set to WeaponPremium, the next slot is 1 (melee); count 3 lets it skip up
 		// to all three categories when their equipped names are empty.
 		this.SetNextGameWeapon(3);
-		ScrollEvents.IsWeaponScrollPanelUpdateNeeded = true;
-		ScrollQuickItemsEvents.IsQuickItemsScrollPanelUpdateNeeded = true;
+		ScrollEvents.refreshIcons = true;
+		ScrollQuickItemsEvents.refreshIcons = true;
 	}
 
 	public void CreateWeapon()
@@ -112,14 +112,14 @@ public class WeaponPlayer : Photon.MonoBehaviour
 		}
 		// Any old weapon is detached and destroyed first, through Photon when online so the other
 		// clients lose it too.
-		this.curWeaponObjs = WeaponManager._instance.CreateWeapon("Prefabs/Weapons/" + namesWeapon[this.currentWeapon], base.gameObject);
+		this.curWeaponObjs = WeaponManager.sharedManager.CreateWeapon("Prefabs/Weapons/" + namesWeapon[this.currentWeapon], base.gameObject);
 		this.curWeaponObjs.GetComponent<Weapon>().grade = this._weaponUpgradeGrade;
 		this.SetWeapon();
 	}
 
 	public static string GetWeaponGameName()
 	{
-		string str = "UI/" + BaseStoredItem.GetShopCatagorySettings(WeaponPlayer._shopType).categoryNameNgui + "/" + Settings.equipWeaponNames[(int)WeaponPlayer._shopType];
+		string str = "UI/" + BaseStoredItem.GetShopCatagorySettings(WeaponPlayer._shopType).shopCategoryPrefabFullPath + "/" + Settings.equippedItems[(int)WeaponPlayer._shopType];
 		return str;
 	}
 
@@ -147,7 +147,7 @@ public class WeaponPlayer : Photon.MonoBehaviour
 		// rebuilt with the new grade.
 		for (int i = 0; i < WeaponPlayer.namesWeapon.Count; i++)
 		{
-			if (WeaponPlayer.namesWeapon[i] == shopCatagorySettings.pathToRescourse + "/" + baseStoredItem.prefabName)
+			if (WeaponPlayer.namesWeapon[i] == shopCatagorySettings.categoryType + "/" + baseStoredItem.prefabName)
 			{
 				this.currentWeapon = i;
 				break;
@@ -190,7 +190,7 @@ public class WeaponPlayer : Photon.MonoBehaviour
 
 	/// <summary>
 	/// Cycles Premium(0) -&gt; Melee(1) -&gt; Range(2) -&gt; Premium; the enum values double as
-	/// indexes into Settings.equipWeaponNames.
+	/// indexes into Settings.equippedItems.
 	/// </summary>
 	public void SetNextGameWeapon(int count)
 	{
@@ -198,9 +198,9 @@ public class WeaponPlayer : Photon.MonoBehaviour
 		{
 			return;
 		}
-		if (GameTutorialController.instance != null)
+		if (GameTutorialController.Instance != null)
 		{
-			GameTutorialController.instance.isWeaponSwipe = true;
+			GameTutorialController.Instance.isWeaponSwipe = true;
 		}
 		int num = -1;
 		switch (WeaponPlayer._shopType)
@@ -223,9 +223,9 @@ public class WeaponPlayer : Photon.MonoBehaviour
 		}
 		if (num >= 0)
 		{
-			if (!string.IsNullOrEmpty(Settings.equipWeaponNames[num]))
+			if (!string.IsNullOrEmpty(Settings.equippedItems[num]))
 			{
-				this.CreateWeapon(Settings.equipWeaponNames[num], (ShopItemTypes)num);
+				this.CreateWeapon(Settings.equippedItems[num], (ShopItemTypes)num);
 			}
 			else
 			{
@@ -246,9 +246,9 @@ public class WeaponPlayer : Photon.MonoBehaviour
 		{
 			return;
 		}
-		if (GameTutorialController.instance != null)
+		if (GameTutorialController.Instance != null)
 		{
-			GameTutorialController.instance.isWeaponSwipe = true;
+			GameTutorialController.Instance.isWeaponSwipe = true;
 		}
 		int num = -1;
 		switch (WeaponPlayer._shopType)
@@ -271,9 +271,9 @@ public class WeaponPlayer : Photon.MonoBehaviour
 		}
 		if (num >= 0)
 		{
-			if (!string.IsNullOrEmpty(Settings.equipWeaponNames[num]))
+			if (!string.IsNullOrEmpty(Settings.equippedItems[num]))
 			{
-				this.CreateWeapon(Settings.equipWeaponNames[num], (ShopItemTypes)num);
+				this.CreateWeapon(Settings.equippedItems[num], (ShopItemTypes)num);
 			}
 			else
 			{

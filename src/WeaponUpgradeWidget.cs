@@ -70,7 +70,7 @@ public class WeaponUpgradeWidget : MonoBehaviour
 
 	private void Update()
 	{
-		if (WindowShopGun.currentWindowShopGun == null || WindowShopGun.currentWindowShopGun.chooseProductItem == null)
+		if (WindowShopGun.instance == null || WindowShopGun.instance.chooseProductItem == null)
 		{
 			return;
 		}
@@ -84,16 +84,16 @@ public class WeaponUpgradeWidget : MonoBehaviour
 
 	public void UpdateInfo(bool checkButton = true)
 	{
-		if (WindowShopGun.currentWindowShopGun == null || WindowShopGun.currentWindowShopGun.chooseProductItem == null)
+		if (WindowShopGun.instance == null || WindowShopGun.instance.chooseProductItem == null)
 		{
 			return;
 		}
-		this.productItem = WindowShopGun.currentWindowShopGun.chooseProductItem;
-		if (ProductItem.selectUpgradeItem == null)
+		this.productItem = WindowShopGun.instance.chooseProductItem;
+		if (ProductItem.instance == null)
 		{
 			return;
 		}
-		Weapon component = ProductItem.selectUpgradeItem.GetComponent<Weapon>();
+		Weapon component = ProductItem.instance.GetComponent<Weapon>();
 		if (component == null)
 		{
 			return;
@@ -103,37 +103,37 @@ public class WeaponUpgradeWidget : MonoBehaviour
 		int num2 = 0;
 		// Stats are for the next grade: saved grade plus one, capped at the last index. With 4
 		// grades and saved 3, it shows 3, not 4.
-		int loadInt = ProtectedPrefs.LoadInt(ShopController.selectedProductItem.idItems + "Grade");
+		int loadInt = ProtectedPrefs.LoadInt(ShopController.chooseProductItem.idItems + "Grade");
 		int num3 = loadInt + 1;
-		if (ShopController.VerificationBuyProductItem(ShopController.selectedProductItem, null))
+		if (ShopController.VerificationBuyProductItem(ShopController.chooseProductItem, null))
 		{
 			// While the item still needs buying, grade 0 is shown.
 			num3 = 0;
 		}
-		else if (num3 >= ShopController.selectedProductItem.baseStoredItem.gradeSettings.Length)
+		else if (num3 >= ShopController.chooseProductItem.baseStoredItem.gradeSettings.Length)
 		{
-			num3 = ShopController.selectedProductItem.baseStoredItem.gradeSettings.Length - 1;
+			num3 = ShopController.chooseProductItem.baseStoredItem.gradeSettings.Length - 1;
 		}
 		// ArrowFire weapons carry their damage ability on the weapon itself; the others carry it
 		// on the muzzle.
-		if (component.ammoId == AmmoId.ArrowFire)
+		if (component.howUse != HowUseWeapon.SendProjectile)
 		{
-			float valueKf = AbilityModification.GetValueKf(component.sourceAbility.arrConfigAbility[0], component.ammunitionConfig, num3);
-			num = Mathf.RoundToInt((float)component.sourceAbility.arrConfigAbility[0].minValue * valueKf);
-			num2 = Mathf.RoundToInt((float)component.sourceAbility.arrConfigAbility[0].maxValue * valueKf);
+			float valueKf = AbilityModification.GetValueKf(component.ability.arrConfigAbility[0], component.indexAbilityLevel, num3);
+			num = Mathf.RoundToInt((float)component.ability.arrConfigAbility[0].minValue * valueKf);
+			num2 = Mathf.RoundToInt((float)component.ability.arrConfigAbility[0].maxValue * valueKf);
 		}
 		else
 		{
-			float valueKf2 = AbilityModification.GetValueKf(component.muzzle.sourceAbility.arrConfigAbility[0], component.ammunitionConfig, num3);
-			num = Mathf.RoundToInt((float)component.muzzle.sourceAbility.arrConfigAbility[0].minValue * valueKf2);
-			num2 = Mathf.RoundToInt((float)component.muzzle.sourceAbility.arrConfigAbility[0].maxValue * valueKf2);
+			float valueKf2 = AbilityModification.GetValueKf(component.weaponProjectilePref.ability.arrConfigAbility[0], component.indexAbilityLevel, num3);
+			num = Mathf.RoundToInt((float)component.weaponProjectilePref.ability.arrConfigAbility[0].minValue * valueKf2);
+			num2 = Mathf.RoundToInt((float)component.weaponProjectilePref.ability.arrConfigAbility[0].maxValue * valueKf2);
 		}
 		this.damageLabel.text = "DAMAGE: " + num + "-" + num2;
 		// Higher attackRate gives a lower number: 0.5 shows 40 and 2 shows 10.
-		this.speedLabel.text = "SPEED: " + Mathf.RoundToInt(20f / component.attackRate).ToString();
+		this.speedLabel.text = "SPEED: " + Mathf.RoundToInt(20f / component.cooldown).ToString();
 		// bulletVelocity 3.2 shows 16.
-		this.mobilityLabel.text = "MOBILITY: " + Mathf.RoundToInt(5f * component.bulletVelocity).ToString();
-		this.distanceLabel.text = "DISTANCE: " + Mathf.RoundToInt(component.bulletDistance).ToString();
+		this.mobilityLabel.text = "MOBILITY: " + Mathf.RoundToInt(5f * component.speedProjectile).ToString();
+		this.distanceLabel.text = "DISTANCE: " + Mathf.RoundToInt(component.rangeProjectile).ToString();
 		if (checkButton)
 		{
 			this.CheckBuyButtonState();
@@ -144,17 +144,17 @@ public class WeaponUpgradeWidget : MonoBehaviour
 	{
 		// Resets widget alpha to 1 and turns on the weapon platform each time the button state is
 		// rebuilt.
-		PlatformWeapon.current.gameObject.SetActive(true);
+		PlatformWeapon.instance.gameObject.SetActive(true);
 		base.GetComponent<UIWidget>().alpha = 1f;
 		// playerLevel and maxPlayerGrade are cached here, and OnBtnBuyOrUpgrade reads them. This
 		// method must run before a click.
-		this.upgradeIndex = ProtectedPrefs.LoadInt(ShopController.selectedProductItem.idItems + "Grade");
+		this.upgradeIndex = ProtectedPrefs.LoadInt(ShopController.chooseProductItem.idItems + "Grade");
 		this.maxPlayerGrade = this.upgradeIndex + 1;
-		if (this.maxPlayerGrade >= ShopController.selectedProductItem.baseStoredItem.gradeSettings.Length)
+		if (this.maxPlayerGrade >= ShopController.chooseProductItem.baseStoredItem.gradeSettings.Length)
 		{
-			this.maxPlayerGrade = ShopController.selectedProductItem.baseStoredItem.gradeSettings.Length - 1;
+			this.maxPlayerGrade = ShopController.chooseProductItem.baseStoredItem.gradeSettings.Length - 1;
 		}
-		this.playerLevel = GameUnitExp.GetLevelByExp(Settings.userInfo, ExpTableType.Player);
+		this.playerLevel = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
 		if (ShopController.VerificationBuyProductItem(this.productItem, null))
 		{
 			this.buyOrUpgradeButton.gameObject.SetActive(true);
@@ -162,19 +162,19 @@ public class WeaponUpgradeWidget : MonoBehaviour
 			this.priceLabel.text = this.productItem.price.ToString();
 			this.coinPic.SetActive(this.productItem.typePrice == TypePrice.Coins);
 			this.crystalPic.SetActive(this.productItem.typePrice == TypePrice.Crystal);
-			if (this.playerLevel < ShopController.selectedProductItem.baseStoredItem.playerMinimumLevel)
+			if (this.playerLevel < ShopController.chooseProductItem.baseStoredItem.playerMinimumLevel)
 			{
 				// Gray is only a look and the button stays clickable, so OnBtnBuyOrUpgrade can
 				// show the level notice.
-				this.buyOrUpgradeButton.defaultColor = Settings.guiButtonPassivGray;
-				this.buyOrUpgradeButton.hover = Settings.guiButtonPassivGray;
-				this.buyOrUpgradeButton.pressed = Settings.guiButtonPassivGray;
+				this.buyOrUpgradeButton.defaultColor = Settings.disabledButtonColor;
+				this.buyOrUpgradeButton.hover = Settings.disabledButtonColor;
+				this.buyOrUpgradeButton.pressed = Settings.disabledButtonColor;
 			}
 			else
 			{
-				this.buyOrUpgradeButton.defaultColor = Settings.guiButtonNormalColor;
-				this.buyOrUpgradeButton.hover = Settings.guiButtonNormalColor;
-				this.buyOrUpgradeButton.pressed = Settings.guiButtonNormalColor;
+				this.buyOrUpgradeButton.defaultColor = Settings.enabledButtonColor;
+				this.buyOrUpgradeButton.hover = Settings.enabledButtonColor;
+				this.buyOrUpgradeButton.pressed = Settings.enabledButtonColor;
 			}
 		}
 		else
@@ -184,8 +184,8 @@ public class WeaponUpgradeWidget : MonoBehaviour
 			// the button hides. The check also hides it when an item has one grade.
 			if (this.maxPlayerGrade > 0 && this.maxPlayerGrade > this.upgradeIndex)
 			{
-				this.priceLabel.text = ShopController.selectedProductItem.baseStoredItem.gradeSettings[this.maxPlayerGrade].price.ToString();
-				if (ShopController.selectedProductItem.baseStoredItem.gradeSettings[this.maxPlayerGrade].typePrice == TypePrice.Coins)
+				this.priceLabel.text = ShopController.chooseProductItem.baseStoredItem.gradeSettings[this.maxPlayerGrade].price.ToString();
+				if (ShopController.chooseProductItem.baseStoredItem.gradeSettings[this.maxPlayerGrade].typePrice == TypePrice.Coins)
 				{
 					this.coinPic.SetActive(true);
 					this.crystalPic.SetActive(false);
@@ -196,23 +196,23 @@ public class WeaponUpgradeWidget : MonoBehaviour
 					this.crystalPic.SetActive(true);
 				}
 				this.buyOrUpgradeButton.gameObject.SetActive(true);
-				if (ShopController.VerificationBuyProductItem(ShopController.selectedProductItem, null))
+				if (ShopController.VerificationBuyProductItem(ShopController.chooseProductItem, null))
 				{
-					this.buyOrUpgradeButton.defaultColor = Settings.guiButtonPassivGray;
-					this.buyOrUpgradeButton.hover = Settings.guiButtonPassivGray;
-					this.buyOrUpgradeButton.pressed = Settings.guiButtonPassivGray;
+					this.buyOrUpgradeButton.defaultColor = Settings.disabledButtonColor;
+					this.buyOrUpgradeButton.hover = Settings.disabledButtonColor;
+					this.buyOrUpgradeButton.pressed = Settings.disabledButtonColor;
 				}
-				else if (this.playerLevel < ShopController.selectedProductItem.baseStoredItem.gradeSettings[this.maxPlayerGrade].playerMinimumLevel)
+				else if (this.playerLevel < ShopController.chooseProductItem.baseStoredItem.gradeSettings[this.maxPlayerGrade].playerMinimumLevel)
 				{
-					this.buyOrUpgradeButton.defaultColor = Settings.guiButtonPassivGray;
-					this.buyOrUpgradeButton.hover = Settings.guiButtonPassivGray;
-					this.buyOrUpgradeButton.pressed = Settings.guiButtonPassivGray;
+					this.buyOrUpgradeButton.defaultColor = Settings.disabledButtonColor;
+					this.buyOrUpgradeButton.hover = Settings.disabledButtonColor;
+					this.buyOrUpgradeButton.pressed = Settings.disabledButtonColor;
 				}
 				else
 				{
-					this.buyOrUpgradeButton.defaultColor = Settings.guiButtonNormalColor;
-					this.buyOrUpgradeButton.hover = Settings.guiButtonNormalColor;
-					this.buyOrUpgradeButton.pressed = Settings.guiButtonNormalColor;
+					this.buyOrUpgradeButton.defaultColor = Settings.enabledButtonColor;
+					this.buyOrUpgradeButton.hover = Settings.enabledButtonColor;
+					this.buyOrUpgradeButton.pressed = Settings.enabledButtonColor;
 				}
 			}
 			else
@@ -227,35 +227,35 @@ public class WeaponUpgradeWidget : MonoBehaviour
 
 	public void OnBtnBuyOrUpgrade()
 	{
-		if (ShopController.VerificationBuyProductItem(ShopController.selectedProductItem, null))
+		if (ShopController.VerificationBuyProductItem(ShopController.chooseProductItem, null))
 		{
 			// The buy needs the item's base minimum level; an upgrade needs the minimum level of
 			// the next grade.
-			if (this.playerLevel < ShopController.selectedProductItem.baseStoredItem.playerMinimumLevel)
+			if (this.playerLevel < ShopController.chooseProductItem.baseStoredItem.playerMinimumLevel)
 			{
-				this.labelBlockUpgrade.text = "Reach " + ShopController.selectedProductItem.baseStoredItem.playerMinimumLevel + " level to buy";
+				this.labelBlockUpgrade.text = "Reach " + ShopController.chooseProductItem.baseStoredItem.playerMinimumLevel + " level to buy";
 				// The notice shows at full alpha, and Update then fades it.
 				this.panelBlockUpgrade.alpha = 1f;
 				return;
 			}
 		}
-		else if (this.playerLevel < ShopController.selectedProductItem.baseStoredItem.gradeSettings[this.maxPlayerGrade].playerMinimumLevel)
+		else if (this.playerLevel < ShopController.chooseProductItem.baseStoredItem.gradeSettings[this.maxPlayerGrade].playerMinimumLevel)
 		{
-			this.labelBlockUpgrade.text = "Reach " + ShopController.selectedProductItem.baseStoredItem.gradeSettings[this.maxPlayerGrade].playerMinimumLevel + " level to upgrade";
+			this.labelBlockUpgrade.text = "Reach " + ShopController.chooseProductItem.baseStoredItem.gradeSettings[this.maxPlayerGrade].playerMinimumLevel + " level to upgrade";
 			this.panelBlockUpgrade.alpha = 1f;
 			return;
 		}
 		if (ShopController.VerificationBuyProductItem(this.productItem, null))
 		{
-			ShopController.current.BuyChooseProductItem();
+			ShopController.instance.BuyChooseProductItem();
 		}
 		else
 		{
-			ShopController.current.UpgradeProductItemWithId(ShopController.selectedProductItem.idItems);
+			ShopController.instance.UpgradeProductItemWithId(ShopController.chooseProductItem.idItems);
 		}
 		// Recompute prices and cached grades after the purchase has changed the saved grade.
 		this.CheckBuyButtonState();
 		WeaponWidget.current.UpdateInfo();
-		ShopController.current.itemLoader.Refresh();
+		ShopController.instance.itemLoader.Refresh();
 	}
 }

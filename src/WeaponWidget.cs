@@ -43,7 +43,7 @@ public class WeaponWidget : MonoBehaviour
 
 	private void Update()
 	{
-		if (WindowShopGun.currentWindowShopGun == null || WindowShopGun.currentWindowShopGun.chooseProductItem == null)
+		if (WindowShopGun.instance == null || WindowShopGun.instance.chooseProductItem == null)
 		{
 			return;
 		}
@@ -51,28 +51,28 @@ public class WeaponWidget : MonoBehaviour
 
 	public void UpdateInfo()
 	{
-		if (WindowShopGun.currentWindowShopGun == null || WindowShopGun.currentWindowShopGun.chooseProductItem == null)
+		if (WindowShopGun.instance == null || WindowShopGun.instance.chooseProductItem == null)
 		{
 			return;
 		}
-		if (!string.IsNullOrEmpty(Settings.weaponSets[(int)ShopController.current.currentShopItemType]))
+		if (!string.IsNullOrEmpty(Settings.equippedItems[(int)ShopController.instance.currentShopItemType]))
 		{
-			for (int i = 0; i < ShopController.allProductItemsArray.Count; i++)
+			for (int i = 0; i < ShopController.instance.itemLoader.productItemlist.Count; i++)
 			{
-				if (ShopController.allProductItemsArray[i].idItems == Settings.weaponSets[(int)ShopController.current.currentShopItemType])
+				if (ShopController.instance.itemLoader.productItemlist[i].idItems == Settings.equippedItems[(int)ShopController.instance.currentShopItemType])
 				{
-					this.tempItem = ShopController.allProductItemsArray[i];
+					this.tempItem = ShopController.instance.itemLoader.productItemlist[i];
 					break;
 				}
 			}
 		}
 		else
 		{
-			this.tempItem = WindowShopGun.currentWindowShopGun.chooseProductItem;
+			this.tempItem = WindowShopGun.instance.chooseProductItem;
 		}
 		// Stats come from the Weapon under the player object, not from tempItem. Only its name and
 		// grade come from tempItem.
-		Weapon componentInChildren = MainMenuController.current.ourPlayer.gameObject.GetComponentInChildren<Weapon>();
+		Weapon componentInChildren = MainMenuController.instance.ourPlayer.gameObject.GetComponentInChildren<Weapon>();
 		if (componentInChildren == null || this.tempItem == null)
 		{
 			return;
@@ -93,22 +93,22 @@ public class WeaponWidget : MonoBehaviour
 		{
 			num3 = this.tempItem.baseStoredItem.gradeSettings.Length - 1;
 		}
-		if (componentInChildren.ammoId == AmmoId.ArrowFire)
+		if (componentInChildren.howUse != HowUseWeapon.SendProjectile)
 		{
-			float valueKf = AbilityModification.GetValueKf(componentInChildren.sourceAbility.arrConfigAbility[0], componentInChildren.ammunitionConfig, num3);
-			num = Mathf.RoundToInt((float)componentInChildren.sourceAbility.arrConfigAbility[0].minValue * valueKf);
-			num2 = Mathf.RoundToInt((float)componentInChildren.sourceAbility.arrConfigAbility[0].maxValue * valueKf);
+			float valueKf = AbilityModification.GetValueKf(componentInChildren.ability.arrConfigAbility[0], componentInChildren.indexAbilityLevel, num3);
+			num = Mathf.RoundToInt((float)componentInChildren.ability.arrConfigAbility[0].minValue * valueKf);
+			num2 = Mathf.RoundToInt((float)componentInChildren.ability.arrConfigAbility[0].maxValue * valueKf);
 		}
 		else
 		{
-			float valueKf2 = AbilityModification.GetValueKf(componentInChildren.muzzle.sourceAbility.arrConfigAbility[0], componentInChildren.ammunitionConfig, num3);
-			num = Mathf.RoundToInt((float)componentInChildren.muzzle.sourceAbility.arrConfigAbility[0].minValue * valueKf2);
-			num2 = Mathf.RoundToInt((float)componentInChildren.muzzle.sourceAbility.arrConfigAbility[0].maxValue * valueKf2);
+			float valueKf2 = AbilityModification.GetValueKf(componentInChildren.weaponProjectilePref.ability.arrConfigAbility[0], componentInChildren.indexAbilityLevel, num3);
+			num = Mathf.RoundToInt((float)componentInChildren.weaponProjectilePref.ability.arrConfigAbility[0].minValue * valueKf2);
+			num2 = Mathf.RoundToInt((float)componentInChildren.weaponProjectilePref.ability.arrConfigAbility[0].maxValue * valueKf2);
 		}
 		this.damageLabel.text = "DAMAGE: " + num + "-" + num2;
-		this.speedLabel.text = "SPEED: " + Mathf.RoundToInt(20f / componentInChildren.attackRate).ToString();
-		this.mobilityLabel.text = "MOBILITY: " + Mathf.RoundToInt(5f * componentInChildren.bulletVelocity).ToString();
-		this.distanceLabel.text = "DISTANCE: " + Mathf.RoundToInt(componentInChildren.bulletDistance).ToString();
+		this.speedLabel.text = "SPEED: " + Mathf.RoundToInt(20f / componentInChildren.cooldown).ToString();
+		this.mobilityLabel.text = "MOBILITY: " + Mathf.RoundToInt(5f * componentInChildren.speedProjectile).ToString();
+		this.distanceLabel.text = "DISTANCE: " + Mathf.RoundToInt(componentInChildren.rangeProjectile).ToString();
 		// Keeps the equip button in step with the slot just read.
 		this.weaponSetButton.CheckSetButtonState();
 	}

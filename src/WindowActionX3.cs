@@ -10,7 +10,7 @@ public class WindowActionX3 : MonoBehaviour {
 	}
 	
 	public void OnBtnBank () {
-		IndicatorsMoneyWindow.instance.ShowBank();
+		IndicatorsMoneyWindow.Instance.ShowBank();
 		Destroy(gameObject);
 	}
 
@@ -21,10 +21,10 @@ public class WindowActionX3 : MonoBehaviour {
     void OnDestroy()
     {
         // Any close, including the early destroy, ends the sale event.
-        EventX3Manager.Instance.IsSaleEvent = false;
-        if (BankController.instance != null)
+        EventX3Manager.Instance.isActive = false;
+        if (BankController.bank != null)
         {
-            BankController.instance.ClearBankDialogs();
+            BankController.bank.ClearBankDialogs();
         }
     }
 }

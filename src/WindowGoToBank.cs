@@ -4,7 +4,7 @@ public class WindowGoToBank : MonoBehaviour {
 	
 	
 	public void OnBtnBank () {
-		IndicatorsMoneyWindow.instance.ShowBank();
+		IndicatorsMoneyWindow.Instance.ShowBank();
 		Destroy(gameObject);
 	}
 
@@ -14,7 +14,7 @@ public class WindowGoToBank : MonoBehaviour {
 	
 	void OnDestroy()
 	{
-        // This runs for both buttons and on scene unload. BankController.instance must exist.
-        BankController.instance.ClearBankDialogs();
+        // This runs for both buttons and on scene unload. BankController.bank must exist.
+        BankController.bank.ClearBankDialogs();
 	}
 }

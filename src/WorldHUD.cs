@@ -89,7 +89,7 @@ public class WorldHUD : MonoBehaviour
 
             // Text for the local player's units goes the other way, sideways and downward, so it
             // differs from text on other units.
-            if (unit == GameController.selfPlayerUnit || unit == GameController.secondSelfPlayerUnit)
+            if (unit == GameController.ourGameUnitPlayer || unit == GameController.anotherGameUnitPlayer)
             {
                 sb.direction = -1f;
             }

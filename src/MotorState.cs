@@ -1,0 +1,9 @@
+/// <summary>
+/// Movement state of a mob motor.
+/// </summary>
+public enum MotorState
+{
+	Idle = 0,
+	Run,
+	Jump
+}
