@@ -8,8 +8,22 @@ public static partial class Scenes
 		GameObject uiRoot = new GameObject("UI Root");
 		uiRoot.AddComponent<UIRoot>();
 		Window<StartGameWindow>(uiRoot.transform);
-		uiRoot.AddComponent<WindowManager>();
+		MenuLobby(uiRoot.transform);
+		MenuShop(uiRoot.transform);
+		MenuBank(uiRoot.transform);
+		MenuRooms(uiRoot.transform);
+		MenuTutorial(uiRoot.transform);
+		MenuLeaderBoard(uiRoot.transform);
+		uiRoot.AddComponent<WindowManager>().windowPrefabs = new BaseWindow[] { MessageBoxPrefab };
 	}
+
+	// Each part of the menu adds its objects and windows, in a file of its own.
+	static partial void MenuLobby(Transform uiRoot);
+	static partial void MenuShop(Transform uiRoot);
+	static partial void MenuBank(Transform uiRoot);
+	static partial void MenuRooms(Transform uiRoot);
+	static partial void MenuTutorial(Transform uiRoot);
+	static partial void MenuLeaderBoard(Transform uiRoot);
 
 	/// <summary>A window under the UIRoot: its panel, its script with blank widgets, hidden until shown.</summary>
 	public static T Window<T>(Transform uiRoot) where T : BaseWindow

@@ -13,14 +13,35 @@ public static partial class Scenes
 		EngineHost.RegisterScene(0, "Preloader", Preloader);
 		EngineHost.RegisterScene(1, "Menu", Menu);
 		EngineHost.RegisterScene(2, "Loading", Loading);
+		RegisterLobby();
+		RegisterShop();
+		RegisterBank();
+		RegisterRooms();
+		RegisterMatch();
+		RegisterPvE();
+		RegisterTutorials();
+		RegisterLeaderBoard();
 	}
+
+	// Each part of the game registers its own scenes and prefabs, in a file of its own.
+	static partial void RegisterLobby();
+	static partial void RegisterShop();
+	static partial void RegisterBank();
+	static partial void RegisterRooms();
+	static partial void RegisterMatch();
+	static partial void RegisterPvE();
+	static partial void RegisterTutorials();
+	static partial void RegisterLeaderBoard();
 
 	/// <summary>Scene 0: the preloader and the shop's catalogue loader, which lives on through the game.</summary>
 	static void Preloader()
 	{
 		Preloader preloader = Make<Preloader>("Preloader", null);
 		Blank(preloader);
+		Make<FlurryStart>("FlurryStart", null);
+		Make<DevToDevStart>("DevToDevStart", null);
 		ShopPreloader shop = Make<ShopPreloader>("ShopPreloader", null);
+		shop.objects.productItemPrefab = Resources.Load(ShopTilePath) as GameObject;
 		foreach (ShopItemTypes type in Enum.GetValues(typeof(ShopItemTypes)))
 		{
 			if (type != ShopItemTypes.All)

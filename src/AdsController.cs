@@ -36,10 +36,14 @@ public class AdsController : MonoBehaviour
 	
 	void OnLevelWasLoaded(int levelNum)
 	{
-		// Only scene index 1 keeps the lobby checker running; any other scene stops it.
+		// Only scene index 1 runs the lobby checker: any other scene stops it, and the menu starts it again.
 		if (levelNum != 1)
 		{
 			CancelInvoke("ShowAdsInLobbyChecher");
+		}
+		else
+		{
+			ShowAdsInLobbyWindow();
 		}
 	}
 	

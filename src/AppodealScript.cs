@@ -213,8 +213,8 @@ public class AppodealScript : MonoBehaviour, IVideoAdListener
 		// is not a failure.
 		if (!videoShowed)
 		{
-			// All three static actions are invoked without a null check, so a subscriber must be
-			// attached before a video event arrives.
+			// Invoked without a null check, so a subscriber must be attached before a video event
+			// arrives.
 			OnVideoFailedShow();
 			
 			InternetConnectingProblem();
@@ -265,7 +265,9 @@ public class AppodealScript : MonoBehaviour, IVideoAdListener
 		
 		FlurryAndroid.logEvent(strFlurry, dictEvents, true);
 
-		OnClosedInterstitial();
+		// A finished video has already detached every handler, so the close after it finds none.
+		if (OnClosedInterstitial != null)
+			OnClosedInterstitial();
 		
 		HideLoading();
 	}

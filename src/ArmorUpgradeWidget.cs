@@ -237,19 +237,19 @@ public class ArmorUpgradeWidget : MonoBehaviour
 			ShopController.instance.UpgradeProductItemWithId(ShopController.chooseProductItem.idItems);
 		}
 
-		// Only equipped armour needs the button, widget and menu character refreshed after a
-		// purchase.
+		CheckBuyButtonState();
+		ArmorWidget.instance.UpdateInfo();
+		// Only equipped armour needs the menu character refreshed after a purchase.
 		if (ShopController.chooseProductItem.idItems != Settings.equippedItems[3])
 		{
 			return;
 		}
 
-		CheckBuyButtonState();
-		ArmorWidget.instance.UpdateInfo();
 		CharacterAnimation characterAnimation = MainMenuController.instance.ourPlayer.GetComponent<CharacterAnimation>();
-		// Armor is cleared before the new grade is applied so the character model is rebuilt.
+		// Armor is cleared before the new grade is applied so the character model is rebuilt;
+		// CheckBuyButtonState has read the saved grade into currentGrade.
 		characterAnimation.SetArmor(null, 0);
-		characterAnimation.SetArmor(ShopController.chooseProductItem.idItems, nextGrade);
+		characterAnimation.SetArmor(ShopController.chooseProductItem.idItems, currentGrade);
 		ShopController.instance.itemLoader.Refresh();
 	}
 }

@@ -46,7 +46,7 @@ public class BankWindow : BaseWindow
 
 	private void OnEnable()
 	{
-		WindowShowParams windowShowParams = new WindowShowParams(true);
+		WindowShowParams windowShowParams = new WindowShowParams(false);
 		WindowManager.Instance.ShowWindow((typeof(IndicatorsMoneyWindow)), windowShowParams);
 		// Crystal offers are shown on open while the coins button is the enabled one; the button
 		// states are the inverse of the visible containers.

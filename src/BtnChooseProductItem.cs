@@ -15,7 +15,8 @@ public class BtnChooseProductItem : MonoBehaviour
         {
             TutorialMenu.NumberCurentStep = 8;
         }
-        else
+        // Step 0: the menu guide has not started, and an item's tap leaves it so.
+        else if (TutorialMenu.NumberCurentStep > 0)
         {
             TutorialMenu.NumberCurentStep = 3;
         }

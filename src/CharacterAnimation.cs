@@ -222,6 +222,7 @@ public class CharacterAnimation : Photon.MonoBehaviour
 
 	private void Update()
 	{
+		this.UpdateDrawLine();
 		if (!this.isGrounded)
 		{
 			this.SetAction(CharacterAnimationEnum.Stand, Vector3.zero);

@@ -168,10 +168,10 @@ public class DailyCoinsController : MonoBehaviour
 	{
 		if(sound.HasValue)
 		{
+			Settings.IsSound = sound.Value;
 			if(GameController.ana != null)
 			{
-				Settings.IsSound = sound.Value;
-				GameController.ana.SetSceneSoundsState(sound.Value);
+				GameController.ana.SetSceneSoundsState(!sound.Value);
 			}
 		}
 		if(music.HasValue)
@@ -210,7 +210,7 @@ public class DailyCoinsController : MonoBehaviour
 		music = Settings.IsMusic;
 		Settings.IsMusic = false;
 		if(GameController.ana != null)
-			GameController.ana.SetSceneSoundsState(false);
+			GameController.ana.SetSceneSoundsState(true);
 		isClickSend = true;
 		if(type == InterstitialInfo.TypeInter.Apodeal)
 		{

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The x3 event: while it is on, bought coins and crystals count three times. It ends when its time
-/// runs out; EventX3Updated is raised when it starts or ends.
+/// runs out or when it is ended from outside; EventX3Updated is raised when it starts or ends.
 /// </summary>
 public class EventX3Manager : MonoBehaviour
 {
@@ -17,6 +17,9 @@ public class EventX3Manager : MonoBehaviour
 	public long durationSeconds = 0;
 
 	private float endTime;
+
+	// The state last told through EventX3Updated, so that an end set from outside (the x3 banner's close) is told too.
+	private bool toldActive;
 
 	/// <summary>
 	/// Seconds left until the event ends.
@@ -37,6 +40,7 @@ public class EventX3Manager : MonoBehaviour
 	void Start()
 	{
 		endTime = Time.realtimeSinceStartup + durationSeconds;
+		toldActive = isActive;
 		RaiseUpdated();
 	}
 
@@ -45,6 +49,10 @@ public class EventX3Manager : MonoBehaviour
 		if (isActive && timeToEnd <= 0)
 		{
 			isActive = false;
+		}
+		if (isActive != toldActive)
+		{
+			toldActive = isActive;
 			RaiseUpdated();
 		}
 	}

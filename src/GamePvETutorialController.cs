@@ -58,6 +58,14 @@ public class GamePvETutorialController : MonoBehaviour {
 		"Great! Training is completed! Good luck!"
 	};
 
+	void Awake(){
+		if (Settings.isGamePvETutorialDone())
+			return;
+		Instance = this;
+		stepDone = new Dictionary<int, bool>();
+		isStartedTutorial = true;
+	}
+
 	void FixedUpdate(){
 		// Steps 1-3 are the ones with a live target, so only they keep the red arrow following it.
 		if(tutorialCurrentStep == 1 || tutorialCurrentStep == 2 || tutorialCurrentStep == 3)

@@ -80,6 +80,12 @@ public class GameTutorialController : MonoBehaviour {
 	public GameObject finger;
 	public GameObject chatButton;
 
+	void Awake () {
+		Instance = this;
+		stepDone = new Dictionary<int, bool>();
+		StartCoroutine(SetPlayerWeapon());
+	}
+
 	void Update () {
 		if (Instance == null) {
 			return;

@@ -356,6 +356,7 @@ public class GameWindow : BaseWindow
     public void StopGame()
     {
         GameController.ana.isFinishGame = true;
+        GameController.ana.gameover = true;
         if (GameController.ana.gameMode == GameModes.Versus)
         {
             WindowManager.Instance.ShowWindow(typeof(StatisticsWindow), (WindowShowParams)null);

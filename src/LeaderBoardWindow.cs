@@ -141,7 +141,7 @@ public class LeaderBoardWindow : BaseWindow
 	}
 
 	/// <summary>
-	/// Recursive in-place partition sort on PlayerWindCount over indices a..b. When each call
+	/// Recursive in-place partition sort on PlayerWindCount over indices a..b, most wins first. When each call
 	/// finishes, it rebuilds the displayed rows.
 	/// </summary>
 	private void Sorting(List<LeaderPlayersType> players, int a, int b)
@@ -151,11 +151,11 @@ public class LeaderBoardWindow : BaseWindow
 		int num3 = b;
 		while (num2 <= num3)
 		{
-			while (players[num2].PlayerWindCount < num && num2 <= b)
+			while (players[num2].PlayerWindCount > num && num2 <= b)
 			{
 				num2++;
 			}
-			while (players[num3].PlayerWindCount > num && num3 >= a)
+			while (players[num3].PlayerWindCount < num && num3 >= a)
 			{
 				num3--;
 			}
@@ -315,6 +315,7 @@ public class LeaderBoardWindow : BaseWindow
 	/// </summary>
 	private void JsonParse(string json)
 	{
+		playersBoardInfo.Clear();
 		JsonArray jsonArray = new JsonArray();
 		jsonArray.AddRange((List<object>)json.listFromJson());
 		for (int i = 0; i < jsonArray.Count; i++)
@@ -362,7 +363,7 @@ public class LeaderBoardWindow : BaseWindow
 				}
 			}
 		}
-		Sorting(playersBoardInfo, playersBoardInfo.Count - 1, 0);
+		Sorting(playersBoardInfo, 0, playersBoardInfo.Count - 1);
 	}
 
 	/// <summary>

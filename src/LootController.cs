@@ -131,6 +131,7 @@ public class LootController : Photon.MonoBehaviour {
 
 		AddCoins(lootContainer.coins);
 		AddExp(lootContainer.exp);
+		AddCristals(lootContainer.crystals);
 
 		for (int i = 0; i < lootContainer.petIdItemCollectList.Count; i++) {
 			AddPetIdItem(lootContainer.petIdItemCollectList[i].petId, lootContainer.petIdItemCollectList[i].remainingTicks, lootContainer.petIdItemCollectList[i].itemPickupId);
@@ -179,6 +180,7 @@ public class LootController : Photon.MonoBehaviour {
 
 	[RPC]
 	void SetCristalsRPC(int crystals) {
+		container.crystals = crystals;
 		LootWidget.inst.UpdateInfo();
 	}
 

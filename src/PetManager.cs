@@ -124,6 +124,7 @@ tPetInfo.height = Mathf.Max(1f, gameUnitInfos[i].mobAudio.animator.gameObject.tr
 listPetInfoAll.Add(tPetInfo);
 }
 
+UpdatePetInfos();
 SetNewPet();
 Resources.UnloadUnusedAssets();
 }

@@ -18,6 +18,8 @@ public class PetPlatformController : MonoBehaviour
     void Start()
     {
         canMoveWithFreedOfHero = true;
+        // The pedestal shows the pet of its slot.
+        WindowShopGun.CreatePetOnPlatform(Settings.pets[startIndex], startIndex, false);
 
         if (Settings.versionLow)
         {

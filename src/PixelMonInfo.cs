@@ -16,7 +16,7 @@ public class PixelMonInfo : MonoBehaviour
 
 	public void SellClick()
 	{
-		// Pays for the whole Count, although only one record entry is decremented below.
+		// Pays for the whole Count, and the record gives up as many.
 		LootController.inst.container.coins += Sell * Count;
 		PVEWindow.Instance.UpdateInfo();
 		for (int i = 0; i < LootController.inst.container.petIdItemCollectList.Count; i++)
@@ -24,11 +24,11 @@ public class PixelMonInfo : MonoBehaviour
 			PetLootRecord petLootRecord = LootController.inst.container.petIdItemCollectList[i];
 			if (petLootRecord.petId == IdItems && petLootRecord.itemPickupId == Grade)
 			{
-				// A record is removed only when its last unit is sold. Otherwise its count drops
-				// by one.
-				if (LootController.inst.container.petIdItemCollectList[i].remainingTicks > 1)
+				// A record is removed once all its units are sold. Otherwise its count drops by the
+				// card's Count.
+				if (LootController.inst.container.petIdItemCollectList[i].remainingTicks > Count)
 				{
-					LootController.inst.container.petIdItemCollectList[i].remainingTicks--;
+					LootController.inst.container.petIdItemCollectList[i].remainingTicks -= Count;
 				}
 				else
 				{

@@ -228,8 +228,7 @@ public partial class ProductItem : MonoBehaviour
 
 			// A locked entry never shows the owned badge. An equipped item hides it too, so at
 			// most one of the two badges is visible.
-			if(!lockSign.activeSelf)
-				ownerObject.SetActive(ProtectedPrefs.LoadBool(idItems) && !equippedSign.activeSelf);
+			ownerObject.SetActive(!lockSign.activeSelf && ProtectedPrefs.LoadBool(idItems) && !equippedSign.activeSelf);
 			
 			labelOwnerCount.gameObject.SetActive(false);
 

@@ -14,6 +14,8 @@ public class RequestPasswordWindow : BaseWindow
   public override void OnShow( object param = null )
   {
     Instance = this;
+    Accept_Btn.enabled = true;
+    Back_Btn.enabled = true;
   }
   
   public override void OnHide()

@@ -73,6 +73,11 @@ public class ShopController : MonoBehaviour
 				ProtectedPrefs.SaveString("SlotNumber" + (int)chooseProductItem.shopItemType, chooseProductItem.idItems);
 			}
 			chooseProductItem.UpdateInfo();
+			// The menu guide's steps that buy (3, 8).
+			if (TutorialMenu.NumberCurentStep == 3 || TutorialMenu.NumberCurentStep == 8)
+			{
+				TutorialMenu.NumberCurentStep++;
+			}
 		}
 	}
 
@@ -112,6 +117,10 @@ public class ShopController : MonoBehaviour
 			return;
 		}
 		ProtectedPrefs.SaveInt(idItem + "Grade", nextGrade);
+		if (IndicatorsMoneyWindow.Instance != null)
+		{
+			IndicatorsMoneyWindow.Instance.UpdateLabelCoinsAndCrystal();
+		}
 		if (itemLoader != null)
 		{
 			itemLoader.Refresh();

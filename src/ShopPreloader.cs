@@ -56,7 +56,8 @@ public class ShopPreloader : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 	}
 
-	IEnumerator Start()
+	// All of it in scene 0's first frame: the menu's Awake already dresses the player in the equipped skin's item.
+	void Start()
 	{
 		isLoad = false;
 		onlineShopKf = 0f;
@@ -73,7 +74,6 @@ public class ShopPreloader : MonoBehaviour
 		{
 			shop[i].Load();
 			onlineShopKf = (i + 1f) / shop.Length;
-			yield return null;
 		}
 		List<int> order = new List<int>(SpritesQuickBonus.Keys);
 		order.Sort();

@@ -41,7 +41,8 @@ public class SkinWidget : MonoBehaviour
 		skinNameLabel.text = item.titleName;
 		if (ShopController.VerificationBuyProductItem(item))
 		{
-			skinButton.isEnabled = true;
+			// A skin above the player's level stays locked, as PetSetButton keeps a locked pet.
+			skinButton.isEnabled = !item.lockSign.activeSelf;
 			buttonTextLabel.text = "BUY " + ShopController.GetPrice(item.baseStoredItem);
 		}
 		else

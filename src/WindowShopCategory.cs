@@ -29,6 +29,11 @@ public class WindowShopCategory : BaseWindow
 		ShopController.instance.currentShopItemType = type;
 		MainMenuController.instance.SetPetsForShop(type == ShopItemTypes.Pet);
 		ShopController.instance.StartCoroutine(ShopController.instance.itemLoader.Load(type));
+		// The menu guide's steps that open the shop: its pets (1), the shop (5), its melee weapons (6).
+		if (TutorialMenu.NumberCurentStep == 1 || TutorialMenu.NumberCurentStep == 5 || TutorialMenu.NumberCurentStep == 6)
+		{
+			TutorialMenu.NumberCurentStep++;
+		}
 	}
 
 	/// <summary>

@@ -32,6 +32,12 @@ public class WindowShopGun : BaseWindow
 		}
 	}
 
+	// The money bar stays up under this window.
+	public override void OnPreShow(object data = null)
+	{
+		WindowManager.Instance.ShowWindow(typeof(IndicatorsMoneyWindow), null);
+	}
+
 	/// <summary>
 	/// Chooses the item (null for an empty pet platform) and shows its widgets. With activateItem the
 	/// item's button is switched on and its preview built; hideWidgets hides the category's widgets.
@@ -47,12 +53,18 @@ public class WindowShopGun : BaseWindow
 		this.petPlatformIndex = petPlatformIndex;
 
 		ShopItemTypes type = item != null ? item.shopItemType : ShopItemTypes.Pet;
+		// The weapon categories share one panel, so the others are hidden before the chosen one is shown.
+		GameObject shown = !hideWidgets && categoryWidgets != null && (int)type < categoryWidgets.Length ? categoryWidgets[(int)type] : null;
 		for (int i = 0; categoryWidgets != null && i < categoryWidgets.Length; i++)
 		{
-			if (categoryWidgets[i] != null)
+			if (categoryWidgets[i] != null && categoryWidgets[i] != shown)
 			{
-				categoryWidgets[i].SetActive(!hideWidgets && i == (int)type);
+				categoryWidgets[i].SetActive(false);
 			}
+		}
+		if (shown != null)
+		{
+			shown.SetActive(true);
 		}
 		if (type == ShopItemTypes.Pet)
 		{
@@ -153,5 +165,10 @@ public class WindowShopGun : BaseWindow
 			MainMenuController.instance.ShowLobby3D();
 		}
 		WindowManager.Instance.ShowWindow(typeof(StartGameWindow), true);
+		// The menu guide's steps that leave the shop (4, 9).
+		if (TutorialMenu.NumberCurentStep == 4 || TutorialMenu.NumberCurentStep == 9)
+		{
+			TutorialMenu.NumberCurentStep++;
+		}
 	}
 }

@@ -134,6 +134,11 @@ public static class PhotonNetwork {
 		});
 	}
 
+	// The lobby's list of visible rooms (empty outside the lobby, as PUN's).
+	public static RoomInfo[] GetRoomList() {
+		return inLobby ? rooms.FindAll(r => r.visible).ToArray() : new RoomInfo[0];
+	}
+
 	public static bool JoinLobby() {
 		return JoinLobby(null);
 	}

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's WWW: a real HTTP request (System.Net) on a background thread: GET, or POST of a WWWForm
-// or of bytes. Yielding it waits until isDone. error is null on success, else the HTTP status line or the failure's
+// or of bytes; a file:// URL reads the local file. Yielding it waits until isDone. error is null on success, else the HTTP status line or the failure's
 // message; texture is a Texture2D sized from a PNG answer, else Unity's 8x8 stand-in.
 using System;
 using System.Collections.Generic;
@@ -15,18 +15,21 @@ namespace UnityEngine {
 		byte[] m_Bytes = new byte[0];
 		string m_Error;
 		Texture2D m_Texture;
+		Thread m_Thread;
 
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
 		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers) {
 			m_Url = url;
-			var t = new Thread(() => Fetch(postData, headers)) { IsBackground = true, Name = "WWW" };
-			t.Start();
+			m_Thread = new Thread(() => Fetch(postData, headers)) { IsBackground = true, Name = "WWW" };
+			m_Thread.Start();
 		}
 
 		void Fetch(byte[] postData, Dictionary<string, string> headers) {
 			try {
+				// As Unity's WWW, a file:// URL reads the local file.
+				if (m_Url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) { m_Bytes = File.ReadAllBytes(new Uri(m_Url).LocalPath); m_Done = true; return; }
 				var req = (HttpWebRequest)WebRequest.Create(m_Url);
 				req.Method = postData == null ? "GET" : "POST";
 				if (headers != null)
@@ -55,7 +58,8 @@ namespace UnityEngine {
 		}
 
 		public string url { get { return m_Url; } }
-		public bool isDone { get { return m_Done; } }
+		// Frames here run faster than real time, so asking waits (up to 10 s) for the answer: a request takes a frame.
+		public bool isDone { get { if (!m_Done) m_Thread.Join(10000); return m_Done; } }
 		public float progress { get { return m_Done ? 1f : 0f; } }
 		public float uploadProgress { get { return m_Done ? 1f : 0f; } }
 		public string error { get { return m_Done ? m_Error : null; } }
