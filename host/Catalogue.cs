@@ -42,7 +42,7 @@ public static class Catalogue
 	public static readonly Item[] Items =
 	{
 		// type, id, title, prefab, price, currency, level gate, then the grades after the first
-		I(ShopItemTypes.WeaponMelee, "melee_cudgel", "Cudgel", "Cudgel", 0, Coins, 0, true,
+		I(ShopItemTypes.WeaponMelee, "WeaponMeleeKirka", "Cudgel", "Cudgel", 0, Coins, 0, true,
 			G("Cudgel II", 150, Coins, 0), G("Cudgel III", 400, Coins, 2)),
 		I(ShopItemTypes.WeaponMelee, "melee_axe", "Ice Axe", "Axe_ice", 500, Coins, 0, false,
 			G("Ice Axe II", 300, Coins, 1), G("Ice Axe III", 700, Coins, 3)),
@@ -72,7 +72,7 @@ public static class Catalogue
 		I(ShopItemTypes.Skin, "skin_knight", "Knight", "MaleNew2", 400, Coins, 0, false),
 		I(ShopItemTypes.Skin, "skin_ninja", "Ninja", "MaleNew2", 15, Crystal, 2, false),
 
-		P("pet_dragon", "Dragon", "Dragon1", 0, Coins, 0, true, "Fire Breath", 30, 20, 10,
+		P("PetGolem_1", "Dragon", "Dragon1", 0, Coins, 0, true, "Fire Breath", 30, 20, 10,
 			G("Dragon II", 300, Coins, 1), G("Dragon III", 30, Crystal, 3)),
 		P("pet_wolf", "Wolf", "Wolf1", 600, Coins, 0, false, "Howl", 15, 30, 8,
 			G("Wolf II", 400, Coins, 2)),

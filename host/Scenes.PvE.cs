@@ -83,7 +83,7 @@ public static partial class Scenes
 	/// <summary>The match HUD's PvE parts: the loot widget, the quick items' scroll and rows.</summary>
 	static void PvEHUD(GameWindow game)
 	{
-		LootWidget loot = Blank(game.lootWidget.AddComponent<LootWidget>());
+		Blank(game.lootWidget.AddComponent<LootWidget>());
 
 		ScrollQuickItemsEvents scroll = Blank(game.scrollQuickItems.AddComponent<ScrollQuickItemsEvents>());
 		scroll.Buttons = new[] { PvEChild<UITexture>("Button0", scroll.transform), PvEChild<UITexture>("Button1", scroll.transform) };

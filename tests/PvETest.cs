@@ -26,8 +26,12 @@ public class PvETest
 
 			// Held fire kills it; it drops its coins, exp and crystals, which the player walks over and the loot widget counts.
 			game.Do(() => Touch(5, "FireButton"));
-			game.Type("run 4");
+			for (int i = 0; i < 100 && game.Read(MobAlive); i++)
+			{
+				game.Type("run 0.1");
+			}
 			game.Do(() => Input.TouchEnd(5));
+			game.Type("run 2");
 			Assert.Equal(3, game.Read(() => Object.FindObjectsOfType<LootContainerOnArena>().Length));
 			Assert.True(game.Read(PortalOpen));
 			Walk(game, true, 2f);
@@ -37,29 +41,36 @@ public class PvETest
 			Assert.Matches("labelCoins: COINS: [1-9]", screen);
 			Assert.Matches("labelExp: EXP: [1-9]", screen);
 
-			// The next mob, weakened by a short burst to a fifth of its hit points, stands stunned; the pixel cube, chosen on
-			// the quick items' scroll and thrown until it catches the mob, lists the pet.
-			game.Type("run 32");
-			Assert.True(game.Read(MobDistance) < 15f);
+			// The next mob, shot by single taps down to a fifth of its hit points, stands stunned; the pixel cube, chosen on
+			// the quick items' scroll and thrown until it catches the mob, lists the pet. (A hard hit may kill a mob before it
+			// is stunned; then the next one comes.)
 			game.Do(() => Touch(7, "scrollQuickItems"));
 			game.Type("run 0.1");
 			game.Do(() => Input.TouchMove(7, ScreenOf("scrollQuickItems") + new Vector2(-50f, 0f)));
 			game.Type("run 0.5");
 			game.Do(() => Input.TouchEnd(7));
 			game.Type("run 0.5");
-			game.Do(() => Touch(5, "FireButton"));
-			for (int i = 0; i < 40 && !game.Read(MobStunned); i++)
+			for (int round = 0; round < 3 && game.Read(() => LootController.inst.container.petIdItemCollectList.Count) == 0; round++)
 			{
-				game.Type("run 0.1");
-			}
-			game.Do(() => Input.TouchEnd(5));
-			Assert.True(game.Read(MobStunned));
-			for (int i = 0; i < 10 && game.Read(() => LootController.inst.container.petIdItemCollectList.Count) == 0; i++)
-			{
-				game.Do(() => Touch(8, "scrollQuickItems"));
-				game.Type("run 0.1");
-				game.Do(() => Input.TouchEnd(8));
-				game.Type("run 0.5");
+				for (int i = 0; i < 400 && !game.Read(MobAlive); i++)
+				{
+					game.Type("run 0.1");
+				}
+				Assert.True(game.Read(MobDistance) < 15f);
+				for (int i = 0; i < 12 && game.Read(MobAlive) && !game.Read(MobStunned); i++)
+				{
+					game.Do(() => Touch(5, "FireButton"));
+					game.Type("run 0.1");
+					game.Do(() => Input.TouchEnd(5));
+					game.Type("run 0.6");
+				}
+				for (int i = 0; i < 10 && game.Read(MobAlive) && game.Read(MobStunned) && game.Read(() => LootController.inst.container.petIdItemCollectList.Count) == 0; i++)
+				{
+					game.Do(() => Touch(8, "scrollQuickItems"));
+					game.Type("run 0.1");
+					game.Do(() => Input.TouchEnd(8));
+					game.Type("run 0.5");
+				}
 			}
 			// The catching cube lands, tells of the catch, and takes the mob in.
 			screen = game.Type("show");
@@ -67,7 +78,7 @@ public class PvETest
 			{
 				screen = game.Type("run 0.1", "show");
 			}
-			Assert.Contains("Nice catch!", screen);
+			Assert.True(screen.Contains("Nice catch!"), screen);
 			Assert.Matches(@"labelPets: PETS: \[pet_\w+ c=1", screen);
 			game.Type("run 8");
 			Assert.False(game.Read(() => GameController.enemyGameUnitPokemonList.Any()));
@@ -123,13 +134,13 @@ public class PvETest
 			// Three wolves of grade 1 (not owned), two dragons of grade 0 (owned from the start), a golem (locked until
 			// level 3): the wolf is unlocked at grade 1, and the other two wolves, both dragons and the golem pay 70 each.
 			game.Do(() => LootController.inst.AddPetIdItem("pet_wolf", 3, 1));
-			game.Do(() => LootController.inst.AddPetIdItem("pet_dragon", 2, 0));
+			game.Do(() => LootController.inst.AddPetIdItem("PetGolem_1", 2, 0));
 			game.Do(() => LootController.inst.AddPetIdItem("pet_golem", 1, 0));
 			game.Do(() => GameWindow.Instance.StopGame());
 			game.Type("run 1", "tap btnExit", "run 3");
 			Assert.True(game.Read(() => ProtectedPrefs.LoadBool("pet_wolf")));
 			Assert.Equal(1, game.Read(() => ProtectedPrefs.LoadInt("pet_wolfGrade")));
-			Assert.Equal(0, game.Read(() => ProtectedPrefs.LoadInt("pet_dragonGrade")));
+			Assert.Equal(0, game.Read(() => ProtectedPrefs.LoadInt("PetGolem_1Grade")));
 			Assert.False(game.Read(() => ProtectedPrefs.LoadBool("pet_golem")));
 			Assert.Equal(5 * 70, game.Read(() => Settings.CoinsCount));
 		}
@@ -174,6 +185,11 @@ public class PvETest
 	static float MobDistance()
 	{
 		return (Spawner().mainGO.transform.position - GameController.ourGameUnitPlayer.gameObject.transform.position).magnitude;
+	}
+
+	static bool MobAlive()
+	{
+		return Spawner().mainGO != null && Spawner().mainGO.GetComponent<GameUnitInfo>().hitPoints > 0;
 	}
 
 	static bool MobStunned()

@@ -41,7 +41,7 @@ public class ShopTest
 		{
 			string screen = game.Type(Open, "tap Shop", "run 1", "show");
 			Assert.Contains("itemIcon: melee_axe (EQUIPPED)", screen);
-			Assert.Contains("itemIcon: melee_cudgel (OWNED)", screen);
+			Assert.Contains("itemIcon: WeaponMeleeKirka (OWNED)", screen);
 			Assert.Equal(700, game.Read(() => Settings.CoinsCount));
 		}
 	}
