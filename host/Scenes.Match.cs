@@ -186,6 +186,7 @@ public static partial class Scenes
 		mainCamera.tag = "MainCamera";
 		mainCamera.AddComponent<Camera>();
 		mainCamera.AddComponent<RPG_Camera>();
+		PromoSettings();
 
 		GameController controller = Make<GameController>("GameController", null);
 		controller.gameMode = System.Array.IndexOf(PvEIslands, index) >= 0 ? GameModes.PvE : GameModes.Versus;
