@@ -31,7 +31,11 @@ public static partial class Scenes
 		// The banner asks for the image of the screen's quality ("-Medium" at 720 lines).
 		string folder = Path.Combine(Path.GetTempPath(), "game-promo");
 		Directory.CreateDirectory(folder);
-		File.WriteAllBytes(Path.Combine(folder, "banner-Medium.png"), Convert.FromBase64String(promoBannerPng));
+		string image = Path.Combine(folder, "banner-Medium.png");
+		if (!File.Exists(image))
+		{
+			File.WriteAllBytes(image, Convert.FromBase64String(promoBannerPng));
+		}
 		promoBannerUrl = new Uri(Path.Combine(folder, "banner.png")).AbsoluteUri;
 	}
 

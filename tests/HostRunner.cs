@@ -74,6 +74,8 @@ public class HostRunner : MarshalByRefObject
 
 		public void Do(Action action) { runner.Do(action); }
 
-		public void Dispose() { AppDomain.Unload(domain); }
+		/// <summary>Ends this start: the host's leaderboard server stops. The domain itself stays loaded until the test run
+		/// ends, since unloading a domain whose threads are still winding down can take Mono's test host down with it.</summary>
+		public void Dispose() { runner.Do(LeaderboardServer.Stop); }
 	}
 }

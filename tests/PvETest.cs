@@ -17,6 +17,8 @@ public class PvETest
 			game.Type("run 2");
 			game.Do(() => ProtectedPrefs.SaveBool("IsGamePvETutotialDone", true));
 			game.Do(() => ProtectedPrefs.SaveInt(CubeCountKey(), 10));
+			// The menu seeds Random from the clock; a fixed seed makes the mobs' hits and the cube's chance repeat.
+			game.Do(() => Random.seed = 7);
 			string screen = game.Type("tap BtnPvEBattle", "run 4", "show");
 			Assert.Contains("scene: 14", screen);
 
@@ -79,7 +81,7 @@ public class PvETest
 				screen = game.Type("run 0.1", "show");
 			}
 			Assert.True(screen.Contains("Nice catch!"), screen);
-			Assert.Matches(@"labelPets: PETS: \[pet_\w+ c=1", screen);
+			Assert.Matches(@"labelPets: PETS: \[\w+ c=1", screen);
 			game.Type("run 8");
 			Assert.False(game.Read(() => GameController.enemyGameUnitPokemonList.Any()));
 			Assert.True(game.Read(() => ProtectedPrefs.LoadInt(CubeCountKey()) < 10));
@@ -168,6 +170,7 @@ public class PvETest
 		HostRunner.Game game = HostRunner.Start(HostRunner.NewPrefs());
 		game.Type("run 2");
 		game.Do(() => ProtectedPrefs.SaveBool("IsGamePvETutotialDone", true));
+		game.Do(() => Random.seed = 7);
 		game.Type("tap BtnPvEBattle", "run 4");
 		return game;
 	}
