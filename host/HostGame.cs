@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -47,6 +48,16 @@ public static class HostGame
 				output.WriteLine("nothing active is named " + argument);
 			}
 			break;
+		case "hold":
+			int finger = Hold(argument.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+			output.WriteLine(finger < 0 ? "nothing active is named " + argument : "finger " + finger + " is down");
+			break;
+		case "lift":
+			if (!Lift(argument))
+			{
+				output.WriteLine("no finger " + argument + " is down");
+			}
+			break;
 		case "show":
 			output.Write(Show());
 			break;
@@ -91,24 +102,88 @@ public static class HostGame
 	/// </summary>
 	public static bool Touch(string[] words)
 	{
-		GameObject target = words.Length == 0 ? null : EngineHost.LiveObjects().FirstOrDefault(o => o != null && o.activeInHierarchy && o.name == words[0]);
-		if (target == null || UICamera.mainCamera == null)
+		Vector2 point;
+		if (words.Length == 0 || !OnScreen(words[0], out point))
 		{
 			return false;
 		}
-		float[] numbers = words.Skip(1).Select(w => float.Parse(w, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
-		Vector3 point = UICamera.mainCamera.WorldToScreenPoint(target.transform.position);
+		float[] numbers = words.Skip(1).Select(Number).ToArray();
 		const int finger = 9;
-		Input.TouchBegin(finger, new Vector2(point.x, point.y));
-		EngineHost.Step();
-		if (numbers.Length > 2)
-		{
-			Input.TouchMove(finger, new Vector2(point.x + numbers[1], point.y + numbers[2]));
-		}
+		Press(finger, point, numbers.Length > 2 ? new Vector2(numbers[1], numbers[2]) : (Vector2?)null);
 		EngineHost.Run(numbers.Length > 0 ? numbers[0] : 0.1f);
 		Input.TouchEnd(finger);
 		EngineHost.Step();
 		return true;
+	}
+
+	/// <summary>
+	/// hold NAME|X Y [DX DY]: a finger goes down on the active object of that name where the UI camera shows it, or on the
+	/// screen point X, Y (pixels, as Input counts them), slides DX, DY pixels and stays down until lift; its number, or -1.
+	/// </summary>
+	public static int Hold(string[] words)
+	{
+		float x = 0f;
+		bool onPoint = words.Length > 1 && float.TryParse(words[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x);
+		Vector2 point;
+		if (onPoint)
+		{
+			point = new Vector2(x, Number(words[1]));
+		}
+		else if (words.Length == 0 || !OnScreen(words[0], out point))
+		{
+			return -1;
+		}
+		float[] slide = words.Skip(onPoint ? 2 : 1).Select(Number).ToArray();
+		int finger = 1;
+		while (Input.touches.Any(t => t.fingerId == finger))
+		{
+			finger++;
+		}
+		Press(finger, point, slide.Length > 1 ? new Vector2(slide[0], slide[1]) : (Vector2?)null);
+		EngineHost.Step();
+		return finger;
+	}
+
+	/// <summary>lift [FINGER]: lifts that finger, or every finger that is down, then lets a frame pass.</summary>
+	public static bool Lift(string finger)
+	{
+		int[] fingers = Input.touches.Select(t => t.fingerId).Where(f => finger.Length == 0 || f.ToString() == finger).ToArray();
+		foreach (int f in fingers)
+		{
+			Input.TouchEnd(f);
+		}
+		EngineHost.Step();
+		return fingers.Length > 0;
+	}
+
+	/// <summary>Where the UI camera shows the active object of that name, in pixels.</summary>
+	static bool OnScreen(string name, out Vector2 point)
+	{
+		GameObject target = EngineHost.LiveObjects().FirstOrDefault(o => o != null && o.activeInHierarchy && o.name == name);
+		point = Vector2.zero;
+		if (target == null || UICamera.mainCamera == null)
+		{
+			return false;
+		}
+		Vector3 screen = UICamera.mainCamera.WorldToScreenPoint(target.transform.position);
+		point = new Vector2(screen.x, screen.y);
+		return true;
+	}
+
+	/// <summary>A finger goes down on the point and a frame passes; then it slides by the given pixels, if any.</summary>
+	static void Press(int finger, Vector2 point, Vector2? slide)
+	{
+		Input.TouchBegin(finger, point);
+		EngineHost.Step();
+		if (slide.HasValue)
+		{
+			Input.TouchMove(finger, point + slide.Value);
+		}
+	}
+
+	static float Number(string word)
+	{
+		return float.Parse(word, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>Types the text into the active input field of that name and presses Enter, then lets a frame pass.</summary>
@@ -129,6 +204,8 @@ public static class HostGame
 		var text = new System.Text.StringBuilder();
 		text.AppendLine("scene: " + Application.loadedLevel + " " + Application.loadedLevelName);
 		text.AppendLine("objects: " + string.Join(", ", EngineHost.LiveObjects().Where(o => o.transform.parent == null && o.activeSelf).Select(o => o.name).Distinct().ToArray()));
+		// The names a finger can tap or touch now: what is active and not on a hidden panel.
+		text.AppendLine("tap or touch: " + string.Join(", ", EngineHost.LiveObjects().Where(o => o.activeInHierarchy && o.GetComponentsInParent<UIPanel>().All(p => p.alpha > 0f) && (Tappable(o) || Touchable(o))).Select(o => o.name).Distinct().ToArray()));
 		var windows = UnityEngine.Object.FindObjectsOfType<BaseWindow>().Where(w => w.isShown).Select(w => w.GetType().Name);
 		text.AppendLine("windows: " + string.Join(", ", windows.ToArray()));
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
@@ -148,5 +225,21 @@ public static class HostGame
 			}
 		}
 		return text.ToString();
+	}
+
+	/// <summary>An object that takes a tap as NGUI delivers one: its collider on, with a button, a listener, a text field or an OnClick or OnPress of its own.</summary>
+	static bool Tappable(GameObject o)
+	{
+		Collider collider = o.GetComponent<Collider>();
+		return collider != null && collider.enabled && o.GetComponents<MonoBehaviour>().Any(c => c is UIButton || c is UIEventListener || c is UIInput
+			|| c.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null
+			|| c.GetType().GetMethod("OnPress", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null);
+	}
+
+	/// <summary>A HUD or lobby control that reads the fingers on the screen where it stands: the stick, a touch button, a scroll, a touch area.</summary>
+	static bool Touchable(GameObject o)
+	{
+		return o.GetComponent<JoystickController>() != null || o.GetComponent<BaseGameButton>() != null || o.GetComponent<ScrollEvents>() != null
+			|| o.GetComponent<ScrollQuickItemsEvents>() != null || o.GetComponent<RotatePlatformByTouch>() != null;
 	}
 }

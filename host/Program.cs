@@ -10,7 +10,7 @@ public static class Program
 	{
 		string prefs = Path.GetFullPath(args.Length > 0 ? args[0] : "game.prefs");
 		HostGame.Boot(prefs);
-		Console.WriteLine("Commands: run SECONDS, tap NAME, type NAME TEXT, show, quit");
+		Console.WriteLine("Commands: run SECONDS, tap NAME, touch NAME [SECONDS [DX DY]], hold NAME|X Y [DX DY], lift [FINGER], type NAME TEXT, show, quit");
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -11,7 +14,14 @@ public static partial class Scenes
 
 	static partial void RegisterMatch()
 	{
-		BattlePlayer(PlayerPrefab());
+		GameObject player = PlayerPrefab();
+		BattlePlayer(player);
+		// The pets that the pet-respawn button brings in turn: the motor's own list, then the one it falls back to past its end.
+		var respawnPets = (List<string>)typeof(CharacterMotor).GetField("prefabsMOB", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(player.GetComponent<CharacterMotor>());
+		foreach (string path in respawnPets.Concat(new[] { "MOB/MON/Batterfly/Batterfly_1" }))
+		{
+			PetPrefab(path.Substring("MOB/MON/".Length));
+		}
 		foreach (string name in WeaponPlayer.namesWeapon)
 		{
 			WeaponPrefab(name);
@@ -296,7 +306,21 @@ public static partial class Scenes
 		weapons.TopRight = Child("TopRight", weapons.transform, new Vector3(60f, 40f, 0f)).transform;
 		weapons.BottomLeft = Child("BottomLeft", weapons.transform, new Vector3(-60f, -40f, 0f)).transform;
 		weapons.BottomRight = Child("BottomRight", weapons.transform, new Vector3(60f, -40f, 0f)).transform;
-		Blank(Make<PetTargetWidget>("PetTargetWidget", hud));
+		// The buttons that turn the player to the first enemy, the first enemy pet or our pet, and that bring the next pet.
+		Button(window.gameObject, "btnRotateToEnemy", "RotatePlayerToEnemy");
+		Button(window.gameObject, "btnRotateToEnemyPet", "RotatePlayerToEnemyPet");
+		Button(window.gameObject, "btnRotateToPet", "RotatePlayerToPet");
+		Button(window.gameObject, "btnPetRespawn", "OnBtnPetRespawnClick");
+		// A button a foe, with the foe's colour: it sends our pet at him.
+		PetTargetWidget targets = Make<PetTargetWidget>("PetTargetWidget", hud);
+		targets.buttons = new UIButton[4];
+		targets.sprites = new UISprite[4];
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject target = Button(targets.gameObject, "BtnPetAttackEnemy" + (i + 1), "OnBtnPetAttackEnemy" + (i + 1), targets);
+			targets.buttons[i] = target.GetComponent<UIButton>();
+			targets.sprites[i] = target.AddComponent<UISprite>();
+		}
 		HitMarks marks = Blank(Make<HitMarks>("HitMarks", hud));
 		marks.marks = new UIWidget[8];
 		for (int i = 0; i < marks.marks.Length; i++)

@@ -17,8 +17,8 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The menu guide (its frame, arrow, message and end button, over blank stand-ins of the buttons it points at), and the
-	/// start window's parts it leads to: the pet shop's button, the name field, the single and adventure battle buttons, and
-	/// the training camp's button.
+	/// start window's parts it leads to: the pet shop's button, the name field, the single and adventure battle buttons (and the
+	/// dungeon's beside them), and the training camp's button.
 	/// </summary>
 	static partial void MenuTutorial(Transform uiRoot)
 	{
@@ -40,6 +40,7 @@ public static partial class Scenes
 		name.onSubmit.Add(new EventDelegate(guide, "Step_4_1"));
 		guide.ContainerSingleBattle = TutorialButton(start, "BtnSingleBattle", multiplayer, "ConnectOffline").gameObject;
 		guide.ContainerPVEBattle = TutorialButton(start, "BtnPvEBattle", multiplayer, "ConnectOfflinePvE").gameObject;
+		TutorialButton(start, "BtnPvEDungeon", multiplayer, "ConnectOfflinePvEDungeon");
 		guide.BattleButtonsBackSprite = Make<UISprite>("BattleButtonsBackSprite", start);
 		TutorialButton(start, "BtnTraining", Object.FindObjectOfType<MainMenuController>(), "LoadTutorialGame");
 		Blank(guide);

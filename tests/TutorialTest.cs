@@ -28,56 +28,31 @@ public class TutorialTest
 			Assert.Contains("scene: 8 Tutorial", screen);
 			Assert.Contains("WELCOME TO THE TRAINING CAMP", screen);
 
-			// The stick: a finger in the screen's lower left, pushed up (forward) to the first checkpoint, then right to
-			// the second, then up to the platform, where a second finger presses Jump.
-			game.Type("run 2");
-			game.Do(() => Input.TouchBegin(0, new Vector2(100f, 100f)));
-			game.Type("run 0.1");
-			game.Do(() => Input.TouchMove(0, new Vector2(100f, 160f)));
-			game.Type("run 1");
+			// The stick: a finger held on it and slid up (forward) to the first checkpoint, then right to the second, then
+			// up to the platform, where a second finger holds Jump while the first stays down.
+			game.Type("run 2", "hold Joystick 0 60", "run 1");
 			Assert.Equal(3, game.Read(() => CampStep()));
-			game.Do(() => Input.TouchMove(0, new Vector2(160f, 100f)));
-			game.Type("run 1");
+			game.Type("lift 1", "hold Joystick 60 0", "run 1", "lift");
 			Assert.Equal(4, game.Read(() => CampStep()));
-			game.Do(() => Input.TouchMove(0, new Vector2(100f, 160f)));
-			game.Type("run 0.6");
-			game.Do(() => Input.TouchBegin(1, OnScreen("JumpButton")));
-			game.Type("run 0.1");
-			game.Do(() => Input.TouchEnd(1));
+			Assert.Contains("finger 2 is down", game.Type("hold Joystick 0 60", "run 0.6", "hold JumpButton"));
 			game.Type("run 0.5");
 			Assert.Equal(5, game.Read(() => CampStep()));
-			game.Do(() => Input.TouchEnd(0));
-			game.Type("run 2");
+			game.Type("lift", "run 2");
 
 			// Closer to the dummy bot, then fire at it until it falls.
-			game.Do(() => Input.TouchBegin(0, new Vector2(100f, 100f)));
-			game.Type("run 0.1");
-			game.Do(() => Input.TouchMove(0, new Vector2(100f, 160f)));
-			game.Type("run 0.4");
-			game.Do(() => Input.TouchEnd(0));
-			game.Do(() => Input.TouchBegin(1, OnScreen("FireButton")));
-			game.Type("run 0.3");
-			game.Do(() => Input.TouchEnd(1));
+			game.Type("touch Joystick 0.4 0 60", "touch FireButton 0.3");
 			Assert.Contains("lbCountOurKill: 1", game.Type("run 5", "show"));
 			Assert.Equal(6, game.Read(() => CampStep()));
 			game.Type("run 4");
 
 			// The weapon swipe, the pet's summon, and the pet sent at the second bot.
 			Assert.Equal(7, game.Read(() => CampStep()));
-			game.Do(() => Input.TouchBegin(2, OnScreen("WeaponScroll")));
-			game.Type("run 0.1");
-			game.Do(() => Input.TouchMove(2, OnScreen("WeaponScroll") + new Vector2(40f, 0f)));
-			game.Type("run 0.1");
-			game.Do(() => Input.TouchEnd(2));
-			game.Type("run 1");
+			game.Type("touch WeaponScroll 0.1 40 0", "run 1");
 			Assert.Equal(8, game.Read(() => CampStep()));
 			Assert.Contains("SEND YOUR PET TO FIGHT", game.Type("tap BtnSummonPet1", "run 2", "show"));
 			for (int i = 0; i < 12 && game.Read(() => CampStep()) == 9; i++)
 			{
-				game.Do(() => Input.TouchBegin(1, OnScreen("PetAttackButton")));
-				game.Type("run 0.3");
-				game.Do(() => Input.TouchEnd(1));
-				game.Type("run 0.7");
+				game.Type("touch PetAttackButton 0.3", "run 0.7");
 			}
 			Assert.Contains("TRAINING IS COMPLETED", game.Type("show"));
 
