@@ -186,11 +186,14 @@ public static class HostGame
 		return float.Parse(word, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>Types the text into the active input field of that name and presses Enter, then lets a frame pass.</summary>
+	/// <summary>
+	/// Types the text into the active input field of that name and presses Enter (or, named keyboard, into the device's open
+	/// keyboard and presses Done), then lets a frame pass.
+	/// </summary>
 	public static bool Type(string name, string text)
 	{
 		GameObject target = EngineHost.LiveObjects().FirstOrDefault(o => o != null && o.activeInHierarchy && o.name == name && o.GetComponent<UIInput>() != null);
-		if (!UIInput.Type(target, text))
+		if (name == "keyboard" ? !TouchScreenKeyboard.Type(text) : !UIInput.Type(target, text))
 		{
 			return false;
 		}

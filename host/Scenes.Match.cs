@@ -306,11 +306,13 @@ public static partial class Scenes
 		weapons.TopRight = Child("TopRight", weapons.transform, new Vector3(60f, 40f, 0f)).transform;
 		weapons.BottomLeft = Child("BottomLeft", weapons.transform, new Vector3(-60f, -40f, 0f)).transform;
 		weapons.BottomRight = Child("BottomRight", weapons.transform, new Vector3(60f, -40f, 0f)).transform;
-		// The buttons that turn the player to the first enemy, the first enemy pet or our pet, and that bring the next pet.
+		// The buttons that turn the player to the first enemy, the first enemy pet or our pet, that bring the next pet, and the
+		// chat's, which opens the keyboard.
 		Button(window.gameObject, "btnRotateToEnemy", "RotatePlayerToEnemy");
 		Button(window.gameObject, "btnRotateToEnemyPet", "RotatePlayerToEnemyPet");
 		Button(window.gameObject, "btnRotateToPet", "RotatePlayerToPet");
 		Button(window.gameObject, "btnPetRespawn", "OnBtnPetRespawnClick");
+		Button(window.gameObject, "btnChat", "OpenChat");
 		// A button a foe, with the foe's colour: it sends our pet at him.
 		PetTargetWidget targets = Make<PetTargetWidget>("PetTargetWidget", hud);
 		targets.buttons = new UIButton[4];

@@ -24,7 +24,8 @@ public class ChatController : Photon.MonoBehaviour
 	public string lastDeathMessage = string.Empty;
 	public int deathCount;
 
-	public bool isKeyboardOpen;
+	// The device's keyboard while the player types a line.
+	TouchScreenKeyboard keyboard;
 
 	void Awake()
 	{
@@ -184,6 +185,23 @@ public class ChatController : Photon.MonoBehaviour
 	/// </summary>
 	public void OpenKeyboard()
 	{
-		isKeyboardOpen = true;
+		keyboard = TouchScreenKeyboard.Open(string.Empty);
+	}
+
+	/// <summary>
+	/// When the keyboard is done, its line goes to everybody's chat after our player's name in his colour; an empty or
+	/// cancelled line sends nothing.
+	/// </summary>
+	void Update()
+	{
+		if (keyboard == null || !keyboard.done)
+		{
+			return;
+		}
+		if (!keyboard.wasCanceled && !string.IsNullOrEmpty(keyboard.text))
+		{
+			AddSimpleMessage("[" + GetPlayerColorById(photonView.viewID) + "]" + (PhotonNetwork.offlineMode ? Settings.PlayerName : PhotonNetwork.player.name) + "[-]: " + keyboard.text);
+		}
+		keyboard = null;
 	}
 }

@@ -119,6 +119,25 @@ public class BattleTest
 	}
 
 	[Fact]
+	public void TheChatButtonOpensTheKeyboardWhoseLineReachesTheChatAfterOurColouredName()
+	{
+		using (HostRunner.Game game = HostRunner.Start(HostRunner.NewPrefs()))
+		{
+			game.Type("run 2");
+			game.Do(() => ProtectedPrefs.SaveBool("IsGameTutotialDone", true));
+			game.Do(() => Settings.PlayerName = "Hero");
+			game.Type("tap BtnSingleBattle", "tap btnPlay", "run 3", "tap btnChat", "type keyboard hello", "run 0.1");
+			string line = game.Read(() => "[" + ChatController.instance.GetPlayerColorById(GameController.ourGameUnitPlayer.photonView.viewID) + "]Hero[-]: hello");
+			Assert.Equal(line, game.Read(() => ChatController.instance.messages.Last()));
+
+			// An empty line sends nothing.
+			int count = game.Read(() => ChatController.instance.messages.Count);
+			game.Type("tap btnChat", "type keyboard", "run 0.1");
+			Assert.Equal(count, game.Read(() => ChatController.instance.messages.Count));
+		}
+	}
+
+	[Fact]
 	public void ExpGivesTheLevelByTheTable()
 	{
 		Assert.Equal(0, GameUnitExp.GetLevelByExp(99, ExpTableType.Player));
