@@ -33,34 +33,23 @@ public static partial class Scenes
 		BankButton(banner.transform, "X3BannerExit", x3, "OnBtnExit");
 	}
 
-	/// <summary>Scene 1's part: the x3 offer, the interstitials, the bank window with its packs and free coins, the video
-	/// ads' script, and the free coins button's rule on the money bar.</summary>
+	/// <summary>Scene 1's part: the bank's controller with the x3 offer, the interstitials, the bank window with its packs
+	/// and free coins, the video ads' script, and the free coins button's rule on the money bar.</summary>
 	static partial void MenuBank(Transform uiRoot)
 	{
-		// The x3 offer (its manager sits on the lobby's BankController), as the promotion settings start it: on for
-		// the first hour.
-		EventX3Manager x3 = UnityEngine.Object.FindObjectOfType<EventX3Manager>();
+		// The bank's controller with the x3 offer's manager, as the promotion settings start it: on for the first hour.
+		// The first menu's is kept across scene loads; a later menu's stands down.
+		GameObject controller = new GameObject("BankController");
+		EventX3Manager x3 = controller.AddComponent<EventX3Manager>();
 		x3.isActive = true;
 		x3.durationSeconds = 3600;
+		controller.AddComponent<BankController>();
 		new GameObject("AdsController").AddComponent<AdsController>();
 
-		BankWindow bank = Window<BankWindow>(uiRoot);
-		// The handlers light the coins button with ContainerCrystals and the crystals button with ContainerCoins (and
-		// the free coins button with its own container): read so that a tab's button is lit while its packs show,
-		// ContainerCrystals holds the coin packs, the tab the bank opens on.
-		bank.ContainerCrystals.name = "CoinPacks";
-		bank.ContainerCoins.name = "CrystalPacks";
+		BankWindow bank = BankPacks(uiRoot);
 		BankButton(bank.CoinsBtn.transform, bank, "CoinsClick");
 		BankButton(bank.CrystalsBtn.transform, bank, "CrystalsClick");
 		BankButton(bank.FreeCoinsBtn.transform, bank, "DailyCoinsClick");
-		foreach (object[] pack in BankCoinPacks)
-		{
-			BankPack(bank.ContainerCrystals.transform, pack);
-		}
-		foreach (object[] pack in BankCrystalPacks)
-		{
-			BankPack(bank.ContainerCoins.transform, pack);
-		}
 		BankFreeCoins(bank.ContainerFreeCoins);
 		BankButton(bank.transform, "BankBack", bank, "BackToMenu");
 		bank.EventSliderWeeklyLabel.transform.SetParent(bank.EventWeeklyEvent.transform, false);
@@ -84,6 +73,27 @@ public static partial class Scenes
 		{
 			Window<LoadingWindow>(uiRoot);
 		}
+	}
+
+	/// <summary>The bank window with its coin and crystal packs, which BankController.InitShop reads under the WindowManager:
+	/// the menu's, and a match's (GameController's Start reads them there).</summary>
+	static BankWindow BankPacks(Transform uiRoot)
+	{
+		BankWindow bank = Window<BankWindow>(uiRoot);
+		// The handlers light the coins button with ContainerCrystals and the crystals button with ContainerCoins (and
+		// the free coins button with its own container): read so that a tab's button is lit while its packs show,
+		// ContainerCrystals holds the coin packs, the tab the bank opens on.
+		bank.ContainerCrystals.name = "CoinPacks";
+		bank.ContainerCoins.name = "CrystalPacks";
+		foreach (object[] pack in BankCoinPacks)
+		{
+			BankPack(bank.ContainerCrystals.transform, pack);
+		}
+		foreach (object[] pack in BankCrystalPacks)
+		{
+			BankPack(bank.ContainerCoins.transform, pack);
+		}
+		return bank;
 	}
 
 	/// <summary>One pack: its ids and amounts, its amount (inside an object the x3 offer hides), the x3 amounts, its buy button.</summary>

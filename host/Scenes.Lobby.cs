@@ -8,9 +8,9 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// The menu's 3D lobby (the player on his platform, the five pet pedestals of the carousel, the shop's display stand),
-	/// the bank's controller, and the lobby's widgets under the UIRoot: the carousel's arrows, its touch areas and the
-	/// music and sound toggles on the start window, the money bar.
+	/// The menu's 3D lobby (the player on his platform, the five pet pedestals of the carousel, the shop's display stand)
+	/// and the lobby's widgets under the UIRoot: the carousel's arrows, its touch areas and the music and sound toggles on
+	/// the start window, the money bar.
 	/// </summary>
 	static partial void MenuLobby(Transform uiRoot)
 	{
@@ -19,10 +19,6 @@ public static partial class Scenes
 		camera.orthographic = true;
 		camera.orthographicSize = Screen.height * 0.5f;
 		camera.gameObject.AddComponent<UICamera>();
-
-		GameObject bank = new GameObject("BankController");
-		bank.AddComponent<EventX3Manager>();
-		bank.AddComponent<BankController>();
 
 		GameObject lobby = new GameObject("Lobby3D");
 		MainMenuController menu = Make<MainMenuController>("MainMenuController", null);

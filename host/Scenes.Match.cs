@@ -246,6 +246,7 @@ public static partial class Scenes
 		Button(levelUp.gameObject, "btnContinue", "BtnContinue");
 		RewardWindow reward = Window<RewardWindow>(uiRoot);
 		Button(reward.gameObject, "btnRewardOk", "Hide");
+		BankPacks(uiRoot);
 		foreach (BaseWindow hidden in uiRoot.GetComponentsInChildren<BaseWindow>())
 		{
 			hidden.gameObject.SetActive(false);

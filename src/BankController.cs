@@ -35,10 +35,12 @@ public class BankController : MonoBehaviour
 		if (bank != null)
 		{
 		    isBankDestroyed = true;
+		    Destroy(gameObject);
 			return;
 		}
 
 		bank = this;
+		DontDestroyOnLoad(gameObject);
 		arr = null;
 	}
 

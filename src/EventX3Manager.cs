@@ -34,7 +34,11 @@ public class EventX3Manager : MonoBehaviour
 
 	void Awake()
 	{
-		Instance = this;
+		// The first stays, kept with the bank across scene loads; a later scene's one goes with its bank.
+		if (Instance == null)
+		{
+			Instance = this;
+		}
 	}
 
 	void Start()

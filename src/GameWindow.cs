@@ -222,6 +222,7 @@ public class GameWindow : BaseWindow
         UpdateHelthBars();
         UpdatePetModButtons();
         UpdatePetAttackButtons();
+        PetTargetWidget.instance.SetCount(GameController.enemyGameUnitPlayerList == null ? 0 : GameController.enemyGameUnitPlayerList.Count);
         // The PvP round length in seconds: 180 shows as 03:00 at the start.
         UpdateLevelTimer(180f);
         UpdateSummonButtonsState();

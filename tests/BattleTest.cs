@@ -36,8 +36,11 @@ public class BattleTest
 			game.Do(() => Input.TouchEnd(1));
 			Assert.True(game.Read(() => GameController.ourGameUnitPlayer.gameObject.transform.position.z) > start + 3f);
 
-			// A bot comes; standing before us, it loses armour and hit points to the held fire button, and its death counts.
-			game.Type("run 10");
+			// A bot comes, and with it the one pet-target button for it; standing before us, it loses armour and hit points to
+			// the held fire button, and its death counts.
+			screen = game.Type("run 10", "show");
+			Assert.Contains("BtnPetAttackEnemy1", screen);
+			Assert.DoesNotContain("BtnPetAttackEnemy2", screen);
 			game.Do(PlaceBotAhead);
 			int life = game.Read(BotLife);
 			game.Do(() => Touch(5, "FireButton"));

@@ -102,6 +102,8 @@ namespace UnityEngine {
 				catch (Exception e) { Debug.LogException(e); }
 				finally { MonoBehaviour.FlushDeferred(); }
 				MonoBehaviour.SendToAll("OnLevelWasLoaded", index);
+				// What the scene's scripts destroyed as they woke (a second singleton) is gone before its first frame.
+				Object.ProcessDestroys();
 			} finally { s_Loading = false; }
 		}
 		internal static void Reset() {
