@@ -8,6 +8,13 @@ public class WindowActionX3 : MonoBehaviour {
 		if(Application.loadedLevel != 1) 
 			Destroy(gameObject);
 	}
+
+	// Its parent, the bank, is kept across loads: a banner left open goes with the next scene other than 1.
+	void OnLevelWasLoaded(int level)
+	{
+		if(level != 1)
+			Destroy(gameObject);
+	}
 	
 	public void OnBtnBank () {
 		IndicatorsMoneyWindow.Instance.ShowBank();

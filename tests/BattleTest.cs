@@ -12,15 +12,18 @@ public class BattleTest
 	{
 		using (HostRunner.Game game = HostRunner.Start(HostRunner.NewPrefs()))
 		{
-			// A player past the training camp (bots come only then), in the leather armour; the room's bots stand still.
+			// A player past the training camp (bots come only then) and the menu guide (so the x3 offer's banner is up), in the
+			// leather armour; the room's bots stand still.
 			game.Type("run 2");
 			game.Do(() => ProtectedPrefs.SaveBool("IsGameTutotialDone", true));
+			game.Do(() => ProtectedPrefs.SaveInt("TutorialMenuStatus", 4));
 			game.Do(() => RoomData.botsEnabled = false);
 			game.Do(() => Settings.equippedItems[(int)ShopItemTypes.Armor] = "armor_leather");
 			int coins = game.Read(() => Settings.CoinsCount);
 			string screen = game.Type("tap BtnSingleBattle", "tap btnPlay", "run 2", "show");
 			Assert.Contains("scene: 3", screen);
 			Assert.Contains("windows: GameWindow", screen);
+			Assert.DoesNotContain("X3Banner", screen);
 
 			// Our player spawned; the HUD shows its health, armour and level.
 			Assert.Equal(1f, game.Read(() => GameWindow.Instance.ourPlayerStateBar.HealthBar.fillAmount));

@@ -46,8 +46,13 @@ public class EventDelegate
 	{
 		if (list == null)
 			return;
-		foreach (EventDelegate del in list.ToArray())
-			if (del != null)
-				del.Execute();
+		// As the engine does for a script's handler: what it throws is logged, and the frame goes on.
+		try {
+			foreach (EventDelegate del in list.ToArray())
+				if (del != null)
+					del.Execute();
+		}
+		catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+		catch (Exception e) { Debug.LogException(e); }
 	}
 }

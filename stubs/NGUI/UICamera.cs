@@ -37,6 +37,7 @@ public class UICamera : MonoBehaviour
 			EventDelegate.Execute(button.onClick);
 		UIEventListener listener = go.GetComponent<UIEventListener>();
 		if (listener != null && listener.onClick != null)
-			listener.onClick(go);
+			try { listener.onClick(go); }
+			catch (System.Exception e) { Debug.LogException(e); }
 	}
 }
