@@ -363,7 +363,11 @@ public class LeaderBoardWindow : BaseWindow
 				}
 			}
 		}
-		Sorting(playersBoardInfo, 0, playersBoardInfo.Count - 1);
+		// An answer without ranking rows leaves the board as it was.
+		if (playersBoardInfo.Count > 0)
+		{
+			Sorting(playersBoardInfo, 0, playersBoardInfo.Count - 1);
+		}
 	}
 
 	/// <summary>

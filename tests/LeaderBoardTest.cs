@@ -71,6 +71,28 @@ public class LeaderBoardTest
 		}
 	}
 
+	static int errors;
+
+	[Fact]
+	public void AnAnswerWithoutRankingRowsLeavesTheBoardEmptyWithoutAnError()
+	{
+		using (HostRunner.Game game = HostRunner.Start(HostRunner.NewPrefs()))
+		{
+			// A registered player whose board answer holds only the player's own record.
+			game.Do(() =>
+			{
+				string answer = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "leaderboard-no-rows.json");
+				System.IO.File.WriteAllText(answer, "[{\"me\":\"1\",\"wincount\":0}]");
+				LeaderBoardWindow.serverUrl = new System.Uri(answer).AbsoluteUri;
+				Settings.PlayerId = "1";
+				Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) errors++; };
+			});
+			game.Type("run 3", "tap LeaderBoardButton", "run 1");
+			Assert.Equal(0, game.Read(() => errors));
+			Assert.Equal("", game.Read(() => Board()));
+		}
+	}
+
 	[Fact]
 	public void AnEmptyNameIsRefusedAndShownNamesAreFilteredAndCutToTenLetters()
 	{
