@@ -120,6 +120,7 @@ public class AppodealScript : MonoBehaviour, IVideoAdListener
 		}
 		else
 		{
+			waitTime = 0;
 			Appodeal.show(VIDEO_AD_TYPE);
 		}
 	}
@@ -307,10 +308,7 @@ public class AppodealScript : MonoBehaviour, IVideoAdListener
 		
 		FlurryAndroid.logEvent(strFlurry, dictEvents, true);
 		
-		// A click is treated like a finished video, so clicking grants the same outcome as
-		// watching to the end.
-		OnFinishInterstitial();
-		
+		// A click is only logged; the outcome comes with the finish or the close.
 		HideLoading();
 	}
 	

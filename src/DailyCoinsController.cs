@@ -136,7 +136,7 @@ public class DailyCoinsController : MonoBehaviour
 		WindowManager.Instance.ShowWindow(typeof(IndicatorsMoneyWindow), null);
 	}
 	/// <summary>
-	/// Reward is granted on the video-clicked event; the next index is saved before the coins are
+	/// Reward is granted on the video-finished event; the next index is saved before the coins are
 	/// added.
 	/// </summary>
 	void ClickInterstitial()
@@ -228,8 +228,11 @@ public class DailyCoinsController : MonoBehaviour
 				AppodealScript.ins.ConnectionVideo();
 				idInterstitial = i;
 				rewardCount = count;
+				return;
 			}
 		}
+		// No ad is shown, so no outcome will come: sound, music and clicks are given back now.
+		FailedInterstitial();
 	}
 
 }

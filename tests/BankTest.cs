@@ -57,6 +57,44 @@ public class BankTest
 	}
 
 	[Fact]
+	public void AClickOnAVideoGrantsNothingAndWatchingItToTheEndGrantsItsCoinsOnce()
+	{
+		using (HostRunner.Game game = HostRunner.Start(HostRunner.NewPrefs()))
+		{
+			game.Do(() => ProtectedPrefs.SaveBool("IsGameTutotialDone", true));
+			game.Type("run 3", "tap ButtonFreeCoins");
+			int coins = game.Read(() => Settings.CoinsCount);
+			// The player clicks the ad while the video plays, then watches it to the end.
+			game.Type("tap Video1");
+			game.Do(() => AppodealScript.ins.onVideoClicked());
+			Assert.Equal(coins, game.Read(() => Settings.CoinsCount));
+			game.Type("run 1");
+			Assert.Equal(coins + 10, game.Read(() => Settings.CoinsCount));
+		}
+	}
+
+	static AppodealScript adScript;
+
+	[Fact]
+	public void AVideoTappedWithoutTheAdScriptGivesSoundMusicAndTheNextTapBack()
+	{
+		using (HostRunner.Game game = HostRunner.Start(HostRunner.NewPrefs()))
+		{
+			game.Do(() => ProtectedPrefs.SaveBool("IsGameTutotialDone", true));
+			game.Type("run 3", "tap ButtonFreeCoins");
+			int coins = game.Read(() => Settings.CoinsCount);
+			game.Do(() => { adScript = AppodealScript.ins; AppodealScript.ins = null; });
+			game.Type("tap Video1", "run 1");
+			Assert.True(game.Read(() => Settings.IsSound));
+			Assert.True(game.Read(() => Settings.IsMusic));
+
+			game.Do(() => AppodealScript.ins = adScript);
+			game.Type("tap Video1", "run 1");
+			Assert.Equal(coins + 10, game.Read(() => Settings.CoinsCount));
+		}
+	}
+
+	[Fact]
 	public void TheLadderIsDoneForTheDayAndStartsAgainOnTheNext()
 	{
 		string prefs = HostRunner.NewPrefs();
