@@ -81,9 +81,8 @@ public class ArmorWidget : MonoBehaviour
 			return;
 		}
 
-		// Grade is read for the current shop item, not armorItem, so it can differ from the
-		// equipped piece.
-		grade = ProtectedPrefs.LoadInt(ShopController.chooseProductItem.idItems + "Grade");
+		// Grade is read for the shown armorItem, so the equipped piece shows its own points.
+		grade = ProtectedPrefs.LoadInt(armorItem.idItems + "Grade");
 		Armor armor = armorItem.baseStoredItem.instance.GetComponent<Armor>();
 		if (armor == null)
 		{

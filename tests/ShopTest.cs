@@ -96,6 +96,8 @@ public class ShopTest
 			Assert.Equal(1, game.Read(() => ProtectedPrefs.LoadInt("armor_leatherGrade")));
 			Assert.Equal(12, game.Read(() => MainMenuController.instance.ourPlayer.GetComponent<GameUnitInfo>().maxArmorPoints));
 			Assert.True(game.Read(() => ProtectedPrefs.LoadBool("armor_iron")));
+			// The iron armour is chosen; the equipped leather one shows its own grade's points.
+			Assert.Equal("Gives you 12 Armor", game.Read(() => ArmorWidget.instance.descriptionLabel.text));
 			Assert.Equal(500, game.Read(() => Settings.CoinsCount));
 		}
 	}
