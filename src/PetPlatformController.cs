@@ -100,11 +100,11 @@ public class PetPlatformController : MonoBehaviour
             }
         }
         
-        // Movement stops while the platform is hidden or sitting at its target. lastIndex only
-        // updates past this point, so the two index-change checks above repeat each frame until
-        // the platform moves.
+        // Movement stops while the platform is hidden or sitting at its target. lastIndex still
+        // takes the index, so the two index-change checks above run once per change.
         if (!canMoveWithFreedOfHero || normal)
         {
+            lastIndex = index;
             return;
         }
 
