@@ -113,8 +113,9 @@ public partial class PixelGunBanner : MonoBehaviour
 			
 			Debug.LogWarning("bannerIndex = " + bannerIndex);
 			
-			// Only one texture is loaded per object lifetime; later parses reuse it.
-			if (currentBannerTexture == null)
+			// Only one texture is loaded per object lifetime; later parses reuse it. With no image
+			// URL (index -1) nothing is loaded.
+			if (currentBannerTexture == null && bannerIndex >= 0)
 			{
 				StartCoroutine(LoadBannerTexture(bannerIndex));
 			}

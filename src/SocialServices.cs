@@ -74,11 +74,11 @@ public class SocialServices : MonoBehaviour {
     public void OpenAppPageInMarket() {
         string currentLangStr = "en";
         // TryGetValue writes its default (null) on a miss, so the "en" start value is not kept;
-        // the result is not used here.
+        // the code ends the Google Play link's "hl=" parameter.
         twitterLanguages.TryGetValue(Application.systemLanguage.ToString(), out currentLangStr);
         
         if (Application.platform == RuntimePlatform.Android) {
-            Application.OpenURL(appStoreLink);
+            Application.OpenURL(Settings.currentStore == Settings.typeStore.GoogleMarketStore ? appStoreLink + currentLangStr : appStoreLink);
         }
         else if(Application.platform == RuntimePlatform.IPhonePlayer) {
             Application.OpenURL(appStoreLink);

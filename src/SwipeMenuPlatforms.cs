@@ -106,7 +106,7 @@ public class SwipeMenuPlatforms : MonoBehaviour {
                 break;
             }
             else
-            if (touch.phase == TouchPhase.Ended && touchIndex == touch.fingerId)
+            if ((touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) && touchIndex == touch.fingerId)
             {
                 touchIndex = -1;
                 second = (Vector3)touch.position;
