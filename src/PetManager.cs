@@ -47,7 +47,7 @@ string tPath = BaseStoredItem.GetShopCatagorySettings(ShopItemTypes.Pet).shopCat
 BaseStoredItem[] allPets = Resources.LoadAll<BaseStoredItem>(tPath);
 
 GameUnitInfo[] gameUnitInfos = Resources.LoadAll<GameUnitInfo>("MOB/MON");
-// Builds one PetInfo per MON prefab; grade, stats and height come from the prefab, its shop item
+// Builds one PetInfo per MON prefab that has a motor; grade, stats and height come from the prefab, its shop item
 // and saved grade.
 for (int i = 0; i < gameUnitInfos.Length; i++)
 {
@@ -59,6 +59,11 @@ if (tBaseMOBMotor != null)
 tPetInfo.pathToPet = tBaseMOBMotor.pathToPref + "/" + gameUnitInfos[i].gameObject.name;
 tPetInfo.typePet = tBaseMOBMotor.typeMON;
 tPetInfo.timeSummon = tBaseMOBMotor.timeDelayBeforeCreate;
+}
+else
+{
+// Without a motor the prefab is no pet: it has no weapon to scale by, and it is not listed.
+continue;
 }
 
 

@@ -14,6 +14,7 @@ public class PixelCube : MonoBehaviour {
 	public GameUnit pokenon;
 
 	GameObject Soulmon_flyGameObject;
+	bool isOnGround;
 
 	/// <summary>
 	/// Waits one frame before reading grid sizes and launching, so other Start methods run first.
@@ -44,10 +45,11 @@ public class PixelCube : MonoBehaviour {
 
     void OnCollisionEnter(Collision _Collision)
     {
-		// Hitting a game unit is ignored; only other colliders count as landing.
-		if (_Collision.gameObject.GetComponent<GameUnitInfo>() != null) {
+		// Hitting a game unit is ignored; only the first other collider counts as landing.
+		if (_Collision.gameObject.GetComponent<GameUnitInfo>() != null || isOnGround) {
 			return;		
 		}
+		isOnGround = true;
         StartCoroutine(OnGround());    
     }
 				IEnumerator OnGround(){

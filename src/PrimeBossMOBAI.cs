@@ -37,7 +37,7 @@ public class PrimeBossMOBAI : RangeMOBAI
 		if (StunnTime <= 0f && isStunned && baseMOBInfo.hitPoints > baseMOBInfo.maxHitPoints * 0.2f)
 		{
 			isStunned = false;
-			stunParticle = -1;
+			StopStunEffect();
 		}
 		// Dropping to 20% of hp_max or below stuns the boss for 17 seconds. With hp_max 1000, that
 		// happens at hp 200.

@@ -265,4 +265,63 @@ public class PvETest
 	{
 		Input.TouchBegin(finger, ScreenOf(name));
 	}
+
+	// ---- The pixel cube's landing, the stun's effect, the pets' list ----
+
+	[Fact]
+	public void EachPixelCubeOpensOnceThoughItLandsAgainstAnother()
+	{
+		using (HostRunner.Game game = Island())
+		{
+			// Two cubes thrown in a row at a stunned mob of level 26 (no catch): the second lands against the first, yet each
+			// opens once, with one effect.
+			for (int i = 0; i < 2; i++)
+			{
+				game.Do(() => Spawner().mainGO.GetComponent<BaseMOBMotor>().startLevel = 26);
+				game.Do(() => Spawner().mainGO.GetComponent<BaseMOBAI>().isStunned = true);
+				game.Do(() => QuickItemsController.UseItem(QuickItemTypes.PixelCube, false));
+				game.Type("run 0.7");
+			}
+			game.Type("run 1.5");
+			Assert.Equal(2, game.Read(() => Object.FindObjectsOfType<PixelCube>().Length));
+			Assert.Equal(2, game.Read(() => Object.FindObjectsOfType<Transform>().Count(t => t.name == "PixelCube_FX(Clone)")));
+		}
+	}
+
+	[Fact]
+	public void TheStunEffectGoesWhenTheMobRecovers()
+	{
+		using (HostRunner.Game game = Island())
+		{
+			// Wounded below a fifth of its hit points, the mob stands stunned under the stun effect; when the stun has run out and
+			// it has healed past a fifth, it fights again and the effect is gone.
+			game.Do(() => Spawner().mainGO.GetComponent<GameUnitInfo>().hitPoints = Spawner().mainGO.GetComponent<GameUnitInfo>().maxHitPoints / 5 - 2);
+			game.Type("run 1");
+			Assert.True(game.Read(MobStunned));
+			Assert.Equal(1, game.Read(StunEffects));
+			game.Type("run 20");
+			Assert.False(game.Read(MobStunned));
+			Assert.Equal(0, game.Read(StunEffects));
+		}
+	}
+
+	[Fact]
+	public void APrefabWithoutAMotorLeavesThePetsListed()
+	{
+		using (HostRunner.Game game = HostRunner.Start(HostRunner.NewPrefs()))
+		{
+			// A MON prefab that is no pet (no motor) among the pets: the others are still listed and the chosen pet set.
+			game.Type("run 2");
+			game.Do(() => EngineHost.NewPrefab("MOB/MON/Egg").AddComponent<GameUnitInfo>());
+			game.Do(() => ProtectedPrefs.SaveBool("IsGamePvETutotialDone", true));
+			game.Type("tap BtnPvEBattle", "run 4");
+			Assert.True(game.Read(() => PetManager.Instance.listPetInfoAll.Count) > 0);
+			Assert.NotNull(game.Read(() => PetManager.Instance.petInfos[0].namePet));
+		}
+	}
+
+	static int StunEffects()
+	{
+		return Object.FindObjectsOfType<Transform>().Count(t => t.name == "Stun(Clone)");
+	}
 }
