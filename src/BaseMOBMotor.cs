@@ -481,7 +481,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
                         ChatController.instance.UpdateDeathCount(colorOpenMaster + killName + colorClosingMaster, colorOpenKiller + MobDisplayName() + colorClosingKiller);
                     }
                 }
-                if (!PhotonNetwork.offlineMode && GameController.ourGameUnitPlayer.gameUnitInfo.hitPoints > 0)
+                if (!PhotonNetwork.offlineMode && gameUnitInfo.gameUnit.parentGameUnit != null && GameController.ourGameUnitPlayer.gameUnitInfo.hitPoints > 0)
                 {
                     ChatController.instance.AddMessageRPC("[FFFFEE]Pixelmon  [" + ChatController.instance.GetPlayerColorById(gameUnitInfo.gameUnit.parentGameUnit.photonView.viewID) + "]" + MobDisplayName() + "[-]  fall![-]");
                 }
@@ -663,7 +663,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         {
             foreach (AddSettingsWeaponMod wep in weapons)
             {
-                if (wep.applyProbability + cur >= val)
+                if (wep.applyProbability + cur > val)
                 {
                     return wep;
                 }
@@ -743,7 +743,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         {
             if (!PhotonNetwork.offlineMode)
             {
-                PhotonNetwork.RPC(weaponForAttack.photonView, "AddModificator", PhotonTargets.Others, ModificatorTypes.DecreaseDamage, ccu + 1, superWeapon.weapon.ability.Duration);
+                PhotonNetwork.RPC(weaponForAttack.photonView, "AddModificator", PhotonTargets.Others, ModificatorTypes.DecreaseDamage, (float)(ccu + 1), superWeapon.weapon.ability.Duration);
                 PhotonNetwork.RPC(photonView, "FollowSuperAbilityTarget", PhotonTargets.All, weaponForAttack.photonView.viewID);
             }
             else
@@ -757,7 +757,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         {
             if (!PhotonNetwork.offlineMode)
             {
-                PhotonNetwork.RPC(photonView, "AddModificator", PhotonTargets.Others, ModificatorTypes.IncreaseDamage, ccu + 1, superWeapon.weapon.ability.Duration);
+                PhotonNetwork.RPC(photonView, "AddModificator", PhotonTargets.All, ModificatorTypes.IncreaseDamage, (float)(ccu + 1), superWeapon.weapon.ability.Duration);
             }
             else
             {
@@ -776,7 +776,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
 			}
         }
 
-		if (SuperAbilityEffectType != EffectTypes.None && superWeapon != null && superWeapon.weaponPref != null)
+		if (SuperAbilityEffectType != EffectTypes.None && superWeapon != null && superWeapon.weaponPref != null && SuperAbilityFXStartPos != null)
         {
 			ManagerFX.instance.PlayEffect(SuperAbilityEffectType, SuperAbilityFXStartPos.position, SuperAbilityFXStartPos.transform.eulerAngles, SuperEffectParentIsSelf ? 0 : 1, SuperEffectParentIsSelf ? photonView.viewID : weaponForAttack.photonView.viewID);
         }
@@ -818,7 +818,8 @@ public class BaseMOBMotor : Photon.MonoBehaviour
     {
         if (SuperAbilityHighliterPrefab != null)
         {
-            GameObject target = PhotonView.Find(targetPhotonId).gameObject;
+            PhotonView targetView = PhotonView.Find(targetPhotonId);
+            GameObject target = targetView != null ? targetView.gameObject : null;
             if (target == null)
             {
                 return;

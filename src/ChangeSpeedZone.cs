@@ -72,7 +72,15 @@ public class ChangeSpeedZone : MonoBehaviour
             {
                 // Matched by GameObject instance ID, the same key stored on entry.
                 Target target = _targetList.Find(o => { return o.targetName == other.gameObject.GetInstanceID(); });
-                target.time = Time.time;
+                // Update drops an entry whose stay came late, though the unit is still inside: it enters again.
+                if (target == null)
+                {
+                    OnTriggerEnter(other);
+                }
+                else
+                {
+                    target.time = Time.time;
+                }
             }
         }
     }

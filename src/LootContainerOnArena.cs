@@ -209,7 +209,7 @@ public class LootContainerOnArena : Photon.MonoBehaviour
 			{
 				if( !PhotonNetwork.offlineMode )
 				{
-					lc.photonView.RPC("AddLootRPC", PhotonTargets.AllBuffered, container.GetData());
+					lc.photonView.RPC("AddLootRPC", PhotonTargets.AllBuffered, new object[] { container.GetData() });
 					photonView.RPC("DestroyRPC", PhotonTargets.All);
 				}
 				else 
