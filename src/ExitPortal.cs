@@ -66,7 +66,7 @@ public class ExitPortal : MonoBehaviour
         if (!_isActive)
         {
             _isActive = true;
-            effectObject.SetActive(true);
+            effectObject.SetActive(_info);
         }
 
         if (mobSpawnerTrack == null)

@@ -139,6 +139,8 @@ public class GameUnit
 			// Casts down up to 10 units and skips colliders tagged MobTransparent, so the ring
 			// lands on the first other surface below the unit.
 			RaycastHit[] hits = Physics.RaycastAll(ray, 10f, RPG_Camera.instance.LayerCast);
+			// RaycastAll gives its hits in no order: the nearest first.
+			System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
 			foreach (var hit in hits)
 			{
 				if (hit.collider.CompareTag("MobTransparent"))

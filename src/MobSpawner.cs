@@ -42,7 +42,9 @@ public class MobSpawnerUnit {
 			}
 		}
 
-		SetParams(mobSpawner);
+		if (mobSpawner.mainGO != null) {
+			SetParams(mobSpawner);
+		}
 
 		mobSpawner.isLoading = false;
 	}
