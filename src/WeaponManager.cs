@@ -121,10 +121,10 @@ public class WeaponManager : MonoBehaviour
         // Without a parent there is nothing to attach to, so no weapon is created.
         if (parObj == null) return null;
         Weapon theWeapons = null;
-        // Local instantiation is used when PhotonNetwork.connected is true, in the main menu, or
-        // while the pause preview window is active; only the remaining case goes through the
-        // networked spawn below.
-        if (PhotonNetwork.connected || MainMenuController.instance != null || (PausePvEWindow.instance != null && PausePvEWindow.instance.gameObject.activeSelf))
+        // Local instantiation is used in offline mode, in the main menu, or while the pause
+        // preview window is active; only the remaining case goes through the networked spawn
+        // below.
+        if (PhotonNetwork.offlineMode || MainMenuController.instance != null || (PausePvEWindow.instance != null && PausePvEWindow.instance.gameObject.activeSelf))
         {
             GameObject weap = GameObject.Instantiate(CurrentWeapon.gameObject) as GameObject;
             theWeapons = weap.GetComponent<Weapon>();

@@ -161,6 +161,19 @@ public class BattleTest
 		Assert.Equal(3, BotsAfterAWhile(() => Settings.playerExp = 1000));
 	}
 
+	[Fact]
+	public void InAnOnlineMatchOurWeaponIsSpawnedOverTheNetworkIntoOurHand()
+	{
+		using (HostRunner.Game game = HostRunner.Start(HostRunner.NewPrefs()))
+		{
+			// The battle button's room is online: our weapon is made through Photon, so the others see it, and is put in our hand.
+			game.Type("run 3", "tap btnBattle", "run 0.5", "tap btnPlay", "run 3");
+			Assert.False(game.Read(() => PhotonNetwork.offlineMode));
+			Assert.True(game.Read(() => GameController.ourGameUnitPlayer.characterMotor.curWeaponPlayer.photonView.viewID) > 0);
+			Assert.True(game.Read(() => GameController.ourGameUnitPlayer.characterMotor.curWeaponPlayer.transform.parent == GameController.ourGameUnitPlayer.characterMotor.positionWeapon.transform));
+		}
+	}
+
 	/// <summary>The bots in an offline battle a minute after it begins, for a player of the exp that the action sets.</summary>
 	static int BotsAfterAWhile(System.Action setExp)
 	{
