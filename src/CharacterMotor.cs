@@ -929,7 +929,8 @@ public class CharacterMotor : Photon.MonoBehaviour {
 
                 GameController.ana.killMeViewId = viewId;
 
-				if (viewId > 0)
+				// A killer whose view is gone (destroyed, or its owner left) gets no kill message.
+				if (viewId > 0 && PhotonView.Find(viewId) != null)
                 {
 					string nameFirst = string.Empty;
 					string nameNext = string.Empty;

@@ -174,6 +174,30 @@ public class BattleTest
 		}
 	}
 
+	[Fact]
+	public void OurPlayerRespawnsWhenItsKillerIsGoneBeforeItsDeathIsHandled()
+	{
+		using (HostRunner.Game game = HostRunner.Start(HostRunner.NewPrefs()))
+		{
+			game.Type("run 2");
+			game.Do(() => ProtectedPrefs.SaveBool("IsGameTutotialDone", true));
+			game.Type("tap BtnSingleBattle", "tap btnPlay", "run 12");
+			game.Do(() => RoomData.botsEnabled = false);
+			// The bot leaves the match, and its last blow (a shot still on its way) takes our hit points.
+			game.Do(() =>
+			{
+				goneKillerViewId = Bot().photonView.viewID;
+				Object.Destroy(Bot().gameObject);
+			});
+			game.Type("run 0.1");
+			game.Do(() => GameController.ourGameUnitPlayer.damageReciver.ApplyDamage(1000, goneKillerViewId));
+			game.Type("run 0.1");
+			Assert.Equal(0, game.Read(() => GameController.ourGameUnitPlayer.gameUnitInfo.hitPoints));
+			game.Type("run 6");
+			Assert.Equal(100, game.Read(() => GameController.ourGameUnitPlayer.gameUnitInfo.hitPoints));
+		}
+	}
+
 	/// <summary>The bots in an offline battle a minute after it begins, for a player of the exp that the action sets.</summary>
 	static int BotsAfterAWhile(System.Action setExp)
 	{
@@ -187,6 +211,9 @@ public class BattleTest
 			return game.Read(() => GameController.enemyGameUnitPlayerList.Count);
 		}
 	}
+
+	// In the game's domain: the view id of a killer that has left the match.
+	static int goneKillerViewId;
 
 	// In the game's domain: the first bot, its armour and hit points together, placing it before our player.
 	static GameUnit Bot()
