@@ -358,7 +358,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
 
     void Update()
     {
-        if (Input.GetKeyUp(KeyCode.T))
+        if (Input.GetKeyUp(KeyCode.T) && photonView.isMine && !isBot && !isTutorialBot)
         {
             ThoowPixelCubeStart(null);
         }
@@ -602,6 +602,11 @@ public class CharacterMotor : Photon.MonoBehaviour {
 
         GameObject monGameObject;
         Vector3 gravitationVector = GetPetSummonPosition();
+        // Summoning is abandoned when no ground was found around the player.
+        if (gravitationVector == Vector3.zero)
+        {
+            return;
+        }
         if (curPetObj < prefabsMOB.Count)
         {
             monGameObject = PhotonNetwork.Instantiate(prefabsMOB[curPetObj], gravitationVector, Quaternion.identity, 0);
@@ -724,13 +729,14 @@ public class CharacterMotor : Photon.MonoBehaviour {
         }
 
         // An explicit target takes priority over the current aim target.
-        lastAttackedTarget = target == null ? _targetGameUnit.gameUnitInfo : target.gameUnitInfo;
-        // 400 is 20 units squared. The pet is not sent after targets farther away, but
-        // lastAttackedTarget has already been overwritten.
-        if ((transform.position - lastAttackedTarget.gameObject.transform.position).sqrMagnitude > 400f)
+        GameUnitInfo attackTarget = target == null ? _targetGameUnit.gameUnitInfo : target.gameUnitInfo;
+        // 400 is 20 units squared. The pet is not sent after targets farther away, and
+        // lastAttackedTarget keeps the locked target.
+        if ((transform.position - attackTarget.gameObject.transform.position).sqrMagnitude > 400f)
         {
             return false;
         }
+        lastAttackedTarget = attackTarget;
 
         isTargetWasAttacked = true;
         baseMOBAI.isOffensive = true;

@@ -496,13 +496,13 @@ public class GameController : MonoBehaviour
 
 	IEnumerator ShareMasterColor()
 	{//needs for share info for another player
-		while (ChatController.instance == null && ChatController.instance.GetFreeColor() == string.Empty)
+		while (ChatController.instance == null || ChatController.instance.GetFreeColor() == string.Empty)
 		{
 			yield return 0;
 		}
 		string colorCodeOurPlayer = ChatController.instance.GetFreeColor();
 		// An existing colour for our view ID overrides the free colour picked just above.
-		ChatController.instance.playerChatColors.TryGetValue(ourGameUnitPlayer.photonView.viewID, out colorCodeOurPlayer);
+		if (ChatController.instance.playerChatColors.ContainsKey(ourGameUnitPlayer.photonView.viewID)) colorCodeOurPlayer = ChatController.instance.playerChatColors[ourGameUnitPlayer.photonView.viewID];
 		ChatController.instance.SetPlayerColor(ourGameUnitPlayer.photonView.viewID, colorCodeOurPlayer);
 	}
 	//Other

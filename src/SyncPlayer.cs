@@ -205,7 +205,7 @@ public class SyncPlayer : Photon.MonoBehaviour
 			float lerpProgress = (float)((timeToReachGoal - x_timestamp) / (y_timestamp - x_timestamp));
 			
 			// Speed estimated from the two states, used for extrapolation when no newer state is available.
-			estimatedSpeed = (movementHistory[y].state.pos - movementHistory[x].state.pos) * PhotonNetwork.sendInterval;
+			estimatedSpeed = (movementHistory[y].state.pos - movementHistory[x].state.pos) / (float)(y_timestamp - x_timestamp);
 			lowPassFilter = 0;
 			
 			targetPositionStep = y;
