@@ -89,7 +89,7 @@ public class WeaponPlayer : Photon.MonoBehaviour
 	{
 		this.currentWeapon = 0;
 		WeaponPlayer._shopType = ShopItemTypes.WeaponPremium;
-		// With _shopType set to WeaponPremium, the next slot is 1 (melee); count 3 lets it skip up
+		// With _shopType set to WeaponPremium, the next slot is 0 (melee); count 3 lets it skip up
 		// to all three categories when their equipped names are empty.
 		this.SetNextGameWeapon(3);
 		ScrollEvents.refreshIcons = true;
@@ -189,7 +189,7 @@ public class WeaponPlayer : Photon.MonoBehaviour
 	}
 
 	/// <summary>
-	/// Cycles Premium(0) -&gt; Melee(1) -&gt; Range(2) -&gt; Premium; the enum values double as
+	/// Cycles Melee(0) -&gt; Range(1) -&gt; Premium(2) -&gt; Melee; the enum values double as
 	/// indexes into Settings.equippedItems.
 	/// </summary>
 	public void SetNextGameWeapon(int count)
@@ -238,7 +238,7 @@ public class WeaponPlayer : Photon.MonoBehaviour
 	}
 
 	/// <summary>
-	/// Reverse cycle: Premium(0) -&gt; Range(2) -&gt; Melee(1) -&gt; Premium.
+	/// Reverse cycle: Melee(0) -&gt; Premium(2) -&gt; Range(1) -&gt; Melee.
 	/// </summary>
 	public void SetPreviousGameWeapon(int count)
 	{
