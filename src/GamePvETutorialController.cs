@@ -18,8 +18,8 @@ public class GamePvETutorialController : MonoBehaviour {
 	public int tutorialCurrentStep;
 	private float startedTime = -1f;
 	/// <summary>
-	/// Index into TUTORIAL_MESSAGES. ShowMessage increments it, so rewinding a step must decrement
-	/// it once per message that step had shown.
+	/// Index into TUTORIAL_MESSAGES. ShowMessage increments it (step 2 also when its message is not
+	/// needed), so rewinding a step must decrement it once per message that step had passed.
 	/// </summary>
 	public int messageIdx = 0;
 
@@ -127,7 +127,7 @@ public class GamePvETutorialController : MonoBehaviour {
 
     public void StepUpdate_00_WellcomeMessage()
     {
-        if (stepTimer != null)
+        if (stepTimer != null && stepDone.ContainsKey(tutorialCurrentStep))
         {
             // The welcome expires only after the timer set below has run down, then the next
             // message gets another 6 seconds.
@@ -244,6 +244,8 @@ public class GamePvETutorialController : MonoBehaviour {
 				arrow.SetActive (true);
 				arrow.transform.eulerAngles = new Vector3 (0, 0, 90);
 				arrow.transform.position = scrollQuickItems.transform.position + new Vector3 (-0.2f, 0, 0);
+			} else {
+				messageIdx ++;
 			}
 			// Gives one free capture cube when the player has none so the step can always be
 			// completed.
@@ -289,7 +291,7 @@ public class GamePvETutorialController : MonoBehaviour {
 	public void StepUpdate_03_CatchPixelmon(){
 		if (stepTimer != null) {
 			if ((int)stepTimer <= 0) {
-				stepDone [tutorialCurrentStep] = true;
+				tutorialWidget.gameObject.SetActive (false);
 			}
 		}
 		if (!stepDone.ContainsKey (tutorialCurrentStep)) {
@@ -332,7 +334,7 @@ public class GamePvETutorialController : MonoBehaviour {
 
 
 	public void StepUpdate_04_PixelmonWasCatched(){
-		if (stepTimer != null) {
+		if (stepTimer != null && stepDone.ContainsKey (tutorialCurrentStep)) {
 			if ((int)stepTimer <= 0) {
 				stepDone [tutorialCurrentStep] = true;
 			}
@@ -345,7 +347,7 @@ public class GamePvETutorialController : MonoBehaviour {
 	}
 
 	public void StepUpdate_05_FinalMessage(){
-		if (stepTimer != null) {
+		if (stepTimer != null && stepDone.ContainsKey (tutorialCurrentStep)) {
 			if ((int)stepTimer <= 0) {
 				stepDone [tutorialCurrentStep] = true;
 			}

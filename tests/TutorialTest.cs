@@ -133,38 +133,67 @@ public class TutorialTest
 			Assert.Contains("WELCOME TO PIXEL ISLAND", screen);
 			game.Type("run 6");
 
-			// Shots, one at a time, until a mob is weakened (a mob shot down is replaced by the next one the spawner sends).
-			for (int i = 0; i < 400 && game.Read(() => PvEStep()) == 1; i++)
-			{
-				if (game.Read(() => NoMobWeakened()))
-				{
-					game.Do(() => Input.TouchBegin(1, OnScreen("FireButton")));
-					game.Type("run 0.1");
-					game.Do(() => Input.TouchEnd(1));
-				}
-				game.Type("run 0.5");
-			}
+			WeakenAMob(game);
 			Assert.Contains("CHOOSE PIXELCUBE", game.Type("run 0.5", "show"));
 
 			// A swipe on the quick items brings the pixel cube (one is granted), whose tap throws it.
-			game.Do(() => Input.TouchBegin(2, OnScreen("scrollQuickItems")));
-			game.Type("run 0.1");
-			game.Do(() => Input.TouchMove(2, OnScreen("scrollQuickItems") - new Vector2(40f, 0f)));
-			game.Type("run 0.1");
-			game.Do(() => Input.TouchEnd(2));
-			game.Type("run 1");
-			Assert.Equal(QuickItemTypes.PixelCube, game.Read(() => ScrollQuickItemsEvents.instance.CurrentItemType));
+			SwipeToThePixelCube(game);
 			Assert.Contains("NOW TRY TO CATCH HIM", game.Type("show"));
+
+			// The catch step waits for the catch however long it takes.
+			game.Type("run 7");
+			Assert.Equal(3, game.Read(() => PvEStep()));
+			Assert.False(game.Read(() => Settings.isGamePvETutorialDone()));
+
 			game.Do(() => Input.TouchBegin(2, OnScreen("scrollQuickItems")));
 			game.Type("run 0.1");
 			game.Do(() => Input.TouchEnd(2));
 			Assert.Contains("PIXELMON WAS CATCHED", game.Type("run 1", "show"));
 			Assert.True(game.Read(() => Settings.isGamePvETutorialDone()));
+			Assert.Contains("TRAINING IS COMPLETED", game.Type("run 6", "show"));
 		}
 		using (HostRunner.Game game = HostRunner.Start(prefs))
 		{
 			Assert.DoesNotContain("PIXEL ISLAND", game.Type("run 3", "tap BtnPvEBattle", "run 2", "show"));
 			Assert.False(game.Read(() => GamePvETutorialController.isStartedTutorial));
 		}
+	}
+
+	[Fact]
+	public void ThePvETutorialWithThePixelCubeChosenBeforeTheMobIsWeakenedAsksForTheCatch()
+	{
+		using (HostRunner.Game game = HostRunner.Start(HostRunner.NewPrefs()))
+		{
+			game.Type("run 3", "tap BtnPvEBattle", "run 8");
+			SwipeToThePixelCube(game);
+			WeakenAMob(game);
+			Assert.Contains("NOW TRY TO CATCH HIM", game.Type("run 0.5", "show"));
+		}
+	}
+
+	// Shots, one at a time, until a mob is weakened (a mob shot down is replaced by the next one the spawner sends).
+	static void WeakenAMob(HostRunner.Game game)
+	{
+		for (int i = 0; i < 400 && game.Read(() => PvEStep()) == 1; i++)
+		{
+			if (game.Read(() => NoMobWeakened()))
+			{
+				game.Do(() => Input.TouchBegin(1, OnScreen("FireButton")));
+				game.Type("run 0.1");
+				game.Do(() => Input.TouchEnd(1));
+			}
+			game.Type("run 0.5");
+		}
+	}
+
+	static void SwipeToThePixelCube(HostRunner.Game game)
+	{
+		game.Do(() => Input.TouchBegin(2, OnScreen("scrollQuickItems")));
+		game.Type("run 0.1");
+		game.Do(() => Input.TouchMove(2, OnScreen("scrollQuickItems") - new Vector2(40f, 0f)));
+		game.Type("run 0.1");
+		game.Do(() => Input.TouchEnd(2));
+		game.Type("run 1");
+		Assert.Equal(QuickItemTypes.PixelCube, game.Read(() => ScrollQuickItemsEvents.instance.CurrentItemType));
 	}
 }
