@@ -155,6 +155,15 @@ public class GameWindow : BaseWindow
             icon.gameObject.SetActive(false);
         }
         timerLabel.alpha = 1;
+
+        // A cooldown stopped by the window's deactivation (the PvE pause) runs on from its fill.
+        for (int i = 0; i < petsReadyToSpawn.Length; i++)
+        {
+            if (!petsReadyToSpawn[i])
+            {
+                StartCoroutine(UpdatePetChangeButtons(i, SPAWN_TIME * (1f - PetButtonFill[i].fillAmount)));
+            }
+        }
     }
 
     void Update()

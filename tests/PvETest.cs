@@ -164,6 +164,19 @@ public class PvETest
 		}
 	}
 
+	[Fact]
+	public void APetsCooldownEndsAfterThePauseMenu()
+	{
+		using (HostRunner.Game game = Island())
+		{
+			// A player past the training camp (the menu button's rule), the pet summoned, then the pause menu opened and
+			// closed during its cooldown: the cooldown still ends.
+			game.Do(() => ProtectedPrefs.SaveBool("IsGameTutotialDone", true));
+			game.Type("tap BtnSummonPet1", "run 2", "tap btnMenu", "run 1", "tap ResumeButton", "run 35");
+			Assert.Equal(1f, game.Read(() => GameWindow.Instance.PetButtonFill[0].fillAmount));
+		}
+	}
+
 	/// <summary>A new game in the first island, its PvE tutorial done, its mob spawned.</summary>
 	static HostRunner.Game Island()
 	{
