@@ -89,6 +89,10 @@ public class PVEWindow : BaseWindow
 		ProtectedPrefs.SaveInt("CoinsCount_", ProtectedPrefs.LoadInt("CoinsCount_") + LootController.inst.container.coins);
 		ProtectedPrefs.SaveInt("CrystalCount_", ProtectedPrefs.LoadInt("CrystalCount_") + LootController.inst.container.crystals);
 		ProtectedPrefs.SaveInt("PlayerExp", ProtectedPrefs.LoadInt("PlayerExp") + LootController.inst.container.exp);
+		// Zeroed like the pets below, so that a second call in the same match does not pay them again.
+		LootController.inst.container.coins = 0;
+		LootController.inst.container.crystals = 0;
+		LootController.inst.container.exp = 0;
 		if (LootController.inst.container.petIdItemCollectList.Count == 0)
 		{
 			return;
