@@ -109,6 +109,7 @@ public partial class ScrollQuickItemsEvents : MonoBehaviour
 	{   
 		yield return new WaitForEndOfFrame();
 		areaSize = new Vector2((float)OuterSprite.width, (float)OuterSprite.height);
+		areaRect = new Rect(areaCenter - areaSize / 2.0f, areaSize);
 
 	}
 
@@ -153,9 +154,10 @@ public partial class ScrollQuickItemsEvents : MonoBehaviour
 	    	if(UICamera.currentCamera != null)
 	    	{
 	    		cameraReady = true;
-	    		// If the camera was not ready in Start, only the centre is set here, from this
-	    		// object's position. The area size and rect keep their defaults.
+	    		// If the camera was not ready in Start, the centre is set here, from this object's
+	    		// position, and the area size and rect a frame later, from the outer sprite.
 	    		areaCenter = (Vector2)UICamera.currentCamera.WorldToScreenPoint(this.transform.position);
+	    		StartCoroutine(WaitOneFraine());
 	    		
 	    	}
 	    }
