@@ -16,6 +16,7 @@ public class TargetHUD : MonoBehaviour
         if (curObjWithRenderer != null)
         {
             skinnedMeshRenderer = curObjWithRenderer.GetComponent<SkinnedMeshRenderer>();
+            oneRenderer = curObjWithRenderer.GetComponent<Renderer>();
         }
         else if (curObjWithRenderer == null)
         {          
