@@ -135,7 +135,10 @@ public class DrawLineUnit
     private void UpdateDrawIndex()
     {
         if (_timeAccumWaitHideLine > 0)
+        {
+            _timeAccumWaitHideLine -= Time.deltaTime;
             return;
+        }
 
         _deltaTimeUpdateDrawIndex -= Time.deltaTime;
 
