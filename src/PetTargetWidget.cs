@@ -53,7 +53,7 @@ for (int i = 0; i < GameController.enemyGameUnitPlayerList.Count; i++)
 {
 // Skips slots already coloured for the same owner; an owner id of 0 matches the initial array
 // value.
-if (lastUserColorIds[i] == GameController.enemyGameUnitPlayerList[i].photonView.viewID)
+if (GameController.enemyGameUnitPlayerList[i].photonView != null && lastUserColorIds[i] == GameController.enemyGameUnitPlayerList[i].photonView.viewID)
 {
 continue;
 }
