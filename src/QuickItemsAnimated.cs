@@ -115,11 +115,11 @@ public class QuickItemsAnimated : MonoBehaviour {
 
 
 	/// <summary>
-	/// Slides one button from startX to finalX over 0.2s after startTime; when folding back it is
-	/// hidden at the end.
+	/// Slides one button from startX to finalX over 0.2s after startTime (closeTime when folding
+	/// back); when folding back it is hidden at the end.
 	/// </summary>
 	IEnumerator AnimateButtons(int direction, int i, float startX, float finalX, float startTime, float closeTime) {
-		yield return new WaitForSeconds(startTime);
+		yield return new WaitForSeconds(direction < 0 ? closeTime : startTime);
 		quickItems[i].go.SetActive(true);
 		float duration = 0.2f;
 		float time = 0;
