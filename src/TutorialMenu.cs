@@ -606,8 +606,10 @@ public class TutorialMenu : MonoBehaviour
                 }
             }
             // A step change made elsewhere through NumberCurentStep is picked up here.
+            // It is recorded at once, so the next frames do not start it again while WaitFrame runs.
             if (NumberSaweStep != NumberCurentStep)
             {
+                NumberSaweStep = NumberCurentStep;
                 StartCoroutine(WaitFrame());
 
 
