@@ -22,11 +22,14 @@ public class PVEWindow : BaseWindow
 	}
 
 	/// <summary>
-	/// A fresh AudioListener is added every time the window is enabled.
+	/// An AudioListener is added the first time the window is enabled.
 	/// </summary>
 	private void OnEnable()
 	{
-		base.gameObject.AddComponent<AudioListener>();
+		if (base.gameObject.GetComponent<AudioListener>() == null)
+		{
+			base.gameObject.AddComponent<AudioListener>();
+		}
 		UpdateInfo();
 	}
 
