@@ -46,10 +46,12 @@ public class PlayerFlyHUD : MonoBehaviour
         }
         else
         {
-            while (textLabel.transform.localPosition.x < 100)
+            // The offset set above moves from below to the left of the resting spot.
+            textLabel.transform.localPosition += new Vector3(-100, 100, 0);
+            while (textLabel.transform.localPosition.x < 0)
             {
                 textLabel.transform.localPosition += new Vector3(400 * Time.deltaTime, 0, 0);
-                var scale = textLabel.transform.localPosition.x * 0.01f;
+                var scale = (100 + textLabel.transform.localPosition.x) * 0.01f;
                 textLabel.transform.localScale = new Vector3(scale, scale, scale);
 
                 yield return null;
