@@ -39,7 +39,11 @@ public class BankTest
 			game.Do(() => ProtectedPrefs.SaveBool("IsGameTutotialDone", true));
 			game.Type("run 3", "tap ButtonFreeCoins");
 			int coins = game.Read(() => Settings.CoinsCount);
-			game.Type("tap Video1", "run 1");
+			// The player clicks the ad while the video plays, then watches it to the end.
+			game.Type("tap Video1");
+			game.Do(() => AppodealScript.ins.onVideoClicked());
+			Assert.Equal(coins, game.Read(() => Settings.CoinsCount));
+			game.Type("run 1");
 			Assert.Equal(coins + 10, game.Read(() => Settings.CoinsCount));
 			Assert.True(game.Read(() => Settings.IsSound));
 			Assert.True(game.Read(() => Settings.IsMusic));
@@ -53,23 +57,6 @@ public class BankTest
 			game.Type("tap Video2", "run 1");
 			Assert.Equal(coins + 30, game.Read(() => Settings.CoinsCount));
 			Assert.Equal(2, game.Read(() => ProtectedPrefs.LoadInt("RewardsInterstatialIndex")));
-		}
-	}
-
-	[Fact]
-	public void AClickOnAVideoGrantsNothingAndWatchingItToTheEndGrantsItsCoinsOnce()
-	{
-		using (HostRunner.Game game = HostRunner.Start(HostRunner.NewPrefs()))
-		{
-			game.Do(() => ProtectedPrefs.SaveBool("IsGameTutotialDone", true));
-			game.Type("run 3", "tap ButtonFreeCoins");
-			int coins = game.Read(() => Settings.CoinsCount);
-			// The player clicks the ad while the video plays, then watches it to the end.
-			game.Type("tap Video1");
-			game.Do(() => AppodealScript.ins.onVideoClicked());
-			Assert.Equal(coins, game.Read(() => Settings.CoinsCount));
-			game.Type("run 1");
-			Assert.Equal(coins + 10, game.Read(() => Settings.CoinsCount));
 		}
 	}
 
