@@ -10,11 +10,11 @@ public class FireButton : BaseGameButton       {
             FireAnimator.gameObject.SetActive(true);
             GameController.ourGameUnitPlayer.characterInputController.Fire();
             FireAnimator.SetBool("start", true);
-            StartCoroutine(WaiteOneFrame());
+            StartCoroutine(WaitOneFrame());
         }
     }
 
-    IEnumerator WaiteOneFrame() {
+    IEnumerator WaitOneFrame() {
         // The trigger is cleared after one frame so the animation runs once per press.
         yield return new WaitForEndOfFrame();
         FireAnimator.SetBool("start", false);

@@ -13,11 +13,11 @@ public class JumpButton : BaseGameButton {
         if (GameController.ourGameUnitPlayer.characterInputController != null && GameController.ourGameUnitPlayer.gameUnitInfo.hitPoints > 0) {
             GameController.ourGameUnitPlayer.characterInputController.Jump();
             JumpAnimator.SetBool("start", true);
-            StartCoroutine(WaiteOneFrame());
+            StartCoroutine(WaitOneFrame());
         }
     }
 
-    IEnumerator WaiteOneFrame() {
+    IEnumerator WaitOneFrame() {
         // Resets the bool after the frame so the next press can restart the animation.
         yield return new WaitForEndOfFrame();
         JumpAnimator.SetBool("start", false);
