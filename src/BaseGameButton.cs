@@ -28,10 +28,10 @@ public class BaseGameButton : MonoBehaviour {
 
 	void Start()
 	{
-		 float ks = WindowManager.Instance.GetComponent<UIRoot>().manualHeight;
+		 float manualHeight = WindowManager.Instance.GetComponent<UIRoot>().manualHeight;
          // Converts half the sprite width from UI units to pixels, e.g. width 200 at manual height
          // 640 on a 1280-pixel screen gives a radius of 200 pixels.
-         btnFingerDelta = OuterSprite.localSize.x * 0.5f * Screen.height / ks;
+         btnFingerDelta = OuterSprite.localSize.x * 0.5f * Screen.height / manualHeight;
 		btnFingerSqrDelta = btnFingerDelta * btnFingerDelta;
 		BtnFingerID = -1;
     }
@@ -49,15 +49,14 @@ public class BaseGameButton : MonoBehaviour {
             if (btnPosOnScreen == Vector2.zero && UICamera.currentCamera!=null) {
                 btnPosOnScreen = UICamera.currentCamera.WorldToScreenPoint(transform.position);
             }
-            CheeckTouches();
+            CheckTouches();
         } else {
             TouchesEnabled= true;
         }
 	}
 
-    void CheeckTouches() {
-        Touch[] t = Input.touches;
-        CheckFinger(t);
+    void CheckTouches() {
+        CheckFinger(Input.touches);
     }
 
     void CheckFinger(Touch[] t) {
@@ -66,9 +65,8 @@ public class BaseGameButton : MonoBehaviour {
         if (BtnFingerID < 0) {
             for (int i = 0; i < t.Length; i++) {
                 if (t[i].phase == TouchPhase.Began) {
-                    Vector2 pp = t[i].position;
-                    Vector2 r = pp - btnPosOnScreen;
-                    if (r.sqrMagnitude <= btnFingerSqrDelta) {
+                    Vector2 offset = t[i].position - btnPosOnScreen;
+                    if (offset.sqrMagnitude <= btnFingerSqrDelta) {
                         BtnFingerID = t[i].fingerId;
                         // Registers the finger with the game window so it is not also used there.
                         if (IsBlockFinger) {
