@@ -68,7 +68,7 @@ public class GameWindow : BaseWindow
     /// </summary>
     private int stopMessageTimer = 5;
 
-    private bool begginerTutorial;
+    private bool gameTutorialDone;
 
     /// <summary>
     /// One flag per summon slot. A slot is false while its cooldown coroutine runs.
@@ -148,7 +148,7 @@ public class GameWindow : BaseWindow
         stopMessageTimer = 5;
         // Captured on every enable. UpdateLevelTimer runs when either this or
         // Settings.isTimeMatchEnabled is true.
-        begginerTutorial = Settings.isGameTutorialDone();
+        gameTutorialDone = Settings.isGameTutorialDone();
 
         foreach (var icon in PetDeadIcons)
         {
@@ -228,7 +228,7 @@ public class GameWindow : BaseWindow
             }
         }
 
-        UpdateHelthBars();
+        UpdateHealthBars();
         UpdatePetModButtons();
         UpdatePetAttackButtons();
         PetTargetWidget.instance.SetCount(GameController.enemyGameUnitPlayerList == null ? 0 : GameController.enemyGameUnitPlayerList.Count);
@@ -406,7 +406,7 @@ public class GameWindow : BaseWindow
     /// </summary>
     private void UpdateLevelTimer(float time)
     {
-        if (!Settings.isTimeMatchEnabled && !begginerTutorial)
+        if (!Settings.isTimeMatchEnabled && !gameTutorialDone)
         {
             return;
         }
@@ -478,8 +478,8 @@ public class GameWindow : BaseWindow
 
                     // Remaining time is truncated to whole seconds. For example, elapsed 58.4 of
                     // 180 gives 121 and shows 02:01.
-                    var temp = (int)(time - elapsedTime);
-                    var minutes = temp / 60;
+                    var secondsLeft = (int)(time - elapsedTime);
+                    var minutes = secondsLeft / 60;
                     var seconds = ((int)(time - elapsedTime)) - (minutes * 60);
 
                     timerLabel.alpha = 1;
@@ -495,8 +495,8 @@ public class GameWindow : BaseWindow
         {
             // Counts up from level load. TimeSpan.Minutes is 0..59, so hours are dropped: 3725 s
             // shows 02:05.
-            var time1 = TimeSpan.FromSeconds(Time.timeSinceLevelLoad);
-            timerLabel.text = string.Format("{0:D2}:{1:D2}", time1.Minutes, time1.Seconds);
+            var sinceLoad = TimeSpan.FromSeconds(Time.timeSinceLevelLoad);
+            timerLabel.text = string.Format("{0:D2}:{1:D2}", sinceLoad.Minutes, sinceLoad.Seconds);
         }
     }
 
@@ -504,7 +504,7 @@ public class GameWindow : BaseWindow
     /// Slot 0 shows the player's target and slot 1 the pet's target. Any bar with no unit, or shown
     /// while not playing, gets zero health.
     /// </summary>
-    void UpdateHelthBars()
+    void UpdateHealthBars()
     {
         if (GameController.ourGameUnitPlayer == null || GameController.ana.isFinishGame)
         {
