@@ -536,81 +536,81 @@ public class GameWindow : BaseWindow
         else
             ourPetStateBar.SetHealthProgress(0.0f);
 
-        GameUnitInfo weAlive = null;
+        GameUnitInfo playerTarget = null;
         if (GameController.ourGameUnitPlayer != null && GameController.ourGameUnitPlayer.characterMotor != null && GameController.ourGameUnitPlayer.characterMotor.TargetGameUnit != null)
         {
-            weAlive = GameController.ourGameUnitPlayer.characterMotor.TargetGameUnit.gameUnitInfo;
+            playerTarget = GameController.ourGameUnitPlayer.characterMotor.TargetGameUnit.gameUnitInfo;
         }
-        GameUnitInfo weAlivePet = GameController.anotherGameUnitPlayer != null && GameController.anotherGameUnitPlayer.baseMOBAI.instTarget != null ? GameController.anotherGameUnitPlayer.baseMOBAI.instTarget.gameUnitInfo : null;
+        GameUnitInfo petTarget = GameController.anotherGameUnitPlayer != null && GameController.anotherGameUnitPlayer.baseMOBAI.instTarget != null ? GameController.anotherGameUnitPlayer.baseMOBAI.instTarget.gameUnitInfo : null;
 
-        if (weAlive == null || weAlive.gameUnit == null || GameController.ana.isFinishGame)
+        if (playerTarget == null || playerTarget.gameUnit == null || GameController.ana.isFinishGame)
         {
             enemyStateBars[0].SetHealthProgress(0.0f);
         }
         else
         {
-            enemyStateBars[0].SetHealthProgress(weAlive.fractionHP);
-            enemyStateBars[0].SetArmorProgress(weAlive.fractionArmorHP);
+            enemyStateBars[0].SetHealthProgress(playerTarget.fractionHP);
+            enemyStateBars[0].SetArmorProgress(playerTarget.fractionArmorHP);
             // A unit with a characterMotor is a player and gets a skin icon. Otherwise the pet
             // icon name is built as above.
-            if (weAlive.gameUnit.characterMotor != null)
+            if (playerTarget.gameUnit.characterMotor != null)
             {
-                enemyStateBars[0].SetIcon("Skin/skinsIngame/" + weAlive.gameUnit.characterAnimation.playerSkinIdItem);
+                enemyStateBars[0].SetIcon("Skin/skinsIngame/" + playerTarget.gameUnit.characterAnimation.playerSkinIdItem);
             }
             else
             {
-                string name = weAlive.realPhotonName.Substring(0, weAlive.realPhotonName.Length - 1) + (weAlive.gameUnit.baseMOBMotor.ccu + 1).ToString();
+                string name = playerTarget.realPhotonName.Substring(0, playerTarget.realPhotonName.Length - 1) + (playerTarget.gameUnit.baseMOBMotor.ccu + 1).ToString();
                 enemyStateBars[0].SetIcon("Pet/Icon_" + name);
             }
-            enemyStateBars[0].SetLevelProgress(weAlive.gameUnit.level);
+            enemyStateBars[0].SetLevelProgress(playerTarget.gameUnit.level);
             // Mobs are named from ShopPreloader.Name, players by offlineName when offline or
             // by Photon owner name when online.
-            if (weAlive.gameUnit.baseMOBMotor != null)
+            if (playerTarget.gameUnit.baseMOBMotor != null)
             {
-                enemyStateBars[0].SetName(ShopPreloader.Name[weAlive.gameUnit.gameObject.name + (weAlive.gameUnit.baseMOBMotor.ccu != 0 ? weAlive.gameUnit.baseMOBMotor.ccu.ToString() : "")]);
+                enemyStateBars[0].SetName(ShopPreloader.Name[playerTarget.gameUnit.gameObject.name + (playerTarget.gameUnit.baseMOBMotor.ccu != 0 ? playerTarget.gameUnit.baseMOBMotor.ccu.ToString() : "")]);
             }
             else if (PhotonNetwork.offlineMode)
             {
-                enemyStateBars[0].SetName(weAlive.gameUnit.offlineName);
+                enemyStateBars[0].SetName(playerTarget.gameUnit.offlineName);
             }
             else
             {
-                enemyStateBars[0].SetName(weAlive.photonView.owner.name);
+                enemyStateBars[0].SetName(playerTarget.photonView.owner.name);
             }
         }
 
-        if (weAlivePet == null || weAlivePet.gameUnit == null || GameController.ana.isFinishGame)
+        if (petTarget == null || petTarget.gameUnit == null || GameController.ana.isFinishGame)
         {
             enemyStateBars[1].SetHealthProgress(0.0f);
         }
         else
         {
-            enemyStateBars[1].SetHealthProgress(weAlivePet.fractionHP);
-            enemyStateBars[1].SetArmorProgress(weAlivePet.fractionArmorHP);
-            if (weAlivePet != null)
+            enemyStateBars[1].SetHealthProgress(petTarget.fractionHP);
+            enemyStateBars[1].SetArmorProgress(petTarget.fractionArmorHP);
+            if (petTarget != null)
             {
-                if (weAlivePet.gameUnit.characterMotor != null)
+                if (petTarget.gameUnit.characterMotor != null)
                 {
-                    enemyStateBars[1].SetIcon("Skin/skinsIngame/" + weAlivePet.gameUnit.characterAnimation.playerSkinIdItem);
+                    enemyStateBars[1].SetIcon("Skin/skinsIngame/" + petTarget.gameUnit.characterAnimation.playerSkinIdItem);
                 }
                 else
                 {
-                    string name = weAlivePet.realPhotonName.Substring(0, weAlivePet.realPhotonName.Length - 1) + (weAlivePet.gameUnit.baseMOBMotor.ccu + 1).ToString();
+                    string name = petTarget.realPhotonName.Substring(0, petTarget.realPhotonName.Length - 1) + (petTarget.gameUnit.baseMOBMotor.ccu + 1).ToString();
                     enemyStateBars[1].SetIcon("Pet/Icon_" + name);
                 }
             }
-            enemyStateBars[1].SetLevelProgress(weAlivePet.gameUnit.level);
-            if (weAlivePet.gameUnit.baseMOBMotor != null)
+            enemyStateBars[1].SetLevelProgress(petTarget.gameUnit.level);
+            if (petTarget.gameUnit.baseMOBMotor != null)
             {
-                enemyStateBars[1].SetName(ShopPreloader.Name[weAlivePet.gameUnit.gameObject.name + (weAlivePet.gameUnit.baseMOBMotor.ccu != 0 ? weAlivePet.gameUnit.baseMOBMotor.ccu.ToString() : "")]);
+                enemyStateBars[1].SetName(ShopPreloader.Name[petTarget.gameUnit.gameObject.name + (petTarget.gameUnit.baseMOBMotor.ccu != 0 ? petTarget.gameUnit.baseMOBMotor.ccu.ToString() : "")]);
             }
             else if (PhotonNetwork.offlineMode)
             {
-                enemyStateBars[1].SetName(weAlivePet.gameUnit.offlineName);
+                enemyStateBars[1].SetName(petTarget.gameUnit.offlineName);
             }
             else
             {
-                enemyStateBars[1].SetName(weAlivePet.photonView.owner.name);
+                enemyStateBars[1].SetName(petTarget.photonView.owner.name);
             }
         }
     }
