@@ -94,11 +94,11 @@ public class BuffIndicatorsWidget : MonoBehaviour
 		}
 		// First centre so the row is centred: with 2 icons of width 100 and padding 10 it starts
 		// at -55, then the next is at 55.
-		float num = -((float)this.icons.Count * 0.5f * this.iconSize.x + (float)(this.icons.Count - 1) * 0.5f * this.padding) + this.iconSize.x * 0.5f;
+		float iconX = -(this.icons.Count * 0.5f * this.iconSize.x + (this.icons.Count - 1) * 0.5f * this.padding) + this.iconSize.x * 0.5f;
 		for (int k = 0; k < this.icons.Count; k++)
 		{
-			this.icons[k].icon.transform.localPosition = new Vector3(num, 0f, 0f);
-			num += this.iconSize.x + this.padding;
+			this.icons[k].icon.transform.localPosition = new Vector3(iconX, 0f, 0f);
+			iconX += this.iconSize.x + this.padding;
 			// This uses sharedController without the null check above, so it assumes a controller
 			// whenever icons exist.
 			this.icons[k].change.fillAmount = GameController.ourGameUnitPlayer.gameUnitInfo.modificatorController.GetVisibilityPercent(this.icons[k].modificatorType);
