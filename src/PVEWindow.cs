@@ -72,9 +72,9 @@ public class PVEWindow : BaseWindow
 		}
 		if (PhotonNetwork.offlineMode)
 		{
-			int num = LevelLoader.levelInershore;
+			int level = LevelLoader.levelInershore;
 			LevelLoader.ClearLevel();
-			LevelLoader.LoadLevel(num, true);
+			LevelLoader.LoadLevel(level, true);
 		}
 		else
 		{
@@ -105,7 +105,7 @@ public class PVEWindow : BaseWindow
 		{
 			string petId = LootController.inst.container.petIdItemCollectList[i].petId;
 			BaseStoredItem baseStoredItem = ItemLoader.FindByItemId(petId, ShopItemTypes.Pet);
-			if (!(baseStoredItem != null))
+			if (baseStoredItem == null)
 			{
 				continue;
 			}
