@@ -16,7 +16,7 @@ public class GamePvETutorialController : MonoBehaviour {
 
 	public static GamePvETutorialController Instance;
 	public int tutorialCurrentStep;
-	private float startedTime = -1f;
+	private float recheckTimer = -1f;
 	/// <summary>
 	/// Index into TUTORIAL_MESSAGES. ShowMessage increments it (step 2 also when its message is not
 	/// needed), so rewinding a step must decrement it once per message that step had passed.
@@ -156,11 +156,11 @@ public class GamePvETutorialController : MonoBehaviour {
 			}
 		}
 		// Throttles the step to run every 2 seconds while the target setup is pending.
-		if (startedTime > 0) {
-			startedTime -= Time.deltaTime;
+		if (recheckTimer > 0) {
+			recheckTimer -= Time.deltaTime;
 			return;
 		}
-		startedTime = 2;
+		recheckTimer = 2;
 		if (!stepDone.ContainsKey (tutorialCurrentStep)) {
 			stepDone.Add (tutorialCurrentStep, false);
 			ShowMessage (TUTORIAL_MESSAGES [messageIdx], "Tutorial");
@@ -171,10 +171,10 @@ public class GamePvETutorialController : MonoBehaviour {
                 float minDist = 1000000;
                 for (int ix = 0; ix < GameController.enemyGameUnitPokemonList.Count; ix++)
                 {
-                    float sqrtDist = (GameController.enemyGameUnitPokemonList[ix].gameObject.transform.position - GameController.ourGameUnitPlayer.gameObject.transform.position).sqrMagnitude;
-                    if (sqrtDist < minDist && GameController.enemyGameUnitPokemonList[ix].gameUnitInfo.hitPoints > 0)
+                    float sqrDist = (GameController.enemyGameUnitPokemonList[ix].gameObject.transform.position - GameController.ourGameUnitPlayer.gameObject.transform.position).sqrMagnitude;
+                    if (sqrDist < minDist && GameController.enemyGameUnitPokemonList[ix].gameUnitInfo.hitPoints > 0)
                     {
-                        minDist = sqrtDist;
+                        minDist = sqrDist;
                         targetUnitTutorial = GameController.enemyGameUnitPokemonList[ix].gameUnitInfo;
                     }
                 }
@@ -249,8 +249,8 @@ public class GamePvETutorialController : MonoBehaviour {
 			}
 			// Gives one free capture cube when the player has none so the step can always be
 			// completed.
-			if (ProtectedPrefs.LoadInt ( ShopPreloader.ShopCatInfo[4]+"Count") == 0) {
-				ProtectedPrefs.SaveInt ( ShopPreloader.ShopCatInfo[4]+"Count", 1);
+			if (ProtectedPrefs.LoadInt ( ShopPreloader.ShopCatInfo[(int)QuickItemTypes.PixelCube]+"Count") == 0) {
+				ProtectedPrefs.SaveInt ( ShopPreloader.ShopCatInfo[(int)QuickItemTypes.PixelCube]+"Count", 1);
 				scrollQuickItems.UpdateCount ();
 			}
 		}
@@ -372,11 +372,11 @@ public class GamePvETutorialController : MonoBehaviour {
 	}
 
 	IEnumerator ShowWindowsWithDelay(float duration){
-		float orginalDuration = duration;
+		float originalDuration = duration;
 		while (duration> 0f)
 		{
 			duration -= Time.deltaTime;
-			tutorialWidget.alpha = Mathf.Clamp01(1-duration/orginalDuration);
+			tutorialWidget.alpha = Mathf.Clamp01(1-duration/originalDuration);
 			yield return null;
 		}
 		tutorialWidget.alpha = 1;
