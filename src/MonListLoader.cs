@@ -53,10 +53,10 @@ public partial class MonListLoader : MonoBehaviour
 
 	public void GridReposition()
 	{
-		StartCoroutine(WaiteGrid());
+		StartCoroutine(RepositionAtEndOfFrame());
 	}
 
-	private IEnumerator WaiteGrid()
+	private IEnumerator RepositionAtEndOfFrame()
 	{
 		// Waits until the frame ends so that a destroyed card is gone before the grid is laid out
 		// again.
