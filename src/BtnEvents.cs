@@ -29,7 +29,7 @@ public partial class BtnEvents : MonoBehaviour
 
         for (int index = 0; index < PetManager.maxCountPets; index++)
         {
-            Positionary(index);
+            PlaceButton(index);
         }
     }
 
@@ -43,13 +43,13 @@ public partial class BtnEvents : MonoBehaviour
 
     private void ButtonsDisable()
     {
-        foreach (var Btn in Btns)
+        foreach (var button in Btns)
         {
-            Btn.gameObject.SetActive(false);
+            button.gameObject.SetActive(false);
         }
     }
 
-    private void Positionary(int index)
+    private void PlaceButton(int index)
     {
         Btns[index].SetActive(true);
 
