@@ -4,10 +4,10 @@ public class IndicatorTarget : MonoBehaviour
 {
 	public Transform targetIndicator;
 	public bool constatly;
-	private Transform tempTarget;
+	private Transform followPoint;
 
 	public float timeForDeactivate = 2f;
-	private float tempTime = 2f;
+	private float timeLeft = 2f;
 
 	/// <summary>
 	/// The follow target is read once per enable, and the deactivate timer restarts.
@@ -16,8 +16,8 @@ public class IndicatorTarget : MonoBehaviour
 	{
 		if (targetIndicator != null)
 		{
-			tempTarget = targetIndicator.GetComponent<GameUnitInfo>().hpbarPos;
-			tempTime = timeForDeactivate;
+			followPoint = targetIndicator.GetComponent<GameUnitInfo>().hpbarPos;
+			timeLeft = timeForDeactivate;
 		}
 	}
 
@@ -26,12 +26,12 @@ public class IndicatorTarget : MonoBehaviour
 		// Unless constant, follows the target and hides itself after timeForDeactivate seconds.
 		if (!constatly && targetIndicator != null)
 		{
-			if (tempTarget != null)
+			if (followPoint != null)
 			{
-				transform.position = tempTarget.position;
+				transform.position = followPoint.position;
 			}
-			tempTime -= Time.deltaTime;
-			if (tempTime <= 0)
+			timeLeft -= Time.deltaTime;
+			if (timeLeft <= 0)
 			{
 				gameObject.SetActive(false);
 			}
