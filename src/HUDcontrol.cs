@@ -20,7 +20,7 @@ public class HUDcontrol : MonoBehaviour
 
 	private void LateUpdate()
 	{
-		if (!(target != null))
+		if (target == null)
 		{
 			return;
 		}
