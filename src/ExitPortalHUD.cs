@@ -12,7 +12,7 @@ public class ExitPortalHUD : MonoBehaviour
 
 	private bool isActive;
 
-	private float tossTimer;
+	private float checkTimer;
 
 	private void Start()
 	{
@@ -21,22 +21,22 @@ public class ExitPortalHUD : MonoBehaviour
 	private void OnEnable()
 	{
 		isActive = container.activeSelf;
-		tossTimer = 5f;
+		checkTimer = 5f;
 	}
 
 	private void LateUpdate()
 	{
 		// Runs the checks at most once every 5 seconds. OnEnable sets the timer to 5 so the first
 		// frame checks immediately.
-		if (tossTimer < 5f)
+		if (checkTimer < 5f)
 		{
-			tossTimer += Time.deltaTime;
+			checkTimer += Time.deltaTime;
 			return;
 		}
 		// Until the tutorial is done, the pointer stays hidden.
 		if (!Settings.isGamePvETutorialDone())
 		{
-			tossTimer = 0f;
+			checkTimer = 0f;
 			if (isActive)
 			{
 				isActive = false;
@@ -49,7 +49,7 @@ public class ExitPortalHUD : MonoBehaviour
 			isActive = true;
 			container.SetActive(value: true);
 		}
-		if (!(portalTransform == null) && !(GameController.ourGameUnitPlayer == null))
+		if (portalTransform != null && GameController.ourGameUnitPlayer != null)
 		{
 			// 16000 is a squared distance, about 126 units. Beyond that the arrow and message are
 			// hidden.
