@@ -22,9 +22,9 @@ public class MessageBox : BaseWindow
 	/// The fade time is forced to 2 seconds. Start copies it into coolDown, so the message lasts 2
 	/// seconds when OnShow runs before Start.
 	/// </summary>
-	public override void OnShow(object _text)
+	public override void OnShow(object data)
 	{
-		text = (_text as string);
+		text = data as string;
 		colingDownTime = 2f;
 	}
 
