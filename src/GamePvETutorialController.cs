@@ -76,7 +76,7 @@ public class GamePvETutorialController : MonoBehaviour {
             return;
 		switch (tutorialCurrentStep) {
 		case 0:
-			StepUpdate_00_WellcomeMessage();
+			StepUpdate_00_WelcomeMessage();
 			break;
 		case 1:
 			arrowRed.transform.eulerAngles = Vector3.zero;
@@ -125,7 +125,7 @@ public class GamePvETutorialController : MonoBehaviour {
     }
 
 
-    public void StepUpdate_00_WellcomeMessage()
+    public void StepUpdate_00_WelcomeMessage()
     {
         if (stepTimer != null && stepDone.ContainsKey(tutorialCurrentStep))
         {

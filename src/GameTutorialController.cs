@@ -95,7 +95,7 @@ public class GameTutorialController : MonoBehaviour {
 		// StepUpdate_13_GreatJobMessage is not reached from here.
 		switch (tutorialCurrentStep) {
 		case 0:
-			StepUpdate_00_WellcomeMessage();
+			StepUpdate_00_WelcomeMessage();
 			break;
 		case 1:
 			StepUpdate_01_SpawnCheckPoint();
@@ -133,7 +133,7 @@ public class GameTutorialController : MonoBehaviour {
 		}
 	}
 
-	public void StepUpdate_00_WellcomeMessage(){
+	public void StepUpdate_00_WelcomeMessage(){
 		// First frame of the step: register it, show the text and start a 2 second wait before
 		// moving on.
 		if (!stepDone.ContainsKey(tutorialCurrentStep)) {
