@@ -101,7 +101,7 @@ public class BuffIndicatorsWidget : MonoBehaviour
 			iconX += this.iconSize.x + this.padding;
 			// This uses sharedController without the null check above, so it assumes a controller
 			// whenever icons exist.
-			this.icons[k].change.fillAmount = GameController.ourGameUnitPlayer.gameUnitInfo.modificatorController.GetVisibilityPercent(this.icons[k].modificatorType);
+			this.icons[k].overlay.fillAmount = GameController.ourGameUnitPlayer.gameUnitInfo.modificatorController.GetVisibilityPercent(this.icons[k].modificatorType);
 		}
 		// On death, every icon whose modifier is still active is removed, hiding buffs while dead.
 		if (GameController.ourGameUnitPlayer != null && GameController.ourGameUnitPlayer.gameUnitInfo.modificatorController._modificatorStateList != null && GameController.ourGameUnitPlayer.gameUnitInfo.hitPoints <= 0)
@@ -129,10 +129,10 @@ public class BuffIndicatorsWidget : MonoBehaviour
 		buffIcon.iconSprite.spriteName = this.resource[buffIcon.modificatorType.ToString() + buffIcon.level.ToString()];
 		buffIcon.icon.transform.localScale = new Vector3(1f, 1f, 1f);
 		// The icon prefab's first child is the dark overlay whose fill shows the remaining time.
-		buffIcon.change = buffIcon.icon.transform.GetChild(0).GetComponent<UISprite>();
-		buffIcon.change.spriteName = this.resource[buffIcon.modificatorType.ToString() + buffIcon.level.ToString()];
-		buffIcon.change.color = Color.black;
-		buffIcon.change.alpha = 0.5f;
+		buffIcon.overlay = buffIcon.icon.transform.GetChild(0).GetComponent<UISprite>();
+		buffIcon.overlay.spriteName = this.resource[buffIcon.modificatorType.ToString() + buffIcon.level.ToString()];
+		buffIcon.overlay.color = Color.black;
+		buffIcon.overlay.alpha = 0.5f;
 		this.icons.Add(buffIcon);
 	}
 
@@ -162,7 +162,7 @@ public class BuffIndicatorsWidget : MonoBehaviour
 
 		public GameObject iconsub;
 
-		public UISprite change;
+		public UISprite overlay;
 
 		public int level;
 	}
