@@ -93,47 +93,46 @@ public class WeaponUpgradeWidget : MonoBehaviour
 		{
 			return;
 		}
-		Weapon component = ProductItem.instance.GetComponent<Weapon>();
-		if (component == null)
+		Weapon weapon = ProductItem.instance.GetComponent<Weapon>();
+		if (weapon == null)
 		{
 			return;
 		}
 		this.weaponNameLabel.text = this.productItem.titleName;
-		int num = 0;
-		int num2 = 0;
+		int minDamage = 0;
+		int maxDamage = 0;
 		// Stats are for the next grade: saved grade plus one, capped at the last index. With 4
 		// grades and saved 3, it shows 3, not 4.
-		int loadInt = ProtectedPrefs.LoadInt(ShopController.chooseProductItem.idItems + "Grade");
-		int num3 = loadInt + 1;
+		int nextGrade = ProtectedPrefs.LoadInt(ShopController.chooseProductItem.idItems + "Grade") + 1;
 		if (ShopController.VerificationBuyProductItem(ShopController.chooseProductItem, null))
 		{
 			// While the item still needs buying, grade 0 is shown.
-			num3 = 0;
+			nextGrade = 0;
 		}
-		else if (num3 >= ShopController.chooseProductItem.baseStoredItem.gradeSettings.Length)
+		else if (nextGrade >= ShopController.chooseProductItem.baseStoredItem.gradeSettings.Length)
 		{
-			num3 = ShopController.chooseProductItem.baseStoredItem.gradeSettings.Length - 1;
+			nextGrade = ShopController.chooseProductItem.baseStoredItem.gradeSettings.Length - 1;
 		}
 		// ArrowFire weapons carry their damage ability on the weapon itself; the others carry it
 		// on the muzzle.
-		if (component.howUse != HowUseWeapon.SendProjectile)
+		if (weapon.howUse != HowUseWeapon.SendProjectile)
 		{
-			float valueKf = AbilityModification.GetValueKf(component.ability.arrConfigAbility[0], component.indexAbilityLevel, num3);
-			num = Mathf.RoundToInt((float)component.ability.arrConfigAbility[0].minValue * valueKf);
-			num2 = Mathf.RoundToInt((float)component.ability.arrConfigAbility[0].maxValue * valueKf);
+			float valueKf = AbilityModification.GetValueKf(weapon.ability.arrConfigAbility[0], weapon.indexAbilityLevel, nextGrade);
+			minDamage = Mathf.RoundToInt(weapon.ability.arrConfigAbility[0].minValue * valueKf);
+			maxDamage = Mathf.RoundToInt(weapon.ability.arrConfigAbility[0].maxValue * valueKf);
 		}
 		else
 		{
-			float valueKf2 = AbilityModification.GetValueKf(component.weaponProjectilePref.ability.arrConfigAbility[0], component.indexAbilityLevel, num3);
-			num = Mathf.RoundToInt((float)component.weaponProjectilePref.ability.arrConfigAbility[0].minValue * valueKf2);
-			num2 = Mathf.RoundToInt((float)component.weaponProjectilePref.ability.arrConfigAbility[0].maxValue * valueKf2);
+			float valueKf = AbilityModification.GetValueKf(weapon.weaponProjectilePref.ability.arrConfigAbility[0], weapon.indexAbilityLevel, nextGrade);
+			minDamage = Mathf.RoundToInt(weapon.weaponProjectilePref.ability.arrConfigAbility[0].minValue * valueKf);
+			maxDamage = Mathf.RoundToInt(weapon.weaponProjectilePref.ability.arrConfigAbility[0].maxValue * valueKf);
 		}
-		this.damageLabel.text = "DAMAGE: " + num + "-" + num2;
+		this.damageLabel.text = "DAMAGE: " + minDamage + "-" + maxDamage;
 		// Higher attackRate gives a lower number: 0.5 shows 40 and 2 shows 10.
-		this.speedLabel.text = "SPEED: " + Mathf.RoundToInt(20f / component.cooldown).ToString();
+		this.speedLabel.text = "SPEED: " + Mathf.RoundToInt(20f / weapon.cooldown).ToString();
 		// bulletVelocity 3.2 shows 16.
-		this.mobilityLabel.text = "MOBILITY: " + Mathf.RoundToInt(5f * component.speedProjectile).ToString();
-		this.distanceLabel.text = "DISTANCE: " + Mathf.RoundToInt(component.rangeProjectile).ToString();
+		this.mobilityLabel.text = "MOBILITY: " + Mathf.RoundToInt(5f * weapon.speedProjectile).ToString();
+		this.distanceLabel.text = "DISTANCE: " + Mathf.RoundToInt(weapon.rangeProjectile).ToString();
 		if (checkButton)
 		{
 			this.CheckBuyButtonState();
