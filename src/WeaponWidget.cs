@@ -72,43 +72,42 @@ public class WeaponWidget : MonoBehaviour
 		}
 		// Stats come from the Weapon under the player object, not from tempItem. Only its name and
 		// grade come from tempItem.
-		Weapon componentInChildren = MainMenuController.instance.ourPlayer.gameObject.GetComponentInChildren<Weapon>();
-		if (componentInChildren == null || this.tempItem == null)
+		Weapon weapon = MainMenuController.instance.ourPlayer.gameObject.GetComponentInChildren<Weapon>();
+		if (weapon == null || this.tempItem == null)
 		{
 			return;
 		}
 		this.weaponNameLabel.text = this.tempItem.titleName;
-		int num = 0;
-		int num2 = 0;
-		int loadInt = ProtectedPrefs.LoadInt(this.tempItem.idItems + "Grade");
+		int minDamage = 0;
+		int maxDamage = 0;
 		// Unlike WeaponUpgradeWidget, this uses the saved grade itself, not the next one, capped
 		// at the last index.
-		int num3 = loadInt;
+		int grade = ProtectedPrefs.LoadInt(this.tempItem.idItems + "Grade");
 		if (ShopController.VerificationBuyProductItem(this.tempItem, null))
 		{
 			// An item that still needs buying shows grade 0.
-			num3 = 0;
+			grade = 0;
 		}
-		else if (num3 >= this.tempItem.baseStoredItem.gradeSettings.Length)
+		else if (grade >= this.tempItem.baseStoredItem.gradeSettings.Length)
 		{
-			num3 = this.tempItem.baseStoredItem.gradeSettings.Length - 1;
+			grade = this.tempItem.baseStoredItem.gradeSettings.Length - 1;
 		}
-		if (componentInChildren.howUse != HowUseWeapon.SendProjectile)
+		if (weapon.howUse != HowUseWeapon.SendProjectile)
 		{
-			float valueKf = AbilityModification.GetValueKf(componentInChildren.ability.arrConfigAbility[0], componentInChildren.indexAbilityLevel, num3);
-			num = Mathf.RoundToInt((float)componentInChildren.ability.arrConfigAbility[0].minValue * valueKf);
-			num2 = Mathf.RoundToInt((float)componentInChildren.ability.arrConfigAbility[0].maxValue * valueKf);
+			float valueKf = AbilityModification.GetValueKf(weapon.ability.arrConfigAbility[0], weapon.indexAbilityLevel, grade);
+			minDamage = Mathf.RoundToInt(weapon.ability.arrConfigAbility[0].minValue * valueKf);
+			maxDamage = Mathf.RoundToInt(weapon.ability.arrConfigAbility[0].maxValue * valueKf);
 		}
 		else
 		{
-			float valueKf2 = AbilityModification.GetValueKf(componentInChildren.weaponProjectilePref.ability.arrConfigAbility[0], componentInChildren.indexAbilityLevel, num3);
-			num = Mathf.RoundToInt((float)componentInChildren.weaponProjectilePref.ability.arrConfigAbility[0].minValue * valueKf2);
-			num2 = Mathf.RoundToInt((float)componentInChildren.weaponProjectilePref.ability.arrConfigAbility[0].maxValue * valueKf2);
+			float valueKf = AbilityModification.GetValueKf(weapon.weaponProjectilePref.ability.arrConfigAbility[0], weapon.indexAbilityLevel, grade);
+			minDamage = Mathf.RoundToInt(weapon.weaponProjectilePref.ability.arrConfigAbility[0].minValue * valueKf);
+			maxDamage = Mathf.RoundToInt(weapon.weaponProjectilePref.ability.arrConfigAbility[0].maxValue * valueKf);
 		}
-		this.damageLabel.text = "DAMAGE: " + num + "-" + num2;
-		this.speedLabel.text = "SPEED: " + Mathf.RoundToInt(20f / componentInChildren.cooldown).ToString();
-		this.mobilityLabel.text = "MOBILITY: " + Mathf.RoundToInt(5f * componentInChildren.speedProjectile).ToString();
-		this.distanceLabel.text = "DISTANCE: " + Mathf.RoundToInt(componentInChildren.rangeProjectile).ToString();
+		this.damageLabel.text = "DAMAGE: " + minDamage + "-" + maxDamage;
+		this.speedLabel.text = "SPEED: " + Mathf.RoundToInt(20f / weapon.cooldown).ToString();
+		this.mobilityLabel.text = "MOBILITY: " + Mathf.RoundToInt(5f * weapon.speedProjectile).ToString();
+		this.distanceLabel.text = "DISTANCE: " + Mathf.RoundToInt(weapon.rangeProjectile).ToString();
 		// Keeps the equip button in step with the slot just read.
 		this.weaponSetButton.CheckSetButtonState();
 	}
