@@ -143,9 +143,7 @@ public partial class ProductItem : MonoBehaviour
 			textureName = id;
 		}
 		
-		string str = "UI/" + BaseStoredItem.GetShopCatagorySettings(typeShopItem).shopCategoryPrefabFullPath + "/" + textureName;
-
-		return str;
+		return "UI/" + BaseStoredItem.GetShopCatagorySettings(typeShopItem).shopCategoryPrefabFullPath + "/" + textureName;
 	}
 	
 
@@ -210,19 +208,19 @@ public partial class ProductItem : MonoBehaviour
 			}
 			else
 			{
-				bool foo = false;
+				bool isEquipped = false;
 
 				// A pet counts as equipped if it sits in any pet slot.
 				for(int i = 0; i < Settings.pets.Length; i++)
 				{
 					if(Settings.pets[i] == idItems)
 					{
-						foo = true;
+						isEquipped = true;
 						break;
 					}
 				}
 
-				equippedSign.SetActive(foo);
+				equippedSign.SetActive(isEquipped);
 			}
 
 
@@ -366,7 +364,7 @@ public partial class ProductItem : MonoBehaviour
 				// up by 1.2.
 				if(GameController.ana != null )
 				{
-					ChangeLayer(instance,12);
+					ChangeLayer(instance,GameLayer.PausePreview_Layer);
 					instance.transform.localEulerAngles += new Vector3 (0,180,0);
 					instance.GetComponent<BaseMOBMotor>().enabled = false;
 					instance.GetComponent<BaseMOBAI>().enabled = false;
