@@ -20,7 +20,7 @@ public class RotatePlatformByTouch : MonoBehaviour
 	
 	private Vector3 lastEulerAngles;
 
-	private Transform foundTransfom;
+	private Transform foundTransform;
 	
 	/// <summary>
 	/// Waits one frame before reading the widget size and position. The screen rectangle is
@@ -55,13 +55,13 @@ public class RotatePlatformByTouch : MonoBehaviour
 
 	private void UpdateToZeroPosition()
 	{
-		if(foundTransfom == null)
+		if(foundTransform == null)
 			return;
 
 		// Eases the Y angle toward 0 along the shortest arc; the step is frame-rate dependent
 		// through deltaTime.
-		float z = Mathf.LerpAngle(foundTransfom.eulerAngles.y, 0f, 10f * Time.deltaTime);
-		foundTransfom.eulerAngles = new Vector3(foundTransfom.eulerAngles.x, z, foundTransfom.eulerAngles.z);
+		float angleY = Mathf.LerpAngle(foundTransform.eulerAngles.y, 0f, 10f * Time.deltaTime);
+		foundTransform.eulerAngles = new Vector3(foundTransform.eulerAngles.x, angleY, foundTransform.eulerAngles.z);
 	}
 	
 	private void UpdateMouse()
@@ -82,12 +82,12 @@ public class RotatePlatformByTouch : MonoBehaviour
 		if(lastPosition == Vector2.zero)
 			lastPosition = Input.mousePosition;
 		
-		float X = Input.mousePosition.x - lastPosition.x;
+		float deltaX = Input.mousePosition.x - lastPosition.x;
 		lastPosition = Input.mousePosition;
 		
 		
 		// Horizontal drag turns the platform by 2 degrees per pixel, reversed in direction.
-		Rotate(X * -2f);
+		Rotate(deltaX * -2f);
 	}
 	
 	
@@ -120,12 +120,12 @@ public class RotatePlatformByTouch : MonoBehaviour
 				if(lastPosition == Vector2.zero)
 					lastPosition = Input.touches[0].position;
 				
-				float X = Input.touches[0].position.x - lastPosition.x;
+				float deltaX = Input.touches[0].position.x - lastPosition.x;
 				
 				
 				lastPosition = Input.touches[0].position;
 				
-				Rotate(X * -2f);
+				Rotate(deltaX * -2f);
 				break;
 		}
 	}
@@ -141,7 +141,7 @@ public class RotatePlatformByTouch : MonoBehaviour
 				if(MainMenuController.instance.petPlatforms[i].index == 0)
 			{
 					MainMenuController.instance.petPlatforms[i].transform.eulerAngles += new Vector3(0,value,0);
-					foundTransfom = MainMenuController.instance.petPlatforms[i].transform;
+					foundTransform = MainMenuController.instance.petPlatforms[i].transform;
 					break;
 			}
 			
@@ -152,7 +152,7 @@ public class RotatePlatformByTouch : MonoBehaviour
 			if(MainMenuController.instance != null)
 			{
 				MainMenuController.instance.playerPlatform.transform.eulerAngles += new Vector3(0,value,0);
-				foundTransfom = MainMenuController.instance.playerPlatform.transform;
+				foundTransform = MainMenuController.instance.playerPlatform.transform;
 			}
 
 			// When both controllers exist, both platforms turn, and the eased return follows the
@@ -160,7 +160,7 @@ public class RotatePlatformByTouch : MonoBehaviour
 			if(GameController.ana != null)
 			{
 				GameController.ana.playerPlatform.transform.eulerAngles += new Vector3(0,value,0);
-				foundTransfom = GameController.ana.playerPlatform.transform;
+				foundTransform = GameController.ana.playerPlatform.transform;
 			}
 	
 			break;
@@ -168,7 +168,7 @@ public class RotatePlatformByTouch : MonoBehaviour
 			case RotateObjectTypes.WeaponPlatform:
 		{
 			PlatformWeapon.instance.transform.eulerAngles += new Vector3(0,value,0);
-			foundTransfom = PlatformWeapon.instance.transform;
+			foundTransform = PlatformWeapon.instance.transform;
 			break;
 		}					
 		}
