@@ -99,7 +99,7 @@ public class SwipeMenuPlatforms : MonoBehaviour {
             if(touch.phase == TouchPhase.Began && touchIndex < 0)
             {
                 touchIndex = touch.fingerId;
-                first = (Vector3)touch.position;
+                first = touch.position;
                 first.y = Screen.height - first.y;
                 second = first;
                 isTouching = true;
@@ -109,7 +109,7 @@ public class SwipeMenuPlatforms : MonoBehaviour {
             if ((touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) && touchIndex == touch.fingerId)
             {
                 touchIndex = -1;
-                second = (Vector3)touch.position;
+                second = touch.position;
                 second.y = Screen.height - second.y;
                 isTouching = false;
                 break;
@@ -127,7 +127,7 @@ public class SwipeMenuPlatforms : MonoBehaviour {
 
                 if (touchIndex == touch.fingerId && !MainMenuController.instance.petPlatforms[0].isMoving && isTouching)
                 {
-                    second = (Vector3)touch.position;
+                    second = touch.position;
                     second.y = Screen.height - second.y;
                     ChangePlatform(1);
                     break;
