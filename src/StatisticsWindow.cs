@@ -86,18 +86,18 @@ public class StatisticsWindow :BaseWindow {
             // indices 0 and 1 get DRAW. The index test only works if tied players sit at the
             // front.
             int firstPlayerPoint = StatisticsPlayers.playersInfo[0].pPoint;
-            int equalePointPlayers = 1;
+            int equalPointPlayers = 1;
             for (int j = 1;  j < StatisticsPlayers.playersInfo.Count; j++)
             {
                 if (StatisticsPlayers.playersInfo[j].pPoint == firstPlayerPoint)
                 {
-                    equalePointPlayers++;
+                    equalPointPlayers++;
                 }
             }
 
             // The draw test comes before the zero-point test, so a tie at 0 points is shown as
             // DRAW, not YOU LOSE.
-            if (equalePointPlayers > 1 && playerNumberInSortList <= (equalePointPlayers - 1))
+            if (equalPointPlayers > 1 && playerNumberInSortList <= (equalPointPlayers - 1))
             {
                 StateWindow.text = "DRAW";
                 SpriteState.color = new Color32(255, 172, 24, 255);
