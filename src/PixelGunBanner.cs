@@ -100,14 +100,14 @@ public partial class PixelGunBanner : MonoBehaviour
 			return;
 		}
 		
-		int e_bannerLoadedWhenOnShowAgainIndex = PromoActionManager.current.showAgainIndex;
+		int showAgainIndex = PromoActionManager.current.showAgainIndex;
 		Debug.LogWarning("BannerShowAgainIndex = " + PromoActionManager.current.showAgainIndex);
 		Debug.LogWarning("BannerShowAgainIndex = " + ProtectedPrefs.LoadInt("keyShowAgainIndex"));
 		
 		// A showAgainIndex of -1 disables banners; matching the saved value means this campaign
 		// was already clicked.
-		if (e_bannerLoadedWhenOnShowAgainIndex != -1 &&
-		    e_bannerLoadedWhenOnShowAgainIndex != ProtectedPrefs.LoadInt("keyShowAgainIndex"))
+		if (showAgainIndex != -1 &&
+		    showAgainIndex != ProtectedPrefs.LoadInt("keyShowAgainIndex"))
 		{
 			bannerIndex = GetBannerIndex();
 			
