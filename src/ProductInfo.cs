@@ -90,9 +90,9 @@ public class ProductInfo : MonoBehaviour
 	/// <summary>
 	/// true hides and disables the buy button; false shows and re-enables it.
 	/// </summary>
-	public void BtnDisable(bool flag)
+	public void BtnDisable(bool disable)
 	{
-		if(!flag)
+		if(!disable)
 		{
 			BtnBuy.state = UIButtonColor.State.Normal;
 			BtnBuy.gameObject.SetActive(true);
