@@ -92,14 +92,14 @@ public class SocialServices : MonoBehaviour {
     }
 
     public void FacebookShare() {
-        Dictionary<string, object> hashtable = new Dictionary<string, object>();
-        hashtable.Add("link", appStoreLink);
-        hashtable.Add("name", "PixelMon Hunter");
-        hashtable.Add("picture", "http://static.wixstatic.com/media/df357b_f401f33ce13d4fe0be467256911156ff.png_srz_p_922_367_85_22_0.50_1.20_0.00_png_srz");
-        hashtable.Add("caption", " Play with me in Pixelmon Hunter!");
-        hashtable.Add("description", string.Empty);
+        Dictionary<string, object> shareParams = new Dictionary<string, object>();
+        shareParams.Add("link", appStoreLink);
+        shareParams.Add("name", "PixelMon Hunter");
+        shareParams.Add("picture", "http://static.wixstatic.com/media/df357b_f401f33ce13d4fe0be467256911156ff.png_srz_p_922_367_85_22_0.50_1.20_0.00_png_srz");
+        shareParams.Add("caption", " Play with me in Pixelmon Hunter!");
+        shareParams.Add("description", string.Empty);
         
-        FacebookAndroid.showFacebookShareDialog(hashtable);
+        FacebookAndroid.showFacebookShareDialog(shareParams);
     }
 
 
@@ -152,13 +152,13 @@ public class SocialServices : MonoBehaviour {
 
 
     public void PostLevelUpToFacebook() {
-        Dictionary<string, object> hashtable = new Dictionary<string, object>();
+        Dictionary<string, object> shareParams = new Dictionary<string, object>();
         
-        hashtable.Add("link", appStoreLink);
-        hashtable.Add("name", "PixelMon Hunter");
-        hashtable.Add("caption", " Я достиг " + GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player) + " уровня в игре Pixelmon Hunter. Присоединйся ко мне! ");
-        hashtable.Add("description", string.Empty);
+        shareParams.Add("link", appStoreLink);
+        shareParams.Add("name", "PixelMon Hunter");
+        shareParams.Add("caption", " Я достиг " + GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player) + " уровня в игре Pixelmon Hunter. Присоединйся ко мне! ");
+        shareParams.Add("description", string.Empty);
 
-        FacebookAndroid.showFacebookShareDialog(hashtable);
+        FacebookAndroid.showFacebookShareDialog(shareParams);
     }
 }
