@@ -130,9 +130,9 @@ public class PetUpgradeWidget : MonoBehaviour
             labelPetName.text = currentItem.titleName;
         }
 
-        PetInfo p = PetManager.Instance.GetPetInfoByName(ProductItem.instance.name);
-        int health = p.maxHitPoints;
-        int mobility = Mathf.RoundToInt(p.mobility);
+        PetInfo petInfo = PetManager.Instance.GetPetInfoByName(ProductItem.instance.name);
+        int health = petInfo.maxHitPoints;
+        int mobility = Mathf.RoundToInt(petInfo.mobility);
 
         // Platform weapon and this widget are hidden once the stored grade is the last one.
         PlatformWeapon.instance.gameObject.SetActive(!(now_grade == ShopController.chooseProductItem.baseStoredItem.gradeSettings.Length - 1));
@@ -183,8 +183,8 @@ public class PetUpgradeWidget : MonoBehaviour
             }
 
             // Grade factor applies to health and mobility only when an upgrade is previewed.
-            health = Mathf.RoundToInt(health * p.gradeKf);
-            mobility = Mathf.RoundToInt(p.mobility * p.gradeKf);
+            health = Mathf.RoundToInt(health * petInfo.gradeKf);
+            mobility = Mathf.RoundToInt(petInfo.mobility * petInfo.gradeKf);
         }
 
         else

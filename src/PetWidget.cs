@@ -209,10 +209,10 @@ public partial class PetWidget : MonoBehaviour
             labelPetName.text = currentItem.titleName;
         }
 
-        PetInfo p = PetManager.Instance.GetPetInfoByName(ProductItem.instance.name);
+        PetInfo petInfo = PetManager.Instance.GetPetInfoByName(ProductItem.instance.name);
         // Unlike the upgrade panel, health and mobility here are base values without the grade
         // factor.
-        int health = p.maxHitPoints;
+        int health = petInfo.maxHitPoints;
 
 		if (weapon.howUse != HowUseWeapon.SendProjectile)
 		{
@@ -231,7 +231,7 @@ public partial class PetWidget : MonoBehaviour
 		labelHealth.text = "HEALTH: " + health;
 		labelType.text = "TYPE: " + BaseStoredItem.REALLY_DAMAGE_TYPE_STRINGS[(int)motor.typeMON];
         labelAbility.text = "ABILITY: " + currentItem.baseStoredItem.abilityName;
-        int mobility = Mathf.RoundToInt(p.mobility);
+        int mobility = Mathf.RoundToInt(petInfo.mobility);
         labelMobility.text = "MOBILITY: " + mobility.ToString();
 
         // Set button state is only relevant in the shop.
