@@ -213,7 +213,7 @@ public class GameWindow : BaseWindow
 
         // The thresholds mean alpha is assigned only when it actually has to change, not on every
         // frame.
-        if (Settings.cdc)
+        if (Settings.showChat)
         {
             if (ChatWidget.alpha < 0.95f)
             {

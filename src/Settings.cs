@@ -35,7 +35,7 @@ public static class Settings
 	// Options of the match screens
 	public static bool isTimeMatchEnabled = true;
 	public static bool IsEnabledGameHelthBar = true;
-	public static bool cdc = true; // chat is shown
+	public static bool showChat = true; // chat is shown
 	public static bool showPlayerName = true;
 	public static bool showBars = true;
 	public static bool showFlyGUI = true;
