@@ -39,7 +39,7 @@ public class JoystickController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	
-		CheeckTouches();
+		CheckTouches();
 		CheckInnerSprite();
 		
 	}
@@ -48,7 +48,7 @@ public class JoystickController : MonoBehaviour {
 		mCenter = UICamera.mainCamera.WorldToScreenPoint(OuterSprite.transform.position);
 	}
 	
-	void CheeckTouches(){
+	void CheckTouches(){
 		Touch[] touches = Input.touches;
 		
 		CheckFinger( touches );
