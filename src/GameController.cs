@@ -36,7 +36,7 @@ public class GameController : MonoBehaviour
 	public GameObject attackPrefabIndic;
 	public int? killMeViewId;
 
-	private bool isOfflineMode;
+	private bool wasMasterClient;
 	public Highlighter highlighter;
 	private float timerBotSpawn;
 	private bool isHaveTutorial;
@@ -99,7 +99,7 @@ public class GameController : MonoBehaviour
 	{
 		pointsController = FindObjectOfType<LevelManager>();
 		StartCoroutine(CreatePlayer(false));
-		isOfflineMode = PhotonNetwork.isMasterClient;
+		wasMasterClient = PhotonNetwork.isMasterClient;
 
 		WindowManager.Instance.ShowWindow(typeof(GameWindow), true);
 
@@ -116,10 +116,10 @@ public class GameController : MonoBehaviour
 		{
 			// This flag tracks whether we were master last frame; on becoming master our colour is
 			// shared once.
-			if (!isOfflineMode)
+			if (!wasMasterClient)
 			{
 				ana.StartCoroutine(ShareMasterColor());
-				isOfflineMode = PhotonNetwork.isMasterClient;
+				wasMasterClient = PhotonNetwork.isMasterClient;
 			}
 			UpdateBotSpawn();
 		}
