@@ -201,23 +201,23 @@ private void OnPhotonRandomJoinFailed()
 Debug.Log("OnPhotonRandomJoinFailed");
 // These keys are published to the lobby so the SQL filter in RandomRoom can match on them; the
 // order of additions does not matter but the names must match the filter strings.
-string[] expectedUsers = {"password","C0","C1","C2"};
+string[] lobbyPropertyKeys = {"password","C0","C1","C2"};
 ExitGames.Client.Photon.Hashtable roomProperties = new ExitGames.Client.Photon.Hashtable();
 roomProperties.Add("password", "");
 
-int kf;
+int levelBand;
 int currentPlayerLevel = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
 
 if(currentPlayerLevel == 0){
-kf = 0;
+levelBand = 0;
 }
 else{
 // Level band of five levels: levels 1 to 5 give 0, level 6 gives 1, level 12 gives 2. Level 0 is
 // forced to band 0 because (0 - 1) / 5 would also give 0 by truncation.
-kf = (currentPlayerLevel - 1)/ 5;
+levelBand = (currentPlayerLevel - 1)/ 5;
 }
     
-roomProperties.Add("C0", kf);
+roomProperties.Add("C0", levelBand);
 // Creation time in Photon server seconds; RandomRoom only joins rooms whose C1 is at most 120
 // seconds old.
 roomProperties.Add("C1", PhotonNetwork.time);
@@ -228,7 +228,7 @@ roomOptions.isOpen = true;
 roomOptions.isVisible = true;
 roomOptions.maxPlayers = maxPlayersPerRoom;
 roomOptions.customRoomProperties = roomProperties;
-roomOptions.customRoomPropertiesForLobby = expectedUsers;
+roomOptions.customRoomPropertiesForLobby = lobbyPropertyKeys;
 
 // A null name lets the server generate a unique room name.
 PhotonNetwork.CreateRoom(null, roomOptions, lobby);
@@ -258,19 +258,19 @@ LoadGameLevel();
 
 public void RandomRoom(int _levelId)
 {
-int kf;
+int levelBand;
 int currentPlayerLevel = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
 
 if(currentPlayerLevel == 0){
-kf = 0;
+levelBand = 0;
 }
 else{
 // Must use the same band formula as OnPhotonRandomJoinFailed, or players would never match rooms
 // created there.
-kf = (currentPlayerLevel - 1)/ 5;
+levelBand = (currentPlayerLevel - 1)/ 5;
 }
 
-string sqlLobbyFilter = "C0==" + kf;
+string sqlLobbyFilter = "C0==" + levelBand;
 
 double minTimestamp = PhotonNetwork.time - 120;
 // Invariant culture keeps the decimal point a dot, since a comma from some locales would break the
