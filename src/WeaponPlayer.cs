@@ -202,36 +202,36 @@ public class WeaponPlayer : Photon.MonoBehaviour
 		{
 			GameTutorialController.Instance.isWeaponSwipe = true;
 		}
-		int num = -1;
+		int nextSlot = -1;
 		switch (WeaponPlayer._shopType)
 		{
 		case ShopItemTypes.WeaponMelee:
 		{
-			num = 1;
+			nextSlot = 1;
 			break;
 		}
 		case ShopItemTypes.WeaponRange:
 		{
-			num = 2;
+			nextSlot = 2;
 			break;
 		}
 		case ShopItemTypes.WeaponPremium:
 		{
-			num = 0;
+			nextSlot = 0;
 			break;
 		}
 		}
-		if (num >= 0)
+		if (nextSlot >= 0)
 		{
-			if (!string.IsNullOrEmpty(Settings.equippedItems[num]))
+			if (!string.IsNullOrEmpty(Settings.equippedItems[nextSlot]))
 			{
-				this.CreateWeapon(Settings.equippedItems[num], (ShopItemTypes)num);
+				this.CreateWeapon(Settings.equippedItems[nextSlot], (ShopItemTypes)nextSlot);
 			}
 			else
 			{
 				// An empty slot is skipped by moving _shopType on and recursing; count bounds the
 				// recursion so all-empty slots stop after count steps.
-				WeaponPlayer._shopType = (ShopItemTypes)num;
+				WeaponPlayer._shopType = (ShopItemTypes)nextSlot;
 				this.SetNextGameWeapon(count - 1);
 			}
 		}
@@ -250,34 +250,34 @@ public class WeaponPlayer : Photon.MonoBehaviour
 		{
 			GameTutorialController.Instance.isWeaponSwipe = true;
 		}
-		int num = -1;
+		int previousSlot = -1;
 		switch (WeaponPlayer._shopType)
 		{
 		case ShopItemTypes.WeaponMelee:
 		{
-			num = 2;
+			previousSlot = 2;
 			break;
 		}
 		case ShopItemTypes.WeaponRange:
 		{
-			num = 0;
+			previousSlot = 0;
 			break;
 		}
 		case ShopItemTypes.WeaponPremium:
 		{
-			num = 1;
+			previousSlot = 1;
 			break;
 		}
 		}
-		if (num >= 0)
+		if (previousSlot >= 0)
 		{
-			if (!string.IsNullOrEmpty(Settings.equippedItems[num]))
+			if (!string.IsNullOrEmpty(Settings.equippedItems[previousSlot]))
 			{
-				this.CreateWeapon(Settings.equippedItems[num], (ShopItemTypes)num);
+				this.CreateWeapon(Settings.equippedItems[previousSlot], (ShopItemTypes)previousSlot);
 			}
 			else
 			{
-				WeaponPlayer._shopType = (ShopItemTypes)num;
+				WeaponPlayer._shopType = (ShopItemTypes)previousSlot;
 				this.SetPreviousGameWeapon(count - 1);
 			}
 		}
