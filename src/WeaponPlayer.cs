@@ -119,8 +119,7 @@ public class WeaponPlayer : Photon.MonoBehaviour
 
 	public static string GetWeaponGameName()
 	{
-		string str = "UI/" + BaseStoredItem.GetShopCatagorySettings(WeaponPlayer._shopType).shopCategoryPrefabFullPath + "/" + Settings.equippedItems[(int)WeaponPlayer._shopType];
-		return str;
+		return "UI/" + BaseStoredItem.GetShopCatagorySettings(WeaponPlayer._shopType).shopCategoryPrefabFullPath + "/" + Settings.equippedItems[(int)WeaponPlayer._shopType];
 	}
 
 	public static ShopItemTypes GetLastShopItemType()
