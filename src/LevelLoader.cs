@@ -10,15 +10,15 @@ public class LevelLoader : MonoBehaviour
 	// True from LoadLevel until the target level has loaded.
 	public static bool isInLoading = false;
 
-	public static int levelInershore
+	public static int targetLevel
 	{
 		get
 		{
-			return _levelInershore;
+			return _targetLevel;
 		}
 	}
 
-	private static int _levelInershore = -1;
+	private static int _targetLevel = -1;
 
 	/// <summary>
 	/// Loads the target level while this object survives the switch, updating the progress bar each
@@ -28,7 +28,7 @@ public class LevelLoader : MonoBehaviour
 	{
 
 		DontDestroyOnLoad(gameObject);
-		AsyncOperation loadTask = Application.LoadLevelAsync(_levelInershore);
+		AsyncOperation loadTask = Application.LoadLevelAsync(_targetLevel);
 		while (!loadTask.isDone)
 		{
 			UpdateUI(loadTask.progress);
@@ -41,7 +41,7 @@ public class LevelLoader : MonoBehaviour
 	/// </summary>
 	void OnLevelWasLoaded(int level)
 	{
-		if (level == _levelInershore)
+		if (level == _targetLevel)
 		{
 			isInLoading = false;
 			Destroy(gameObject);
@@ -54,13 +54,13 @@ public class LevelLoader : MonoBehaviour
 
 	public static void ClearLevel()
 	{
-		_levelInershore = -1;
+		_targetLevel = -1;
 	}
 
 	public static void LoadLevel(int level, bool destroyPool = false)
 	{
 		// Asking for the level already pending or loaded does nothing; ClearLevel resets this.
-		if (_levelInershore == level)
+		if (_targetLevel == level)
 		{
 			return;
 		}
@@ -78,7 +78,7 @@ public class LevelLoader : MonoBehaviour
 		{
 			ShopPreloader.LoadIcons();
 		}
-		_levelInershore = level;
+		_targetLevel = level;
 		isInLoading = true;
 		withoutDestroy = destroyPool;
 		Resources.UnloadUnusedAssets();

@@ -372,7 +372,7 @@ LevelLoader.LoadLevel(ChangeSceneWindow.curIdLevel, true);
 
 private void OnLevelWasLoaded(int level)
 {
-if (level == LevelLoader.levelInershore)
+if (level == LevelLoader.targetLevel)
 {
 Debug.Log("OnLevelWasLoaded: " + Application.loadedLevelName);	
 

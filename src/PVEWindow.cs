@@ -72,7 +72,7 @@ public class PVEWindow : BaseWindow
 		}
 		if (PhotonNetwork.offlineMode)
 		{
-			int level = LevelLoader.levelInershore;
+			int level = LevelLoader.targetLevel;
 			LevelLoader.ClearLevel();
 			LevelLoader.LoadLevel(level, true);
 		}

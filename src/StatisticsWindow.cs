@@ -26,7 +26,7 @@ public class StatisticsWindow :BaseWindow {
         {
             // The level id is read before ClearLevel, so the same level is loaded again in offline
             // mode.
-            int curLevel = LevelLoader.levelInershore;
+            int curLevel = LevelLoader.targetLevel;
             LevelLoader.ClearLevel();
             LevelLoader.LoadLevel(curLevel, true);
 
