@@ -42,7 +42,7 @@ public class SyncPlayer : Photon.MonoBehaviour
 	/// <summary>
 	/// How far behind the network time the interpolation runs.
 	/// </summary>
-	private double lastSynchronizationTime = 0;
+	private double interpolationDelay = 0;
 
 	private bool isVisible = false;
 
@@ -84,7 +84,7 @@ public class SyncPlayer : Photon.MonoBehaviour
 			enabled = false;
 		}
 
-		lastSynchronizationTime = 2d / PhotonNetwork.sendInterval;
+		interpolationDelay = 2d / PhotonNetwork.sendInterval;
 	}
 
 	private void Update()
@@ -99,7 +99,7 @@ public class SyncPlayer : Photon.MonoBehaviour
 		}
 		else
 		{
-			double timeToReachGoal = PhotonNetwork.time - lastSynchronizationTime;
+			double timeToReachGoal = PhotonNetwork.time - interpolationDelay;
 			UpdateTransformUsingHistory(timeToReachGoal);
 		}
 
@@ -231,33 +231,33 @@ public class SyncPlayer : Photon.MonoBehaviour
 
 	private void MoveToTarget()
 	{
-		Vector2 tMyPos = new Vector2(targetPosition.x, targetPosition.z);
-		Vector2 tTargetPos = new Vector2(ourAvatar.position.x, ourAvatar.position.z);
-		float targetDistance = (tTargetPos - tMyPos).sqrMagnitude;
+		Vector2 targetXZ = new Vector2(targetPosition.x, targetPosition.z);
+		Vector2 avatarXZ = new Vector2(ourAvatar.position.x, ourAvatar.position.z);
+		float targetDistance = (avatarXZ - targetXZ).sqrMagnitude;
 		
 		
 		float targetHeight = Mathf.Abs(targetPosition.y-ourAvatar.position.y);
 		
-		float newPositionTargetX = ourAvatar.position.y;
+		float newHeight = ourAvatar.position.y;
 		
 		if (targetDistance < 0.25f || targetDistance > 20)
 		{
-			tTargetPos = tMyPos;
+			avatarXZ = targetXZ;
 		}
 		else
 		{
-			tTargetPos = Vector2.MoveTowards(tTargetPos, tMyPos, 40);
+			avatarXZ = Vector2.MoveTowards(avatarXZ, targetXZ, 40);
 		}
 		
 		if (targetHeight < 2f || targetHeight > 20)
 		{
-			newPositionTargetX = targetPosition.y;
+			newHeight = targetPosition.y;
 		}
 		else
 		{
-			newPositionTargetX = Mathf.MoveTowards(newPositionTargetX, targetPosition.y, Time.deltaTime * 100.0f);
+			newHeight = Mathf.MoveTowards(newHeight, targetPosition.y, Time.deltaTime * 100.0f);
 		}
 		
-		ourAvatar.position = new Vector3(tTargetPos.x, newPositionTargetX, tTargetPos.y);
+		ourAvatar.position = new Vector3(avatarXZ.x, newHeight, avatarXZ.y);
 	}
 }
