@@ -39,8 +39,8 @@ public class PlayerActionStatistics
 		else
 		{
 			// firstBuy adds " (UP)" to the key, so first buys and repeat buys are counted apart.
-			dictionary.Add(BaseStoredItem.shopCategorySettings_[(int)currentType].catName.ToUpper() + " (UP)", price);
-			devToDevCustomEventParams.Put(BaseStoredItem.shopCategorySettings_[(int)currentType].catName.ToUpper() + " (UP)", price);
+			dictionary.Add(BaseStoredItem.shopCategorySettings_[(int)currentType].catName.ToUpper() + FIRST_PAY, price);
+			devToDevCustomEventParams.Put(BaseStoredItem.shopCategorySettings_[(int)currentType].catName.ToUpper() + FIRST_PAY, price);
 		}
 		Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
 		Dictionary<string, string> dictionary3 = new Dictionary<string, string>();
@@ -65,28 +65,28 @@ public class PlayerActionStatistics
 		{
 			if (num == 1)
 			{
-				str = " (payed)";
+				str = PAYED;
 			}
 			else
 			{
-				str = " (payed 10)";
+				str = PAYED_10;
 			}
 		}
 		else
 		{
-			str = " (non payed)";
+			str = NON_PAYED;
 		}
 		string eventName2 = text + str;
 		string text2 = "Shop Purchases on level";
 		string str2;
 		if (levelByExp < 10)
 		{
-			str2 = " (0-9)";
+			str2 = FROM_ZERO_TO_NINE;
 		}
 		else
 		{
 			// Every level from 10 up gets the " (10-15)" label, even above 15.
-			str2 = " (10-15)";
+			str2 = FROM_TEN_TO_FIFTEEN;
 		}
 		string text3 = text2 + str2;
 		// At level 12 with donate level 1, this gives "Shop Purchases on level (10-15) (total)",
@@ -96,11 +96,11 @@ public class PlayerActionStatistics
 		string str3;
 		if (levelByExp < 10)
 		{
-			str3 = " (0-9)";
+			str3 = FROM_ZERO_TO_NINE;
 		}
 		else
 		{
-			str3 = " (10-15)";
+			str3 = FROM_TEN_TO_FIFTEEN;
 		}
 		text4 += str3;
 		string str4;
@@ -108,16 +108,16 @@ public class PlayerActionStatistics
 		{
 			if (num == 1)
 			{
-				str4 = " (payed)";
+				str4 = PAYED;
 			}
 			else
 			{
-				str4 = " (payed 10)";
+				str4 = PAYED_10;
 			}
 		}
 		else
 		{
-			str4 = " (non payed)";
+			str4 = NON_PAYED;
 		}
 		text4 += str4;
 		DevToDevSDK.CustomEvent(eventName, devToDevCustomEventParams);
@@ -184,11 +184,11 @@ public class PlayerActionStatistics
 		string str;
 		if (levelByExp < 10)
 		{
-			str = " (0-9)";
+			str = FROM_ZERO_TO_NINE;
 		}
 		else
 		{
-			str = " (10-15)";
+			str = FROM_TEN_TO_FIFTEEN;
 		}
 		string text2 = text + str;
 		string eventName = "Currency payment during action by items";
