@@ -27,7 +27,7 @@ public class PlayerActionStatistics
 		}
 		// StatisticDonateLevel is set by BuyCurrency: 1 when the payment total is below 9.5, 2 at
 		// 9.5 or more. Anything not positive is shown as " (non payed)".
-		int num = ProtectedPrefs.LoadInt("StatisticDonateLevel");
+		int donateLevel = ProtectedPrefs.LoadInt("StatisticDonateLevel");
 		int levelByExp = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
 		Dictionary<string, string> dictionary = new Dictionary<string, string>();
 		DevToDevCustomEventParams devToDevCustomEventParams = new DevToDevCustomEventParams();
@@ -61,9 +61,9 @@ public class PlayerActionStatistics
 		string eventName = "Shop Purchases (total)";
 		string text = "Shop Purchases";
 		string str;
-		if (num > 0)
+		if (donateLevel > 0)
 		{
-			if (num == 1)
+			if (donateLevel == 1)
 			{
 				str = PAYED;
 			}
@@ -104,9 +104,9 @@ public class PlayerActionStatistics
 		}
 		text4 += str3;
 		string str4;
-		if (num > 0)
+		if (donateLevel > 0)
 		{
-			if (num == 1)
+			if (donateLevel == 1)
 			{
 				str4 = PAYED;
 			}
@@ -132,12 +132,12 @@ public class PlayerActionStatistics
 
 	public static void BuyCurrency(string defaultDonateMessage, float price)
 	{
-		float num = ProtectedPrefs.LoadFloat("StatisticDonateSum");
+		float donateSum = ProtectedPrefs.LoadFloat("StatisticDonateSum");
 		// The total builds up over all payments and is saved before the donate level is set. Two
 		// payments of 4.99 make 9.98, which gives level 2.
-		num += price;
-		ProtectedPrefs.SaveFloat("StatisticDonateSum", num);
-		if (num >= 9.5f)
+		donateSum += price;
+		ProtectedPrefs.SaveFloat("StatisticDonateSum", donateSum);
+		if (donateSum >= 9.5f)
 		{
 			ProtectedPrefs.SaveInt("StatisticDonateLevel", 2);
 		}
@@ -204,7 +204,7 @@ public class PlayerActionStatistics
 	public static void LevelUp()
 	{
 		int levelByExp = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
-		int num = ProtectedPrefs.LoadInt("StatisticDonateLevel");
+		int donateLevel = ProtectedPrefs.LoadInt("StatisticDonateLevel");
 		string value = "Level" + levelByExp;
 		Dictionary<string, string> dictionary = new Dictionary<string, string>();
 		DevToDevCustomEventParams devToDevCustomEventParams = new DevToDevCustomEventParams();
@@ -212,12 +212,12 @@ public class PlayerActionStatistics
 		// "LevelN" value.
 		dictionary.Add("total", value);
 		devToDevCustomEventParams.Put("total", value);
-		if (num == 0)
+		if (donateLevel == 0)
 		{
 			dictionary.Add("non-paying", value);
 			devToDevCustomEventParams.Put("non-paying", value);
 		}
-		else if (num == 1)
+		else if (donateLevel == 1)
 		{
 			dictionary.Add("paying", value);
 			devToDevCustomEventParams.Put("paying", value);
