@@ -281,12 +281,12 @@ public class Weapon : Photon.MonoBehaviour {
 		}
 	}
 	
-	public void ShootTo(Vector3 target, int countDamage, int levelAbility, int randomValue, int forceValue) {
-		ShootToTarget(null, target, countDamage, levelAbility, randomValue, forceValue);
+	public void ShootTo(Vector3 target, int attackerViewId, int levelAbility, int randomValue, int forceValue) {
+		ShootToTarget(null, target, attackerViewId, levelAbility, randomValue, forceValue);
 	}
 	
-	public void ShootTo(GameObject target, int countDamage, int levelAbility, int randomValue, int forceValue) {
-		ShootToTarget(target, fullDef, countDamage, levelAbility, randomValue, forceValue);
+	public void ShootTo(GameObject target, int attackerViewId, int levelAbility, int randomValue, int forceValue) {
+		ShootToTarget(target, fullDef, attackerViewId, levelAbility, randomValue, forceValue);
 	}
 	
 	public void StartCoolDown() {
@@ -298,7 +298,7 @@ public class Weapon : Photon.MonoBehaviour {
 		}
 	}
 	
-	private void ShootToTarget(GameObject target, Vector3 targetpos, int countDamage, int levelAbility, int randomValue, int forceValue) {
+	private void ShootToTarget(GameObject target, Vector3 targetpos, int attackerViewId, int levelAbility, int randomValue, int forceValue) {
 		if(particleOnStrick != null) {
 			particleOnStrick.gameObject.SetActive(true);
 			particleOnStrick.Stop();
@@ -322,7 +322,7 @@ public class Weapon : Photon.MonoBehaviour {
 			
 			if(weaponProjectilePref != null) {
 				if(typeShootProjectile == TypeShootProjectile.ShootWithTracking || typeShootProjectile == TypeShootProjectile.None) {
-					CreateProjectile(countDamage);
+					CreateProjectile(attackerViewId);
 					StartProjectile(weaponProjectile, objTarget, targetPos, indexAbilityLevel + forceValue, indicatorRandomDamage);
 					
 					if(objTarget != null) {
@@ -339,7 +339,7 @@ public class Weapon : Photon.MonoBehaviour {
 			
 			if(countTarget == TypeCountTarget.Single && ability != null) {
 				ability.isRegeneration = false;
-				ability.ApplyAbility(objTarget, countDamage, indexAbilityLevel + forceValue, randomValue);
+				ability.ApplyAbility(objTarget, attackerViewId, indexAbilityLevel + forceValue, randomValue);
 			}
 		}
 	}
@@ -382,7 +382,7 @@ public class Weapon : Photon.MonoBehaviour {
 		return ret;
 	}
 	public float cof = 2f;
-	private void DamageAllInRadius(int damage) {
+	private void DamageAllInRadius(int attackerViewId) {
 		
 		if(!PhotonNetwork.offlineMode && !photonView.isMine) return;
 		
@@ -399,20 +399,20 @@ public class Weapon : Photon.MonoBehaviour {
 		}
 		
 		for(int i = 0; i < all1.Count;i++) {
-			if(all1[i].photonView.viewID == damage) {
+			if(all1[i].photonView.viewID == attackerViewId) {
 				all1.RemoveAt(i);
 				i--;
-			} else if(all1[i].parentGameUnit != null && all1[i].parentGameUnit.photonView.viewID == damage) {
+			} else if(all1[i].parentGameUnit != null && all1[i].parentGameUnit.photonView.viewID == attackerViewId) {
 				all1.RemoveAt(i);
 				i--;				
-			} else if(all1[i].childGameUnit != null && all1[i].childGameUnit.photonView.viewID == damage) {
+			} else if(all1[i].childGameUnit != null && all1[i].childGameUnit.photonView.viewID == attackerViewId) {
 				all1.RemoveAt(i);
 				i--;				
 			}
 		}
 		
 		for(int i = 0; i < all1.Count;i++) {
-			ability.ApplyAbility(all1[i].gameObject, damage, indexAbilityLevel, indicatorRandomDamage);
+			ability.ApplyAbility(all1[i].gameObject, attackerViewId, indexAbilityLevel, indicatorRandomDamage);
 		}
 		
 		foreach(GameUnit t in all1) {
@@ -424,16 +424,16 @@ public class Weapon : Photon.MonoBehaviour {
 		DestroyCurObj();
 	}
 	
-	public void CreateProjectile(int damage) {
+	public void CreateProjectile(int attackerViewId) {
 		if(PhotonNetwork.offlineMode) {
-			CreateProjectileRPC(damage, PhotonNetwork.AllocateViewID(), placeToRunDuplicate.position, placeToRunDuplicate.eulerAngles);
+			CreateProjectileRPC(attackerViewId, PhotonNetwork.AllocateViewID(), placeToRunDuplicate.position, placeToRunDuplicate.eulerAngles);
 		} else {
-			photonView.RPC("CreateProjectileRPC", PhotonTargets.All, damage, PhotonNetwork.AllocateViewID(), placeToRunDuplicate.position, placeToRunDuplicate.eulerAngles);
+			photonView.RPC("CreateProjectileRPC", PhotonTargets.All, attackerViewId, PhotonNetwork.AllocateViewID(), placeToRunDuplicate.position, placeToRunDuplicate.eulerAngles);
 		}
 	}
 	
 	[RPC]
-	private void CreateProjectileRPC(int damage, int viewID, Vector3 position, Vector3 angl) {
+	private void CreateProjectileRPC(int attackerViewId, int viewID, Vector3 position, Vector3 angl) {
 		
 		GameObject t = GamePoolManager.GetGameObjectFromPool("Weapon", weaponProjectilePref.gameObject);
 		
@@ -445,7 +445,7 @@ public class Weapon : Photon.MonoBehaviour {
 		GamePoolManager.ActivateGameObject(t);
 		
 		weaponProjectile = t.GetComponent<Weapon>();
-		weaponProjectile.damageValue = damage;
+		weaponProjectile.damageValue = attackerViewId;
 		
 		weaponProjectile.photonView.instantiationId= photonView.instantiationId; 
 		
@@ -502,23 +502,23 @@ public class Weapon : Photon.MonoBehaviour {
 		}
 	}
 		
-	public void ApplyAbilityForTarget(GameObject tar, int dd) {
+	public void ApplyAbilityForTarget(GameObject target, int attackerViewId) {
 		if(PhotonNetwork.offlineMode || photonView.isMine) {
-			DamageReciver damageReciver = NGUITools.FindInParents<DamageReciver>(tar.transform);
+			DamageReciver damageReciver = NGUITools.FindInParents<DamageReciver>(target.transform);
 			if(ignorePassedTarget) {
 				
 				if(damageReciver != null && damageReciver.gameObject != objTarget) {
 					return;
 				}
 				
-				if(tar.gameObject != objTarget) {
+				if(target.gameObject != objTarget) {
 					return;
 				}
 			}
 			
 			if(damageReciver != null) {
 				ability.isRegeneration = false;
-				ability.ApplyAbility(damageReciver.gameObject, dd, indexAbilityLevel, indicatorRandomDamage);
+				ability.ApplyAbility(damageReciver.gameObject, attackerViewId, indexAbilityLevel, indicatorRandomDamage);
 			}
 			
 			DestroyCurObj();
