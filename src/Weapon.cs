@@ -60,7 +60,7 @@ public class Weapon : Photon.MonoBehaviour {
 	public float targetHeightOffset;
 	public bool ignorePassedTarget = false;
 	public bool isReady = true;
-	private float dtRang = 0;
+	private float distanceTravelled = 0;
 	public GameObject objTarget;
 	public Vector3 targetPos;
 	public TypeMaleBot typeMaleBot = TypeMaleBot.God;  
@@ -134,7 +134,7 @@ public class Weapon : Photon.MonoBehaviour {
 	}
 	
 	private void OnPoolActivate() {
-		dtRang = 0;
+		distanceTravelled = 0;
 	}
 	
 	private void Update () {
@@ -174,7 +174,7 @@ public class Weapon : Photon.MonoBehaviour {
 				if(typeShootProjectile == TypeShootProjectile.None && !isDistanceNormal) {
 					float add = Mathf.Min(speedProjectile*Time.deltaTime, distanceTarget);
 					transform.position += transform.forward*add;
-					dtRang+=add;
+					distanceTravelled+=add;
 				}
 				
 				if(typeShootProjectile == TypeShootProjectile.ShootWithTracking && !isDistanceNormal) {
@@ -196,7 +196,7 @@ public class Weapon : Photon.MonoBehaviour {
 					}
 					
 					transform.position += transform.forward*add;
-					dtRang+=add;
+					distanceTravelled+=add;
 				}
 				
 				if(typeTrackingProjectile == TypeTrackingProjectile.TrackUpdate || typeTrackingProjectile == TypeTrackingProjectile.TrackUpdateAndTrigger) {
@@ -215,7 +215,7 @@ public class Weapon : Photon.MonoBehaviour {
 						} 
 					} 
 				}
-				if(dtRang >= rangeProjectile) {
+				if(distanceTravelled >= rangeProjectile) {
 					DestroyCurObj();	
 				}
 			} 
@@ -244,9 +244,9 @@ public class Weapon : Photon.MonoBehaviour {
 		}
 		
 		Vector3 pointParticle = skinStrickWeapon!=null ? skinStrickWeapon.position : transform.position;
-		Vector3 poiuntPointTarget = pointTarget + Vector3.up;
+		Vector3 raisedPointTarget = pointTarget + Vector3.up;
 		
-		ManagerFX.instance.PlayEffect(tempEffectStrick, (pointParticle+poiuntPointTarget)*0.5f, Vector3.zero, 0f, -1);
+		ManagerFX.instance.PlayEffect(tempEffectStrick, (pointParticle+raisedPointTarget)*0.5f, Vector3.zero, 0f, -1);
 	}
 	
 	[RPC]
