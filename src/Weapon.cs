@@ -386,36 +386,36 @@ public class Weapon : Photon.MonoBehaviour {
 		
 		if(!PhotonNetwork.offlineMode && !photonView.isMine) return;
 		
-		List<GameUnit> all1 = new List<GameUnit>();
-		all1.AddRange(GetDamageUnitList(GameController.enemyGameUnitPlayerList));
-		all1.AddRange(GetDamageUnitList(GameController.enemyGameUnitPokemonList));
+		List<GameUnit> unitsInRadius = new List<GameUnit>();
+		unitsInRadius.AddRange(GetDamageUnitList(GameController.enemyGameUnitPlayerList));
+		unitsInRadius.AddRange(GetDamageUnitList(GameController.enemyGameUnitPokemonList));
 		
 		List<GameUnit> baseList = new List<GameUnit>();
 		if(GameController.ourGameUnitPlayer != null) baseList.Add(GameController.ourGameUnitPlayer);
 		if(GameController.anotherGameUnitPlayer != null) baseList.Add(GameController.anotherGameUnitPlayer);
 		
 		if(baseList.Count > 0) {
-			all1.AddRange(GetDamageUnitList(baseList));	
+			unitsInRadius.AddRange(GetDamageUnitList(baseList));	
 		}
 		
-		for(int i = 0; i < all1.Count;i++) {
-			if(all1[i].photonView.viewID == attackerViewId) {
-				all1.RemoveAt(i);
+		for(int i = 0; i < unitsInRadius.Count;i++) {
+			if(unitsInRadius[i].photonView.viewID == attackerViewId) {
+				unitsInRadius.RemoveAt(i);
 				i--;
-			} else if(all1[i].parentGameUnit != null && all1[i].parentGameUnit.photonView.viewID == attackerViewId) {
-				all1.RemoveAt(i);
+			} else if(unitsInRadius[i].parentGameUnit != null && unitsInRadius[i].parentGameUnit.photonView.viewID == attackerViewId) {
+				unitsInRadius.RemoveAt(i);
 				i--;				
-			} else if(all1[i].childGameUnit != null && all1[i].childGameUnit.photonView.viewID == attackerViewId) {
-				all1.RemoveAt(i);
+			} else if(unitsInRadius[i].childGameUnit != null && unitsInRadius[i].childGameUnit.photonView.viewID == attackerViewId) {
+				unitsInRadius.RemoveAt(i);
 				i--;				
 			}
 		}
 		
-		for(int i = 0; i < all1.Count;i++) {
-			ability.ApplyAbility(all1[i].gameObject, attackerViewId, indexAbilityLevel, indicatorRandomDamage);
+		for(int i = 0; i < unitsInRadius.Count;i++) {
+			ability.ApplyAbility(unitsInRadius[i].gameObject, attackerViewId, indexAbilityLevel, indicatorRandomDamage);
 		}
 		
-		foreach(GameUnit t in all1) {
+		foreach(GameUnit t in unitsInRadius) {
 			Debug.Log("--" + t.gameObject.name);
 		}
 		
@@ -435,16 +435,16 @@ public class Weapon : Photon.MonoBehaviour {
 	[RPC]
 	private void CreateProjectileRPC(int attackerViewId, int viewID, Vector3 position, Vector3 angl) {
 		
-		GameObject t = GamePoolManager.GetGameObjectFromPool("Weapon", weaponProjectilePref.gameObject);
+		GameObject projectileObject = GamePoolManager.GetGameObjectFromPool("Weapon", weaponProjectilePref.gameObject);
 		
-		if(t == null) {
+		if(projectileObject == null) {
 			weaponProjectile = null;
 			return;	
 		}
 		
-		GamePoolManager.ActivateGameObject(t);
+		GamePoolManager.ActivateGameObject(projectileObject);
 		
-		weaponProjectile = t.GetComponent<Weapon>();
+		weaponProjectile = projectileObject.GetComponent<Weapon>();
 		weaponProjectile.damageValue = attackerViewId;
 		
 		weaponProjectile.photonView.instantiationId= photonView.instantiationId; 
@@ -489,9 +489,9 @@ public class Weapon : Photon.MonoBehaviour {
 	
 	[RPC]
 	private void ShootToTargetOnline(int target) {
-		PhotonView target1 = PhotonView.Find(target);
-		if(target1 != null) {
-			StartProjectile(this, target1.gameObject, fullDef, indexAbilityLevel, 0);
+		PhotonView targetView = PhotonView.Find(target);
+		if(targetView != null) {
+			StartProjectile(this, targetView.gameObject, fullDef, indexAbilityLevel, 0);
 		}
 	}
 	
