@@ -6,7 +6,7 @@ public class LevelManager : MonoBehaviour
 	public GameObject[] ResurrectPoints;
 	public bool useCustomAmbientLight;
 	public Color ambientLight;
-	Color oldYDefaultAmbientLight;
+	Color defaultAmbientLight;
 	public bool isLargeArena;
 	public float minimumY = -10;
 	
@@ -15,16 +15,16 @@ public class LevelManager : MonoBehaviour
 		instance = this;
 		if(useCustomAmbientLight)
 		{
-			oldYDefaultAmbientLight = RenderSettings.ambientLight;
+			defaultAmbientLight = RenderSettings.ambientLight;
 			RenderSettings.ambientLight = ambientLight;
 		}
 		if ((Settings.lowMemory && !isLargeArena) || (Settings.lowMemoryLargeArena && isLargeArena))
 			LightmapSettings.lightProbes = null;
 		else
 		{
-			GameObject obj = Resources.Load("Levels/" + gameObject.name + "_hr") as GameObject;
-			if(obj != null)
-				Instantiate(obj, Vector3.zero, Quaternion.Euler(0,0,0));
+			GameObject highResLevel = Resources.Load("Levels/" + gameObject.name + "_hr") as GameObject;
+			if(highResLevel != null)
+				Instantiate(highResLevel, Vector3.zero, Quaternion.Euler(0,0,0));
 		}
 	}
 	
@@ -49,7 +49,7 @@ public class LevelManager : MonoBehaviour
 	{
 		if(useCustomAmbientLight)
 		{
-			RenderSettings.ambientLight = oldYDefaultAmbientLight;
+			RenderSettings.ambientLight = defaultAmbientLight;
 		}
 	}
 }
