@@ -199,8 +199,8 @@ public class TutorialMenu : MonoBehaviour
             return;
         }
 
-        UITexture Icon̆ = item0.itemIcon;
-        if (Icon̆ == null)
+        UITexture icon = item0.itemIcon;
+        if (icon == null)
         {
             Debug.LogError("itemIcon==null");
             return;
@@ -213,13 +213,13 @@ public class TutorialMenu : MonoBehaviour
         }
 
 
-        Vector2 size = new Vector2(Icon̆.width, Icon̆.height);
+        Vector2 size = new Vector2(icon.width, icon.height);
         // Casting to int truncates the float, giving the same round-down to 10 as the integer
         // steps.
         CenterPositionary.width = (int)(size.x / 10) * 10;
         CenterPositionary.height = (int)(size.y / 10) * 10;
 
-        CenterPositionary.transform.position = Icon̆.transform.position;
+        CenterPositionary.transform.position = icon.transform.position;
 
 
         ContainerArrow.transform.eulerAngles = Vector3.zero;
@@ -380,19 +380,19 @@ public class TutorialMenu : MonoBehaviour
             return;
         }
 
-        UITexture Icon̆ = item0.itemIcon;
-        if (Icon̆ == null)
+        UITexture icon = item0.itemIcon;
+        if (icon == null)
         {
             Debug.LogError("itemIcon==null");
             return;
         }
 
-        Vector2 size = new Vector2(Icon̆.width, Icon̆.height);
+        Vector2 size = new Vector2(icon.width, icon.height);
         CenterPositionary.width = (int)(size.x / 10) * 10;
         Debug.Log((int)(size.x / 10));
         CenterPositionary.height = (int)(size.y / 10) * 10;
 
-        CenterPositionary.transform.position = Icon̆.transform.position;
+        CenterPositionary.transform.position = icon.transform.position;
 
 
         ContainerArrow.transform.eulerAngles = Vector3.zero;
@@ -503,13 +503,13 @@ public class TutorialMenu : MonoBehaviour
         TextInfo.text = Tstring[3];
         // Step_4_2 runs after 5 seconds. Update does not restart step 11 meanwhile, because
         // NumberSaweStep already equals it.
-        StartCoroutine(WaiteTime(5));
+        StartCoroutine(WaitTime(5));
 
     }
 
-    IEnumerator WaiteTime(int t)
+    IEnumerator WaitTime(int seconds)
     {
-        yield return new WaitForSeconds(t);
+        yield return new WaitForSeconds(seconds);
         Step_4_2();
 
     }
