@@ -52,7 +52,7 @@ public class PausePvEWindow : BaseWindow
 			}
 		}
 		
-		ProductItem.ChangeLayer(playerObj,12);
+		ProductItem.ChangeLayer(playerObj,GameLayer.PausePreview_Layer);
 	
 		WindowManager.Instance.ShowWindow(typeof(IndicatorsMoneyWindow),null);
 		renderMaterial.mainTexture = renderTexture;
