@@ -12,7 +12,7 @@ public class PlayerFlyHUD : MonoBehaviour
 
     public GameUnit getUnit;
     public float time;
-    float curTime;
+    float posY;
     public float direction = 1.0f;
 
     void Awake()
@@ -60,7 +60,7 @@ public class PlayerFlyHUD : MonoBehaviour
 
         yield return new WaitForSeconds(0.5f);
 
-        curTime = transform.localPosition.y;
+        posY = transform.localPosition.y;
         // The starting time is kept so alpha fades linearly from 1 to 0; a time of zero skips the
         // fade and destroys at once.
         float startTime = time;
@@ -70,9 +70,9 @@ public class PlayerFlyHUD : MonoBehaviour
             time -= Time.deltaTime;
 
             widget.alpha = time / startTime;
-            curTime += Time.deltaTime * 200 * direction;
+            posY += Time.deltaTime * 200 * direction;
 
-            transform.localPosition = new Vector3(transform.localPosition.x, curTime, transform.localPosition.z);
+            transform.localPosition = new Vector3(transform.localPosition.x, posY, transform.localPosition.z);
             textLabel.transform.localPosition -= new Vector3(Time.deltaTime * 200 * direction, 0, 0);
 
             yield return null;
