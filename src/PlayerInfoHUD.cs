@@ -105,11 +105,11 @@ public class PlayerInfoHUD : MonoBehaviour
         {
             playerName.gameObject.SetActive(true);
 
-            var hp = getUnit.gameUnitInfo.hitPoints == getUnit.gameUnitInfo.maxHitPoints;
-            var ar = getUnit.gameUnitInfo.armorPoints == getUnit.gameUnitInfo.maxArmorPoints;
+            var isFullHealth = getUnit.gameUnitInfo.hitPoints == getUnit.gameUnitInfo.maxHitPoints;
+            var isFullArmor = getUnit.gameUnitInfo.armorPoints == getUnit.gameUnitInfo.maxArmorPoints;
 
             // Bars show only for damaged enemies while bar display is enabled.
-            if ((hp && ar) || !Settings.showBars || !getUnit.gameUnitInfo.isEnemy)
+            if ((isFullHealth && isFullArmor) || !Settings.showBars || !getUnit.gameUnitInfo.isEnemy)
             {
                 healthBar.gameObject.SetActive(false);
                 armorBar.gameObject.SetActive(false);
