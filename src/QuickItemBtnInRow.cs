@@ -3,7 +3,7 @@ using UnityEngine;
 public class QuickItemBtnInRow : MonoBehaviour {
 
 	int count;
-	int klass;
+	int itemIndex;
 	public UILabel countLabel;
 	
 	void Start () {
@@ -19,9 +19,9 @@ public class QuickItemBtnInRow : MonoBehaviour {
 	/// Called by the row that creates the button: the stored count, the item's index in
 	/// ShopPreloader.ShopCatInfo (QuickItemTypes order) and its icon.
 	/// </summary>
-	public void Init(int count, int klass, Texture tex){
+	public void Init(int count, int itemIndex, Texture tex){
 		this.count = count;
-		this.klass = klass;
+		this.itemIndex = itemIndex;
 		GetComponent<UITexture>().mainTexture = tex;
 		countLabel.text = count.ToString();
 	}
@@ -30,10 +30,10 @@ public class QuickItemBtnInRow : MonoBehaviour {
 	/// Uses the item, then rereads its stored count to refresh the label.
 	/// </summary>
 	public void OnBtnClick(){
-		QuickItemsController.UseItem((QuickItemTypes)klass,true);
-		int thenewcount = ProtectedPrefs.LoadInt(ShopPreloader.ShopCatInfo[klass]+"Count");
+		QuickItemsController.UseItem((QuickItemTypes)itemIndex,true);
+		int newCount = ProtectedPrefs.LoadInt(ShopPreloader.ShopCatInfo[itemIndex]+"Count");
 		if(count>0){
-			countLabel.text = thenewcount.ToString();
+			countLabel.text = newCount.ToString();
 		}
 		if(QuickItemsAnimated.Ref != null){
 			QuickItemsAnimated.Ref.OnItemButtonClick();
