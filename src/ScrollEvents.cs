@@ -69,7 +69,7 @@ public partial class ScrollEvents : MonoBehaviour
 			areaSize = new Vector2(screenTopRight.x - screenTopLeft.x, screenTopRight.y - screenBottomRight.y);
 			// The centre is the midpoint of the top-left and bottom-right corners, and it is used
 			// for the hit tests in CheckFinger.
-			areaCenter =(Vector2)((screenTopLeft + screenBottomRight) * 0.5f);
+			areaCenter =(screenTopLeft + screenBottomRight) * 0.5f;
 			areaRect = new Rect(screenBottomLeft.x, screenBottomLeft.y, areaSize.x, areaSize.y);
 	    }
         
@@ -97,10 +97,10 @@ public partial class ScrollEvents : MonoBehaviour
         }        
     }
     
-	private IEnumerator WaitOneFraine()
+	private IEnumerator UpdateAreaNextFrame()
 	{   
 		yield return new WaitForEndOfFrame();
-		areaSize = new Vector2((float)OuterSprite.width, (float)OuterSprite.height);
+		areaSize = new Vector2(OuterSprite.width, OuterSprite.height);
 	}
 
 	/// <summary>
@@ -125,7 +125,7 @@ public partial class ScrollEvents : MonoBehaviour
 	    	if(UICamera.currentCamera != null)
 	    	{
 	    		cameraReady = true;
-	    		areaCenter = (Vector2)UICamera.currentCamera.WorldToScreenPoint(this.transform.position);
+	    		areaCenter = UICamera.currentCamera.WorldToScreenPoint(this.transform.position);
 	    	}
 	    }
 		if(!isSwitching)
@@ -133,7 +133,7 @@ public partial class ScrollEvents : MonoBehaviour
 			// isLocked lets the next slide switch the category exactly once.
 			isLocked = false;
 			
-			CheeckTouches();
+			CheckTouches();
 			
 			if(fingerId == -1 && isDragged)
 			{
@@ -310,7 +310,7 @@ public partial class ScrollEvents : MonoBehaviour
         currentButton = newId;
     }
 	
-	void CheeckTouches() 
+	void CheckTouches() 
 	{
         Touch[] allFingers = Input.touches;
         CheckFinger(allFingers);
