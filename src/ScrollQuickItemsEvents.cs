@@ -74,7 +74,7 @@ public partial class ScrollQuickItemsEvents : MonoBehaviour
 			screenBottomRight = UICamera.mainCamera.WorldToScreenPoint(BottomRight.position);
 			
 			areaSize = new Vector2(screenTopRight.x - screenTopLeft.x, screenTopRight.y - screenBottomRight.y);
-			areaCenter = (Vector2)((screenTopLeft + screenBottomRight) * 0.5f);
+			areaCenter = (screenTopLeft + screenBottomRight) * 0.5f;
 			areaRect = new Rect(screenBottomLeft.x, screenBottomLeft.y, areaSize.x, areaSize.y);
 	    }
         
@@ -105,10 +105,10 @@ public partial class ScrollQuickItemsEvents : MonoBehaviour
 
     }
 
-    private IEnumerator WaitOneFraine()
+    private IEnumerator UpdateAreaNextFrame()
 	{   
 		yield return new WaitForEndOfFrame();
-		areaSize = new Vector2((float)OuterSprite.width, (float)OuterSprite.height);
+		areaSize = new Vector2(OuterSprite.width, OuterSprite.height);
 		areaRect = new Rect(areaCenter - areaSize / 2.0f, areaSize);
 
 	}
@@ -156,8 +156,8 @@ public partial class ScrollQuickItemsEvents : MonoBehaviour
 	    		cameraReady = true;
 	    		// If the camera was not ready in Start, the centre is set here, from this object's
 	    		// position, and the area size and rect a frame later, from the outer sprite.
-	    		areaCenter = (Vector2)UICamera.currentCamera.WorldToScreenPoint(this.transform.position);
-	    		StartCoroutine(WaitOneFraine());
+	    		areaCenter = UICamera.currentCamera.WorldToScreenPoint(this.transform.position);
+	    		StartCoroutine(UpdateAreaNextFrame());
 	    		
 	    	}
 	    }
@@ -168,7 +168,7 @@ public partial class ScrollQuickItemsEvents : MonoBehaviour
 			 // once.
 			 itemChanged = false;	
 			
-			CheeckTouches();
+			CheckTouches();
 			
 			// After the finger is lifted from a drag that did not switch, the button eases back by
 			// 1 unit per frame until it is within 1 of the centre.
@@ -339,7 +339,7 @@ public partial class ScrollQuickItemsEvents : MonoBehaviour
         if (QuickItemsController.UseItem((QuickItemTypes)currentItem, true))
         {
             btnAttackAnimator.SetBool("start", true);
-            StartCoroutine(WaiteOneFrame());
+            StartCoroutine(WaitOneFrame());
         }
     }
 
@@ -350,13 +350,13 @@ public partial class ScrollQuickItemsEvents : MonoBehaviour
         StopAllCoroutines();
     }
 
-    private IEnumerator WaiteOneFrame()
+    private IEnumerator WaitOneFrame()
     {
         yield return new WaitForEndOfFrame();
         btnAttackAnimator.SetBool("start", false);
     }
 
-    void CheeckTouches() 
+    void CheckTouches() 
 	{
         Touch[] allFingers = Input.touches;
         CheckFinger(allFingers);
