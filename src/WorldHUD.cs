@@ -38,15 +38,15 @@ public class WorldHUD : MonoBehaviour
             target = unit.gameObject.transform;
         }
 
-        GameObject o = Instantiate(playerInfoPrefab) as GameObject;
-        HUDcontrol hc = o.GetComponent<HUDcontrol>();
-        hc.target = target;
-        o.SetActive(true);
+        GameObject hudObject = Instantiate(playerInfoPrefab) as GameObject;
+        HUDcontrol hudControl = hudObject.GetComponent<HUDcontrol>();
+        hudControl.target = target;
+        hudObject.SetActive(true);
 
-        PlayerInfoHUD sb = o.GetComponent<PlayerInfoHUD>();
-        sb.getUnit = unit;
+        PlayerInfoHUD playerInfo = hudObject.GetComponent<PlayerInfoHUD>();
+        playerInfo.getUnit = unit;
 
-        return sb;
+        return playerInfo;
     }
 
     public void RemovePlayerInfo(PlayerInfoHUD playerInfoHUD)
@@ -77,21 +77,21 @@ public class WorldHUD : MonoBehaviour
                 target = unit.gameObject.transform;
             }
 
-            GameObject o = Instantiate(playerFlyPrefab) as GameObject;
-            HUDcontrol hc = o.GetComponent<HUDcontrol>();
-            hc.target = target;
-            o.SetActive(true);
+            GameObject hudObject = Instantiate(playerFlyPrefab) as GameObject;
+            HUDcontrol hudControl = hudObject.GetComponent<HUDcontrol>();
+            hudControl.target = target;
+            hudObject.SetActive(true);
 
-            PlayerFlyHUD sb = o.GetComponent<PlayerFlyHUD>();
-            sb.getUnit = unit;
-            sb.textLabel.text = text;
-            sb.time = time;
+            PlayerFlyHUD flyHUD = hudObject.GetComponent<PlayerFlyHUD>();
+            flyHUD.getUnit = unit;
+            flyHUD.textLabel.text = text;
+            flyHUD.time = time;
 
             // Text for the local player's units goes the other way, sideways and downward, so it
             // differs from text on other units.
             if (unit == GameController.ourGameUnitPlayer || unit == GameController.anotherGameUnitPlayer)
             {
-                sb.direction = -1f;
+                flyHUD.direction = -1f;
             }
         }
     }
