@@ -51,7 +51,7 @@ public class WindowManager : MonoBehaviour
 
 	public void ShowWindow(Type windowType)
 	{
-		ShowWindow(windowType, (WindowShowParams)null);
+		ShowWindow(windowType, null);
 	}
 
 	public void ShowWindow(Type windowType, bool hideOtherWindows)
@@ -138,10 +138,10 @@ public class WindowManager : MonoBehaviour
 			{
 				if (windowPrefabs[i] != null && windowPrefabs[i].GetType() == windowType)
 				{
-					GameObject obj = Instantiate(windowPrefabs[i].gameObject) as GameObject;
-					obj.transform.parent = transform;
-					obj.transform.localScale = Vector3.one;
-					BaseWindow window = obj.GetComponent<BaseWindow>();
+					GameObject windowObject = Instantiate(windowPrefabs[i].gameObject) as GameObject;
+					windowObject.transform.parent = transform;
+					windowObject.transform.localScale = Vector3.one;
+					BaseWindow window = windowObject.GetComponent<BaseWindow>();
 					window.OnInit();
 					return window;
 				}
