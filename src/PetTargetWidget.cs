@@ -48,7 +48,7 @@ UpdateColor();
 yield break;
 }
 
-// Assumes otherPlayers has no more entries than buttons and sprites.
+// Assumes enemyGameUnitPlayerList has no more entries than buttons and sprites.
 for (int i = 0; i < GameController.enemyGameUnitPlayerList.Count; i++)
 {
 // Skips slots already coloured for the same owner; an owner id of 0 matches the initial array
@@ -58,12 +58,12 @@ if (GameController.enemyGameUnitPlayerList[i].photonView != null && lastUserColo
 continue;
 }
 
-string tColor = "FFFFFF";
+string hexColor = "FFFFFF";
 
-if (GameController.enemyGameUnitPlayerList[i].photonView != null && ChatController.instance.playerChatColors.TryGetValue(GameController.enemyGameUnitPlayerList[i].photonView.viewID, out tColor))
+if (GameController.enemyGameUnitPlayerList[i].photonView != null && ChatController.instance.playerChatColors.TryGetValue(GameController.enemyGameUnitPlayerList[i].photonView.viewID, out hexColor))
 {
 lastUserColorIds[i] = GameController.enemyGameUnitPlayerList[i].photonView.viewID;
-sprites[i].color = HexToColor(tColor);
+sprites[i].color = HexToColor(hexColor);
 }
 }
 
@@ -108,7 +108,7 @@ if (GameController.ourGameUnitPlayer == null || GameController.anotherGameUnitPl
 {
 return;
 }
-// The index selects an entry in otherPlayers, matching the button order.
+// The index selects an entry in enemyGameUnitPlayerList, matching the button order.
 GameController.ourGameUnitPlayer.characterMotor.SetMONOffensiveMode(GameController.enemyGameUnitPlayerList[_idx]);
 }
 
