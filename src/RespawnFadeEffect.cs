@@ -37,15 +37,15 @@ public class RespawnFadeEffect : MonoBehaviour
     float timeFade = 1.5f;
 
     float time = dir == 1 ? 0 : timeFade;
-    float j = 0f;
+    float elapsed = 0f;
 
-    while( j < timeFade )
+    while( elapsed < timeFade )
     {
       time += Time.deltaTime * dir;
       
       PlayerRespawnFadeEffectSprite.alpha = ( time / timeFade ) * 1f;
       yield return null;
-      j += Time.deltaTime;
+      elapsed += Time.deltaTime;
     }
   }
 }
