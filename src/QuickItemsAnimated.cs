@@ -45,17 +45,17 @@ public class QuickItemsAnimated : MonoBehaviour {
 			Texture tex = Resources.Load(resourcesPath) as Texture;
 			int count = ProtectedPrefs.LoadInt(ShopPreloader.ShopCatInfo[i] + "Count");
 
-			QuickItem thing = new QuickItem();
+			QuickItem quickItem = new QuickItem();
 			GameObject display = Instantiate(QuickItemPrefab) as GameObject;
 			// Each later button sits one depth lower, so earlier ones draw on top while stacked.
 			display.GetComponent<UITexture>().depth = defaultDepth - i;
-			thing.go = display;
+			quickItem.go = display;
 			display.transform.SetParent(transform);
 			display.transform.localScale = new Vector3(1f, 1f, 1f);
 			display.transform.localPosition = Vector3.zero;
 			display.GetComponent<QuickItemBtnInRow>().Init(count, i, tex);
-			thing.go.SetActive(false);
-			quickItems.Add (thing);
+			quickItem.go.SetActive(false);
+			quickItems.Add (quickItem);
 		}
 	}
 
