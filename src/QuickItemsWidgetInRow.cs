@@ -40,15 +40,15 @@ public class QuickItemsWidgetInRow : MonoBehaviour {
 var tex = Resources.Load(resourcesPath) as Texture;
 			int count = ProtectedPrefs.LoadInt(ShopPreloader.ShopCatInfo[i] + "Count");
 
-			QuickItem thing = new QuickItem();
+			QuickItem quickItem = new QuickItem();
             GameObject display = Instantiate(QuickItemPrefab) as GameObject;
-            thing.go = display;
+            quickItem.go = display;
             display.transform.SetParent(transform);
             display.transform.localScale = new Vector3(1f, 1f, 1f);
 
             display.GetComponent<QuickItemBtnInRow>().Init(count, i, tex);
 
-            quickItems.Add (thing);
+            quickItems.Add (quickItem);
         }
 		
 		// Centres the row: with 3 items of width 100 the first centre is -150 + 50 = -100.
