@@ -51,7 +51,7 @@ public class TutorialMenu : MonoBehaviour
     //Переменая для запоминовонания крайнего шага
     public static int NumberSaweStep = 0;
 
-    public static class buttonTuturialIds
+    public static class buttonTutorialIds
     {
         public const int BtnPet = 3;
         public const int BtnBack = 3;
