@@ -49,7 +49,7 @@ public class TutorialMenu : MonoBehaviour
     //Для работы открытия окон
     public static int NumberCurentStep = 0;
     //Переменая для запоминовонания крайнего шага
-    public static int NumberSaweStep = 0;
+    public static int NumberSavedStep = 0;
 
     public static class buttonTutorialIds
     {
@@ -90,7 +90,7 @@ public class TutorialMenu : MonoBehaviour
         // This records the step now shown, so Update only starts a step again when
         // NumberCurentStep moves on. Steps 1-4 are the pet phase, 5-9 the weapon phase, 10 the
         // name, 11 the closing message and 12 the end.
-        NumberSaweStep = NumberCurentStep;
+        NumberSavedStep = NumberCurentStep;
 
         switch (NumberCurentStep)
         {
@@ -502,7 +502,7 @@ public class TutorialMenu : MonoBehaviour
         TextInfo.gameObject.SetActive(true);
         TextInfo.text = Tstring[3];
         // Step_4_2 runs after 5 seconds. Update does not restart step 11 meanwhile, because
-        // NumberSaweStep already equals it.
+        // NumberSavedStep already equals it.
         StartCoroutine(WaitTime(5));
 
     }
@@ -607,9 +607,9 @@ public class TutorialMenu : MonoBehaviour
             }
             // A step change made elsewhere through NumberCurentStep is picked up here.
             // It is recorded at once, so the next frames do not start it again while WaitFrame runs.
-            if (NumberSaweStep != NumberCurentStep)
+            if (NumberSavedStep != NumberCurentStep)
             {
-                NumberSaweStep = NumberCurentStep;
+                NumberSavedStep = NumberCurentStep;
                 StartCoroutine(WaitFrame());
 
 

@@ -88,9 +88,9 @@ public class TutorialTest
 			screen = game.Type("tap BtnPet", "run 1", "show");
 			Assert.Contains("WindowShopGun", screen);
 			Assert.DoesNotContain("TextInfo", screen);
-			Assert.Equal(2, game.Read(() => TutorialMenu.NumberSaweStep));
+			Assert.Equal(2, game.Read(() => TutorialMenu.NumberSavedStep));
 			game.Type("tap Icon_Dragon1", "run 1");
-			Assert.Equal(3, game.Read(() => TutorialMenu.NumberSaweStep));
+			Assert.Equal(3, game.Read(() => TutorialMenu.NumberSavedStep));
 		}
 		using (HostRunner.Game game = HostRunner.Start(prefs))
 		{
