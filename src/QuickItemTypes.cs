@@ -1,5 +1,5 @@
 /// <summary>
-/// Quick items, in the order of ShopPreloader.quickItemIds.
+/// Quick items, in the order of ShopPreloader.ShopCatInfo.
 /// </summary>
 public enum QuickItemTypes
 {
