@@ -233,7 +233,7 @@ public partial class ScrollEvents : MonoBehaviour
     {
         // Only the movement since the previous frame is applied, so the button follows the finger
         // without jumping. For example, moving from x=400 to x=412 shifts the button by 12.
-        var tempPos = pos-lastTouchX;
+        var deltaX = pos-lastTouchX;
         lastTouchX = pos;
         
 		
@@ -243,7 +243,7 @@ public partial class ScrollEvents : MonoBehaviour
 		{
 
         int newId = (currentButton == 0) ? 1 : 0;
-		 Buttons[currentButton].gameObject.transform.localPosition += new Vector3(tempPos, 0, 0);
+		 Buttons[currentButton].gameObject.transform.localPosition += new Vector3(deltaX, 0, 0);
 		 
 		 float currentPos  = Buttons[currentButton].gameObject.transform.localPosition.x;
 		 
