@@ -275,7 +275,7 @@ public partial class ScrollQuickItemsEvents : MonoBehaviour
     
     void PositionButtons(float pos)
     {
-        var tempPos = pos-lastTouchX;
+        var deltaX = pos-lastTouchX;
         lastTouchX = pos;
         
 		
@@ -283,7 +283,7 @@ public partial class ScrollQuickItemsEvents : MonoBehaviour
 		{
 
         int newId = (currentButton == 0) ? 1 : 0;
-		 Buttons[currentButton].gameObject.transform.localPosition += new Vector3(tempPos, 0, 0);
+		 Buttons[currentButton].gameObject.transform.localPosition += new Vector3(deltaX, 0, 0);
 		 
 		 float currentPos  = Buttons[currentButton].gameObject.transform.localPosition.x;
 		 
