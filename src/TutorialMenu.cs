@@ -26,7 +26,7 @@ public class TutorialMenu : MonoBehaviour
     public GameObject ContainerSingleBattle;
     public GameObject ContainerPVEBattle;
     public UITexture CurrentHighlightedButtonBack;
-    private List<string> Tstring = new List<string>()
+    private List<string> messages = new List<string>()
         {
             //1
             "First, visit Pets shop to find yourself a new pet",
@@ -174,7 +174,7 @@ public class TutorialMenu : MonoBehaviour
         //Контейнер c сообщением 
         ContainerMessage.SetActive(true);
         TextInfo.gameObject.SetActive(true);
-        TextInfo.text = Tstring[0];
+        TextInfo.text = messages[0];
 		
 		// The highlight is on only in steps 1_1, 2_1 and 4_2.
 		SetupHighlitiedButtonBack(true);
@@ -339,7 +339,7 @@ public class TutorialMenu : MonoBehaviour
         //Контейнер c сообщением 
         ContainerMessage.SetActive(true);
         TextInfo.gameObject.SetActive(true);
-        TextInfo.text = Tstring[1];
+        TextInfo.text = messages[1];
 
 		
 		SetupHighlitiedButtonBack(true);
@@ -485,7 +485,7 @@ public class TutorialMenu : MonoBehaviour
         //Контейнер c сообщением 
         ContainerMessage.SetActive(true);
         TextInfo.gameObject.SetActive(true);
-        TextInfo.text = Tstring[2];
+        TextInfo.text = messages[2];
         SetupHighlitiedButtonBack(false);
     }
 
@@ -500,7 +500,7 @@ public class TutorialMenu : MonoBehaviour
         ContainerPVEBattle.SetActive(false);
         ContainerMessage.SetActive(true);
         TextInfo.gameObject.SetActive(true);
-        TextInfo.text = Tstring[3];
+        TextInfo.text = messages[3];
         // Step_4_2 runs after 5 seconds. Update does not restart step 11 meanwhile, because
         // NumberSavedStep already equals it.
         StartCoroutine(WaitTime(5));
@@ -532,7 +532,7 @@ public class TutorialMenu : MonoBehaviour
         //Контейнер c сообщением 
         ContainerMessage.SetActive(true);
         TextInfo.gameObject.SetActive(true);
-        TextInfo.text = Tstring[4];
+        TextInfo.text = messages[4];
         
 		// The position must be set before SetupHighlitiedButtonBack, which copies it.
 		CenterPositionary.transform.position = BattleButtonsBackSprite.transform.position;
