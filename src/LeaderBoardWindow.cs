@@ -141,40 +141,40 @@ public class LeaderBoardWindow : BaseWindow
 	}
 
 	/// <summary>
-	/// Recursive in-place partition sort on PlayerWindCount over indices a..b, most wins first. When each call
+	/// Recursive in-place partition sort on PlayerWindCount over indices left..right, most wins first. When each call
 	/// finishes, it rebuilds the displayed rows.
 	/// </summary>
-	private void Sorting(List<LeaderPlayersType> players, int a, int b)
+	private void Sorting(List<LeaderPlayersType> players, int left, int right)
 	{
-		int num = players[(b - a) / 2 + a].PlayerWindCount;
-		int num2 = a;
-		int num3 = b;
-		while (num2 <= num3)
+		int pivot = players[(right - left) / 2 + left].PlayerWindCount;
+		int i = left;
+		int j = right;
+		while (i <= j)
 		{
-			while (players[num2].PlayerWindCount > num && num2 <= b)
+			while (players[i].PlayerWindCount > pivot && i <= right)
 			{
-				num2++;
+				i++;
 			}
-			while (players[num3].PlayerWindCount < num && num3 >= a)
+			while (players[j].PlayerWindCount < pivot && j >= left)
 			{
-				num3--;
+				j--;
 			}
-			if (num2 <= num3)
+			if (i <= j)
 			{
-				LeaderPlayersType value = players[num2];
-				players[num2] = players[num3];
-				players[num3] = value;
-				num2++;
-				num3--;
+				LeaderPlayersType temp = players[i];
+				players[i] = players[j];
+				players[j] = temp;
+				i++;
+				j--;
 			}
 		}
-		if (num3 > a)
+		if (j > left)
 		{
-			Sorting(players, a, num3);
+			Sorting(players, left, j);
 		}
-		if (num2 < b)
+		if (i < right)
 		{
-			Sorting(players, num2, b);
+			Sorting(players, i, right);
 		}
 		UpdatePlayerInfo();
 	}
@@ -320,25 +320,24 @@ public class LeaderBoardWindow : BaseWindow
 		jsonArray.AddRange((List<object>)json.listFromJson());
 		for (int i = 0; i < jsonArray.Count; i++)
 		{
-			string text = jsonArray[i].ToString();
-			Dictionary<string, object> dictionary = text.dictionaryFromJson();
-			string text2;
+			Dictionary<string, object> entry = jsonArray[i].ToString().dictionaryFromJson();
+			string playerName;
 			try
 			{
-				text2 = FilterBadWorld.FilterString(dictionary["name"].ToString());
+				playerName = FilterBadWorld.FilterString(entry["name"].ToString());
 				// Names are filtered, then cut to 10 characters. For example, a 14-character name
 				// keeps its first 10.
-				if (text2.Length > 10)
+				if (playerName.Length > 10)
 				{
-					text2 = text2.Substring(0, 10);
+					playerName = playerName.Substring(0, 10);
 				}
 				int playerWindCount;
 				try
 				{
-					playerWindCount = Convert.ToInt32(dictionary["wincount"].ToString());
+					playerWindCount = Convert.ToInt32(entry["wincount"].ToString());
 					playersBoardInfo.Add(new LeaderPlayersType
 					{
-						PlayerName = text2,
+						PlayerName = playerName,
 						PlayerWindCount = playerWindCount,
 						PlaceInTop = 0
 					});
@@ -353,8 +352,8 @@ public class LeaderBoardWindow : BaseWindow
 			{
 				try
 				{
-					string text3 = dictionary["me"].ToString();
-					actualPlayerWins = Convert.ToInt32(dictionary["wincount"].ToString());
+					string me = entry["me"].ToString();
+					actualPlayerWins = Convert.ToInt32(entry["wincount"].ToString());
 					continue;
 				}
 				catch
@@ -376,13 +375,13 @@ public class LeaderBoardWindow : BaseWindow
 	/// </summary>
 	private void CreateInfoPlayer(int i)
 	{
-		bool flag = false;
+		bool isPlayer = false;
 		Color red = Color.red;
 		// The player is matched by both name and win count, so another player with the same name
 		// but a different score is not highlighted.
 		if (playersBoardInfo[i].PlayerName == Settings.PlayerName && playersBoardInfo[i].PlayerWindCount == actualPlayerWins)
 		{
-			flag = true;
+			isPlayer = true;
 			MyInfo.gameObject.SetActive(false);
 			UpdateMyInfo();
 		}
@@ -391,7 +390,7 @@ public class LeaderBoardWindow : BaseWindow
 		case 0:
 			First.PlayerName.text = playersBoardInfo[i].PlayerName;
 			First.PlayerWins.text = playersBoardInfo[i].PlayerWindCount.ToString();
-			if (flag)
+			if (isPlayer)
 			{
 				First.PlayerName.color = red;
 				First.PlayerWins.color = red;
@@ -400,7 +399,7 @@ public class LeaderBoardWindow : BaseWindow
 		case 1:
 			Second.PlayerName.text = playersBoardInfo[i].PlayerName;
 			Second.PlayerWins.text = playersBoardInfo[i].PlayerWindCount.ToString();
-			if (flag)
+			if (isPlayer)
 			{
 				Second.PlayerName.color = red;
 				Second.PlayerWins.color = red;
@@ -409,7 +408,7 @@ public class LeaderBoardWindow : BaseWindow
 		case 2:
 			Third.PlayerName.text = playersBoardInfo[i].PlayerName;
 			Third.PlayerWins.text = playersBoardInfo[i].PlayerWindCount.ToString();
-			if (flag)
+			if (isPlayer)
 			{
 				Third.PlayerName.color = red;
 				Third.PlayerWins.color = red;
@@ -424,7 +423,7 @@ public class LeaderBoardWindow : BaseWindow
 			playerBoardInfoWindow.Add(playerLeaderBoard);
 			int index = playerBoardInfoWindow.Count - 1;
 			playerBoardInfoWindow[index].gameObject.SetActive(true);
-			if (flag)
+			if (isPlayer)
 			{
 				playerBoardInfoWindow[index].PlayerName.color = red;
 				playerBoardInfoWindow[index].PlayerWins.color = red;
@@ -488,8 +487,8 @@ public class LeaderBoardWindow : BaseWindow
 		}
 		else
 		{
-			WindowShowParams showParams2 = new WindowShowParams(true, null);
-			WindowManager.Instance.ShowWindow(typeof(PausePvEWindow), showParams2);
+			WindowShowParams showParams = new WindowShowParams(true, null);
+			WindowManager.Instance.ShowWindow(typeof(PausePvEWindow), showParams);
 		}
 	}
 }
