@@ -19,7 +19,7 @@ public class MainMenuController : MonoBehaviour
 
     public Vector3[] petStartPositions;
 
-    private Vector3 playerPlatfromStartPosition;
+    private Vector3 playerPlatformStartPosition;
 
     /// <summary>
     /// Shared with ChangePlatformWithDelay: a running raise or lower coroutine stops as soon as
@@ -70,29 +70,29 @@ public class MainMenuController : MonoBehaviour
             petStartPositions[i] = petPlatforms[i].transform.position;
         }
 
-        playerPlatfromStartPosition = playerPlatform.transform.position;
+        playerPlatformStartPosition = playerPlatform.transform.position;
         if (Settings.versionLow)
         {
             LightmapSettings.lightProbes = null;
         }
 
-        ourPlayer.GetComponent<CharacterAnimation>().SetSkin(Settings.equippedItems[4]);
+        ourPlayer.GetComponent<CharacterAnimation>().SetSkin(Settings.equippedItems[(int)ShopItemTypes.Skin]);
 
         ShowLobby3D();
     }
 
     void CreatePlayer()
     {
-        GameObject testPrefab = Resources.Load("Player/MaleNew2") as GameObject;
-        GameObject testObject = Instantiate(testPrefab) as GameObject;
+        GameObject playerPrefab = Resources.Load("Player/MaleNew2") as GameObject;
+        GameObject player = Instantiate(playerPrefab) as GameObject;
         // The model is parented under the platform's first grandchild, so the platform prefab must
         // keep that child hierarchy.
-        testObject.transform.parent = playerPlatform.transform.GetChild(0).GetChild(0).transform;
-        testObject.transform.localPosition = Vector3.zero;
-        testObject.transform.localEulerAngles = new Vector3(90, 0, 0);
+        player.transform.parent = playerPlatform.transform.GetChild(0).GetChild(0).transform;
+        player.transform.localPosition = Vector3.zero;
+        player.transform.localEulerAngles = new Vector3(90, 0, 0);
 
-        PreparePlayer(testObject, true);
-        ourPlayer = testObject;
+        PreparePlayer(player, true);
+        ourPlayer = player;
     }
 
     /// <summary>
@@ -112,9 +112,9 @@ public class MainMenuController : MonoBehaviour
         if (reloadWeapon)
         {
             // The armor grade is stored under the equipped armor id with "Grade" appended.
-            int armorGrade = ProtectedPrefs.LoadInt(Settings.equippedItems[3] + "Grade");
+            int armorGrade = ProtectedPrefs.LoadInt(Settings.equippedItems[(int)ShopItemTypes.Armor] + "Grade");
 
-            player.GetComponent<CharacterAnimation>().SetArmor(Settings.equippedItems[3], armorGrade);
+            player.GetComponent<CharacterAnimation>().SetArmor(Settings.equippedItems[(int)ShopItemTypes.Armor], armorGrade);
         }
         player.GetComponent<SyncPlayer>().enabled = false;
         player.GetComponent<DamageReciver>().enabled = false;
@@ -172,8 +172,8 @@ public class MainMenuController : MonoBehaviour
                 maxResults = ShopPreloader.shop[i].baseStoredItems.Length;
             }
         }
-        GamePoolManager.CreatePool("ProductItemPool");
-        GamePoolManager.AddGameObjectToPool("ProductItemPool", ShopPreloader.loadedObjects.productItemPrefab, maxResults, new GamePoolSettings());
+        GamePoolManager.CreatePool(ItemLoader.POOL_NAME);
+        GamePoolManager.AddGameObjectToPool(ItemLoader.POOL_NAME, ShopPreloader.loadedObjects.productItemPrefab, maxResults, new GamePoolSettings());
     }
 
     public void LoadTutorialGame()
@@ -299,13 +299,13 @@ public class MainMenuController : MonoBehaviour
     public void HidePlayerPlatforms()
     {
         needShowPlayer = false;
-        StartCoroutine(ChangePlatformWithDelay(true, 0, playerPlatform.transform, playerPlatfromStartPosition, heightToHide, false));
+        StartCoroutine(ChangePlatformWithDelay(true, 0, playerPlatform.transform, playerPlatformStartPosition, heightToHide, false));
     }
 
     public void ShowPlayerPlatforms()
     {
         needShowPlayer = true;
-        StartCoroutine(ChangePlatformWithDelay(false, 0, playerPlatform.transform, playerPlatfromStartPosition, heightToHide, false));
+        StartCoroutine(ChangePlatformWithDelay(false, 0, playerPlatform.transform, playerPlatformStartPosition, heightToHide, false));
     }
 
     public void ShowPetsAndPlayer()
@@ -341,9 +341,9 @@ public class MainMenuController : MonoBehaviour
 
     IEnumerator MovePlayerToStartPositionWithDelay()
     {
-        while (Math.Abs((playerPlatform.transform.position - playerPlatfromStartPosition).sqrMagnitude) > 0.01f)
+        while (Math.Abs((playerPlatform.transform.position - playerPlatformStartPosition).sqrMagnitude) > 0.01f)
         {
-            playerPlatform.transform.position = Vector3.MoveTowards(playerPlatform.transform.position, playerPlatfromStartPosition, Time.deltaTime * 10);
+            playerPlatform.transform.position = Vector3.MoveTowards(playerPlatform.transform.position, playerPlatformStartPosition, Time.deltaTime * 10);
             yield return null;
         }
     }
@@ -360,19 +360,19 @@ public class MainMenuController : MonoBehaviour
             yield break;
         }
 
-        float temp = 0;
+        float height = 0;
 
         if (!needHide)
         {
-            temp = heightToHide - temp;
+            height = heightToHide - height;
         }
         // Skips the animation when the platform is already within 1 unit of its end height.
-        if (Mathf.Abs(platform.position.y - (startPosition + (Vector3.up * (heightToHide - temp))).y) < 1)
+        if (Mathf.Abs(platform.position.y - (startPosition + (Vector3.up * (heightToHide - height))).y) < 1)
         {
             yield break;
         }
         // Snaps the platform to the starting height of the animation before the delay.
-        platform.position = startPosition + (Vector3.up * temp);
+        platform.position = startPosition + (Vector3.up * height);
 
         yield return new WaitForSeconds(delay * 0.1f);
 
@@ -386,13 +386,13 @@ public class MainMenuController : MonoBehaviour
             }
             time += Time.deltaTime;
             // The time is squared before Hermite, so the motion starts slowly.
-            float xPos = GameWindow.Hermite(0, 1, time*time);
-            temp = GameWindow.Berp(0, heightToHide, xPos);
+            float progress = GameWindow.Hermite(0, 1, time*time);
+            height = GameWindow.Berp(0, heightToHide, progress);
             if (!needHide)
             {
-                temp = heightToHide - temp;
+                height = heightToHide - height;
             }
-            platform.position = startPosition + (Vector3.up * temp);
+            platform.position = startPosition + (Vector3.up * height);
             yield return null;
         }
     }
