@@ -240,7 +240,7 @@ public class ArmorUpgradeWidget : MonoBehaviour
 		CheckBuyButtonState();
 		ArmorWidget.instance.UpdateInfo();
 		// Only equipped armour needs the menu character refreshed after a purchase.
-		if (ShopController.chooseProductItem.idItems != Settings.equippedItems[3])
+		if (ShopController.chooseProductItem.idItems != Settings.equippedItems[(int)ShopItemTypes.Armor])
 		{
 			return;
 		}

@@ -37,7 +37,7 @@ public class ArmorWidget : MonoBehaviour
 		descriptionLabel.text = string.Empty;
 		// Index 3 is the armour slot, as in ArmorUpgradeWidget; with nothing equipped the preview
 		// armour is removed when the panel closes.
-		if (string.IsNullOrEmpty(Settings.equippedItems[3]))
+		if (string.IsNullOrEmpty(Settings.equippedItems[(int)ShopItemTypes.Armor]))
 		{
 			CharacterAnimation characterAnimation = MainMenuController.instance.ourPlayer.GetComponent<CharacterAnimation>();
 			characterAnimation.SetArmor(null, 0);
