@@ -11,13 +11,13 @@ public class PetPlatformController : MonoBehaviour
     private int lastIndex;
     public int index;
     public bool isMoving;
-    private bool canMoveWithFreedOfHero;
+    private bool canMoveFreely;
     public bool isShop;
     public GameObject instancePet;
 
     void Start()
     {
-        canMoveWithFreedOfHero = true;
+        canMoveFreely = true;
         // The pedestal shows the pet of its slot.
         WindowShopGun.CreatePetOnPlatform(Settings.pets[startIndex], startIndex, false);
 
@@ -46,15 +46,15 @@ public class PetPlatformController : MonoBehaviour
 
         isMoving = false;
 
-        bool normal = false;
+        bool isAtTarget = false;
 
         if (!isShop && (transform.position - MainMenuController.instance.petStartPositions[index]).sqrMagnitude < 0.01f)
         {
-            normal = true;
+            isAtTarget = true;
         }
         else if(isShop && (transform.position - MainMenuController.petShopPosition[index]).sqrMagnitude < 0.01f)
         {
-            normal = true;
+            isAtTarget = true;
         }
 
         // When this platform leaves the front slot in the shop, the player's own pet is restored
@@ -102,16 +102,16 @@ public class PetPlatformController : MonoBehaviour
         
         // Movement stops while the platform is hidden or sitting at its target. lastIndex still
         // takes the index, so the two index-change checks above run once per change.
-        if (!canMoveWithFreedOfHero || normal)
+        if (!canMoveFreely || isAtTarget)
         {
             lastIndex = index;
             return;
         }
 
-        bool needShowPet = (lastIndex != index);
+        bool indexChanged = (lastIndex != index);
 
         lastIndex = index;
-        if (needShowPet && WindowShopGun.instance!=null)
+        if (indexChanged && WindowShopGun.instance!=null)
         {
             WindowShopGun.instance.ShowPetWidgets(true);
         }
@@ -130,7 +130,7 @@ public class PetPlatformController : MonoBehaviour
     public void HidePetPlatform()
     {
         MainMenuController.needShowPet = false;
-        canMoveWithFreedOfHero = false;
+        canMoveFreely = false;
         // The platform lifts 7 units, and the start position is looked up by the current carousel
         // index.
         MainMenuController.instance.StartCoroutine(MainMenuController.ChangePlatformWithDelay(true, index, transform, MainMenuController.instance.petStartPositions[index], 7f, true));
@@ -147,6 +147,6 @@ public class PetPlatformController : MonoBehaviour
 
     private void SetVisibleTrue()
     {
-        canMoveWithFreedOfHero = true;
+        canMoveFreely = true;
     }
 }
