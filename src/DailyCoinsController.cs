@@ -32,7 +32,7 @@ public class DailyCoinsController : MonoBehaviour
 	/// Polls every half second until the promo manager is ready, then copies server reward amounts
 	/// into the entries by position.
 	/// </summary>
-	IEnumerator UptateReward()
+	IEnumerator UpdateReward()
 	{
 		while(true)
 		{
@@ -67,9 +67,9 @@ public class DailyCoinsController : MonoBehaviour
 	{
 		get 
 		{
-			System.DateTime Monday = new System.DateTime(2015, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc);
+			System.DateTime epoch = new System.DateTime(2015, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc);
 			System.DateTime now = System.DateTime.UtcNow;
-			return (int)(now - Monday).TotalDays;
+			return (int)(now - epoch).TotalDays;
 		}
 	}
 	void VerificationState()
@@ -95,13 +95,13 @@ public class DailyCoinsController : MonoBehaviour
 		VerificationState();
 		UpdateState();
 		if(!isStart)
-			StartCoroutine(UptateReward());
+			StartCoroutine(UpdateReward());
 	}
 	void UpdateState()
 	{
-		int currentIndexInterstatial = ProtectedPrefs.LoadInt("RewardsInterstatialIndex");
+		int currentIndex = ProtectedPrefs.LoadInt("RewardsInterstatialIndex");
 		// All videos watched today: every entry shows as finished and the final label appears.
-		if(currentIndexInterstatial >= Interstitials.Count)
+		if(currentIndex >= Interstitials.Count)
 		{
 			ProtectedPrefs.SaveBool("RewardsVideoAvailable", true);
 			labelFinal.enabled = true;
@@ -115,9 +115,9 @@ public class DailyCoinsController : MonoBehaviour
 			labelFinal.enabled = false;
 			for(int i = 0; i < Interstitials.Count; i++)
 			{
-				if(currentIndexInterstatial == i)
+				if(currentIndex == i)
 					Interstitials[i].Available();
-				else if(i < currentIndexInterstatial)
+				else if(i < currentIndex)
 					Interstitials[i].Finished();
 				else
 					Interstitials[i].Unavailable();
@@ -130,7 +130,7 @@ public class DailyCoinsController : MonoBehaviour
 			grid.Reposition();
 		}
 	}
-	IEnumerator WaiteIndicator()
+	IEnumerator WaitIndicator()
 	{
 		yield return new WaitForEndOfFrame();
 		WindowManager.Instance.ShowWindow(typeof(IndicatorsMoneyWindow), null);
@@ -192,7 +192,7 @@ public class DailyCoinsController : MonoBehaviour
 		ProtectedPrefs.SaveInt("CoinsCount_", ProtectedPrefs.LoadInt("CoinsCount_") + rewardCount);
 		Settings.CoinsCount = ProtectedPrefs.LoadInt("CoinsCount_");
 		Settings.CrystalCount = ProtectedPrefs.LoadInt("CrystalCount_");
-		StartCoroutine(WaiteIndicator());
+		StartCoroutine(WaitIndicator());
 	}
 	
 	int idInterstitial;
