@@ -134,17 +134,15 @@ public class BankController : MonoBehaviour
 		
 		if (Time.realtimeSinceStartup - timerActionX3 >= 1.0f)
 		{
-			long a = EventX3Manager.Instance.timeToEnd;
-			
-			var time = TimeSpan.FromSeconds(a);
-			string str = string.Format(
+			var time = TimeSpan.FromSeconds(EventX3Manager.Instance.timeToEnd);
+			string timeLeftText = string.Format(
 			"TIME LEFT: {0:00}:{1:00}:{2:00}",
 			time.Days * 24 + time.Hours,
 			time.Minutes,
 			time.Seconds);
 			
 			if (BankWindow.instance != null)
-				BankWindow.instance.EventSliderWeeklyLabel.text = str;
+				BankWindow.instance.EventSliderWeeklyLabel.text = timeLeftText;
 				
 			timerActionX3 = Time.realtimeSinceStartup;
 		}
