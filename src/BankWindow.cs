@@ -142,8 +142,8 @@ public class BankWindow : BaseWindow
 		}
 		else
 		{
-			WindowShowParams windowShowParams2 = new WindowShowParams(true);
-			WindowManager.Instance.ShowWindow((typeof(PausePvEWindow)), windowShowParams2);
+			WindowShowParams windowShowParams = new WindowShowParams(true);
+			WindowManager.Instance.ShowWindow((typeof(PausePvEWindow)), windowShowParams);
 		}
 	}
 }
