@@ -18,7 +18,7 @@ public class IndicatorsMoneyWindow : BaseWindow
 	
 	public GameObject ActionX3;
 	
-	private bool _isTutorial = false;
+	private bool _isBankBlocked = false;
 	
 	private void Awake () 
 	{
@@ -41,16 +41,16 @@ public class IndicatorsMoneyWindow : BaseWindow
 			return;
 		}
 		// The add-coins button works only while a window other than the bank is on top. With no
-		// top window, or the bank on top, _isTutorial makes ShowBank do nothing.
+		// top window, or the bank on top, _isBankBlocked makes ShowBank do nothing.
 		var windowTop = WindowManager.Instance.GetTopWindow ();
 		if (windowTop != null &&  !(windowTop is BankWindow))
 		{
 			ButtonAddCoins.state = UIButtonColor.State.Normal;
-			_isTutorial = false;
+			_isBankBlocked = false;
 		}
 		else
 		{
-			_isTutorial = true;
+			_isBankBlocked = true;
 			ButtonAddCoins.state = UIButtonColor.State.Disabled;
 		}
 	}
@@ -100,7 +100,7 @@ public class IndicatorsMoneyWindow : BaseWindow
 	
 	public void ShowBank()
 	{
-		if (_isTutorial)
+		if (_isBankBlocked)
 		{
 			return;
 		}
@@ -134,8 +134,8 @@ public class IndicatorsMoneyWindow : BaseWindow
 			MainMenuController.instance.HideLobby3D();
 		}
 
-		var bank = new WindowShowParams (true, null);
-		WindowManager.Instance.ShowWindow(typeof(BankWindow), bank);
+		var windowShowParams = new WindowShowParams (true, null);
+		WindowManager.Instance.ShowWindow(typeof(BankWindow), windowShowParams);
 	}
 	
 	public void SetActionX3(bool param = false)
