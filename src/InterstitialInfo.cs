@@ -65,8 +65,7 @@ public class InterstitialInfo : MonoBehaviour {
 		isUnavailable = true;
 		GoAvailable.color = SpriteColorUnAvailable;
 		// 128 of 255 gives about 0.5 opacity for locked entries.
-		float al = (float)alpha / 255;
-		DailyCoinsWidget.alpha = al;
+		DailyCoinsWidget.alpha = (float)alpha / 255;
 	}
 
 	void OnClick()
