@@ -23,9 +23,9 @@ public class CategoryButton : MonoBehaviour
     {
         string iconName = Settings.CategoryIconNames[(int)shopItemType];
         string iconPath = "Icons/" + iconName + ".png";
-        ResourceRequest resourceLoad1 = Resources.LoadAsync(iconPath);
+        ResourceRequest iconRequest = Resources.LoadAsync(iconPath);
         // Checks once per frame until loading finishes.
-        while (resourceLoad1.isDone == false)
+        while (iconRequest.isDone == false)
         {
             yield return null;
         }
