@@ -6,18 +6,18 @@ using UnityEngine;
 public class HideFreeCoins : MonoBehaviour
 {
 	public GameObject showObject;
-	private int minInterstatialValue = 5;
+	private int minInterstitialValue = 5;
 
 	/// <summary>
 	/// Checked only on enable, not while the object stays active.
 	/// </summary>
 	private void OnEnable()
 	{
-		var RewardsTotalDays = ProtectedPrefs.LoadInt("RewardsTotalDays");
-		var DailyRewardSystemSettingsTotalDays = DailyCoinsController.DayInstall;
-		var RewardsInterstatialIndex = ProtectedPrefs.LoadInt("RewardsInterstatialIndex");
+		var rewardsTotalDays = ProtectedPrefs.LoadInt("RewardsTotalDays");
+		var today = DailyCoinsController.DayInstall;
+		var interstitialIndex = ProtectedPrefs.LoadInt("RewardsInterstatialIndex");
 
-		if (RewardsInterstatialIndex < minInterstatialValue || (DailyRewardSystemSettingsTotalDays - RewardsTotalDays > 0))
+		if (interstitialIndex < minInterstitialValue || (today - rewardsTotalDays > 0))
 			showObject.SetActive(true);
 		else
 			showObject.SetActive(false);
