@@ -44,12 +44,12 @@ public class LevelUpWindow : BaseWindow
 	{
 		selectedCont.Clear();
 		int levelByExp = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
-		foreach (BaseStoredItem value in ShopPreloader.ItemsCatalogs)
+		foreach (BaseStoredItem item in ShopPreloader.ItemsCatalogs)
 		{
-			if (levelByExp >= value.playerMinimumLevel && !ProtectedPrefs.LoadBool(value.idItem))
+			if (levelByExp >= item.playerMinimumLevel && !ProtectedPrefs.LoadBool(item.idItem))
 			{
-				ShopController.BuyProductItemWithId(null, value);
-				selectedCont.Add(value);
+				ShopController.BuyProductItemWithId(null, item);
+				selectedCont.Add(item);
 			}
 		}
 	}
