@@ -33,10 +33,10 @@ public class PetLockWidget : MonoBehaviour {
 	{
 		
 		labelCost.text = Settings.Gems[MainMenuController.instance.petPlatformIndex].ToString();
-		int lvl = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
+		int playerLevel = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
 		// Below the platform's required level, the buy button is drawn in the default colour
 		// instead of the available colour.
-		if(lvl < Settings.AvalarableLevelFirst[MainMenuController.instance.petPlatformIndex])
+		if(playerLevel < Settings.AvalarableLevelFirst[MainMenuController.instance.petPlatformIndex])
 		{
 			buyButton.defaultColor = Settings.disabledButtonColor;
 			buyButton.hover = Settings.disabledButtonColor;
@@ -52,8 +52,8 @@ public class PetLockWidget : MonoBehaviour {
 	}
 	public void Unlock()
 	{
-		int lvl = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
-		if(lvl < Settings.AvalarableLevelFirst[MainMenuController.instance.petPlatformIndex])
+		int playerLevel = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
+		if(playerLevel < Settings.AvalarableLevelFirst[MainMenuController.instance.petPlatformIndex])
 		{
 			messageLabel.text = "Reach " +  Settings.AvalarableLevelFirst[MainMenuController.instance.petPlatformIndex].ToString() + " level";
 			messagePanel.alpha = 1f;
