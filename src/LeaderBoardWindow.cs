@@ -14,9 +14,9 @@ public class LeaderBoardWindow : BaseWindow
 	{
 		private string playerName;
 
-		private int playerWindCount;
+		private int playerWinCount;
 
-		private int plaseInTop;
+		private int placeInTop;
 
 		public string PlayerName
 		{
@@ -30,15 +30,15 @@ public class LeaderBoardWindow : BaseWindow
 			}
 		}
 
-		public int PlayerWindCount
+		public int PlayerWinCount
 		{
 			get
 			{
-				return playerWindCount;
+				return playerWinCount;
 			}
 			set
 			{
-				playerWindCount = value;
+				playerWinCount = value;
 			}
 		}
 
@@ -46,11 +46,11 @@ public class LeaderBoardWindow : BaseWindow
 		{
 			get
 			{
-				return plaseInTop;
+				return placeInTop;
 			}
 			set
 			{
-				plaseInTop = value;
+				placeInTop = value;
 			}
 		}
 	}
@@ -118,7 +118,7 @@ public class LeaderBoardWindow : BaseWindow
 		}
 		// MyInfo is shown only when the last listed entry has more wins than the player. Otherwise
 		// the player is expected to appear inside the list.
-		if (playersBoardInfo[playersBoardInfo.Count - 1].PlayerWindCount > actualPlayerWins)
+		if (playersBoardInfo[playersBoardInfo.Count - 1].PlayerWinCount > actualPlayerWins)
 		{
 			MyInfo.gameObject.SetActive(true);
 			MyInfo.PlayerWins.text = actualPlayerWins.ToString();
@@ -141,21 +141,21 @@ public class LeaderBoardWindow : BaseWindow
 	}
 
 	/// <summary>
-	/// Recursive in-place partition sort on PlayerWindCount over indices left..right, most wins first. When each call
+	/// Recursive in-place partition sort on PlayerWinCount over indices left..right, most wins first. When each call
 	/// finishes, it rebuilds the displayed rows.
 	/// </summary>
 	private void Sorting(List<LeaderPlayersType> players, int left, int right)
 	{
-		int pivot = players[(right - left) / 2 + left].PlayerWindCount;
+		int pivot = players[(right - left) / 2 + left].PlayerWinCount;
 		int i = left;
 		int j = right;
 		while (i <= j)
 		{
-			while (players[i].PlayerWindCount > pivot && i <= right)
+			while (players[i].PlayerWinCount > pivot && i <= right)
 			{
 				i++;
 			}
-			while (players[j].PlayerWindCount < pivot && j >= left)
+			while (players[j].PlayerWinCount < pivot && j >= left)
 			{
 				j--;
 			}
@@ -331,14 +331,14 @@ public class LeaderBoardWindow : BaseWindow
 				{
 					playerName = playerName.Substring(0, 10);
 				}
-				int playerWindCount;
+				int playerWinCount;
 				try
 				{
-					playerWindCount = Convert.ToInt32(entry["wincount"].ToString());
+					playerWinCount = Convert.ToInt32(entry["wincount"].ToString());
 					playersBoardInfo.Add(new LeaderPlayersType
 					{
 						PlayerName = playerName,
-						PlayerWindCount = playerWindCount,
+						PlayerWinCount = playerWinCount,
 						PlaceInTop = 0
 					});
 					continue;
@@ -379,7 +379,7 @@ public class LeaderBoardWindow : BaseWindow
 		Color red = Color.red;
 		// The player is matched by both name and win count, so another player with the same name
 		// but a different score is not highlighted.
-		if (playersBoardInfo[i].PlayerName == Settings.PlayerName && playersBoardInfo[i].PlayerWindCount == actualPlayerWins)
+		if (playersBoardInfo[i].PlayerName == Settings.PlayerName && playersBoardInfo[i].PlayerWinCount == actualPlayerWins)
 		{
 			isPlayer = true;
 			MyInfo.gameObject.SetActive(false);
@@ -389,7 +389,7 @@ public class LeaderBoardWindow : BaseWindow
 		{
 		case 0:
 			First.PlayerName.text = playersBoardInfo[i].PlayerName;
-			First.PlayerWins.text = playersBoardInfo[i].PlayerWindCount.ToString();
+			First.PlayerWins.text = playersBoardInfo[i].PlayerWinCount.ToString();
 			if (isPlayer)
 			{
 				First.PlayerName.color = red;
@@ -398,7 +398,7 @@ public class LeaderBoardWindow : BaseWindow
 			break;
 		case 1:
 			Second.PlayerName.text = playersBoardInfo[i].PlayerName;
-			Second.PlayerWins.text = playersBoardInfo[i].PlayerWindCount.ToString();
+			Second.PlayerWins.text = playersBoardInfo[i].PlayerWinCount.ToString();
 			if (isPlayer)
 			{
 				Second.PlayerName.color = red;
@@ -407,7 +407,7 @@ public class LeaderBoardWindow : BaseWindow
 			break;
 		case 2:
 			Third.PlayerName.text = playersBoardInfo[i].PlayerName;
-			Third.PlayerWins.text = playersBoardInfo[i].PlayerWindCount.ToString();
+			Third.PlayerWins.text = playersBoardInfo[i].PlayerWinCount.ToString();
 			if (isPlayer)
 			{
 				Third.PlayerName.color = red;
@@ -429,7 +429,7 @@ public class LeaderBoardWindow : BaseWindow
 				playerBoardInfoWindow[index].PlayerWins.color = red;
 			}
 			playerBoardInfoWindow[index].PlayerName.text = string.Format("{0:0}", i + 1) + ". " + playersBoardInfo[i].PlayerName;
-			playerBoardInfoWindow[index].PlayerWins.text = playersBoardInfo[i].PlayerWindCount.ToString();
+			playerBoardInfoWindow[index].PlayerWins.text = playersBoardInfo[i].PlayerWinCount.ToString();
 			playerBoardInfoWindow[index].gameObject.transform.parent = Grid.gameObject.transform;
 			playerBoardInfoWindow[index].gameObject.transform.localPosition = Vector3.zero;
 			playerBoardInfoWindow[index].gameObject.transform.localScale = Vector3.one;
