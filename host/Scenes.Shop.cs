@@ -37,7 +37,7 @@ public static partial class Scenes
 	/// <summary>One catalogue item: its BaseStoredItem prefab and the model its prefabFullPath names.</summary>
 	static void ShopStoredItem(Catalogue.Item row, int orderNumber)
 	{
-		BaseStoredItem item = EngineHost.NewPrefab(BaseStoredItem.GetShopCatagorySettings(row.type).shopCategoryPrefabFullPath + "/" + row.id).AddComponent<BaseStoredItem>();
+		BaseStoredItem item = EngineHost.NewPrefab(BaseStoredItem.GetShopCategorySettings(row.type).shopCategoryPrefabFullPath + "/" + row.id).AddComponent<BaseStoredItem>();
 		item.shopItemType = row.type;
 		item.idItem = row.id;
 		item.titleName = row.title;
@@ -67,7 +67,7 @@ public static partial class Scenes
 		case ShopItemTypes.WeaponMelee:
 		case ShopItemTypes.WeaponRange:
 		case ShopItemTypes.WeaponPremium:
-			item.prefabFullPath = ShopWeapon(BaseStoredItem.GetShopCatagorySettings(row.type).categoryType, row.prefab);
+			item.prefabFullPath = ShopWeapon(BaseStoredItem.GetShopCategorySettings(row.type).categoryType, row.prefab);
 			break;
 		case ShopItemTypes.Armor:
 			item.prefabFullPath = ShopArmor(row.id);

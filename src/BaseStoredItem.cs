@@ -83,7 +83,7 @@ public class BaseStoredItem : MonoBehaviour
 		new ShopCategorySettings {catName = "All", shopCategoryPrefabFullPath = "Shop"}
 	};
 
-	public static ShopCategorySettings GetShopCatagorySettings(ShopItemTypes shopItemType)
+	public static ShopCategorySettings GetShopCategorySettings(ShopItemTypes shopItemType)
 	{
 		// Indexes the table by the enum's integer value, so ShopItemTypes values must stay in the
 		// same order as shopCategorySettings_; a value past its end throws

@@ -11,7 +11,7 @@ public class CategoryPreloader : MonoBehaviour
 
     public void Load()
     {
-        string baseStoredItemPath = BaseStoredItem.GetShopCatagorySettings(shopItemType).shopCategoryPrefabFullPath; // определение пути с необходимыми файлами
+        string baseStoredItemPath = BaseStoredItem.GetShopCategorySettings(shopItemType).shopCategoryPrefabFullPath; // определение пути с необходимыми файлами
         baseStoredItems = Resources.LoadAll<BaseStoredItem>(baseStoredItemPath); // передача объектов в массив из ресурсов
 
         for (int c = 0; c < baseStoredItems.Length; c++)

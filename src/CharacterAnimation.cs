@@ -499,7 +499,7 @@ public class CharacterAnimation : Photon.MonoBehaviour
 	private IEnumerator LoadSkin(string skinId)
 	{
 		this.currentSkinId = skinId;
-		string texturePath = "UI/" + BaseStoredItem.GetShopCatagorySettings(ShopItemTypes.Skin).shopCategoryPrefabFullPath + "/skinsTextures/" + skinId;
+		string texturePath = "UI/" + BaseStoredItem.GetShopCategorySettings(ShopItemTypes.Skin).shopCategoryPrefabFullPath + "/skinsTextures/" + skinId;
 		if (GameController.ana != null && (!(PausePvEWindow.instance != null) || !PausePvEWindow.instance.gameObject.activeSelf))
 		{
 			ResourceRequest request = Resources.LoadAsync<Texture2D>(texturePath);

@@ -42,7 +42,7 @@ Instance = this;
 }
 
 listPetInfoAll = new List<PetInfo>();
-string tPath = BaseStoredItem.GetShopCatagorySettings(ShopItemTypes.Pet).shopCategoryPrefabFullPath;
+string tPath = BaseStoredItem.GetShopCategorySettings(ShopItemTypes.Pet).shopCategoryPrefabFullPath;
 
 BaseStoredItem[] allPets = Resources.LoadAll<BaseStoredItem>(tPath);
 

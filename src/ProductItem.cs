@@ -143,7 +143,7 @@ public partial class ProductItem : MonoBehaviour
 			textureName = id;
 		}
 		
-		return "UI/" + BaseStoredItem.GetShopCatagorySettings(typeShopItem).shopCategoryPrefabFullPath + "/" + textureName;
+		return "UI/" + BaseStoredItem.GetShopCategorySettings(typeShopItem).shopCategoryPrefabFullPath + "/" + textureName;
 	}
 	
 

@@ -86,7 +86,7 @@ public partial class ScrollEvents : MonoBehaviour
         for (int i = 0; i < 3; i++)
         {
             // Loading Icons
-            string path = "UI/" + BaseStoredItem.GetShopCatagorySettings((ShopItemTypes)i).shopCategoryPrefabFullPath + "/" + Settings.CategoryIconNames[i];
+            string path = "UI/" + BaseStoredItem.GetShopCategorySettings((ShopItemTypes)i).shopCategoryPrefabFullPath + "/" + Settings.CategoryIconNames[i];
 
             var texture = Resources.Load( path ) as Texture;
                         

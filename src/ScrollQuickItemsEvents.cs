@@ -91,7 +91,7 @@ public partial class ScrollQuickItemsEvents : MonoBehaviour
             // The icon file name is the item id followed by the stored grade plus one. For
             // example, grade 0 loads "<id>1".
             int grade = ProtectedPrefs.LoadInt(ShopPreloader.ShopCatInfo[i] + "Grade");
-            string path = "UI/" + BaseStoredItem.GetShopCatagorySettings(ShopItemTypes.QuickItems).shopCategoryPrefabFullPath + "/" + ShopPreloader.ShopCatInfo[i] + (grade + 1);
+            string path = "UI/" + BaseStoredItem.GetShopCategorySettings(ShopItemTypes.QuickItems).shopCategoryPrefabFullPath + "/" + ShopPreloader.ShopCatInfo[i] + (grade + 1);
 
             var texture = Resources.Load(path) as Texture;
 

@@ -119,7 +119,7 @@ public class WeaponPlayer : Photon.MonoBehaviour
 
 	public static string GetWeaponGameName()
 	{
-		return "UI/" + BaseStoredItem.GetShopCatagorySettings(WeaponPlayer._shopType).shopCategoryPrefabFullPath + "/" + Settings.equippedItems[(int)WeaponPlayer._shopType];
+		return "UI/" + BaseStoredItem.GetShopCategorySettings(WeaponPlayer._shopType).shopCategoryPrefabFullPath + "/" + Settings.equippedItems[(int)WeaponPlayer._shopType];
 	}
 
 	public static ShopItemTypes GetLastShopItemType()
@@ -141,7 +141,7 @@ public class WeaponPlayer : Photon.MonoBehaviour
 		{
 			return;
 		}
-		ShopCategorySettings shopCatagorySettings = BaseStoredItem.GetShopCatagorySettings(baseStoredItem.shopItemType);
+		ShopCategorySettings shopCatagorySettings = BaseStoredItem.GetShopCategorySettings(baseStoredItem.shopItemType);
 		// If no entry matches, currentWeapon keeps its previous value and the previous model is
 		// rebuilt with the new grade.
 		for (int i = 0; i < WeaponPlayer.namesWeapon.Count; i++)
