@@ -30,12 +30,12 @@ public class ItemLoader : MonoBehaviour
             // Yields on items 0, 5, 10 and so on, spreading object creation across frames.
             if (i % 5 == 0) // каждые 5 пунктов даем передохнуть потоку
                 yield return null;
-            GameObject obj = GamePoolManager.GetGameObjectFromPool(POOL_NAME, buttonItemPrefab); // создаем временный объект
-            obj.transform.parent = transform; // назначение родительского трансформа
+            GameObject buttonObject = GamePoolManager.GetGameObjectFromPool(POOL_NAME, buttonItemPrefab); // создаем временный объект
+            buttonObject.transform.parent = transform; // назначение родительского трансформа
             // Places items in one row, one cell width apart; grid layout may later override this.
-            obj.transform.localPosition = new Vector3(grid.cellWidth * i, 0, 0);
-            obj.transform.localScale = Vector3.one;
-            ProductItem buttonItem = obj.GetComponent<ProductItem>(); // временный преобразованный объект в ProductItem
+            buttonObject.transform.localPosition = new Vector3(grid.cellWidth * i, 0, 0);
+            buttonObject.transform.localScale = Vector3.one;
+            ProductItem buttonItem = buttonObject.GetComponent<ProductItem>(); // временный преобразованный объект в ProductItem
 
             buttonItem.idItems = items[i].idItem; // его id
             buttonItem.titleName = items[i].titleName;// имя
@@ -49,7 +49,7 @@ public class ItemLoader : MonoBehaviour
 
 
             buttonItem.UpdateInfo(); // обновление цены на кнопке
-            GamePoolManager.ActivateGameObject(obj);// показываем объект
+            GamePoolManager.ActivateGameObject(buttonObject);// показываем объект
             productItemlist.Add(buttonItem);// добавляем объект в список
         }
         isReady = true; // все загрузили
@@ -157,11 +157,11 @@ public class ItemLoader : MonoBehaviour
         {
             if (i % 5 == 0)
                 yield return null;
-            GameObject obj = GamePoolManager.GetGameObjectFromPool(POOL_NAME, buttonItemPrefab);
-            obj.transform.parent = transform;
-            obj.transform.localPosition = new Vector3(grid.cellWidth * i, 0, 0);
-            obj.transform.localScale = Vector3.one;
-            ProductItem buttonItem = obj.GetComponent<ProductItem>();
+            GameObject buttonObject = GamePoolManager.GetGameObjectFromPool(POOL_NAME, buttonItemPrefab);
+            buttonObject.transform.parent = transform;
+            buttonObject.transform.localPosition = new Vector3(grid.cellWidth * i, 0, 0);
+            buttonObject.transform.localScale = Vector3.one;
+            ProductItem buttonItem = buttonObject.GetComponent<ProductItem>();
             buttonItem.Grade = LootController.inst.container.petIdItemCollectList[i].itemPickupId;
             buttonItem.Amount = LootController.inst.container.petIdItemCollectList[i].remainingTicks;
             // A collected id missing from the pet category gives a null entry here and this line
@@ -176,7 +176,7 @@ public class ItemLoader : MonoBehaviour
             buttonItem.shopItemType = items[i].shopItemType;
             buttonItem.baseStoredItem = items[i];
 
-            obj.SetActive(true);
+            buttonObject.SetActive(true);
             buttonItem.OnPoolActivate();
             buttonItem.UpdateInfo();
             // Only the first pet button starts active.
@@ -192,9 +192,9 @@ public class ItemLoader : MonoBehaviour
             productItemlist.Add(buttonItem);
         }
         isReady = true;
-        SpringPanel sp = transform.parent.gameObject.GetComponent<SpringPanel>();
-        if (sp != null)
-            sp.enabled = true;
+        SpringPanel springPanel = transform.parent.gameObject.GetComponent<SpringPanel>();
+        if (springPanel != null)
+            springPanel.enabled = true;
         if (PausePvEWindow.instance != null)
         {
             PausePvEWindow.instance.petWidget.gameObject
