@@ -45,7 +45,7 @@ public class BaseStoredItem : MonoBehaviour
 	/// <summary>
 	/// Rows of three grid cells laid out on the 4x4 texture described by sizeTexture.
 	/// </summary>
-	public static Vector2[,] itemPrefabNames =
+	public static Vector2[,] atlasPositions =
 	{
 		{ new Vector2(1, 3), new Vector2(1, 2), new Vector2(1, 1) },
 		{ new Vector2(0, 3), new Vector2(0, 2), new Vector2(0, 1) },

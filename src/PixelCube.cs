@@ -25,8 +25,8 @@ public class PixelCube : MonoBehaviour {
 		int xx = Mathf.RoundToInt(BaseStoredItem.sizeTexture.x);
 		int yy = Mathf.RoundToInt(BaseStoredItem.sizeTexture.y);
 
-		int x1 = Mathf.RoundToInt(BaseStoredItem.itemPrefabNames[4,1].x);
-		int y1 = Mathf.RoundToInt(BaseStoredItem.itemPrefabNames[4,1].y);
+		int x1 = Mathf.RoundToInt(BaseStoredItem.atlasPositions[4,1].x);
+		int y1 = Mathf.RoundToInt(BaseStoredItem.atlasPositions[4,1].y);
 
 
 		SetTextureFromAtlas[] spriteMgs = this.GetComponentsInChildren<SetTextureFromAtlas> ();
