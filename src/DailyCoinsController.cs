@@ -139,7 +139,7 @@ public class DailyCoinsController : MonoBehaviour
 	/// Reward is granted on the video-finished event; the next index is saved before the coins are
 	/// added.
 	/// </summary>
-	void ClickInterstitial()
+	void FinishedInterstitial()
 	{
 		Unsubscribe();
 		ProtectedPrefs.SaveInt("RewardsInterstatialIndex", idInterstitial + 1);
@@ -180,7 +180,7 @@ public class DailyCoinsController : MonoBehaviour
 		}
 		if(TypeInterstitial == InterstitialInfo.TypeInter.Apodeal)
 		{
-			AppodealScript.OnFinishInterstitial -= ClickInterstitial;
+			AppodealScript.OnFinishInterstitial -= FinishedInterstitial;
 			AppodealScript.OnVideoFailedShow -= FailedInterstitial;
 			AppodealScript.OnClosedInterstitial -= ClosedInterstitial;
 		}
@@ -218,8 +218,8 @@ public class DailyCoinsController : MonoBehaviour
 			{
 				// Removing before adding keeps exactly one subscription per handler even after
 				// repeated clicks.
-				AppodealScript.OnFinishInterstitial -= ClickInterstitial;
-				AppodealScript.OnFinishInterstitial += ClickInterstitial;
+				AppodealScript.OnFinishInterstitial -= FinishedInterstitial;
+				AppodealScript.OnFinishInterstitial += FinishedInterstitial;
 				AppodealScript.OnVideoFailedShow -= FailedInterstitial;
 				AppodealScript.OnVideoFailedShow += FailedInterstitial;
 				AppodealScript.OnClosedInterstitial -= ClosedInterstitial;
