@@ -109,9 +109,9 @@ public class AdsController : MonoBehaviour
 		StartCoroutine(ShowAdsCRT(delayTime));
 	}
 	
-	IEnumerator ShowAdsCRT(float ShowDelayTime)
+	IEnumerator ShowAdsCRT(float showDelayTime)
 	{
-		yield return new WaitForSeconds(ShowDelayTime);
+		yield return new WaitForSeconds(showDelayTime);
 		
 		// This event is logged on every attempt, including ones the interval or an unloaded ad
 		// then block.
