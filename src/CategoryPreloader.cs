@@ -82,9 +82,9 @@ public class CategoryPreloader : MonoBehaviour
     /// </summary>
     /// <param name="idItem">Identifier item.</param>
     /// <param name="type">Type.</param>
-    public void LoadIconToDictionary(string idItem, ShopItemTypes type, BaseStoredItem bs)
+    public void LoadIconToDictionary(string idItem, ShopItemTypes type, BaseStoredItem baseStoredItem)
     {
-        string iconPath = ProductItem.GetPathToIcon(idItem, type, bs); // определение путь к иконкам из определенного индекса грайда с выбранной категорией в магазине
+        string iconPath = ProductItem.GetPathToIcon(idItem, type, baseStoredItem); // определение путь к иконкам из определенного индекса грайда с выбранной категорией в магазине
         Texture2D texture = Resources.Load<Texture2D>(iconPath); // загружаем иконку из определенного пути в ресурсах
         // Add throws if the same icon path is loaded twice, so this must not run twice for one
         // category.
