@@ -101,17 +101,17 @@ public class BankController : MonoBehaviour
 	//Показать окно легкой покупки кристалл
 	public void ShowGoToBank()
 	{
-		GameObject obj = Resources.Load("UI/GoToBank/GoToBank") as GameObject;
-						if (obj == null)
+		GameObject goToBank = Resources.Load("UI/GoToBank/GoToBank") as GameObject;
+						if (goToBank == null)
 						{
 							return;
 						}
 		
-						obj = GameObject.Instantiate (obj) as GameObject;
+						goToBank = GameObject.Instantiate (goToBank) as GameObject;
 		
-						obj.transform.parent = transform;
-						obj.transform.localPosition = Vector3.zero;
-						obj.transform.localScale = Vector3.one;
+						goToBank.transform.parent = transform;
+						goToBank.transform.localPosition = Vector3.zero;
+						goToBank.transform.localScale = Vector3.one;
 	}
 	
 	public void ClearBankDialogs()
