@@ -154,7 +154,7 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 		}
 		
 		// Grade 0 keeps the model's own texture; only higher grades load a replacement.
-		if(motor.ccu == 0)
+		if(motor.gradeLevel == 0)
 			return;
 		
 		LoadMeshRenderers();
@@ -179,10 +179,10 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 			unitInfo = GetComponent<GameUnitInfo>();
 		}
 		
-		// Builds the texture path from the unit name minus its last character plus ccu + 1;
+		// Builds the texture path from the unit name minus its last character plus gradeLevel + 1;
 		// for example a unit named "Wolf1" at grade 2 loads "<pathToPref>/Textures/Wolf3". An
 		// empty unit name makes Substring throw.
-		string match_texName_and_path = motor.pathToPref + "/Textures/" + unitInfo.name.Substring(0, unitInfo.name.Length - 1) + ( motor.ccu + 1).ToString();
+		string match_texName_and_path = motor.pathToPref + "/Textures/" + unitInfo.name.Substring(0, unitInfo.name.Length - 1) + ( motor.gradeLevel + 1).ToString();
 
 		if(LocalTextureCache == null)
 		{

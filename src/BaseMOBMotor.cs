@@ -75,29 +75,29 @@ public class BaseMOBMotor : Photon.MonoBehaviour
     public bool SuperEffectParentIsSelf = true;
     private float speedMultiplier = 1f;
 
-    public int ccu
+    public int gradeLevel
     {
         get
         {
-            return _ccu;
+            return _gradeLevel;
         }
         set
         {
-            _ccu = value;
+            _gradeLevel = value;
             GradeLevelChange();
             if (!PhotonNetwork.offlineMode && PhotonNetwork.inRoom)
             {
-                photonView.RPC("SendGradeLevelRPC", PhotonTargets.OthersBuffered, _ccu);
+                photonView.RPC("SendGradeLevelRPC", PhotonTargets.OthersBuffered, _gradeLevel);
             }
         }
     }
 
-    private int _ccu = 0;
+    private int _gradeLevel = 0;
 
     [RPC]
-    void SendGradeLevelRPC(int ccu)
+    void SendGradeLevelRPC(int gradeLevel)
     {
-        _ccu = ccu;
+        _gradeLevel = gradeLevel;
         GradeLevelChange();
     }
 
@@ -213,7 +213,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
     public void SetParamsForBoss(float newScale, int boostDamage)
     {
         transform.localScale *= newScale;
-        ccu = boostDamage;
+        gradeLevel = boostDamage;
         GradeLevelChange();
     }
 
@@ -591,7 +591,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
                     isInSuperAbilityMode = true;
                     IsFirstTimeSuperAbility = true;
                 }
-            } else if (randomValue <= superWeapon.weaponPref.ability.GetAfterFirstTimeUsageProbabilityByGradeIndex(ccu))
+            } else if (randomValue <= superWeapon.weaponPref.ability.GetAfterFirstTimeUsageProbabilityByGradeIndex(gradeLevel))
             {
                 isInSuperAbilityMode = true;
                 IsFirstTimeSuperAbility = true;
@@ -645,7 +645,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         }
         if (curWeapon != null)
         {
-            ApplyWeapon(curWeapon, weaponForAttack.gameObject, startLevel, ccu);
+            ApplyWeapon(curWeapon, weaponForAttack.gameObject, startLevel, gradeLevel);
             curWeapon = null;
 
             if (GameTutorialController.Instance != null)
@@ -726,13 +726,13 @@ public class BaseMOBMotor : Photon.MonoBehaviour
     public string MobDisplayName()
     {
         string baseStr = null;
-        if (ccu == 0)
+        if (gradeLevel == 0)
         {
             baseStr = ShopPreloader.Name[gameObject.name];
         }
         else
         {
-            baseStr = ShopPreloader.Name[gameObject.name + ccu];
+            baseStr = ShopPreloader.Name[gameObject.name + gradeLevel];
         }
         return baseStr;
     }
@@ -743,12 +743,12 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         {
             if (!PhotonNetwork.offlineMode)
             {
-                PhotonNetwork.RPC(weaponForAttack.photonView, "AddModificator", PhotonTargets.Others, ModificatorTypes.DecreaseDamage, (float)(ccu + 1), superWeapon.weapon.ability.Duration);
+                PhotonNetwork.RPC(weaponForAttack.photonView, "AddModificator", PhotonTargets.Others, ModificatorTypes.DecreaseDamage, (float)(gradeLevel + 1), superWeapon.weapon.ability.Duration);
                 PhotonNetwork.RPC(photonView, "FollowSuperAbilityTarget", PhotonTargets.All, weaponForAttack.photonView.viewID);
             }
             else
             {
-                weaponForAttack.baseMOBMotor.AddModificator(ModificatorTypes.DecreaseDamage, ccu + 1, superWeapon.weapon.ability.Duration);
+                weaponForAttack.baseMOBMotor.AddModificator(ModificatorTypes.DecreaseDamage, gradeLevel + 1, superWeapon.weapon.ability.Duration);
                 FollowSuperAbilityTarget(weaponForAttack.photonView.viewID);
             }
             return;
@@ -757,11 +757,11 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         {
             if (!PhotonNetwork.offlineMode)
             {
-                PhotonNetwork.RPC(photonView, "AddModificator", PhotonTargets.All, ModificatorTypes.IncreaseDamage, (float)(ccu + 1), superWeapon.weapon.ability.Duration);
+                PhotonNetwork.RPC(photonView, "AddModificator", PhotonTargets.All, ModificatorTypes.IncreaseDamage, (float)(gradeLevel + 1), superWeapon.weapon.ability.Duration);
             }
             else
             {
-                AddModificator(ModificatorTypes.IncreaseDamage, ccu + 1, superWeapon.weapon.ability.Duration);
+                AddModificator(ModificatorTypes.IncreaseDamage, gradeLevel + 1, superWeapon.weapon.ability.Duration);
             }
         }
 

@@ -527,11 +527,11 @@ public class GameWindow : BaseWindow
             ourPetStateBar.SetLevelProgress(GameController.anotherGameUnitPlayer.level);
             // Drops the last character of realPhotonName and appends levelPet+1. For example,
             // "Pet0" with levelPet 2 gives "Icon_Pet3".
-            string name = GameController.anotherGameUnitPlayer.gameUnitInfo.realPhotonName.Substring(0, GameController.anotherGameUnitPlayer.gameUnitInfo.realPhotonName.Length - 1) + (GameController.anotherGameUnitPlayer.gameUnitInfo.gameUnit.baseMOBMotor.ccu + 1).ToString();
+            string name = GameController.anotherGameUnitPlayer.gameUnitInfo.realPhotonName.Substring(0, GameController.anotherGameUnitPlayer.gameUnitInfo.realPhotonName.Length - 1) + (GameController.anotherGameUnitPlayer.gameUnitInfo.gameUnit.baseMOBMotor.gradeLevel + 1).ToString();
             ourPetStateBar.SetIcon("Pet/Icon_" + name);
             // The key is the object name, plus levelPet only when it is not 0. The key must exist
             // in ShopPreloader.Name, or the dictionary indexer throws.
-            ourPetStateBar.SetName(ShopPreloader.Name[GameController.anotherGameUnitPlayer.gameObject.name + (GameController.anotherGameUnitPlayer.baseMOBMotor.ccu != 0 ? GameController.anotherGameUnitPlayer.baseMOBMotor.ccu.ToString() : "")]);
+            ourPetStateBar.SetName(ShopPreloader.Name[GameController.anotherGameUnitPlayer.gameObject.name + (GameController.anotherGameUnitPlayer.baseMOBMotor.gradeLevel != 0 ? GameController.anotherGameUnitPlayer.baseMOBMotor.gradeLevel.ToString() : "")]);
         }
         else
             ourPetStateBar.SetHealthProgress(0.0f);
@@ -559,7 +559,7 @@ public class GameWindow : BaseWindow
             }
             else
             {
-                string name = playerTarget.realPhotonName.Substring(0, playerTarget.realPhotonName.Length - 1) + (playerTarget.gameUnit.baseMOBMotor.ccu + 1).ToString();
+                string name = playerTarget.realPhotonName.Substring(0, playerTarget.realPhotonName.Length - 1) + (playerTarget.gameUnit.baseMOBMotor.gradeLevel + 1).ToString();
                 enemyStateBars[0].SetIcon("Pet/Icon_" + name);
             }
             enemyStateBars[0].SetLevelProgress(playerTarget.gameUnit.level);
@@ -567,7 +567,7 @@ public class GameWindow : BaseWindow
             // by Photon owner name when online.
             if (playerTarget.gameUnit.baseMOBMotor != null)
             {
-                enemyStateBars[0].SetName(ShopPreloader.Name[playerTarget.gameUnit.gameObject.name + (playerTarget.gameUnit.baseMOBMotor.ccu != 0 ? playerTarget.gameUnit.baseMOBMotor.ccu.ToString() : "")]);
+                enemyStateBars[0].SetName(ShopPreloader.Name[playerTarget.gameUnit.gameObject.name + (playerTarget.gameUnit.baseMOBMotor.gradeLevel != 0 ? playerTarget.gameUnit.baseMOBMotor.gradeLevel.ToString() : "")]);
             }
             else if (PhotonNetwork.offlineMode)
             {
@@ -595,14 +595,14 @@ public class GameWindow : BaseWindow
                 }
                 else
                 {
-                    string name = petTarget.realPhotonName.Substring(0, petTarget.realPhotonName.Length - 1) + (petTarget.gameUnit.baseMOBMotor.ccu + 1).ToString();
+                    string name = petTarget.realPhotonName.Substring(0, petTarget.realPhotonName.Length - 1) + (petTarget.gameUnit.baseMOBMotor.gradeLevel + 1).ToString();
                     enemyStateBars[1].SetIcon("Pet/Icon_" + name);
                 }
             }
             enemyStateBars[1].SetLevelProgress(petTarget.gameUnit.level);
             if (petTarget.gameUnit.baseMOBMotor != null)
             {
-                enemyStateBars[1].SetName(ShopPreloader.Name[petTarget.gameUnit.gameObject.name + (petTarget.gameUnit.baseMOBMotor.ccu != 0 ? petTarget.gameUnit.baseMOBMotor.ccu.ToString() : "")]);
+                enemyStateBars[1].SetName(ShopPreloader.Name[petTarget.gameUnit.gameObject.name + (petTarget.gameUnit.baseMOBMotor.gradeLevel != 0 ? petTarget.gameUnit.baseMOBMotor.gradeLevel.ToString() : "")]);
             }
             else if (PhotonNetwork.offlineMode)
             {

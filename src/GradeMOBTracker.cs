@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Child of a mob that shows only at some grades: its renderers are on while the motor's grade
-/// (BaseMOBMotor.ccu) is in the list of grades, or always when the list is empty.
+/// (BaseMOBMotor.gradeLevel) is in the list of grades, or always when the list is empty.
 /// </summary>
 public class GradeMOBTracker : MonoBehaviour
 {
@@ -20,7 +20,7 @@ public class GradeMOBTracker : MonoBehaviour
 		{
 			return;
 		}
-		bool show = System.Array.IndexOf(showOnGrades, motor.ccu) >= 0;
+		bool show = System.Array.IndexOf(showOnGrades, motor.gradeLevel) >= 0;
 		Renderer[] renderers = GetComponentsInChildren<Renderer>(true);
 		for (int i = 0; i < renderers.Length; i++)
 		{

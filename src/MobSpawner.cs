@@ -87,7 +87,7 @@ public class MobSpawnerUnit {
 		BaseMOBMotor baseMOBMotor = mobSpawner.mainGO.GetComponent<BaseMOBMotor>();
 
 		baseMOBMotor.startLevel += mainAdditionalPowerLevel;
-		baseMOBMotor.ccu = gradeLevel;
+		baseMOBMotor.gradeLevel = gradeLevel;
 		baseMOBMotor.hudOffsetYForFlying = baseMOBMotor.hudOffsetYForFlying * mainScale;
 
 		if (!PhotonNetwork.offlineMode) {

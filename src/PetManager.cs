@@ -289,7 +289,7 @@ public void SetSettingsTypePet(GameObject _potGO)
 {
 // Relies on the spawned object keeping the "(Clone)" name that namePet was built with.
 PetInfo curPet = GetPetInfoByName(_potGO.name);
-_potGO.GetComponent<BaseMOBMotor>().ccu = curPet.gradeLevel;
+_potGO.GetComponent<BaseMOBMotor>().gradeLevel = curPet.gradeLevel;
 // A fixed 0.05 seconds is added to the configured attack interval.
 _potGO.GetComponent<BaseMOBMotor>().TimeBetweenAttacks = curPet.speedAttack + 0.05f;
 _potGO.GetComponent<BaseMOBMotor>().NormalSpeed = curPet.mobility;

@@ -422,11 +422,11 @@ public partial class ProductItem : MonoBehaviour
 				else if(petUpgradeGrade >= ShopController.chooseProductItem.baseStoredItem.gradeSettings.Length)
 					petUpgradeGrade = ShopController.chooseProductItem.baseStoredItem.gradeSettings.Length - 1;
 
-				instance.GetComponent<BaseMOBMotor>().ccu = petUpgradeGrade;
+				instance.GetComponent<BaseMOBMotor>().gradeLevel = petUpgradeGrade;
 			}
 			else
 			{
-				instance.GetComponent<BaseMOBMotor>().ccu = grade;
+				instance.GetComponent<BaseMOBMotor>().gradeLevel = grade;
 			}
 
 			instance.GetComponent<BaseMOBMotor>().flyingBody = null;

@@ -194,7 +194,7 @@ public class QuickItemsController {
                 if (rndResult <= 40 - 10 * levelMult) {
                     foreach (var pair in ShopPreloader.Prices) {
                         if (pair.Value + "(Clone)" == GameController.enemyGameUnitPokemonList[i].gameObject.name) {
-                            GameController.ourGameUnitPlayer.lootController.AddPetIdItem(pair.Key, 1, GameController.enemyGameUnitPokemonList[i].baseMOBMotor.ccu);
+                            GameController.ourGameUnitPlayer.lootController.AddPetIdItem(pair.Key, 1, GameController.enemyGameUnitPokemonList[i].baseMOBMotor.gradeLevel);
                             break;
                         }
                     }

@@ -128,7 +128,7 @@ public class WindowShopGun : BaseWindow
 		BaseMOBMotor motor = pet.GetComponent<BaseMOBMotor>();
 		if (motor != null)
 		{
-			motor.ccu = Mathf.Min(grade, item.gradeSettings.Length - 1);
+			motor.gradeLevel = Mathf.Min(grade, item.gradeSettings.Length - 1);
 			motor.enabled = false;
 		}
 		BaseMOBAI ai = pet.GetComponent<BaseMOBAI>();
