@@ -162,8 +162,8 @@ public class ItemLoader : MonoBehaviour
             buttonObject.transform.localPosition = new Vector3(grid.cellWidth * i, 0, 0);
             buttonObject.transform.localScale = Vector3.one;
             ProductItem buttonItem = buttonObject.GetComponent<ProductItem>();
-            buttonItem.Grade = LootController.inst.container.petIdItemCollectList[i].itemPickupId;
-            buttonItem.Amount = LootController.inst.container.petIdItemCollectList[i].remainingTicks;
+            buttonItem.Grade = LootController.inst.container.petIdItemCollectList[i].grade;
+            buttonItem.Amount = LootController.inst.container.petIdItemCollectList[i].count;
             // A collected id missing from the pet category gives a null entry here and this line
             // throws.
             buttonItem.idItems = items[i].idItem;

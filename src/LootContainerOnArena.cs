@@ -4,14 +4,14 @@ using System.Collections.Generic;
 public class PetLootRecord
 {
 	public string petId;
-	public int remainingTicks;
-	public int itemPickupId;
+	public int count;
+	public int grade;
 	
-	public PetLootRecord(string petId, int remainingTicks, int itemPickupId)
+	public PetLootRecord(string petId, int count, int grade)
 	{
 		this.petId = petId;
-		this.remainingTicks = remainingTicks;
-		this.itemPickupId = itemPickupId;
+		this.count = count;
+		this.grade = grade;
 	}
 }
 
@@ -55,8 +55,8 @@ public class LootContainer
 		for (int i = 0; i < petIdItemCollectList.Count; i++)
 		{
 			st[i * 3 + 4] = petIdItemCollectList[i].petId;
-			st[i * 3 + 1 + 4] = petIdItemCollectList[i].remainingTicks;
-			st[i * 3 + 2 + 4] = petIdItemCollectList[i].itemPickupId;
+			st[i * 3 + 1 + 4] = petIdItemCollectList[i].count;
+			st[i * 3 + 2 + 4] = petIdItemCollectList[i].grade;
 		}
 		return st;
 	}

@@ -134,7 +134,7 @@ public class LootController : Photon.MonoBehaviour {
 		AddCristals(lootContainer.crystals);
 
 		for (int i = 0; i < lootContainer.petIdItemCollectList.Count; i++) {
-			AddPetIdItem(lootContainer.petIdItemCollectList[i].petId, lootContainer.petIdItemCollectList[i].remainingTicks, lootContainer.petIdItemCollectList[i].itemPickupId);
+			AddPetIdItem(lootContainer.petIdItemCollectList[i].petId, lootContainer.petIdItemCollectList[i].count, lootContainer.petIdItemCollectList[i].grade);
 		}
 	}
 
@@ -209,9 +209,9 @@ public class LootController : Photon.MonoBehaviour {
 
 		bool isExist = false;
 		for (int i = 0; i < container.petIdItemCollectList.Count; i++) {
-			if(container.petIdItemCollectList[i].petId == petId && container.petIdItemCollectList[i].itemPickupId == level) {
+			if(container.petIdItemCollectList[i].petId == petId && container.petIdItemCollectList[i].grade == level) {
 				isExist = true;
-				container.petIdItemCollectList[i].remainingTicks += count;
+				container.petIdItemCollectList[i].count += count;
 				break;
 			}
 		}

@@ -27,7 +27,7 @@ public class LootWidget : MonoBehaviour
 		labelPets.text = "PETS: ";
 		for (int i = 0; i < LootController.inst.container.petIdItemCollectList.Count; i++)
 		{
-			labelPets.text = labelPets.text + "[" + LootController.inst.container.petIdItemCollectList[i].petId + " c=" + LootController.inst.container.petIdItemCollectList[i].remainingTicks + " g=" + LootController.inst.container.petIdItemCollectList[i].itemPickupId + "]";
+			labelPets.text = labelPets.text + "[" + LootController.inst.container.petIdItemCollectList[i].petId + " c=" + LootController.inst.container.petIdItemCollectList[i].count + " g=" + LootController.inst.container.petIdItemCollectList[i].grade + "]";
 		}
 	}
 

@@ -16,7 +16,7 @@ public partial class MonListLoader : MonoBehaviour
 		// call GridReposition.
 		for (int i = 0; i < LootController.inst.container.petIdItemCollectList.Count; i++)
 		{
-			CreateCard(LootController.inst.container.petIdItemCollectList[i].petId, LootController.inst.container.petIdItemCollectList[i].itemPickupId, LootController.inst.container.petIdItemCollectList[i].remainingTicks);
+			CreateCard(LootController.inst.container.petIdItemCollectList[i].petId, LootController.inst.container.petIdItemCollectList[i].grade, LootController.inst.container.petIdItemCollectList[i].count);
 		}
 		Grid.Reposition();
 	}

@@ -109,7 +109,7 @@ public class PVEWindow : BaseWindow
 			{
 				continue;
 			}
-			int grade = LootController.inst.container.petIdItemCollectList[i].itemPickupId;
+			int grade = LootController.inst.container.petIdItemCollectList[i].grade;
 			// A pet unlocks when it is not owned, or when the new grade is higher, but only if the
 			// player level allows it. One copy is kept and the rest pay PetItemCoins each. For
 			// example, 3 copies at 70 give 140 coins.
@@ -119,17 +119,17 @@ public class PVEWindow : BaseWindow
 				{
 					ProtectedPrefs.SaveBool(petId, true);
 					ProtectedPrefs.SaveInt(petId + "Grade", grade);
-					ProtectedPrefs.SaveInt("CoinsCount_", ProtectedPrefs.LoadInt("CoinsCount_") + PetItemCoins * (LootController.inst.container.petIdItemCollectList[i].remainingTicks - 1));
+					ProtectedPrefs.SaveInt("CoinsCount_", ProtectedPrefs.LoadInt("CoinsCount_") + PetItemCoins * (LootController.inst.container.petIdItemCollectList[i].count - 1));
 					// petCounts is zeroed so that a second call in the same match does not pay the
 					// same pets again.
-					LootController.inst.container.petIdItemCollectList[i].remainingTicks = 0;
+					LootController.inst.container.petIdItemCollectList[i].count = 0;
 					continue;
 				}
 			}
 			// Pets that are owned at an equal or higher grade, or that are still locked by level,
 			// are paid out in full: petCounts × PetItemCoins.
-			ProtectedPrefs.SaveInt("CoinsCount_", ProtectedPrefs.LoadInt("CoinsCount_") + PetItemCoins * LootController.inst.container.petIdItemCollectList[i].remainingTicks);
-			LootController.inst.container.petIdItemCollectList[i].remainingTicks = 0;
+			ProtectedPrefs.SaveInt("CoinsCount_", ProtectedPrefs.LoadInt("CoinsCount_") + PetItemCoins * LootController.inst.container.petIdItemCollectList[i].count);
+			LootController.inst.container.petIdItemCollectList[i].count = 0;
 		}
 	}
 

@@ -22,13 +22,13 @@ public class PixelMonInfo : MonoBehaviour
 		for (int i = 0; i < LootController.inst.container.petIdItemCollectList.Count; i++)
 		{
 			PetLootRecord petLootRecord = LootController.inst.container.petIdItemCollectList[i];
-			if (petLootRecord.petId == IdItems && petLootRecord.itemPickupId == Grade)
+			if (petLootRecord.petId == IdItems && petLootRecord.grade == Grade)
 			{
 				// A record is removed once all its units are sold. Otherwise its count drops by the
 				// card's Count.
-				if (LootController.inst.container.petIdItemCollectList[i].remainingTicks > Count)
+				if (LootController.inst.container.petIdItemCollectList[i].count > Count)
 				{
-					LootController.inst.container.petIdItemCollectList[i].remainingTicks -= Count;
+					LootController.inst.container.petIdItemCollectList[i].count -= Count;
 				}
 				else
 				{

@@ -243,9 +243,9 @@ public class PvETest
 			GameObject mob = Spawner().mainGO;
 			mob.GetComponent<BaseMOBMotor>().startLevel = level;
 			mob.GetComponent<BaseMOBAI>().isStunned = true;
-			int before = LootController.inst.container.petIdItemCollectList.Sum(p => p.remainingTicks);
+			int before = LootController.inst.container.petIdItemCollectList.Sum(p => p.count);
 			QuickItemsController.UseItem(QuickItemTypes.PixelCube, false);
-			caught += LootController.inst.container.petIdItemCollectList.Sum(p => p.remainingTicks) - before;
+			caught += LootController.inst.container.petIdItemCollectList.Sum(p => p.count) - before;
 		}
 		return (float)caught / throws;
 	}
