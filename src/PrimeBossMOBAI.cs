@@ -16,7 +16,7 @@ public class PrimeBossMOBAI : RangeMOBAI
 
 	private float LastlifeAdd;
 
-	private float StunnTime;
+	private float stunTime;
 
 	private int regenHP;
 
@@ -34,7 +34,7 @@ public class PrimeBossMOBAI : RangeMOBAI
 	{
 		// The stun ends only once the timer has run out and hp has regenerated above 20% of
 		// hp_max.
-		if (StunnTime <= 0f && isStunned && baseMOBInfo.hitPoints > baseMOBInfo.maxHitPoints * 0.2f)
+		if (stunTime <= 0f && isStunned && baseMOBInfo.hitPoints > baseMOBInfo.maxHitPoints * 0.2f)
 		{
 			isStunned = false;
 			StopStunEffect();
@@ -44,7 +44,7 @@ public class PrimeBossMOBAI : RangeMOBAI
 		if (!isStunned && baseMOBInfo.hitPoints <= baseMOBInfo.maxHitPoints * 0.2f)
 		{
 			isStunned = true;
-			StunnTime = 17f;
+			stunTime = 17f;
 			if (baseMOBInfo.gameUnit.navMeshAgent != null)
 			{
 				baseMOBInfo.gameUnit.navMeshAgent.Stop();
@@ -56,17 +56,17 @@ public class PrimeBossMOBAI : RangeMOBAI
 		{
 			LifeUpdate();
 		}
-		if (StunnTime > 0f)
+		if (stunTime > 0f)
 		{
-			StunnTime -= Time.deltaTime;
+			stunTime -= Time.deltaTime;
 			// In the tutorial the stun is refreshed to 17 seconds before it expires, so the boss
 			// stays stunned.
-			if (GamePvETutorialController.isStartedTutorial && StunnTime <= 1f)
+			if (GamePvETutorialController.isStartedTutorial && stunTime <= 1f)
 			{
-				StunnTime = 17f;
+				stunTime = 17f;
 				ManagerFX.instance.StopEffect(stunParticle);
-				Vector3 position2 = base.transform.position + Vector3.up * MovementController.positionWeapon.transform.localPosition.y;
-				stunParticle = ManagerFX.instance.PlayEffect(EffectTypes.Stun, position2, Vector3.zero, 0f);
+				Vector3 position = base.transform.position + Vector3.up * MovementController.positionWeapon.transform.localPosition.y;
+				stunParticle = ManagerFX.instance.PlayEffect(EffectTypes.Stun, position, Vector3.zero, 0f);
 			}
 		}
 		else
@@ -118,22 +118,22 @@ public class PrimeBossMOBAI : RangeMOBAI
 		{
 			return;
 		}
-		PhotonView photonView = PhotonView.Find(baseMOBInfo.lastDied);
-		if (photonView == null)
+		PhotonView killerView = PhotonView.Find(baseMOBInfo.lastDied);
+		if (killerView == null)
 		{
 			return;
 		}
-		GameUnitInfo component = photonView.GetComponent<GameUnitInfo>();
-		if (component == null)
+		GameUnitInfo killer = killerView.GetComponent<GameUnitInfo>();
+		if (killer == null)
 		{
 			return;
 		}
 		// Credit goes to the owning unit when the killer has a parent.
-		if (component.gameUnit.parentGameUnit != null)
+		if (killer.gameUnit.parentGameUnit != null)
 		{
-			component = component.gameUnit.parentGameUnit.gameUnitInfo;
+			killer = killer.gameUnit.parentGameUnit.gameUnitInfo;
 		}
-		if (!(component == null) && !(component.gameUnit.lootController == null))
+		if (killer != null && killer.gameUnit.lootController != null)
 		{
 			if (coins_forKill > 0)
 			{
