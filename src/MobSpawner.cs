@@ -72,9 +72,7 @@ public class MobSpawnerUnit {
 
 			mobSpawner.StartCoroutine(Loading(mobSpawner, point));
 		} else {
-			string path = prefabMainPath;
-
-			mobSpawner.mainGO = PhotonNetwork.Instantiate(path, point, Quaternion.identity, 0);
+			mobSpawner.mainGO = PhotonNetwork.Instantiate(prefabMainPath, point, Quaternion.identity, 0);
 
 			SetParams(mobSpawner);
 		}
@@ -131,7 +129,7 @@ public class MobSpawner : MonoBehaviour {
 
 	public List<GameObject> monsterGOList;
 
-	double milliseconds;
+	double lastMobTime;
 
 	public float squaredControlRadius;
 
@@ -166,11 +164,11 @@ public class MobSpawner : MonoBehaviour {
 			sumWeight += mobSpawnerList[i].weight;
 		}
 
-		// milliseconds
+		// lastMobTime
 		if (PhotonNetwork.offlineMode) {
-			milliseconds = Time.time - 30f;
+			lastMobTime = Time.time - 30f;
 		} else {
-			milliseconds = PhotonNetwork.time - 30d;
+			lastMobTime = PhotonNetwork.time - 30d;
 		}
 
 		squaredControlRadius = controlRadius * controlRadius;
@@ -193,9 +191,9 @@ public class MobSpawner : MonoBehaviour {
 		} else {
 			if (GetMaxRadius() > squaredMaxRadus && mainGO != null) {
 				if (PhotonNetwork.offlineMode) {
-					milliseconds = Time.time - 30f;
+					lastMobTime = Time.time - 30f;
 				} else {
-					milliseconds = PhotonNetwork.time - 30d;
+					lastMobTime = PhotonNetwork.time - 30d;
 				}
 				Clear();
 			}
@@ -311,16 +309,16 @@ public class MobSpawner : MonoBehaviour {
 
 		if (mainGO != null) {
 			if (PhotonNetwork.offlineMode) {
-				milliseconds = Time.time;
+				lastMobTime = Time.time;
 			} else {
-				milliseconds = PhotonNetwork.time;
+				lastMobTime = PhotonNetwork.time;
 			}
 		}
 
 		if (PhotonNetwork.offlineMode) {
-			return (Time.time - milliseconds) > 30f;
+			return (Time.time - lastMobTime) > 30f;
 		} else {
-			return (PhotonNetwork.time - milliseconds) > 30d;
+			return (PhotonNetwork.time - lastMobTime) > 30d;
 		}
 	}
 
