@@ -22,19 +22,19 @@ public class PixelCube : MonoBehaviour {
 	IEnumerator Start () {
 		yield return null;
 		#region LootPixalBlock
-		int xx = Mathf.RoundToInt(BaseStoredItem.sizeTexture.x);
-		int yy = Mathf.RoundToInt(BaseStoredItem.sizeTexture.y);
+		int countX = Mathf.RoundToInt(BaseStoredItem.sizeTexture.x);
+		int countY = Mathf.RoundToInt(BaseStoredItem.sizeTexture.y);
 
-		int x1 = Mathf.RoundToInt(BaseStoredItem.atlasPositions[4,1].x);
-		int y1 = Mathf.RoundToInt(BaseStoredItem.atlasPositions[4,1].y);
+		int positionX = Mathf.RoundToInt(BaseStoredItem.atlasPositions[4,1].x);
+		int positionY = Mathf.RoundToInt(BaseStoredItem.atlasPositions[4,1].y);
 
 
 		SetTextureFromAtlas[] spriteMgs = this.GetComponentsInChildren<SetTextureFromAtlas> ();
 		for(int i=0;i<spriteMgs.Length;i++) {
-			spriteMgs[i].countX = xx;
-			spriteMgs[i].countY = yy;
-			spriteMgs[i].positionX = x1;
-			spriteMgs[i].positionY = y1;
+			spriteMgs[i].countX = countX;
+			spriteMgs[i].countY = countY;
+			spriteMgs[i].positionX = positionX;
+			spriteMgs[i].positionY = positionY;
 			spriteMgs[i].Init();
 		}
 		#endregion
