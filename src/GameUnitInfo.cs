@@ -53,9 +53,9 @@ public class GameUnitInfo : Photon.MonoBehaviour
   
   #region health changed hud
 
-  void ShowHealthChangeHUD(int delta, bool isIcrease)
+  void ShowHealthChangeHUD(int delta, bool isIncrease)
   {
-    if (delta >= 0 && !isIcrease)
+    if (delta >= 0 && !isIncrease)
       return;
 
     if (WorldHUD.instance == null)
@@ -90,7 +90,6 @@ public class GameUnitInfo : Photon.MonoBehaviour
       int newArmor = Mathf.Clamp(value, 0, maxArmorPoints);
       if (newArmor != inArmorPoints)
       {
-        int diff = newArmor - inArmorPoints;
         UpdateArmorPoints(newArmor, true);
       }
     }
@@ -133,7 +132,6 @@ public class GameUnitInfo : Photon.MonoBehaviour
 
       if (newHp != inHitPoints)
       {
-        int diff = newHp - inHitPoints;
         UpdateHitPoints(newHp, needChangeHPShowHUD);
         needChangeHPShowHUD = false;
       }
@@ -161,7 +159,7 @@ public class GameUnitInfo : Photon.MonoBehaviour
   
   public static int CalcLevelParams(int _value, int _level)
   {
-    return Mathf.RoundToInt(_value * Mathf.Pow(1.1f, (float)(_level - 1)));
+    return Mathf.RoundToInt(_value * Mathf.Pow(1.1f, _level - 1));
   }
   
   /// <summary>
