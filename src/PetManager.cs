@@ -136,27 +136,26 @@ Resources.UnloadUnusedAssets();
 
 public void UpdatePetInfos()
 {
-List<string> user = new List<string>();
+List<string> selectedPetIds = new List<string>();
 for (int i = 0; i < Settings.pets.Length; i++)
 {
 if (string.IsNullOrEmpty(Settings.pets[i]))
 {
 continue;
 }
-user.Add(Settings.pets[i]);
+selectedPetIds.Add(Settings.pets[i]);
 }
 
 // maxCountPets becomes the number of non-empty selected slots, so SetNewPet only resets those.
-maxCountPets = user.Count;
+maxCountPets = selectedPetIds.Count;
 
 BaseStoredItem[] allPets = ShopPreloader.GetItems(ShopItemTypes.Pet);
-string petName = string.Empty;
 for (int i = 0; i < maxCountPets; i++)
 {
 string _namePet = string.Empty;
 for (int j = 0; j < allPets.Length; j++)
 {
-if (allPets[j].idItem == user[i])
+if (allPets[j].idItem == selectedPetIds[i])
 {
 _namePet = allPets[j].prefabName + "(Clone)";
 break;
@@ -171,7 +170,7 @@ if (listPetInfoAll[j].namePet == _namePet)
 // The slot shares the PetInfo from listPetInfoAll, so later edits to it also change the master
 // list.
 petInfos[i] = listPetInfoAll[j];
-petInfos[i].gradeLevel = ProtectedPrefs.LoadInt(user[i] + "Grade");
+petInfos[i].gradeLevel = ProtectedPrefs.LoadInt(selectedPetIds[i] + "Grade");
 petInfos[i].Reset();
 }
 }
