@@ -47,23 +47,23 @@ public class LootContainer
 	
 	public object[] GetData()
 	{
-		object[] st = new object[4 + petIdItemCollectList.Count * 3];
-		st[0] = (int)lootType;
-		st[1] = coins;
-		st[2] = crystals;
-		st[3] = exp;
+		object[] data = new object[4 + petIdItemCollectList.Count * 3];
+		data[0] = (int)lootType;
+		data[1] = coins;
+		data[2] = crystals;
+		data[3] = exp;
 		for (int i = 0; i < petIdItemCollectList.Count; i++)
 		{
-			st[i * 3 + 4] = petIdItemCollectList[i].petId;
-			st[i * 3 + 1 + 4] = petIdItemCollectList[i].count;
-			st[i * 3 + 2 + 4] = petIdItemCollectList[i].grade;
+			data[i * 3 + 4] = petIdItemCollectList[i].petId;
+			data[i * 3 + 1 + 4] = petIdItemCollectList[i].count;
+			data[i * 3 + 2 + 4] = petIdItemCollectList[i].grade;
 		}
-		return st;
+		return data;
 	}
 	
 	public void SetData(object[] objects)
 	{
-		int type = (int)objects[0]; lootType = (LootType)type; 
+		lootType = (LootType)(int)objects[0];
 		coins = (int)objects[1]; 
 		crystals = (int)objects[2]; 
 		exp = (int)objects[3];
@@ -114,8 +114,8 @@ public class LootContainerOnArena : Photon.MonoBehaviour
         GetComponent<Rigidbody>().useGravity = true;
         if (GetComponent<Rigidbody>() != null)
         {
-            Rigidbody f = GetComponent<Rigidbody>();
-            f.velocity = new Vector3(Random.Range(0.12f, 0.122f) * (Random.value > 0.5f ? 1 : -1), 1.03f, Random.Range(0.12f, 0.122f) * (Random.value > 0.5f ? 1 : -1)) * 0.3f;
+            Rigidbody body = GetComponent<Rigidbody>();
+            body.velocity = new Vector3(Random.Range(0.12f, 0.122f) * (Random.value > 0.5f ? 1 : -1), 1.03f, Random.Range(0.12f, 0.122f) * (Random.value > 0.5f ? 1 : -1)) * 0.3f;
         }
         yield return new WaitForSeconds(0.29f);
         GetComponent<BoxCollider>().enabled = true;
@@ -141,8 +141,7 @@ public class LootContainerOnArena : Photon.MonoBehaviour
         yield return null;
         Destroy(GetComponent<Rigidbody>());
         yield return null;
-		BoxCollider bc = GetComponent<BoxCollider>();
-        bc.isTrigger = true;
+		GetComponent<BoxCollider>().isTrigger = true;
     }
 
     IEnumerator move()
