@@ -94,18 +94,18 @@ public class LootController : Photon.MonoBehaviour {
 		}
 
 		// pun
-		GameObject obj;
+		GameObject lootObject;
 
 		if (!PhotonNetwork.offlineMode) {
 			if (!PhotonNetwork.isMasterClient) {
 				return;
 			}
 
-			obj = PhotonNetwork.InstantiateSceneObject("Prefabs/Loot/LootContainer", point + Vector3.up * 0f, Quaternion.identity, 0, data);
+			lootObject = PhotonNetwork.InstantiateSceneObject("Prefabs/Loot/LootContainer", point + Vector3.up * 0f, Quaternion.identity, 0, data);
 		} else {
-			obj = GameObject.Instantiate(prefabLootContainer, point + Vector3.up * 0f, Quaternion.identity) as GameObject;
+			lootObject = GameObject.Instantiate(prefabLootContainer, point + Vector3.up * 0f, Quaternion.identity) as GameObject;
 
-			LootContainerOnArena lootContainerOnArena = obj.GetComponent<LootContainerOnArena>();
+			LootContainerOnArena lootContainerOnArena = lootObject.GetComponent<LootContainerOnArena>();
 
 			lootContainerOnArena.container = new LootContainer();
 			lootContainerOnArena.container.SetData(data);
