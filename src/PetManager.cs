@@ -284,15 +284,15 @@ SetSettingsTypePet(pet);
 }
 }
 
-public void SetSettingsTypePet(GameObject _potGO)
+public void SetSettingsTypePet(GameObject _petGO)
 {
 // Relies on the spawned object keeping the "(Clone)" name that namePet was built with.
-PetInfo curPet = GetPetInfoByName(_potGO.name);
-_potGO.GetComponent<BaseMOBMotor>().gradeLevel = curPet.gradeLevel;
+PetInfo curPet = GetPetInfoByName(_petGO.name);
+_petGO.GetComponent<BaseMOBMotor>().gradeLevel = curPet.gradeLevel;
 // A fixed 0.05 seconds is added to the configured attack interval.
-_potGO.GetComponent<BaseMOBMotor>().TimeBetweenAttacks = curPet.speedAttack + 0.05f;
-_potGO.GetComponent<BaseMOBMotor>().NormalSpeed = curPet.mobility;
-_potGO.GetComponent<NavMeshAgent>().speed = curPet.mobility;
-_potGO.GetComponent<GameUnitInfo>().hitPoints = curPet.maxHitPoints;
+_petGO.GetComponent<BaseMOBMotor>().TimeBetweenAttacks = curPet.speedAttack + 0.05f;
+_petGO.GetComponent<BaseMOBMotor>().NormalSpeed = curPet.mobility;
+_petGO.GetComponent<NavMeshAgent>().speed = curPet.mobility;
+_petGO.GetComponent<GameUnitInfo>().hitPoints = curPet.maxHitPoints;
 }
 }
