@@ -108,7 +108,7 @@ public class PixelCube : MonoBehaviour {
 
 	IEnumerator FlySoulToPixelCube(){
 		Vector3 pos = Soulmon_flyGameObject.transform.position;
-		Vector3 heightCorrd = Vector3.zero;
+		Vector3 heightOffset = Vector3.zero;
 
 		// Arc height grows with squared distance: at 10 units away, 100 / 40 * 4.5 = 11.25.
 		float maxHeight_ =  (pos - this.transform.position).sqrMagnitude / 40 * 4.5f;
@@ -123,11 +123,11 @@ public class PixelCube : MonoBehaviour {
 		
 			// Parabola peaking at t = 1 with value 1 (halfTime squared) and zero at t = 0 and t =
 			// 2.
-			heightCorrd = (-(timer - halfTime) * (timer - halfTime) + halfTime * halfTime)*Vector3.up;
+			heightOffset = (-(timer - halfTime) * (timer - halfTime) + halfTime * halfTime)*Vector3.up;
 			
 			// timer/2 matches flyTime = 2, so the lerp reaches the cube just as the arc returns to
 			// zero.
-			Soulmon_flyGameObject.transform.position = ( Vector3.Lerp (pos, this.transform.position, timer/2) + (heightCorrd * maxHeight_));
+			Soulmon_flyGameObject.transform.position = ( Vector3.Lerp (pos, this.transform.position, timer/2) + (heightOffset * maxHeight_));
 			
 			timer += Time.deltaTime;
 			yield return null;
