@@ -25,7 +25,7 @@ public class MobSpawnerUnit {
 	public int bonusCoins;
 	public int bonusCrystals;
 
-	IEnumerator Loading(MobSpawner mobSpawner, Vector3 iposition) {
+	IEnumerator Loading(MobSpawner mobSpawner, Vector3 position) {
 
 		ResourceRequest resLoad = Resources.LoadAsync(prefabMainPath);
 
@@ -33,7 +33,7 @@ public class MobSpawnerUnit {
 
 		if (resLoad.isDone == true) {
 			if (resLoad.asset != null) {
-				mobSpawner.mainGO = GameObject.Instantiate(resLoad.asset, iposition, Quaternion.identity) as GameObject;
+				mobSpawner.mainGO = GameObject.Instantiate(resLoad.asset, position, Quaternion.identity) as GameObject;
 
 
 				mobSpawner.mainGO.GetComponent<PhotonView>().viewID = PhotonNetwork.AllocateViewID();
