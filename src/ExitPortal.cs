@@ -5,8 +5,8 @@ public class ExitPortal : MonoBehaviour
     public MobSpawner mobSpawnerTrack;
     public GameObject effectObject;
 
-    private bool _info;
-    private bool _infoPast;
+    private bool _isOpen;
+    private bool _wasOpen;
     private GameUnitInfo _goalInfo;
     private bool _isActive;
     private float _deltaActiveTime;
@@ -16,7 +16,7 @@ public class ExitPortal : MonoBehaviour
         // OnEnable sets the timer to 5, so this first check runs at once instead of waiting.
         CheckActive();
 
-        // LateUpdate only reacts to changes of _info, so the initial effect state is set here.
+        // LateUpdate only reacts to changes of _isOpen, so the initial effect state is set here.
         ChangeState();
 
         GameObject objHUD = Instantiate(WorldHUD.instance.ExitPortalHUDPrefab) as GameObject;
@@ -35,9 +35,9 @@ public class ExitPortal : MonoBehaviour
     {
         CheckActive();
 
-        if (_infoPast != _info)
+        if (_wasOpen != _isOpen)
         {
-            _infoPast = _info;
+            _wasOpen = _isOpen;
 
             ChangeState();
         }
@@ -66,12 +66,12 @@ public class ExitPortal : MonoBehaviour
         if (!_isActive)
         {
             _isActive = true;
-            effectObject.SetActive(_info);
+            effectObject.SetActive(_isOpen);
         }
 
         if (mobSpawnerTrack == null)
         {
-            _info = true;
+            _isOpen = true;
             return;
         }
 
@@ -81,18 +81,18 @@ public class ExitPortal : MonoBehaviour
         }
 
         // Open when the tracked unit is dead, or when no unit has been found on the spawner yet.
-        _info = (_goalInfo == null || _goalInfo.hitPoints == 0);
+        _isOpen = (_goalInfo == null || _goalInfo.hitPoints == 0);
     }
 
     void ChangeState()
     {
         if (effectObject != null)
-            effectObject.SetActive(_info);
+            effectObject.SetActive(_isOpen);
     }
 
     void OnTriggerEnter(Collider collider)
     {
-        if (!_info || !Settings.isGamePvETutorialDone())
+        if (!_isOpen || !Settings.isGamePvETutorialDone())
             return;
 
         // Only the local player's own object ends the game, and only while alive. Statistics are
