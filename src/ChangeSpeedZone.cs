@@ -71,7 +71,7 @@ public class ChangeSpeedZone : MonoBehaviour
             if (other.GetComponent<CharacterMotor>() != null || other.GetComponent<BaseMOBMotor>() != null)
             {
                 // Matched by GameObject instance ID, the same key stored on entry.
-                Target target = _targetList.Find(o => { return o.targetName == other.gameObject.GetInstanceID(); });
+                Target target = _targetList.Find(o => { return o.instanceId == other.gameObject.GetInstanceID(); });
                 // Update drops an entry whose stay came late, though the unit is still inside: it enters again.
                 if (target == null)
                 {
@@ -90,11 +90,11 @@ public class ChangeSpeedZone : MonoBehaviour
         public float time;
         public CharacterMotor _characterMotor;
         public BaseMOBMotor _baseMOBMotor;
-        public int targetName;
+        public int instanceId;
 
-        public Target(int targetName, float time)
+        public Target(int instanceId, float time)
         {
-            this.targetName = targetName;
+            this.instanceId = instanceId;
             this.time = time;
         }
     }
