@@ -73,10 +73,10 @@ public class DamageZone : MonoBehaviour
         public DamageReciver _reciver;
         public float directDamageTime;
 
-        public Target(float timeAccum, DamageReciver targetName, float directTime)
+        public Target(float timeAccum, DamageReciver reciver, float directTime)
         {
             this._timeAccum = timeAccum;
-            this._reciver = targetName;
+            this._reciver = reciver;
             this.directDamageTime = directTime;
         }
     }
