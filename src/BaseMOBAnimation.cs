@@ -123,21 +123,21 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 		}
 		
 		meshRenderers = new List<MeshRenderer>();
-		MeshRenderer[] meshRenderers1 = GetComponentsInChildren<MeshRenderer>(true);
-		for(int i = 0; i < meshRenderers1.Length; i++)
+		MeshRenderer[] childRenderers = GetComponentsInChildren<MeshRenderer>(true);
+		for(int i = 0; i < childRenderers.Length; i++)
 		{
 			// The pet highlight mesh is excluded so texture swaps and the red damage tint never
 			// touch it.
-			if(meshRenderers1[i].gameObject.name != "HighlightOurPet")
+			if(childRenderers[i].gameObject.name != "HighlightOurPet")
 			{
-				meshRenderers.Add(meshRenderers1[i]);
+				meshRenderers.Add(childRenderers[i]);
 				
 				// Режим для низких устройств (оптимизация)
 				if(Settings.versionLow)
 				{
-					meshRenderers1[i].receiveShadows = false;
-					meshRenderers1[i].castShadows = false;
-					meshRenderers1[i].useLightProbes = false;
+					childRenderers[i].receiveShadows = false;
+					childRenderers[i].castShadows = false;
+					childRenderers[i].useLightProbes = false;
 				}
 			}
 		}
@@ -182,7 +182,7 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 		// Builds the texture path from the unit name minus its last character plus gradeLevel + 1;
 		// for example a unit named "Wolf1" at grade 2 loads "<pathToPref>/Textures/Wolf3". An
 		// empty unit name makes Substring throw.
-		string match_texName_and_path = motor.pathToPref + "/Textures/" + unitInfo.name.Substring(0, unitInfo.name.Length - 1) + ( motor.gradeLevel + 1).ToString();
+		string texturePath = motor.pathToPref + "/Textures/" + unitInfo.name.Substring(0, unitInfo.name.Length - 1) + ( motor.gradeLevel + 1).ToString();
 
 		if(LocalTextureCache == null)
 		{
@@ -190,13 +190,13 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 		}
 		
 		Texture2D tex = null;
-		if(LocalTextureCache.TryGetValue(match_texName_and_path, out tex))
+		if(LocalTextureCache.TryGetValue(texturePath, out tex))
 		{
 			ChangeMainTexture(tex);
 		}
 		else
 		{
-			ResourceRequest request = Resources.LoadAsync(match_texName_and_path);
+			ResourceRequest request = Resources.LoadAsync(texturePath);
 			yield return request;
 			// The component may be destroyed while the load is pending; Unity's overloaded ==
 			// reports a destroyed object as null, so no texture is applied to it.
@@ -211,9 +211,9 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 			{
 				// Two coroutines for the same path can both miss the cache and finish loading, so
 				// Add is guarded to avoid a duplicate-key exception.
-				if(LocalTextureCache.ContainsKey(match_texName_and_path) == false)
+				if(LocalTextureCache.ContainsKey(texturePath) == false)
 				{
-					LocalTextureCache.Add(match_texName_and_path, tex);
+					LocalTextureCache.Add(texturePath, tex);
 				}
 			}
 			
