@@ -404,7 +404,7 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 
 		// Animator states are named attack1, attack2 and so on. The index must match an existing
 		// state or the crossfade finds nothing to play.
-		string animationName = "Base Layer.attack" + index;
+		string animationName = AttackAnimationName + index;
 		if(superability == true)
 		{
 			animationName = "Base Layer.attackSuperAbility";
@@ -426,7 +426,7 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 	[RPC]
 	private void AttackRPC(int index, bool superability)
 	{
-		string animationName = "Base Layer.attack" + index;
+		string animationName = AttackAnimationName + index;
 		if(superability == true)
 		{
 			animationName = "Base Layer.attackSuperAbility";
