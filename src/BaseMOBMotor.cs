@@ -39,7 +39,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
     private GameUnit weaponForAttack = null;
 
     private AddSettingsWeaponMod curWeapon;
-    private BaseMOBAI BaseMOBAI;
+    private BaseMOBAI mobAI;
     private FXAnimator fxanimator;
     private GameObject lastAttackedUnit;
 
@@ -113,7 +113,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
 
     void Start()
     {
-        BaseMOBAI = GetComponent<BaseMOBAI>();
+        mobAI = GetComponent<BaseMOBAI>();
         MoveAudioPlayer = GetComponent<AudioPlayer>();
         motorState = MotorState.Idle;
         sumOfAcceptProbabilityWeapons = 0;
@@ -356,7 +356,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
 
     private void UpdateLastAttackedUnit()
     {
-        if (BaseMOBAI == null || BaseMOBAI.myTarget == null)
+        if (mobAI == null || mobAI.myTarget == null)
         {
             baseMOBAnimation.UpdateDrawLineToPhotonViewId = -1;
             lastAttackedUnit = null;
@@ -368,7 +368,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         }
         else
         {
-            if ((lastAttackedUnit == null) || (lastAttackedUnit != null && lastAttackedUnit != BaseMOBAI.myTarget))
+            if ((lastAttackedUnit == null) || (lastAttackedUnit != null && lastAttackedUnit != mobAI.myTarget))
             {
                 if (!IsInvoking("BuildLine"))
                 {
@@ -380,12 +380,12 @@ public class BaseMOBMotor : Photon.MonoBehaviour
 
     private void BuildLine()
     {
-        if (BaseMOBAI.myTarget == null)
+        if (mobAI.myTarget == null)
         {
             return;
         }
-        lastAttackedUnit = BaseMOBAI.myTarget;
-        PhotonView photonView = BaseMOBAI.myTarget.GetComponent<PhotonView>();
+        lastAttackedUnit = mobAI.myTarget;
+        PhotonView photonView = mobAI.myTarget.GetComponent<PhotonView>();
         if (photonView != null)
         {
             baseMOBAnimation.UpdateDrawLineToPhotonViewId = photonView.viewID;
@@ -427,7 +427,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
             isDeath = true;
             navMeshAgent.Stop();
             baseMOBAnimation.Death();
-            BaseMOBAI.Death();
+            mobAI.Death();
             StartCoroutine(DestroyMOB());
 
             if (GameController.anotherGameUnitPlayer == gameUnitInfo.gameUnit)
@@ -801,9 +801,9 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         {
             targetId = weaponForAttack.photonView.viewID;
         }
-        if (BaseMOBAI.instTarget != null)
+        if (mobAI.instTarget != null)
         {
-            targetId = BaseMOBAI.instTarget.photonView.viewID;
+            targetId = mobAI.instTarget.photonView.viewID;
         }
 
         if (targetId != -1)
