@@ -26,7 +26,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
 
     public GameObject flyingBody;
 
-    private float curFlyingOffcet = 0;
+    private float curFlyingOffset = 0;
     private float curY = 0;
     private float destY = 0;
 
@@ -184,7 +184,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
 
         if (flyingBody != null)
         {
-            curFlyingOffcet = 0;
+            curFlyingOffset = 0;
             curY = flyingBody.transform.position.y;
             destY = flyingBody.transform.position.y;
         }
@@ -280,7 +280,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
     {
         if (flyingBody != null)
         {
-            destY = transform.position.y + curFlyingOffcet;
+            destY = transform.position.y + curFlyingOffset;
             curY = Mathf.MoveTowards(curY, destY, 2.0f * Time.deltaTime);
             flyingBody.transform.position = new Vector3(flyingBody.transform.position.x, curY, flyingBody.transform.position.z);
         }
