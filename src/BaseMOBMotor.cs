@@ -862,8 +862,8 @@ public class BaseMOBMotor : Photon.MonoBehaviour
             }
 
             float supAbilityCurTime = 0;
-            float period = 0;
-            while (period < superWeapon.weapon.ability.Duration)
+            float elapsed = 0;
+            while (elapsed < superWeapon.weapon.ability.Duration)
             {
                 supAbilityCurTime += Time.deltaTime;
                 if (supAbilityCurTime >= superWeapon.weapon.ability.Period)
@@ -879,7 +879,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
                     supAbilityCurTime = 0;
                 }
                 yield return null;
-                period += Time.deltaTime;
+                elapsed += Time.deltaTime;
             }
         }
     }
