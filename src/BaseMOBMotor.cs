@@ -657,19 +657,19 @@ public class BaseMOBMotor : Photon.MonoBehaviour
 
     private AddSettingsWeaponMod GetAddSettingsWeapon()
     {
-        int val = UnityEngine.Random.Range(0, sumOfAcceptProbabilityWeapons);
-        int cur = 0;
+        int roll = UnityEngine.Random.Range(0, sumOfAcceptProbabilityWeapons);
+        int weightBefore = 0;
         if (weapons.Length > 0)
         {
             foreach (AddSettingsWeaponMod wep in weapons)
             {
-                if (wep.applyProbability + cur > val)
+                if (wep.applyProbability + weightBefore > roll)
                 {
                     return wep;
                 }
                 else
                 {
-                    cur += wep.applyProbability;
+                    weightBefore += wep.applyProbability;
                 }
             }
         }
