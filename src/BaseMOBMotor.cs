@@ -210,10 +210,10 @@ public class BaseMOBMotor : Photon.MonoBehaviour
     }
 
     [RPC]
-    public void SetParamsForBoss(float newScale, int boostDamage)
+    public void SetParamsForBoss(float newScale, int grade)
     {
         transform.localScale *= newScale;
-        gradeLevel = boostDamage;
+        gradeLevel = grade;
         GradeLevelChange();
     }
 
