@@ -106,8 +106,7 @@ public class DamageReciver : Photon.MonoBehaviour
 
 		if (GameController.ourGameUnitPlayer != null && gameObject == GameController.ourGameUnitPlayer.gameObject && _damage > 0)
 		{
-			float? tempRot = RotateDamage(_attackerPhotonId);
-			HitMarks.inst.ShowHit(tempRot);
+			HitMarks.inst.ShowHit(RotateDamage(_attackerPhotonId));
 		}
 		
 		if (listDamage == null)
@@ -154,9 +153,7 @@ public class DamageReciver : Photon.MonoBehaviour
 		Vector3 enemyMtX = enemyPos - ourPos;
 		Vector3 camDir   = ourPos   - RPG_Camera.instance.gameObject.transform.position;
 		
-		float tRot = Mathf.Atan2 ( enemyMtX.x * camDir.z - camDir.x * enemyMtX.z, enemyMtX.x * camDir.x + camDir.z * enemyMtX.z ) * 57.29578f;
-		
-		return tRot;
+		return Mathf.Atan2 ( enemyMtX.x * camDir.z - camDir.x * enemyMtX.z, enemyMtX.x * camDir.x + camDir.z * enemyMtX.z ) * 57.29578f;
 	}
 	
 	public void Clear()
