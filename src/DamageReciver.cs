@@ -29,13 +29,13 @@ public class DamageReciver : Photon.MonoBehaviour
 	
 	public void ApplyDamage(int _damage, int _att)
 	{
-		int _hp = _damage;
+		int _dealtDamage = _damage;
 		if ( mainObject.gameUnit.childGameUnit != null && mainObject.gameUnit.childGameUnit.gameUnitInfo.hitPoints > 0 && GameController.ana.petShieldEnabled )
 		{
-			_hp = (int)(_damage * GameController.ana.valueInvul);
+			_dealtDamage = (int)(_damage * GameController.ana.valueInvul);
 		}
 
-		if (_att == 0 && _hp >= mainObject.hitPoints && mainObject.hitPoints > 0 && mainObject.gameUnit.gameUnitType == GameUnitType.Player ) 
+		if (_att == 0 && _dealtDamage >= mainObject.hitPoints && mainObject.hitPoints > 0 && mainObject.gameUnit.gameUnitType == GameUnitType.Player ) 
 		{
 			ChatController.instance.AddSimpleMessage ("[FFFFFF]["+ChatController.instance.GetPlayerColorById(photonView.viewID) + "]" + (PhotonNetwork.offlineMode ? Settings.PlayerName : PhotonNetwork.player.name) + "[-]  died[-]");
 		}
@@ -46,9 +46,9 @@ public class DamageReciver : Photon.MonoBehaviour
 		}
 		
 		if (!PhotonNetwork.offlineMode)
-			photonView.RPC("ApplyDamageRPC", PhotonTargets.All,_hp , _att);
+			photonView.RPC("ApplyDamageRPC", PhotonTargets.All,_dealtDamage , _att);
 		else
-			ApplyDamageRPC(_hp , _att);
+			ApplyDamageRPC(_dealtDamage , _att);
 	}
 
 	void Update()
