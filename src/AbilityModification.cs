@@ -19,7 +19,7 @@ public class AbilityModification
 	/// </summary>
 	public static float GetValueKf(AbilityModification config, int level, int grade)
 	{
-		float levelKf = Mathf.Pow(1.1f, (float)(Mathf.Max(level, 1) - 1));
+		float levelKf = Mathf.Pow(1.1f, Mathf.Max(level, 1) - 1);
 		float gradeProgress = config != null ? config.damageGradeProgress : 1f;
 		return levelKf * Mathf.Pow(gradeProgress, Mathf.Max(grade, 0));
 	}
