@@ -34,11 +34,11 @@ public static class GamePoolManager
 	/// </summary>
 	public static void ClearAll()
 	{
-		foreach (GameObject obj in owners.Keys)
+		foreach (GameObject copy in owners.Keys)
 		{
-			if (obj != null)
+			if (copy != null)
 			{
-				Object.Destroy(obj);
+				Object.Destroy(copy);
 			}
 		}
 		owners.Clear();
@@ -73,43 +73,43 @@ public static class GamePoolManager
 	public static GameObject GetGameObjectFromPool(string poolName, GameObject prefab)
 	{
 		PoolEntry entry = GetEntry(poolName, prefab);
-		GameObject obj = null;
-		while (entry.free.Count > 0 && obj == null)
+		GameObject copy = null;
+		while (entry.free.Count > 0 && copy == null)
 		{
-			obj = entry.free[0];
+			copy = entry.free[0];
 			entry.free.RemoveAt(0);
 		}
-		if (obj == null)
+		if (copy == null)
 		{
 			entry.used.RemoveAll(o => o == null);
 			if (entry.settings.maxCount <= 0 || entry.used.Count < entry.settings.maxCount)
 			{
-				obj = NewCopy(entry);
+				copy = NewCopy(entry);
 			}
 			else if (entry.settings.repeat && entry.used.Count > 0)
 			{
-				obj = entry.used[0];
+				copy = entry.used[0];
 				entry.used.RemoveAt(0);
-				obj.SetActive(false);
+				copy.SetActive(false);
 			}
 			else
 			{
 				return null;
 			}
 		}
-		entry.used.Add(obj);
-		return obj;
+		entry.used.Add(copy);
+		return copy;
 	}
 
-	public static void ActivateGameObject(GameObject obj)
+	public static void ActivateGameObject(GameObject gameObject)
 	{
-		obj.SetActive(true);
-		obj.SendMessage("OnPoolActivate", SendMessageOptions.DontRequireReceiver);
+		gameObject.SetActive(true);
+		gameObject.SendMessage("OnPoolActivate", SendMessageOptions.DontRequireReceiver);
 	}
 
-	public static bool ReturnGameObjectToPool(GameObject obj)
+	public static bool ReturnGameObjectToPool(GameObject gameObject)
 	{
-		return ReturnGameObjectToPool(obj, true, false);
+		return ReturnGameObjectToPool(gameObject, true, false);
 	}
 
 	/// <summary>
@@ -117,31 +117,31 @@ public static class GamePoolManager
 	/// addIfNotInPool (into a pool "Other"), otherwise destroyed with destroyIfNotInPool; the result
 	/// tells whether the object is now in a pool.
 	/// </summary>
-	public static bool ReturnGameObjectToPool(GameObject obj, bool addIfNotInPool, bool destroyIfNotInPool)
+	public static bool ReturnGameObjectToPool(GameObject gameObject, bool addIfNotInPool, bool destroyIfNotInPool)
 	{
-		if (obj == null)
+		if (gameObject == null)
 		{
 			return false;
 		}
 		PoolEntry entry;
-		if (!owners.TryGetValue(obj, out entry))
+		if (!owners.TryGetValue(gameObject, out entry))
 		{
 			if (!addIfNotInPool)
 			{
 				if (destroyIfNotInPool)
 				{
-					Object.Destroy(obj);
+					Object.Destroy(gameObject);
 				}
 				return false;
 			}
-			entry = GetEntry("Other", obj);
-			owners[obj] = entry;
+			entry = GetEntry("Other", gameObject);
+			owners[gameObject] = entry;
 		}
-		obj.SetActive(false);
-		entry.used.Remove(obj);
-		if (!entry.free.Contains(obj))
+		gameObject.SetActive(false);
+		entry.used.Remove(gameObject);
+		if (!entry.free.Contains(gameObject))
 		{
-			entry.free.Add(obj);
+			entry.free.Add(gameObject);
 		}
 		return true;
 	}
@@ -178,9 +178,9 @@ public static class GamePoolManager
 
 	private static GameObject NewCopy(PoolEntry entry)
 	{
-		GameObject obj = Object.Instantiate(entry.prefab) as GameObject;
-		obj.SetActive(false);
-		owners[obj] = entry;
-		return obj;
+		GameObject copy = Object.Instantiate(entry.prefab) as GameObject;
+		copy.SetActive(false);
+		owners[copy] = entry;
+		return copy;
 	}
 }
