@@ -36,7 +36,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
     public float TimeBetweenAttacks = 5.0f;
     public Transform PointForShoot;
 
-    private GameUnit weaponForAttack = null;
+    private GameUnit attackTarget = null;
 
     private AddSettingsWeaponMod curWeapon;
     private BaseMOBAI mobAI;
@@ -600,7 +600,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         }
 
         lastTimeRestart = Time.time;
-        weaponForAttack = targetObj;
+        attackTarget = targetObj;
         curWeapon = GetAddSettingsWeapon();
         if (isInSuperAbilityMode)
         {
@@ -634,18 +634,18 @@ public class BaseMOBMotor : Photon.MonoBehaviour
 
     private void Shoot()
     {
-        if (weaponForAttack == null || weaponForAttack.gameObject == null)
+        if (attackTarget == null || attackTarget.gameObject == null)
         {
             return;
         }
-        DamageReciver damage = weaponForAttack.gameObject.GetComponent<DamageReciver>();
+        DamageReciver damage = attackTarget.gameObject.GetComponent<DamageReciver>();
         if (damage == null)
         {
             return;
         }
         if (curWeapon != null)
         {
-            ApplyWeapon(curWeapon, weaponForAttack.gameObject, startLevel, gradeLevel);
+            ApplyWeapon(curWeapon, attackTarget.gameObject, startLevel, gradeLevel);
             curWeapon = null;
 
             if (GameTutorialController.Instance != null)
@@ -743,13 +743,13 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         {
             if (!PhotonNetwork.offlineMode)
             {
-                PhotonNetwork.RPC(weaponForAttack.photonView, "AddModificator", PhotonTargets.Others, ModificatorTypes.DecreaseDamage, (float)(gradeLevel + 1), superWeapon.weapon.ability.Duration);
-                PhotonNetwork.RPC(photonView, "FollowSuperAbilityTarget", PhotonTargets.All, weaponForAttack.photonView.viewID);
+                PhotonNetwork.RPC(attackTarget.photonView, "AddModificator", PhotonTargets.Others, ModificatorTypes.DecreaseDamage, (float)(gradeLevel + 1), superWeapon.weapon.ability.Duration);
+                PhotonNetwork.RPC(photonView, "FollowSuperAbilityTarget", PhotonTargets.All, attackTarget.photonView.viewID);
             }
             else
             {
-                weaponForAttack.baseMOBMotor.AddModificator(ModificatorTypes.DecreaseDamage, gradeLevel + 1, superWeapon.weapon.ability.Duration);
-                FollowSuperAbilityTarget(weaponForAttack.photonView.viewID);
+                attackTarget.baseMOBMotor.AddModificator(ModificatorTypes.DecreaseDamage, gradeLevel + 1, superWeapon.weapon.ability.Duration);
+                FollowSuperAbilityTarget(attackTarget.photonView.viewID);
             }
             return;
         }
@@ -772,13 +772,13 @@ public class BaseMOBMotor : Photon.MonoBehaviour
 				superWeapon.weapon.FXStartPos = SuperAbilityFXStartPos.position;
 			}
 			else{
-				superWeapon.weapon.FXStartPos = weaponForAttack.gameObject.transform.position;
+				superWeapon.weapon.FXStartPos = attackTarget.gameObject.transform.position;
 			}
         }
 
 		if (SuperAbilityEffectType != EffectTypes.None && superWeapon != null && superWeapon.weaponPref != null && SuperAbilityFXStartPos != null)
         {
-			ManagerFX.instance.PlayEffect(SuperAbilityEffectType, SuperAbilityFXStartPos.position, SuperAbilityFXStartPos.transform.eulerAngles, SuperEffectParentIsSelf ? 0 : 1, SuperEffectParentIsSelf ? photonView.viewID : weaponForAttack.photonView.viewID);
+			ManagerFX.instance.PlayEffect(SuperAbilityEffectType, SuperAbilityFXStartPos.position, SuperAbilityFXStartPos.transform.eulerAngles, SuperEffectParentIsSelf ? 0 : 1, SuperEffectParentIsSelf ? photonView.viewID : attackTarget.photonView.viewID);
         }
 
         if (SuperAbilityHighliterPrefab != null && superWeapon != null && superWeapon.weaponPref != null)
@@ -797,9 +797,9 @@ public class BaseMOBMotor : Photon.MonoBehaviour
     {
         int targetId = -1;
 
-        if (weaponForAttack != null)
+        if (attackTarget != null)
         {
-            targetId = weaponForAttack.photonView.viewID;
+            targetId = attackTarget.photonView.viewID;
         }
         if (mobAI.instTarget != null)
         {
