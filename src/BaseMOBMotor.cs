@@ -67,7 +67,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
     public string pathToPref = string.Empty;
     private bool createMobInBoundOffset = true;
     public float timeDelayBeforeCreate = 2f;
-    private bool IsFirstTimeSuperAbility;
+    private bool hasUsedSuperAbility;
     public int startLevel = 1;
     public int SuperWeaponBulletsQueueLength = 1;
     public bool isWithoutParent;
@@ -273,7 +273,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
                 }
             }
         }
-        IsFirstTimeSuperAbility = false;
+        hasUsedSuperAbility = false;
     }
 
     void LateUpdate()
@@ -584,17 +584,17 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         if (superWeapon != null && superWeapon.weaponPref != null && Time.time - lastShootTimeForSuper > superWeapon.weaponPref.ability.CoolDownDuration)
         {
             float randomValue = UnityEngine.Random.value;
-            if (!IsFirstTimeSuperAbility)
+            if (!hasUsedSuperAbility)
             {
                 if (randomValue < superWeapon.weaponPref.ability.FirstTimeUseProbability)
                 {
                     isInSuperAbilityMode = true;
-                    IsFirstTimeSuperAbility = true;
+                    hasUsedSuperAbility = true;
                 }
             } else if (randomValue <= superWeapon.weaponPref.ability.GetAfterFirstTimeUsageProbabilityByGradeIndex(gradeLevel))
             {
                 isInSuperAbilityMode = true;
-                IsFirstTimeSuperAbility = true;
+                hasUsedSuperAbility = true;
             }
             lastShootTimeForSuper = -100;
         }
