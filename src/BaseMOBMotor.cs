@@ -638,8 +638,7 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         {
             return;
         }
-        DamageReciver damage = attackTarget.gameObject.GetComponent<DamageReciver>();
-        if (damage == null)
+        if (attackTarget.gameObject.GetComponent<DamageReciver>() == null)
         {
             return;
         }
