@@ -245,9 +245,7 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 	/// <param name="posB">Where line b</param>
 	public void ShowStrikeFX(Vector3 posA, Vector3 posB)
 	{
-		Vector3 cachedPosA = posA + Vector3.up;
-
-		ManagerFX.instance.PlayEffect(EffectTypes.Strike, (posB + cachedPosA) * 0.5f, Vector3.zero, 0, -1);
+		ManagerFX.instance.PlayEffect(EffectTypes.Strike, (posB + (posA + Vector3.up)) * 0.5f, Vector3.zero, 0, -1);
 	}
 	
 	/// <summary>
@@ -495,8 +493,7 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 	
 	public bool IsPlaying(string stateName, int layerIndex = 0)
 	{
-		AnimatorStateInfo stateInfo = animator.GetCurrentAnimatorStateInfo( layerIndex );
-		return stateInfo.IsName(stateName);
+		return animator.GetCurrentAnimatorStateInfo( layerIndex ).IsName(stateName);
 	}
 	
 	IEnumerator RedDamage ()
