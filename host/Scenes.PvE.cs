@@ -268,7 +268,7 @@ public static partial class Scenes
 }
 
 /// <summary>
-/// The event that the player's throw clip sends: the animator entering "throw_pixelcube" (CharacterMotor.ThoowPixelCubeStart)
+/// The event that the player's throw clip sends: the animator entering "throw_pixelcube" (CharacterMotor.ThrowPixelCubeStart)
 /// is followed by ThrowPixelCube (WaitForAnimation's, which hands it to the motor), which lets the cube fly.
 /// </summary>
 public class PixelCubeThrowEvent : MonoBehaviour

@@ -360,7 +360,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
     {
         if (Input.GetKeyUp(KeyCode.T) && photonView.isMine && !isBot && !isTutorialBot)
         {
-            ThoowPixelCubeStart(null);
+            ThrowPixelCubeStart(null);
         }
 
 		// Frozen or missing main player: nothing, including death handling, updates.
@@ -1463,7 +1463,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
         CharacterAnimation.SetAction(CharacterAnimationEnum.Stand, Vector3.zero);
     }
 
-    public void ThoowPixelCubeStart(GameUnit target)
+    public void ThrowPixelCubeStart(GameUnit target)
     {
         // The target is stored for ThrowPixelCube, which the throw animation calls later.
         _loaderPixelCube = target;

@@ -200,11 +200,11 @@ public class QuickItemsController {
                     }
 
                     isPixelCubeActive = true;
-                    GameController.ourGameUnitPlayer.characterMotor.ThoowPixelCubeStart(GameController.enemyGameUnitPokemonList[i]);
+                    GameController.ourGameUnitPlayer.characterMotor.ThrowPixelCubeStart(GameController.enemyGameUnitPokemonList[i]);
                     GameController.enemyGameUnitPokemonList[i].baseMOBAI.CaptureByPixelcube();
                 }
                 else {
-                    GameController.ourGameUnitPlayer.characterMotor.ThoowPixelCubeStart(null);
+                    GameController.ourGameUnitPlayer.characterMotor.ThrowPixelCubeStart(null);
                 }
                 // Only the first mob in range gets the throw, hit or miss.
                 break;
