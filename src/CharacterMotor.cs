@@ -326,11 +326,11 @@ public class CharacterMotor : Photon.MonoBehaviour {
 			{
 				_isRoomTimeUpdated = true;
                 GameWindow.Instance.matchTime = PhotonNetwork.time;
-		        ExitGames.Client.Photon.Hashtable currentRoomTime = (PhotonNetwork.room as Room).customProperties;
+		        ExitGames.Client.Photon.Hashtable props = (PhotonNetwork.room as Room).customProperties;
                 // When bots appear, this pushes only the time since the last 30 s push (for
                 // example 12 s), then sets _isRoomTimeUpdated so no later push happens.
-                currentRoomTime["C1"] = ((double)currentRoomTime["C1"]) + (Time.time - _lastUpdateRoomTime);
-		        PhotonNetwork.room.SetCustomProperties(currentRoomTime);
+                props["C1"] = ((double)props["C1"]) + (Time.time - _lastUpdateRoomTime);
+		        PhotonNetwork.room.SetCustomProperties(props);
 			}
 		}
 		
@@ -601,19 +601,19 @@ public class CharacterMotor : Photon.MonoBehaviour {
         }
 
         GameObject monGameObject;
-        Vector3 gravitationVector = GetPetSummonPosition();
+        Vector3 summonPosition = GetPetSummonPosition();
         // Summoning is abandoned when no ground was found around the player.
-        if (gravitationVector == Vector3.zero)
+        if (summonPosition == Vector3.zero)
         {
             return;
         }
         if (curPetObj < prefabsMOB.Count)
         {
-            monGameObject = PhotonNetwork.Instantiate(prefabsMOB[curPetObj], gravitationVector, Quaternion.identity, 0);
+            monGameObject = PhotonNetwork.Instantiate(prefabsMOB[curPetObj], summonPosition, Quaternion.identity, 0);
         }
         else
         {
-            monGameObject = PhotonNetwork.Instantiate("MOB/MON/Batterfly/Batterfly_1", gravitationVector, Quaternion.identity, 0);
+            monGameObject = PhotonNetwork.Instantiate("MOB/MON/Batterfly/Batterfly_1", summonPosition, Quaternion.identity, 0);
         }
 
         if (monGameObject == null)
@@ -1096,14 +1096,14 @@ public class CharacterMotor : Photon.MonoBehaviour {
         VerticalSpeed -= Gravity * Time.deltaTime;
     }
 
-    bool IsInCone(GameObject unitGameObject, float horisontalAngle, float verticalAngle)
+    bool IsInCone(GameObject unitGameObject, float horizontalAngle, float verticalAngle)
     {
         Vector3 target = unitGameObject.transform.position - transform.position;
 
         float horAngle = Vector3.Angle(new Vector3(RPG_Camera.instance.transform.forward.x, 0, RPG_Camera.instance.transform.forward.z), new Vector3(target.x, 0, target.z));
         float vertAngle = Vector3.Angle(RPG_Camera.instance.transform.forward, target);
 
-        return horAngle <= horisontalAngle && vertAngle <= verticalAngle;
+        return horAngle <= horizontalAngle && vertAngle <= verticalAngle;
     }
 
     bool IsRayCast(GameObject target, Vector3 dir, float distance)
@@ -1154,7 +1154,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
         {
         // Samples feet, middle and top of the target: j/2 of its height for j = 0, 1 and 2. Any
         // one clear line is enough.
-        Vector3 targetMainPosition = target.transform.position + Vector3.up * height * ((float)j / (float)(countVerticalRaycast - 1));
+        Vector3 targetMainPosition = target.transform.position + Vector3.up * height * ((float)j / (countVerticalRaycast - 1));
             
         Vector3 sourceMainPosition = transform.position + new Vector3(0, 1.7f, 0);
         Debug.DrawLine(sourceMainPosition, targetMainPosition);
@@ -1245,10 +1245,10 @@ public class CharacterMotor : Photon.MonoBehaviour {
         {
             for (int i = 0; i < GameController.enemyGameUnitPlayerList.Count; i++)
             {
-                float f = CheckGameUnit(GameController.enemyGameUnitPlayerList[i], minDist);                
-                if (f >= 0f)
+                float dist = CheckGameUnit(GameController.enemyGameUnitPlayerList[i], minDist);                
+                if (dist >= 0f)
                 {
-                    minDist = f;
+                    minDist = dist;
                     target = GameController.enemyGameUnitPlayerList[i];
                 }
             }    
@@ -1260,10 +1260,10 @@ public class CharacterMotor : Photon.MonoBehaviour {
         {
             for (int i = 0; i < GameController.enemyGameUnitPokemonList.Count; i++)
             {
-                float f = CheckGameUnit(GameController.enemyGameUnitPokemonList[i], minDist);
-                if (f >= 0f)
+                float dist = CheckGameUnit(GameController.enemyGameUnitPokemonList[i], minDist);
+                if (dist >= 0f)
                 {
-                    minDist = f;
+                    minDist = dist;
                     target = GameController.enemyGameUnitPokemonList[i];
                 }
             }
@@ -1352,8 +1352,8 @@ public class CharacterMotor : Photon.MonoBehaviour {
 
     IEnumerator RotateTo()
     {    
-        Vector3 targeteuler = lookRotation - transform.position;
-        Quaternion to = Quaternion.LookRotation(targeteuler);
+        Vector3 toTarget = lookRotation - transform.position;
+        Quaternion to = Quaternion.LookRotation(toTarget);
         horizontalDeltaAngle = Mathf.Abs(transform.eulerAngles.y - to.eulerAngles.y);
         // The target rotation is captured once. Later LookAt calls only change lookRotation, which
         // shooting uses, while this turn runs.
