@@ -229,8 +229,6 @@ public class CharacterAnimation : Photon.MonoBehaviour
 		}
 		this.AnimatorController.SetFloat("RunDirection", Mathf.MoveTowards(this.AnimatorController.GetFloat("RunDirection"), this.localMoveDirection.z, Time.deltaTime * 10f));
 		this.AnimatorController.SetFloat("StrafeDirection", Mathf.MoveTowards(this.AnimatorController.GetFloat("StrafeDirection"), this.localMoveDirection.x, Time.deltaTime * 10f));
-		Animator animator = this.AnimatorController;
-		string parameterName = "ActionId";
 		float currentActionId = this.AnimatorController.GetFloat("ActionId");
 		float targetActionId;
 		if (this.characterMotor.timeInAir >= 0.25f)
@@ -241,7 +239,7 @@ public class CharacterAnimation : Photon.MonoBehaviour
 		{
 			targetActionId = this.actionId;
 		}
-		animator.SetFloat(parameterName, Mathf.MoveTowards(currentActionId, targetActionId, Time.deltaTime * 10f));
+		this.AnimatorController.SetFloat("ActionId", Mathf.MoveTowards(currentActionId, targetActionId, Time.deltaTime * 10f));
 		if (GameController.ana != null)
 		{
 			bool hasAlivePet = this.IsPlayerHasAlivePet();
@@ -378,7 +376,7 @@ public class CharacterAnimation : Photon.MonoBehaviour
 			this.armorMaterial = armor.armorBody.material;
 			this.skinnedArmorMeshRenderer.sharedMesh = armor.armorBody.sharedMesh;
 			this.skinnedArmorMeshRenderer.material = armor.armorBody.material;
-			int armorPoints = Mathf.RoundToInt((float)armor.armorPoints * Mathf.Pow(armor.upgradeMultiple, (float)grade));
+			int armorPoints = Mathf.RoundToInt(armor.armorPoints * Mathf.Pow(armor.upgradeMultiple, grade));
 			this.gameUnitInfo.armorPoints = armorPoints;
 			this.gameUnitInfo.maxArmorPoints = armorPoints;
 			UnityEngine.Object.Destroy(original);
@@ -786,7 +784,7 @@ public class CharacterAnimation : Photon.MonoBehaviour
 
 	public void SetWeaponId(int weaponId)
 	{
-		this.AnimatorController.SetFloat("WeaponId", (float)weaponId);
+		this.AnimatorController.SetFloat("WeaponId", weaponId);
 		if (this.photonView != null && this.photonView.ownerId > 0 && !PhotonNetwork.offlineMode)
 		{
 			this.photonView.RPC("SetWeaponIdRPC", PhotonTargets.OthersBuffered, new object[]
@@ -799,7 +797,7 @@ public class CharacterAnimation : Photon.MonoBehaviour
 	[RPC]
 	public void SetWeaponIdRPC(int weaponId)
 	{
-		this.AnimatorController.SetFloat("WeaponId", (float)weaponId);
+		this.AnimatorController.SetFloat("WeaponId", weaponId);
 	}
 
 	public void Resurrect()
