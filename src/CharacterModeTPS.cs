@@ -56,16 +56,16 @@ public class CharacterModeTPS : CharacterModeBase
 
         // The target is only changed when the ray hits something; on a miss the previous
         // targetFromAim stays.
-        GameObject g = CalcTargetForAim(ray, 36f, true);
-        if (g != null)
+        GameObject aimedObject = CalcTargetForAim(ray, 36f, true);
+        if (aimedObject != null)
         {
 
-            GameUnitInfo unit = g.GetComponent<GameUnitInfo>();
+            GameUnitInfo unit = aimedObject.GetComponent<GameUnitInfo>();
             // Objects without GameUnitInfo still count as a target; units count only while hostile
             // and alive.
             if (unit == null || (unit.isEnemy && unit.hitPoints > 0))
             {
-                motor.targetFromAim = g;
+                motor.targetFromAim = aimedObject;
             }
             else
             {
@@ -86,12 +86,12 @@ public class CharacterModeTPS : CharacterModeBase
 
         float minDist = 1000000f;
 
-        int transparentRaycast = LayerMask.NameToLayer("TransparentFX");
+        int transparentLayer = LayerMask.NameToLayer("TransparentFX");
         for (int i = 0; i < hits.Length; i++)
         {
             // Skips the player, the current monmon, projectiles and TransparentFX objects so the
             // crosshair reaches what is behind them.
-            if (hits[i].collider.gameObject == GameController.ourGameUnitPlayer.gameObject || (GameController.anotherGameUnitPlayer != null && hits[i].collider.gameObject == GameController.anotherGameUnitPlayer.gameObject) || hits[i].collider.gameObject.CompareTag("Projectile") || hits[i].collider.gameObject.layer == transparentRaycast)
+            if (hits[i].collider.gameObject == GameController.ourGameUnitPlayer.gameObject || (GameController.anotherGameUnitPlayer != null && hits[i].collider.gameObject == GameController.anotherGameUnitPlayer.gameObject) || hits[i].collider.gameObject.CompareTag("Projectile") || hits[i].collider.gameObject.layer == transparentLayer)
             {
                 continue;
             }
@@ -106,11 +106,11 @@ public class CharacterModeTPS : CharacterModeBase
             }
         }
 
-        float dist1;
+        float lookAhead;
         if (!damping)
-            dist1 = 1f;
+            lookAhead = 1f;
         else
-            dist1 = dist - Mathf.Clamp((hit.point - motor.transform.position).sqrMagnitude, 0, dist);
+            lookAhead = dist - Mathf.Clamp((hit.point - motor.transform.position).sqrMagnitude, 0, dist);
 
         // minDist begins at 1000000, below 10000000, so only the collider check decides whether a
         // hit was kept.
@@ -119,7 +119,7 @@ public class CharacterModeTPS : CharacterModeBase
             if (!motor.isStand || motor.isShoot)
             {
                 if (damping)
-                    motor.LookAt(hit.point + r.direction * dist1);
+                    motor.LookAt(hit.point + r.direction * lookAhead);
                 motor.isShoot = false;
 
             }
