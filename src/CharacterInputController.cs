@@ -103,7 +103,7 @@ public class CharacterInputController : Photon.MonoBehaviour {
 
         CheckFinger(touches);
     }
-    void CheckFinger(Touch[] toucheItem)
+    void CheckFinger(Touch[] touches)
     {
 
         // Takes the first free touch that is down, so one finger drives the camera while fingers
@@ -111,15 +111,14 @@ public class CharacterInputController : Photon.MonoBehaviour {
         if (mouseFingerId < 0)
         {//First we should check new fingers
 
-            for (int i = 0; i < toucheItem.Length; i++)
+            for (int i = 0; i < touches.Length; i++)
             {
-                if (toucheItem[i].phase == TouchPhase.Began || toucheItem[i].phase == TouchPhase.Moved || toucheItem[i].phase == TouchPhase.Stationary)
+                if (touches[i].phase == TouchPhase.Began || touches[i].phase == TouchPhase.Moved || touches[i].phase == TouchPhase.Stationary)
                 {
-                    Vector2 p = toucheItem[i].position;
-                    if (!GameWindow.IsFingerBusy(toucheItem[i].fingerId))
+                    if (!GameWindow.IsFingerBusy(touches[i].fingerId))
                     {
-                        mouseFingerId = toucheItem[i].fingerId;
-                        firstTouchPos = p;
+                        mouseFingerId = touches[i].fingerId;
+                        firstTouchPos = touches[i].position;
                         lastTouchPos = firstTouchPos;
                         break;
                     }
@@ -128,13 +127,13 @@ public class CharacterInputController : Photon.MonoBehaviour {
         }
         else
         {//We have some finger
-            for (int i = 0; i < toucheItem.Length; i++)
+            for (int i = 0; i < touches.Length; i++)
             {
-                if (toucheItem[i].phase == TouchPhase.Began || toucheItem[i].phase == TouchPhase.Moved || toucheItem[i].phase == TouchPhase.Stationary)
+                if (touches[i].phase == TouchPhase.Began || touches[i].phase == TouchPhase.Moved || touches[i].phase == TouchPhase.Stationary)
                 {
-                    if (toucheItem[i].fingerId == mouseFingerId && !GameWindow.IsFingerBusy(mouseFingerId))
+                    if (touches[i].fingerId == mouseFingerId && !GameWindow.IsFingerBusy(mouseFingerId))
                     {
-                        firstTouchPos = toucheItem[i].position;//Update position for active finger                          
+                        firstTouchPos = touches[i].position;//Update position for active finger                          
                         return;
                     }
                 }
