@@ -35,7 +35,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
 
     private AudioPlayer _audioPlayer;
 
-    private int curPetObj = 0;
+    private int curPetIndex = 0;
 
     public GameObject positionWeapon;
 
@@ -70,7 +70,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
 
     public GameObject PixelCubePrefab = null;
     public Transform PixelCubeStartPos = null;
-    private GameUnit _loaderPixelCube;
+    private GameUnit _pixelCubeTarget;
 
     private float speedAnimationFactor = 1.0f;
 
@@ -589,15 +589,15 @@ public class CharacterMotor : Photon.MonoBehaviour {
         {
             // Cycles 0..14. prefabsMOB holds 14 entries (0..13), so index 14 and any index past
             // the list use the fallback prefab below.
-            curPetObj++;
-            if (curPetObj > 14)
+            curPetIndex++;
+            if (curPetIndex > 14)
             {
-                curPetObj = 0;
+                curPetIndex = 0;
             }
         }
         else
         {
-            curPetObj = index;
+            curPetIndex = index;
         }
 
         GameObject monGameObject;
@@ -607,9 +607,9 @@ public class CharacterMotor : Photon.MonoBehaviour {
         {
             return;
         }
-        if (curPetObj < prefabsMOB.Count)
+        if (curPetIndex < prefabsMOB.Count)
         {
-            monGameObject = PhotonNetwork.Instantiate(prefabsMOB[curPetObj], summonPosition, Quaternion.identity, 0);
+            monGameObject = PhotonNetwork.Instantiate(prefabsMOB[curPetIndex], summonPosition, Quaternion.identity, 0);
         }
         else
         {
@@ -1286,7 +1286,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
             for (int i = 0; i < rhs.Length; i++)
             {
                 GameObject rayCastTarget = rhs[i].collider.gameObject;
-                GameUnitInfo gui = rayCastTarget.GetComponent<GameUnitInfo>();
+                GameUnitInfo unitInfo = rayCastTarget.GetComponent<GameUnitInfo>();
                 if (rayCastTarget != gameObject)
                 {
                     if (rayCastTarget.CompareTag("Player") || rayCastTarget.CompareTag("Pokemon"))
@@ -1297,7 +1297,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
                             continue;
                         }
                         // Dead units and units without an indicator do not count as aimable.
-                        if (gui != null && (!gui.isVisible || gui.hitPoints == 0))
+                        if (unitInfo != null && (!unitInfo.isVisible || unitInfo.hitPoints == 0))
                         {
                             continue;
                         }
@@ -1466,7 +1466,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
     public void ThrowPixelCubeStart(GameUnit target)
     {
         // The target is stored for ThrowPixelCube, which the throw animation calls later.
-        _loaderPixelCube = target;
+        _pixelCubeTarget = target;
         CharacterAnimation.AnimatorController.Play("throw_pixelcube");
     }
 
@@ -1475,7 +1475,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
         if (PixelCubePrefab != null)
         {
             GameObject thrownPixelCube = Instantiate(PixelCubePrefab) as GameObject;
-            thrownPixelCube.GetComponent<PixelCube>().pokenon = _loaderPixelCube;
+            thrownPixelCube.GetComponent<PixelCube>().pokenon = _pixelCubeTarget;
             // Spawns 1 unit above the start point, facing where the player faces.
             thrownPixelCube.transform.position = PixelCubeStartPos.position + Vector3.up;
             thrownPixelCube.transform.rotation = transform.rotation;
