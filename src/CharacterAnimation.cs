@@ -317,9 +317,9 @@ public class CharacterAnimation : Photon.MonoBehaviour
 		}
 		if (!string.IsNullOrEmpty(armorId))
 		{
-			GameObject original = Resources.Load("Prefabs/Armors/" + armorId) as GameObject;
-			original = (UnityEngine.Object.Instantiate(original) as GameObject);
-			Armor armor = original.GetComponent<Armor>();
+			GameObject armorObject = Resources.Load("Prefabs/Armors/" + armorId) as GameObject;
+			armorObject = (UnityEngine.Object.Instantiate(armorObject) as GameObject);
+			Armor armor = armorObject.GetComponent<Armor>();
 			if (armor.leftShoulder != null)
 			{
 				armor.leftShoulder.transform.parent = this.leftShoulderPoint;
@@ -379,7 +379,7 @@ public class CharacterAnimation : Photon.MonoBehaviour
 			int armorPoints = Mathf.RoundToInt(armor.armorPoints * Mathf.Pow(armor.upgradeMultiple, grade));
 			this.gameUnitInfo.armorPoints = armorPoints;
 			this.gameUnitInfo.maxArmorPoints = armorPoints;
-			UnityEngine.Object.Destroy(original);
+			UnityEngine.Object.Destroy(armorObject);
 			this.isArmorVisible = false;
 			this.isArmorOnBody = true;
 			this.SetArmorVisible(true);
