@@ -196,9 +196,9 @@ public class CharacterAnimation : Photon.MonoBehaviour
 		{
 			if (!this.characterMotor.isBot && !this.characterMotor.isTutorialBot)
 			{
-				int grade = ProtectedPrefs.LoadInt(Settings.equippedItems[3] + "Grade");
-				this.SetSkin(Settings.equippedItems[4]);
-				this.SetArmor(Settings.equippedItems[3], grade);
+				int grade = ProtectedPrefs.LoadInt(Settings.equippedItems[(int)ShopItemTypes.Armor] + "Grade");
+				this.SetSkin(Settings.equippedItems[(int)ShopItemTypes.Skin]);
+				this.SetArmor(Settings.equippedItems[(int)ShopItemTypes.Armor], grade);
 			}
 			else
 			{
@@ -212,7 +212,7 @@ public class CharacterAnimation : Photon.MonoBehaviour
 				}
 				if (UnityEngine.Random.value < 0.3f && ShopPreloader.ArmorItemIDs.Count > 0 && !this.characterMotor.isTutorialBot)
 				{
-					int botGrade = ProtectedPrefs.LoadInt(Settings.equippedItems[3] + "Grade");
+					int botGrade = ProtectedPrefs.LoadInt(Settings.equippedItems[(int)ShopItemTypes.Armor] + "Grade");
 					botGrade = UnityEngine.Random.Range(0, botGrade + 1);
 					this.SetArmor(ShopPreloader.ArmorItemIDs[UnityEngine.Random.Range(0, ShopPreloader.ArmorItemIDs.Count)], botGrade);
 				}
