@@ -58,10 +58,10 @@ public class BankWindow : BaseWindow
 		this.FreeCoinsBtn.enabled = false;
 		BankWindow.instance.EventSliderWeeklyLabel.enabled = EventX3Manager.Instance.isActive;
 		this.EventWeeklyEvent.SetActive(EventX3Manager.Instance.isActive);
-		if (GameController.ana != null)
+		if (GameController.instance != null)
 		{
-			GameController.ana.cameraBG.SetActive(true);
-			GameController.ana.playerPlatform.SetActive(false);
+			GameController.instance.cameraBG.SetActive(true);
+			GameController.instance.playerPlatform.SetActive(false);
 			// Hidden only when a GameController exists, so the static camera offset object is
 			// assumed present in that scene.
 			PlatformWeapon.instance.gameObject.SetActive(false);

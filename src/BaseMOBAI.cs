@@ -226,7 +226,7 @@ public abstract class BaseMOBAI : MonoBehaviour
 		}
 		Vector3 origin = transform.position + Vector3.up;
 		Vector3 direction = myTarget.transform.position + Vector3.up - origin;
-		int layers = GameController.ana != null ? (int)GameController.ana.LayerCastForMOBAI : Physics.DefaultRaycastLayers;
+		int layers = GameController.instance != null ? (int)GameController.instance.LayerCastForMOBAI : Physics.DefaultRaycastLayers;
 		RaycastHit[] hits = Physics.RaycastAll(origin, direction, Mathf.Sqrt(distancePow), layers);
 		for (int i = 0; i < hits.Length; i++)
 		{

@@ -52,7 +52,7 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 				// PhotonView, or be -1 to clear the line; other values are silently ignored.
 				if(photonView.isMine)
 				{
-					if(GameController.ana.IsPresentPhotonViewId(value) || value == -1)
+					if(GameController.instance.IsPresentPhotonViewId(value) || value == -1)
 					{
 						if(!PhotonNetwork.offlineMode)
 						{
@@ -165,9 +165,9 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 		{
 			MainMenuController.instance.StartCoroutine(GradeLevelChangeAsync());
 		}
-		else if(GameController.ana != null)
+		else if(GameController.instance != null)
 		{
-			GameController.ana.StartCoroutine(GradeLevelChangeAsync());
+			GameController.instance.StartCoroutine(GradeLevelChangeAsync());
 		}
 	}
 	
@@ -264,7 +264,7 @@ public class BaseMOBAnimation : Photon.MonoBehaviour
 					drawLine.DestroyLine(true);
 				}
 				
-				drawLine = new DrawLineUnit("line_" + photonView.viewID, transform, updateDrawLinePObject.transform, GameController.ana.lineMOBMaterial);
+				drawLine = new DrawLineUnit("line_" + photonView.viewID, transform, updateDrawLinePObject.transform, GameController.instance.lineMOBMaterial);
 			}
 		}
 		else

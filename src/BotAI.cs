@@ -60,7 +60,7 @@ public class BotAI : Photon.MonoBehaviour
 		if (!RoomData.botsEnabled) {
 			return;
 		}
-		if (GameController.ana != null && GameController.ana.isFinishGame) {
+		if (GameController.instance != null && GameController.instance.isFinishGame) {
 			return;
 		}
 		CheckForPetChange ();

@@ -81,7 +81,7 @@ public partial class BtnEvents : MonoBehaviour
             {
                 string path = ProductItem.GetPathToIcon(allPets[i].idItem, ShopItemTypes.Pet, allPets[i], petInfo.gradeLevel);
                 Texture2D texture;
-                if (ShopPreloader.ana == null || !ShopPreloader.ana.shopIcons.TryGetValue(path, out texture))
+                if (ShopPreloader.instance == null || !ShopPreloader.instance.shopIcons.TryGetValue(path, out texture))
                 {
                     texture = Resources.Load<Texture2D>(path);
                 }

@@ -88,7 +88,7 @@ public class CategoryPreloader : MonoBehaviour
         Texture2D texture = Resources.Load<Texture2D>(iconPath); // загружаем иконку из определенного пути в ресурсах
         // Add throws if the same icon path is loaded twice, so this must not run twice for one
         // category.
-        ShopPreloader.ana.shopIcons.Add(iconPath, texture);// запись в словарь иконки и ее пути
+        ShopPreloader.instance.shopIcons.Add(iconPath, texture);// запись в словарь иконки и ее пути
     }
 
     /// <summary>

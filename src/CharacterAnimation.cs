@@ -135,7 +135,7 @@ public class CharacterAnimation : Photon.MonoBehaviour
 			}
 			if (this.photonView.isMine)
 			{
-				if (GameController.ana.IsPresentPhotonViewId(value) || value == -1)
+				if (GameController.instance.IsPresentPhotonViewId(value) || value == -1)
 				{
 					if (!PhotonNetwork.offlineMode)
 					{
@@ -192,7 +192,7 @@ public class CharacterAnimation : Photon.MonoBehaviour
 		}
 		this.bodyRenderers = new List<SkinnedMeshRenderer>();
 		this.bodyRenderers.Add(this.FullBody.GetComponent<SkinnedMeshRenderer>());
-		if (GameController.ana != null && this.photonView.isMine)
+		if (GameController.instance != null && this.photonView.isMine)
 		{
 			if (!this.characterMotor.isBot && !this.characterMotor.isTutorialBot)
 			{
@@ -240,15 +240,15 @@ public class CharacterAnimation : Photon.MonoBehaviour
 			targetActionId = this.actionId;
 		}
 		this.AnimatorController.SetFloat("ActionId", Mathf.MoveTowards(currentActionId, targetActionId, Time.deltaTime * 10f));
-		if (GameController.ana != null)
+		if (GameController.instance != null)
 		{
 			bool hasAlivePet = this.IsPlayerHasAlivePet();
-			if (GameController.ana.petShieldEnabled && hasAlivePet && !this.shieldSphere.activeSelf)
+			if (GameController.instance.petShieldEnabled && hasAlivePet && !this.shieldSphere.activeSelf)
 			{
 				this.shieldSphere.SetActive(true);
 				return;
 			}
-			if (!GameController.ana.petShieldEnabled || !hasAlivePet)
+			if (!GameController.instance.petShieldEnabled || !hasAlivePet)
 			{
 				if (this.shieldSphere.activeSelf)
 				{
@@ -261,7 +261,7 @@ public class CharacterAnimation : Photon.MonoBehaviour
 
 	public void SetArmor(string armorId, int grade)
 	{
-		if (!PhotonNetwork.offlineMode && GameController.ana != null)
+		if (!PhotonNetwork.offlineMode && GameController.instance != null)
 		{
 			if (!(PausePvEWindow.instance != null) || !PausePvEWindow.instance.gameObject.activeSelf)
 			{
@@ -285,7 +285,7 @@ public class CharacterAnimation : Photon.MonoBehaviour
 
 	public void SetSkin(string skinId)
 	{
-		if (!PhotonNetwork.offlineMode && GameController.ana != null)
+		if (!PhotonNetwork.offlineMode && GameController.instance != null)
 		{
 			if (!(PausePvEWindow.instance != null) || !PausePvEWindow.instance.gameObject.activeSelf)
 			{
@@ -498,7 +498,7 @@ public class CharacterAnimation : Photon.MonoBehaviour
 	{
 		this.currentSkinId = skinId;
 		string texturePath = "UI/" + BaseStoredItem.GetShopCategorySettings(ShopItemTypes.Skin).shopCategoryPrefabFullPath + "/skinsTextures/" + skinId;
-		if (GameController.ana != null && (!(PausePvEWindow.instance != null) || !PausePvEWindow.instance.gameObject.activeSelf))
+		if (GameController.instance != null && (!(PausePvEWindow.instance != null) || !PausePvEWindow.instance.gameObject.activeSelf))
 		{
 			ResourceRequest request = Resources.LoadAsync<Texture2D>(texturePath);
 			yield return request;
@@ -555,7 +555,7 @@ public class CharacterAnimation : Photon.MonoBehaviour
 				{
 					this.drawLine.DestroyLine(true);
 				}
-				this.drawLine = new DrawLineUnit("line_" + this.photonView.viewID, base.transform, this.drawLineTarget.transform, GameController.ana.lineMOBMaterial);
+				this.drawLine = new DrawLineUnit("line_" + this.photonView.viewID, base.transform, this.drawLineTarget.transform, GameController.instance.lineMOBMaterial);
 				return;
 			}
 		}

@@ -133,11 +133,11 @@ public class CharacterMotor : Photon.MonoBehaviour {
         {
             GameController.AddOtherPlayer(gameObject);
 
-            if (GameController.ana != null)
+            if (GameController.instance != null)
             {
                 // Tutorial bots get a blank name; other bots are numbered by the current bot list
                 // size.
-                gameUnitInfo.gameUnit.offlineName = isTutorialBot ? " " : "Bot " + GameController.ana.botList.Count;
+                gameUnitInfo.gameUnit.offlineName = isTutorialBot ? " " : "Bot " + GameController.instance.botList.Count;
             }
 
             AudioListener audioListener = GetComponent<AudioListener>();
@@ -364,12 +364,12 @@ public class CharacterMotor : Photon.MonoBehaviour {
         }
 
 		// Frozen or missing main player: nothing, including death handling, updates.
-		if (GameController.ana != null && GameController.ana.isFinishGame)
+		if (GameController.instance != null && GameController.instance.isFinishGame)
         {
             return;
         }
 
-        if (GameController.ana == null)
+        if (GameController.instance == null)
         {
             return;
         }
@@ -741,7 +741,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
         isTargetWasAttacked = true;
         baseMOBAI.isOffensive = true;
         baseMOBAI.SetTarget(target == null ? _targetGameUnit : target);
-        GameController.ana.SetIndicatorAttack();    
+        GameController.instance.SetIndicatorAttack();    
         return true;
     }
 
@@ -900,7 +900,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
             CharacterAnimation.Death();
             if (photonView.isMine)
             {
-                resurrectPoint = GameController.ana.GetResurrectPoint();
+                resurrectPoint = GameController.instance.GetResurrectPoint();
 
 				if (!PhotonNetwork.offlineMode)
                 {
@@ -933,7 +933,7 @@ public class CharacterMotor : Photon.MonoBehaviour {
                     }
                 }
 
-                GameController.ana.killMeViewId = viewId;
+                GameController.instance.killMeViewId = viewId;
 
 				// A killer whose view is gone (destroyed, or its owner left) gets no kill message.
 				if (viewId > 0 && PhotonView.Find(viewId) != null)

@@ -169,9 +169,9 @@ public class DailyCoinsController : MonoBehaviour
 		if(sound.HasValue)
 		{
 			Settings.IsSound = sound.Value;
-			if(GameController.ana != null)
+			if(GameController.instance != null)
 			{
-				GameController.ana.SetSceneSoundsState(!sound.Value);
+				GameController.instance.SetSceneSoundsState(!sound.Value);
 			}
 		}
 		if(music.HasValue)
@@ -209,8 +209,8 @@ public class DailyCoinsController : MonoBehaviour
 		Settings.IsSound = false;
 		music = Settings.IsMusic;
 		Settings.IsMusic = false;
-		if(GameController.ana != null)
-			GameController.ana.SetSceneSoundsState(true);
+		if(GameController.instance != null)
+			GameController.instance.SetSceneSoundsState(true);
 		isClickSend = true;
 		if(type == InterstitialInfo.TypeInter.Apodeal)
 		{

@@ -30,9 +30,9 @@ public class DamageReciver : Photon.MonoBehaviour
 	public void ApplyDamage(int _damage, int _att)
 	{
 		int _dealtDamage = _damage;
-		if ( mainObject.gameUnit.childGameUnit != null && mainObject.gameUnit.childGameUnit.gameUnitInfo.hitPoints > 0 && GameController.ana.petShieldEnabled )
+		if ( mainObject.gameUnit.childGameUnit != null && mainObject.gameUnit.childGameUnit.gameUnitInfo.hitPoints > 0 && GameController.instance.petShieldEnabled )
 		{
-			_dealtDamage = (int)(_damage * GameController.ana.valueInvul);
+			_dealtDamage = (int)(_damage * GameController.instance.valueInvul);
 		}
 
 		if (_att == 0 && _dealtDamage >= mainObject.hitPoints && mainObject.hitPoints > 0 && mainObject.gameUnit.gameUnitType == GameUnitType.Player ) 

@@ -22,7 +22,7 @@ public class DrawLineController : MonoBehaviour
 
     void Update()
     {
-        if (!GameController.ana.isFinishGame)
+        if (!GameController.instance.isFinishGame)
         {
             for (int i = 0; i < DrawLineList.Count; i++)
             {
@@ -81,7 +81,7 @@ public class DrawLineUnit
 
         UpdateDrawIndex();
 
-        if (!GameController.ana.isFinishGame)
+        if (!GameController.instance.isFinishGame)
         {
             drawLine.Draw3D();
         }

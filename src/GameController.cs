@@ -13,7 +13,7 @@ public class GameController : MonoBehaviour
 
 	public const string mainCharPrefabName = "Player/MaleNew2";
 
-	public static GameController ana = null;
+	public static GameController instance = null;
 
 	public static List<GameUnit> enemyGameUnitPlayerList = new List<GameUnit>();
 	public static List<GameUnit> enemyGameUnitPokemonList = new List<GameUnit>();
@@ -62,7 +62,7 @@ public class GameController : MonoBehaviour
 
 	private void Awake()
 	{
-		ana = this;
+		instance = this;
 
 		GameObject tempHighlight = Instantiate(highlightPrefab) as GameObject;
 		highlighter = tempHighlight.GetComponent<Highlighter>();
@@ -118,7 +118,7 @@ public class GameController : MonoBehaviour
 			// shared once.
 			if (!wasMasterClient)
 			{
-				ana.StartCoroutine(ShareMasterColor());
+				instance.StartCoroutine(ShareMasterColor());
 				wasMasterClient = PhotonNetwork.isMasterClient;
 			}
 			UpdateBotSpawn();
@@ -127,7 +127,7 @@ public class GameController : MonoBehaviour
 
 	void UpdateBotSpawn()
 	{
-		if (ana.gameMode != GameModes.Versus)
+		if (instance.gameMode != GameModes.Versus)
 		{
 			return;
 		}
@@ -168,7 +168,7 @@ public class GameController : MonoBehaviour
 	void OnDestroy()
 	{
 		GamePoolManager.ClearAll();
-		ana = null;
+		instance = null;
 		// Lists are nulled rather than cleared, which is why every accessor checks for null.
 		enemyGameUnitPlayerList = null;
 		enemyGameUnitPokemonList = null;
@@ -246,7 +246,7 @@ public class GameController : MonoBehaviour
 			{
 				yield return null;
 				// Started by name so it can be run with a view ID argument.
-				GameController.ana.StartCoroutine("SetPlayerColor", GameController.ourGameUnitPlayer.photonView.viewID);
+				GameController.instance.StartCoroutine("SetPlayerColor", GameController.ourGameUnitPlayer.photonView.viewID);
 			}
 		}
 
@@ -358,7 +358,7 @@ public class GameController : MonoBehaviour
 		// Only the master assigns chat colours.
 		if (PhotonNetwork.isMasterClient)
 		{
-			ana.StartCoroutine("SetPlayerColor", _gameObject.GetPhotonView().viewID);
+			instance.StartCoroutine("SetPlayerColor", _gameObject.GetPhotonView().viewID);
 		}
 	}
 

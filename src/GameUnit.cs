@@ -89,7 +89,7 @@ public class GameUnit
 		//indicate our pet
 		if (parentGameUnit != null && parentGameUnit == GameController.ourGameUnitPlayer && gameObject != parentGameUnit.gameObject)
 		{
-			GameObject highlightOurPet = UnityEngine.Object.Instantiate(GameController.ana.highlightOurPetPrefab) as GameObject;
+			GameObject highlightOurPet = UnityEngine.Object.Instantiate(GameController.instance.highlightOurPetPrefab) as GameObject;
 			highlightOurPet.transform.parent = gameObject.transform;
 			highlightOurPet.transform.localPosition = Vector3.zero;
 			highlightOurPet.transform.localScale = Vector3.one;
@@ -113,7 +113,7 @@ public class GameUnit
 				CapsuleCollider capsule = gameObject.GetComponent<CapsuleCollider>();
 				// The top marker sits 3 units above the capsule top, or 3 units up when there is
 				// no capsule.
-				GameController.ana.StartCoroutine(HighlightObject(capsule != null ? capsule.height + 3f : 3f));
+				GameController.instance.StartCoroutine(HighlightObject(capsule != null ? capsule.height + 3f : 3f));
 			}
 		}
 		else
@@ -127,13 +127,13 @@ public class GameUnit
 		float offsetBackup = offset;
 		while (isActiveHighlight && gameObject != null)
 		{
-			if (!GameController.ana.highlighter.gameObject.activeSelf)
+			if (!GameController.instance.highlighter.gameObject.activeSelf)
 			{
-				GameController.ana.highlighter.gameObject.SetActive(true);
-				GameController.ana.highlighter.topTransform.localPosition = new Vector3(0, 0, -offsetBackup);
+				GameController.instance.highlighter.gameObject.SetActive(true);
+				GameController.instance.highlighter.topTransform.localPosition = new Vector3(0, 0, -offsetBackup);
 
 			}
-			GameController.ana.highlighter.transform.position = gameObject.transform.position + new Vector3(0, 0.1f, 0);
+			GameController.instance.highlighter.transform.position = gameObject.transform.position + new Vector3(0, 0.1f, 0);
 			//
 			Ray ray = new Ray(gameObject.transform.position + new Vector3(0, 0.1f, 0), Vector3.down);
 			// Casts down up to 10 units and skips colliders tagged MobTransparent, so the ring
@@ -149,14 +149,14 @@ public class GameUnit
 				}
 				else
 				{
-					GameController.ana.highlighter.transform.position = hit.point + new Vector3(0, 0.1f, 0);
-					GameController.ana.highlighter.topTransform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y + offsetBackup, gameObject.transform.position.z);
+					GameController.instance.highlighter.transform.position = hit.point + new Vector3(0, 0.1f, 0);
+					GameController.instance.highlighter.topTransform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y + offsetBackup, gameObject.transform.position.z);
 					break;
 				}
 			}
 			yield return null;
 		}
-		GameController.ana.highlighter.gameObject.SetActive(false);
+		GameController.instance.highlighter.gameObject.SetActive(false);
 	}
 
 	IEnumerator AddPlayerInfoAsync()

@@ -123,16 +123,16 @@ public class GameWindow : BaseWindow
     }
 
     /// <summary>
-    /// Waits for GameController.ana before reading gameMode. The loot widget is shown only in
+    /// Waits for GameController.instance before reading gameMode. The loot widget is shown only in
     /// PvE.
     /// </summary>
     private IEnumerator Start()
     {
-        while (GameController.ana == null)
+        while (GameController.instance == null)
         {
             yield return null;
         }
-        lootWidget.SetActive(GameController.ana.gameMode == GameModes.PvE);
+        lootWidget.SetActive(GameController.instance.gameMode == GameModes.PvE);
         QuickItemsBottom.SetActive(false);
         QuickItemsAnimated.SetActive(false);
         scrollQuickItems.SetActive(true);
@@ -170,7 +170,7 @@ public class GameWindow : BaseWindow
     {
         // Once the game is finished nothing below runs, so the timer cannot call StopGame a second
         // time.
-        if (GameController.ana && GameController.ana.isFinishGame)
+        if (GameController.instance && GameController.instance.isFinishGame)
         {
             return;
         }
@@ -365,9 +365,9 @@ public class GameWindow : BaseWindow
     /// </summary>
     public void StopGame()
     {
-        GameController.ana.isFinishGame = true;
-        GameController.ana.gameover = true;
-        if (GameController.ana.gameMode == GameModes.Versus)
+        GameController.instance.isFinishGame = true;
+        GameController.instance.gameover = true;
+        if (GameController.instance.gameMode == GameModes.Versus)
         {
             WindowManager.Instance.ShowWindow(typeof(StatisticsWindow), (WindowShowParams)null);
             base.gameObject.SetActive(false);
@@ -411,7 +411,7 @@ public class GameWindow : BaseWindow
             return;
         }
 
-        if (GameController.ana.gameMode == GameModes.Versus)
+        if (GameController.instance.gameMode == GameModes.Versus)
         {
             if (matchTime > 0.0)
             {
@@ -491,7 +491,7 @@ public class GameWindow : BaseWindow
                 timerLabel.alpha = 0;
             }
         }
-        else if (GameController.ana.gameMode == GameModes.PvE)
+        else if (GameController.instance.gameMode == GameModes.PvE)
         {
             // Counts up from level load. TimeSpan.Minutes is 0..59, so hours are dropped: 3725 s
             // shows 02:05.
@@ -506,7 +506,7 @@ public class GameWindow : BaseWindow
     /// </summary>
     void UpdateHealthBars()
     {
-        if (GameController.ourGameUnitPlayer == null || GameController.ana.isFinishGame)
+        if (GameController.ourGameUnitPlayer == null || GameController.instance.isFinishGame)
         {
             ourPlayerStateBar.SetHealthProgress(0.0f);
         }
@@ -520,7 +520,7 @@ public class GameWindow : BaseWindow
                 this.ourPlayerStateBar.SetName(GameController.ourGameUnitPlayer.gameUnitInfo.photonView.owner.name);
         }
 
-        if (GameController.anotherGameUnitPlayer != null && GameController.anotherGameUnitPlayer.gameObject != null && !GameController.ana.isFinishGame)
+        if (GameController.anotherGameUnitPlayer != null && GameController.anotherGameUnitPlayer.gameObject != null && !GameController.instance.isFinishGame)
         {
             ourPetStateBar.SetHealthProgress(GameController.anotherGameUnitPlayer.gameUnitInfo.fractionHP);
             ourPetStateBar.SetArmorProgress(GameController.anotherGameUnitPlayer.gameUnitInfo.fractionArmorHP);
@@ -543,7 +543,7 @@ public class GameWindow : BaseWindow
         }
         GameUnitInfo petTarget = GameController.anotherGameUnitPlayer != null && GameController.anotherGameUnitPlayer.baseMOBAI.instTarget != null ? GameController.anotherGameUnitPlayer.baseMOBAI.instTarget.gameUnitInfo : null;
 
-        if (playerTarget == null || playerTarget.gameUnit == null || GameController.ana.isFinishGame)
+        if (playerTarget == null || playerTarget.gameUnit == null || GameController.instance.isFinishGame)
         {
             enemyStateBars[0].SetHealthProgress(0.0f);
         }
@@ -579,7 +579,7 @@ public class GameWindow : BaseWindow
             }
         }
 
-        if (petTarget == null || petTarget.gameUnit == null || GameController.ana.isFinishGame)
+        if (petTarget == null || petTarget.gameUnit == null || GameController.instance.isFinishGame)
         {
             enemyStateBars[1].SetHealthProgress(0.0f);
         }
@@ -716,7 +716,7 @@ public class GameWindow : BaseWindow
         // leaves it active.
         btnMenu.enabled = false;
 
-        if (GameController.ana.gameMode == GameModes.Versus)
+        if (GameController.instance.gameMode == GameModes.Versus)
         {
             WindowManager.Instance.ShowWindow(typeof(PauseWindow), (WindowShowParams)null);
         }

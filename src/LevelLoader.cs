@@ -66,11 +66,11 @@ public class LevelLoader : MonoBehaviour
 		}
 		if (destroyPool)
 		{
-			if (ShopPreloader.ana != null)
+			if (ShopPreloader.instance != null)
 			{
-				if (ShopPreloader.ana.shopIcons != null)
+				if (ShopPreloader.instance.shopIcons != null)
 				{
-					ShopPreloader.ana.shopIcons.Clear();
+					ShopPreloader.instance.shopIcons.Clear();
 				}
 			}
 		}

@@ -89,7 +89,7 @@ public class LootController : Photon.MonoBehaviour {
 	[RPC]
 	void DropLootRPC(bool isNotify, Vector3 point, object[] data) {
 
-		if (GameController.ana == null || GameController.ana.gameMode != GameModes.PvE) {
+		if (GameController.instance == null || GameController.instance.gameMode != GameModes.PvE) {
 			return;
 		}
 

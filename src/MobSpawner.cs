@@ -153,7 +153,7 @@ public class MobSpawner : MonoBehaviour {
 	};
 
 	void Start() {
-		GameController.ana.gameMode = GameModes.PvE;
+		GameController.instance.gameMode = GameModes.PvE;
 
 		squaredInitRadius = initRadius * initRadius;
 		squaredMaxRadus = squaredInitRadius * 1.5f;

@@ -35,9 +35,9 @@ public class PVEWindow : BaseWindow
 
 	private void OnDisable()
 	{
-		if (GameController.ana != null)
+		if (GameController.instance != null)
 		{
-			GameController.ana.cameraBG.SetActive(false);
+			GameController.instance.cameraBG.SetActive(false);
 		}
 		if (ProductItem.selectedProduct != null)
 		{
@@ -66,9 +66,9 @@ public class PVEWindow : BaseWindow
 	public void OnBtnAgaineClick()
 	{
 		BuyLootPetAndMoney();
-		if (GameController.ana != null)
+		if (GameController.instance != null)
 		{
-			GameController.ana.isFinishGame = true;
+			GameController.instance.isFinishGame = true;
 		}
 		if (PhotonNetwork.offlineMode)
 		{
@@ -137,9 +137,9 @@ public class PVEWindow : BaseWindow
 	{
 		BuyLootPetAndMoney();
 		MultiplayerController.Instance.gameFinal = true;
-		if (GameController.ana != null)
+		if (GameController.instance != null)
 		{
-			GameController.ana.isFinishGame = true;
+			GameController.instance.isFinishGame = true;
 		}
 		if (PhotonNetwork.offlineMode)
 		{

@@ -30,14 +30,14 @@ public class PausePvEWindow : BaseWindow
 		StatisticsPlayers.Instance.Init();
 		UpdateInfo();
 		
-		GameController.ana.cameraBG.SetActive(true);
-		GameController.ana.playerPlatform.SetActive(true);
+		GameController.instance.cameraBG.SetActive(true);
+		GameController.instance.playerPlatform.SetActive(true);
 		PlatformWeapon.instance.gameObject.SetActive(false);
 		petWidget.gameObject.SetActive(false);
 		StartCoroutine(itemLoader.LoadForPvE());
 		playerObj = Resources.Load("Player/MaleNew2") as GameObject;	//  prefab of real player
 		playerObj = Instantiate(playerObj) as GameObject;
-		playerObj.transform.parent = GameController.ana.playerPlatform.transform.GetChild(0).GetChild(0).transform;
+		playerObj.transform.parent = GameController.instance.playerPlatform.transform.GetChild(0).GetChild(0).transform;
 		playerObj.transform.localPosition = Vector3.zero;
 		playerObj.transform.localEulerAngles = new Vector3(-90,180,0);
 		MainMenuController.PreparePlayer(playerObj,true);
@@ -60,9 +60,9 @@ public class PausePvEWindow : BaseWindow
 	
 	void OnDisable()
 	{
-		if (GameController.ana != null)
+		if (GameController.instance != null)
 		{
-			GameController.ana.cameraBG.SetActive(false);
+			GameController.instance.cameraBG.SetActive(false);
 		}
 		
 		StatisticsPlayers.ShowInputRecord=false;

@@ -49,9 +49,9 @@ public class PauseWindow : BaseWindow
     public void OnBtnExitClick()
     {
         MultiplayerController.Instance.gameFinal = true;
-        if (GameController.ana != null)
+        if (GameController.instance != null)
         {
-            GameController.ana.isFinishGame = true;
+            GameController.instance.isFinishGame = true;
         }
         if (PhotonNetwork.offlineMode)
         {

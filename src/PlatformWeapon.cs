@@ -40,7 +40,7 @@ public class PlatformWeapon : MonoBehaviour
     void Update()
     {
         // Stays idle whenever a GameController exists.
-        if (GameController.ana != null)
+        if (GameController.instance != null)
         {
             return;
         }

@@ -102,7 +102,7 @@ public partial class ProductItem : MonoBehaviour
 		string path = GetPathToIcon(idItems, shopItemType, baseStoredItem, Grade);
 		Texture2D texture;
 
-		if(ShopPreloader.ana == null || !ShopPreloader.ana.shopIcons.TryGetValue(path, out texture))
+		if(ShopPreloader.instance == null || !ShopPreloader.instance.shopIcons.TryGetValue(path, out texture))
 			texture = Resources.Load<Texture2D>(path);
 
 		itemIcon.mainTexture = texture;
@@ -149,7 +149,7 @@ public partial class ProductItem : MonoBehaviour
 
 	public void UpdateInfo()
 	{
-		ShopPreloader.ana.StartCoroutine(UpdateInfoWithDelay());
+		ShopPreloader.instance.StartCoroutine(UpdateInfoWithDelay());
 	}
 
 	/// <summary>
@@ -315,7 +315,7 @@ public partial class ProductItem : MonoBehaviour
 			instance = GameObject.Instantiate(baseStoredItem.instance) as GameObject;
 		}
 
-		if(GameController.ana != null )
+		if(GameController.instance != null )
 		{
 			if(selectedProduct != null)
 				selectedProduct.DeactivateBut();
@@ -362,7 +362,7 @@ public partial class ProductItem : MonoBehaviour
 				// In-game the pet preview is made inert: its motor, AI, navigation and unit info
 				// are switched off so it cannot move or act. It is turned 180 degrees and scaled
 				// up by 1.2.
-				if(GameController.ana != null )
+				if(GameController.instance != null )
 				{
 					ChangeLayer(instance,GameLayer.PausePreview_Layer);
 					instance.transform.localEulerAngles += new Vector3 (0,180,0);
@@ -413,7 +413,7 @@ public partial class ProductItem : MonoBehaviour
 			// Out of game the preview shows the next grade. If the pet can still be bought it
 			// shows grade 1. The grade is clamped to the last gradeSettings entry; with 4 entries
 			// and stored grade 3, 4 becomes 3.
-			if(GameController.ana == null)
+			if(GameController.instance == null)
 			{
 				petUpgradeGrade = grade + 1;
 

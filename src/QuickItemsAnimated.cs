@@ -36,7 +36,7 @@ public class QuickItemsAnimated : MonoBehaviour {
 		for (int i = 0; i < 5; i++) {
 			int grade = ProtectedPrefs.LoadInt(ShopPreloader.ShopCatInfo[i] + "Grade");
 
-			if(GameController.ana.gameMode!=GameModes.PvE && ShopPreloader.pveOnlyItems.Contains(ShopPreloader.ShopCatInfo[i])){continue;}
+			if(GameController.instance.gameMode!=GameModes.PvE && ShopPreloader.pveOnlyItems.Contains(ShopPreloader.ShopCatInfo[i])){continue;}
 
 			// Texture names are one-based while the stored grade is zero-based: grade 0 loads name
 			// + 1.

@@ -33,8 +33,8 @@ public class QuickItemsWidgetInRow : MonoBehaviour {
 		{
             int grade = ProtectedPrefs.LoadInt(ShopPreloader.ShopCatInfo[i] + "Grade");
 
-			Debug.Log(GameController.ana.gameMode.ToString());
-			if(GameController.ana.gameMode!=GameModes.PvE && ShopPreloader.pveOnlyItems.Contains(ShopPreloader.ShopCatInfo[i])){continue;}
+			Debug.Log(GameController.instance.gameMode.ToString());
+			if(GameController.instance.gameMode!=GameModes.PvE && ShopPreloader.pveOnlyItems.Contains(ShopPreloader.ShopCatInfo[i])){continue;}
 
 			string resourcesPath = "UI/Shop/QuickItems/" + ShopPreloader.ShopCatInfo[i] + (grade + 1);
 var tex = Resources.Load(resourcesPath) as Texture;

@@ -157,10 +157,10 @@ public class RotatePlatformByTouch : MonoBehaviour
 
 			// When both controllers exist, both platforms turn, and the eased return follows the
 			// GameController one.
-			if(GameController.ana != null)
+			if(GameController.instance != null)
 			{
-				GameController.ana.playerPlatform.transform.eulerAngles += new Vector3(0,value,0);
-				foundTransform = GameController.ana.playerPlatform.transform;
+				GameController.instance.playerPlatform.transform.eulerAngles += new Vector3(0,value,0);
+				foundTransform = GameController.instance.playerPlatform.transform;
 			}
 	
 			break;

@@ -244,7 +244,7 @@ public partial class ScrollQuickItemsEvents : MonoBehaviour
 
         // Outside PvE, PvE-only items are skipped recursively. If all five items were PvE-only,
         // this recursion would never end.
-        if (GameController.ana.gameMode != GameModes.PvE && ShopPreloader.pveOnlyItems.Contains(ShopPreloader.ShopCatInfo[currentItem]))
+        if (GameController.instance.gameMode != GameModes.PvE && ShopPreloader.pveOnlyItems.Contains(ShopPreloader.ShopCatInfo[currentItem]))
         {
             Next(); 
         }
@@ -261,7 +261,7 @@ public partial class ScrollQuickItemsEvents : MonoBehaviour
         if (currentItem >= 5)
             currentItem = 0;
 
-        if (GameController.ana.gameMode != GameModes.PvE && ShopPreloader.pveOnlyItems.Contains(ShopPreloader.ShopCatInfo[currentItem]))
+        if (GameController.instance.gameMode != GameModes.PvE && ShopPreloader.pveOnlyItems.Contains(ShopPreloader.ShopCatInfo[currentItem]))
         {
             Prev();
         }

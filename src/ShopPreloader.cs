@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class ShopPreloader : MonoBehaviour
 {
-	public static ShopPreloader ana;
+	public static ShopPreloader instance;
 
 	// One loader a category, found under this object.
 	public static CategoryPreloader[] shop = new CategoryPreloader[0];
@@ -45,12 +45,12 @@ public class ShopPreloader : MonoBehaviour
 
 	void Awake()
 	{
-		if (ana != null && ana != this)
+		if (instance != null && instance != this)
 		{
 			Destroy(gameObject);
 			return;
 		}
-		ana = this;
+		instance = this;
 		loadedObjects = objects;
 		shop = GetComponentsInChildren<CategoryPreloader>(true);
 		DontDestroyOnLoad(gameObject);
@@ -92,7 +92,7 @@ public class ShopPreloader : MonoBehaviour
 	/// </summary>
 	public static void LoadIcons()
 	{
-		if (ana == null || ana.shopIcons.Count > 0)
+		if (instance == null || instance.shopIcons.Count > 0)
 		{
 			return;
 		}

@@ -17,9 +17,9 @@ public class StatisticsWindow :BaseWindow {
 
 	public void BtnAgaine_Click()
 	{
-	    if (GameController.ana != null)
+	    if (GameController.instance != null)
 		{
-		    GameController.ana.isFinishGame = true;
+		    GameController.instance.isFinishGame = true;
 		}
 
         if (PhotonNetwork.offlineMode)
@@ -182,9 +182,9 @@ public class StatisticsWindow :BaseWindow {
 
 	public void ExitBtnClick()
 	{
-	    if (GameController.ana != null)
+	    if (GameController.instance != null)
 	    {
-	        GameController.ana.isFinishGame = true;
+	        GameController.instance.isFinishGame = true;
 	    }
 	    if (PhotonNetwork.offlineMode)
 	    {

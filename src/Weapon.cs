@@ -119,7 +119,7 @@ public class Weapon : Photon.MonoBehaviour {
 		}
 		
 		if(weaponProjectilePref!=null)
-		if(GameController.ana != null)
+		if(GameController.instance != null)
 		if(!GamePoolManager.ContainsGameObjectInPool("Weapon", weaponProjectilePref.gameObject)) {
 			
 			GamePoolManager.AddGameObjectToPool(

@@ -163,7 +163,7 @@ public class BankTest
 			{
 				GameObject controller = new GameObject("GameController");
 				controller.SetActive(false);
-				GameController.ana = controller.AddComponent<GameController>();
+				GameController.instance = controller.AddComponent<GameController>();
 				new GameObject("Sound").AddComponent<AudioSource>();
 			});
 			game.Type("tap Video1");
