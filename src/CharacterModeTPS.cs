@@ -140,7 +140,7 @@ public class CharacterModeTPS : CharacterModeBase
 
         // Sensitivity 0 gives a factor of 0.1, sensitivity 1 gives 0.15; flip reverses the
         // direction.
-        RPG_Camera.instance.controlVector = -distVector * 0.2f * (0.5f + Settings.sensivity / 2f) * deadZonePower;
+        RPG_Camera.instance.controlVector = -distVector * 0.2f * (0.5f + Settings.sensitivity / 2f) * deadZonePower;
     }
 
     public override void Activate()

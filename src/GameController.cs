@@ -235,7 +235,7 @@ public class GameController : MonoBehaviour
 			playerBot.GetComponent<CharacterMotor>().isBot = true;
 			botList.Add(playerBot);
 		}
-		PhotonNetwork.networkingPeer.IsSimulationEnabled = Settings.mutelag;
+		PhotonNetwork.networkingPeer.IsSimulationEnabled = Settings.simulateLag;
 		if (playerBot != null)
 		{
 			if (!spawnBot)

@@ -186,7 +186,7 @@ public class GameWindow : BaseWindow
             }
         }
 
-        if (Settings.IsEnabledGameHelthBar)
+        if (Settings.IsEnabledGameHealthBar)
         {
             var p = 1;
             HealthWidget.alpha = p;

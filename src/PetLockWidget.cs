@@ -36,12 +36,12 @@ public class PetLockWidget : MonoBehaviour {
 		int playerLevel = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
 		// Below the platform's required level, the buy button is drawn in the default colour
 		// instead of the available colour.
-		if(playerLevel < Settings.AvalarableLevelFirst[MainMenuController.instance.petPlatformIndex])
+		if(playerLevel < Settings.AvailableLevel[MainMenuController.instance.petPlatformIndex])
 		{
 			buyButton.defaultColor = Settings.disabledButtonColor;
 			buyButton.hover = Settings.disabledButtonColor;
 			buyButton.pressed = Settings.disabledButtonColor;
-			labelText.text = "Reach " +  Settings.AvalarableLevelFirst[MainMenuController.instance.petPlatformIndex].ToString() + " level to unlock this platform";
+			labelText.text = "Reach " +  Settings.AvailableLevel[MainMenuController.instance.petPlatformIndex].ToString() + " level to unlock this platform";
 		}else
 		{
 			buyButton.defaultColor = Settings.enabledButtonColor;
@@ -53,9 +53,9 @@ public class PetLockWidget : MonoBehaviour {
 	public void Unlock()
 	{
 		int playerLevel = GameUnitExp.GetLevelByExp(Settings.playerExp, ExpTableType.Player);
-		if(playerLevel < Settings.AvalarableLevelFirst[MainMenuController.instance.petPlatformIndex])
+		if(playerLevel < Settings.AvailableLevel[MainMenuController.instance.petPlatformIndex])
 		{
-			messageLabel.text = "Reach " +  Settings.AvalarableLevelFirst[MainMenuController.instance.petPlatformIndex].ToString() + " level";
+			messageLabel.text = "Reach " +  Settings.AvailableLevel[MainMenuController.instance.petPlatformIndex].ToString() + " level";
 			messagePanel.alpha = 1f;
 		}
 		else

@@ -30,11 +30,11 @@ public static class Settings
 	public static bool versionLow = false;
 	public static bool lowMemory = false;
 	public static bool lowMemoryLargeArena = false;
-	public static bool mutelag = false;
+	public static bool simulateLag = false;
 
 	// Options of the match screens
 	public static bool isTimeMatchEnabled = true;
-	public static bool IsEnabledGameHelthBar = true;
+	public static bool IsEnabledGameHealthBar = true;
 	public static bool showChat = true; // chat is shown
 	public static bool showPlayerName = true;
 	public static bool showBars = true;
@@ -43,7 +43,7 @@ public static class Settings
 
 	// Camera control
 	public static bool flipCamera = false;
-	public static float sensivity = 1f;
+	public static float sensitivity = 1f;
 
 	// Colours of the shop's buttons
 	public static Color enabledButtonColor = new Color(0.8f, 0.55f, 0.2f, 1f);
@@ -56,7 +56,7 @@ public static class Settings
 
 	// Per pet platform: its unlock price in crystals, the player level it needs, and whether it is unlocked.
 	public static int[] Gems = new int[] { 0, 50, 100, 150, 200 };
-	public static int[] AvalarableLevelFirst = new int[] { 1, 3, 5, 7, 9 };
+	public static int[] AvailableLevel = new int[] { 1, 3, 5, 7, 9 };
 	public static bool[] IsEnablePetPlatform = LoadPetPlatforms();
 
 	/// <summary>

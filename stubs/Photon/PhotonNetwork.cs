@@ -26,7 +26,7 @@ public static class PhotonNetwork {
 	public static PhotonLogLevel logLevel = PhotonLogLevel.ErrorsOnly;
 	public static bool autoJoinLobby = true;
 	public static bool automaticallySyncScene;
-	// The peer whose network simulation GameController switches from Settings.mutelag; there is no lag to simulate here.
+	// The peer whose network simulation GameController switches from Settings.simulateLag; there is no lag to simulate here.
 	public static readonly NetworkingPeer networkingPeer = new NetworkingPeer();
 	public static int sendInterval = 50;
 
