@@ -727,11 +727,11 @@ public class BaseMOBMotor : Photon.MonoBehaviour
         string baseStr = null;
         if (gradeLevel == 0)
         {
-            baseStr = ShopPreloader.Name[gameObject.name];
+            baseStr = ShopPreloader.DisplayNames[gameObject.name];
         }
         else
         {
-            baseStr = ShopPreloader.Name[gameObject.name + gradeLevel];
+            baseStr = ShopPreloader.DisplayNames[gameObject.name + gradeLevel];
         }
         return baseStr;
     }

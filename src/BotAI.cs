@@ -49,7 +49,7 @@ public class BotAI : Photon.MonoBehaviour
 		// Picks a random pet from the shop and resolves its info by its instantiated name, which
 		// carries the "(Clone)" suffix.
 		idInShop = Random.Range (0, ShopPreloader.petItems.Count);
-		petInfo = PetManager.Instance.GetPetInfoByName (ShopPreloader.Prices[ShopPreloader.petItems[idInShop].idItem] +"(Clone)");
+		petInfo = PetManager.Instance.GetPetInfoByName (ShopPreloader.PrefabNames[ShopPreloader.petItems[idInShop].idItem] +"(Clone)");
 	}
 
 	void OnDestroy() {

@@ -18,21 +18,21 @@ public class CategoryPreloader : MonoBehaviour
         {
 
             // Dictionary.Add throws on a duplicate idItem, so ids must be unique across all
-            // categories loaded into Prices.
-            ShopPreloader.Prices.Add(baseStoredItems[c].idItem, baseStoredItems[c].prefabName); // запись идентификатора и префаба в словарь; 
+            // categories loaded into PrefabNames.
+            ShopPreloader.PrefabNames.Add(baseStoredItems[c].idItem, baseStoredItems[c].prefabName); // запись идентификатора и префаба в словарь; 
             // Names are keyed by the instantiated object's name, which Unity suffixes with
             // "(Clone)"; the check lets several items share a prefab.
-            if (!ShopPreloader.Name.ContainsKey(baseStoredItems[c].prefabName + "(Clone)"))
+            if (!ShopPreloader.DisplayNames.ContainsKey(baseStoredItems[c].prefabName + "(Clone)"))
             {
-                ShopPreloader.Name.Add(baseStoredItems[c].prefabName + "(Clone)", baseStoredItems[c].titleName); // запись префаба и имени в словарь;
+                ShopPreloader.DisplayNames.Add(baseStoredItems[c].prefabName + "(Clone)", baseStoredItems[c].titleName); // запись префаба и имени в словарь;
             }
             // Grade 0 uses the plain clone name; grades from 1 up get the index appended, e.g.
             // grade 2 of "Gun" becomes "Gun(Clone)2".
             for (int i = 1; i < baseStoredItems[c].gradeSettings.Length; i++)
             {
-                if (!ShopPreloader.Name.ContainsKey(baseStoredItems[c].prefabName + "(Clone)" + i))
+                if (!ShopPreloader.DisplayNames.ContainsKey(baseStoredItems[c].prefabName + "(Clone)" + i))
                 {
-                    ShopPreloader.Name.Add(baseStoredItems[c].prefabName + "(Clone)" + i, baseStoredItems[c].gradeSettings[i].name); // запись префаба для каждого грайда и его имени в словарь
+                    ShopPreloader.DisplayNames.Add(baseStoredItems[c].prefabName + "(Clone)" + i, baseStoredItems[c].gradeSettings[i].name); // запись префаба для каждого грайда и его имени в словарь
                 }
             }
             // Runs one frame later, so the level check uses the experience value as it stands

@@ -530,8 +530,8 @@ public class GameWindow : BaseWindow
             string name = GameController.anotherGameUnitPlayer.gameUnitInfo.realPhotonName.Substring(0, GameController.anotherGameUnitPlayer.gameUnitInfo.realPhotonName.Length - 1) + (GameController.anotherGameUnitPlayer.gameUnitInfo.gameUnit.baseMOBMotor.gradeLevel + 1).ToString();
             ourPetStateBar.SetIcon("Pet/Icon_" + name);
             // The key is the object name, plus levelPet only when it is not 0. The key must exist
-            // in ShopPreloader.Name, or the dictionary indexer throws.
-            ourPetStateBar.SetName(ShopPreloader.Name[GameController.anotherGameUnitPlayer.gameObject.name + (GameController.anotherGameUnitPlayer.baseMOBMotor.gradeLevel != 0 ? GameController.anotherGameUnitPlayer.baseMOBMotor.gradeLevel.ToString() : "")]);
+            // in ShopPreloader.DisplayNames, or the dictionary indexer throws.
+            ourPetStateBar.SetName(ShopPreloader.DisplayNames[GameController.anotherGameUnitPlayer.gameObject.name + (GameController.anotherGameUnitPlayer.baseMOBMotor.gradeLevel != 0 ? GameController.anotherGameUnitPlayer.baseMOBMotor.gradeLevel.ToString() : "")]);
         }
         else
             ourPetStateBar.SetHealthProgress(0.0f);
@@ -563,11 +563,11 @@ public class GameWindow : BaseWindow
                 enemyStateBars[0].SetIcon("Pet/Icon_" + name);
             }
             enemyStateBars[0].SetLevelProgress(playerTarget.gameUnit.level);
-            // Mobs are named from ShopPreloader.Name, players by offlineName when offline or
+            // Mobs are named from ShopPreloader.DisplayNames, players by offlineName when offline or
             // by Photon owner name when online.
             if (playerTarget.gameUnit.baseMOBMotor != null)
             {
-                enemyStateBars[0].SetName(ShopPreloader.Name[playerTarget.gameUnit.gameObject.name + (playerTarget.gameUnit.baseMOBMotor.gradeLevel != 0 ? playerTarget.gameUnit.baseMOBMotor.gradeLevel.ToString() : "")]);
+                enemyStateBars[0].SetName(ShopPreloader.DisplayNames[playerTarget.gameUnit.gameObject.name + (playerTarget.gameUnit.baseMOBMotor.gradeLevel != 0 ? playerTarget.gameUnit.baseMOBMotor.gradeLevel.ToString() : "")]);
             }
             else if (PhotonNetwork.offlineMode)
             {
@@ -602,7 +602,7 @@ public class GameWindow : BaseWindow
             enemyStateBars[1].SetLevelProgress(petTarget.gameUnit.level);
             if (petTarget.gameUnit.baseMOBMotor != null)
             {
-                enemyStateBars[1].SetName(ShopPreloader.Name[petTarget.gameUnit.gameObject.name + (petTarget.gameUnit.baseMOBMotor.gradeLevel != 0 ? petTarget.gameUnit.baseMOBMotor.gradeLevel.ToString() : "")]);
+                enemyStateBars[1].SetName(ShopPreloader.DisplayNames[petTarget.gameUnit.gameObject.name + (petTarget.gameUnit.baseMOBMotor.gradeLevel != 0 ? petTarget.gameUnit.baseMOBMotor.gradeLevel.ToString() : "")]);
             }
             else if (PhotonNetwork.offlineMode)
             {

@@ -41,7 +41,7 @@ public class PausePvEWindow : BaseWindow
 		playerObj.transform.localPosition = Vector3.zero;
 		playerObj.transform.localEulerAngles = new Vector3(-90,180,0);
 		MainMenuController.PreparePlayer(playerObj,true);
-		playerObj.GetComponent<CharacterAnimation>().SetSkin(Settings.equippedItems[4]);
+		playerObj.GetComponent<CharacterAnimation>().SetSkin(Settings.equippedItems[(int)ShopItemTypes.Skin]);
 		
 		for (int i = 2; i >= 0;i--)
 		{

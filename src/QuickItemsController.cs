@@ -192,7 +192,7 @@ public class QuickItemsController {
                 // level 26 up the threshold is below 0 and only a forced tutorial roll of 0 can
                 // still succeed at level 26-30.
                 if (rndResult <= 40 - 10 * levelMult) {
-                    foreach (var pair in ShopPreloader.Prices) {
+                    foreach (var pair in ShopPreloader.PrefabNames) {
                         if (pair.Value + "(Clone)" == GameController.enemyGameUnitPokemonList[i].gameObject.name) {
                             GameController.ourGameUnitPlayer.lootController.AddPetIdItem(pair.Key, 1, GameController.enemyGameUnitPokemonList[i].baseMOBMotor.gradeLevel);
                             break;

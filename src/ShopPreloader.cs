@@ -22,9 +22,9 @@ public class ShopPreloader : MonoBehaviour
 	public static bool isLoad = false;
 
 	// idItem -> prefab name
-	public static Dictionary<string, string> Prices = new Dictionary<string, string>();
+	public static Dictionary<string, string> PrefabNames = new Dictionary<string, string>();
 	// prefab name + "(Clone)" [+ grade] -> display name
-	public static Dictionary<string, string> Name = new Dictionary<string, string>();
+	public static Dictionary<string, string> DisplayNames = new Dictionary<string, string>();
 	// orderNumber -> quick item id, and its grade count
 	public static Dictionary<int, string> SpritesQuickBonus = new Dictionary<int, string>();
 	public static Dictionary<int, int> SpritesQuickBonusGrade = new Dictionary<int, int>();
@@ -61,8 +61,8 @@ public class ShopPreloader : MonoBehaviour
 	{
 		isLoad = false;
 		onlineShopKf = 0f;
-		Prices.Clear();
-		Name.Clear();
+		PrefabNames.Clear();
+		DisplayNames.Clear();
 		SpritesQuickBonus.Clear();
 		SpritesQuickBonusGrade.Clear();
 		pveOnlyItems.Clear();
