@@ -33,7 +33,7 @@ public class GameTutorialController : MonoBehaviour {
 
 	GameObject myBot;
 
-	float statisticAnimateTimer;
+	float stepTimer;
 	float arrowAnimateTimer;
 
 	public DestinationPointCollider[] destinationPoints;
@@ -140,10 +140,10 @@ public class GameTutorialController : MonoBehaviour {
 			stepDone.Add(tutorialCurrentStep, false);
 			
 			ShowMessage(message[messageIdx], "Tutorial");
-			statisticAnimateTimer = 2f;
+			stepTimer = 2f;
 		}
-		statisticAnimateTimer -= Time.deltaTime;
-		if (statisticAnimateTimer <= 0) {	
+		stepTimer -= Time.deltaTime;
+		if (stepTimer <= 0) {	
 			stepDone [tutorialCurrentStep] = true;			
 		}
 		if (stepDone [tutorialCurrentStep]) {	
@@ -159,10 +159,10 @@ public class GameTutorialController : MonoBehaviour {
 			// the checkpoint is reached.
 			myBot = Instantiate(prefabDestinationPoint, destinationPoints[0].transform.position, Quaternion.identity) as GameObject;
 			destinationPoints[0].gameObject.SetActive(true);
-			statisticAnimateTimer = 1f;
+			stepTimer = 1f;
 		}
-		statisticAnimateTimer -= Time.deltaTime;
-		if (statisticAnimateTimer <= 0) {	
+		stepTimer -= Time.deltaTime;
+		if (stepTimer <= 0) {	
 			stepDone [tutorialCurrentStep] = true;			
 		}
 		if (stepDone [tutorialCurrentStep]) {	
@@ -181,7 +181,7 @@ public class GameTutorialController : MonoBehaviour {
 
 			// Reset so MoveFinger starts its cycle at zero; RotateFinger later keeps counting from
 			// wherever this value was left.
-			statisticAnimateTimer = 0;
+			stepTimer = 0;
 		}
 
 		// The finger hint plays for 2 seconds only; the step itself waits until
@@ -205,19 +205,19 @@ public class GameTutorialController : MonoBehaviour {
 	/// </summary>
 	void MoveFinger(){
 
-		statisticAnimateTimer += Time.deltaTime;
+		stepTimer += Time.deltaTime;
 		
 		float time = 0.5f;
-		if(statisticAnimateTimer < time){
-			finger.transform.position = joystickController.transform.position + Vector3.up * statisticAnimateTimer;
-		} else if(statisticAnimateTimer < time * 2){
-			finger.transform.position = joystickController.transform.position + Vector3.left * (statisticAnimateTimer - time);
-		} else if(statisticAnimateTimer < time * 3){
-			finger.transform.position = joystickController.transform.position + Vector3.right * (statisticAnimateTimer - time * 2);
+		if(stepTimer < time){
+			finger.transform.position = joystickController.transform.position + Vector3.up * stepTimer;
+		} else if(stepTimer < time * 2){
+			finger.transform.position = joystickController.transform.position + Vector3.left * (stepTimer - time);
+		} else if(stepTimer < time * 3){
+			finger.transform.position = joystickController.transform.position + Vector3.right * (stepTimer - time * 2);
 		} else {
 			// Subtracting rather than zeroing keeps the overshoot; a timer of 1.52 continues at
 			// 0.02.
-			statisticAnimateTimer -= time * 3;
+			stepTimer -= time * 3;
 		}
 	}
 
@@ -252,13 +252,13 @@ public class GameTutorialController : MonoBehaviour {
 
 	void RotateFinger(){
 		// Advances 300 degrees per second, so one circle takes about 1.2 seconds.
-		statisticAnimateTimer += Time.deltaTime * 300f;
+		stepTimer += Time.deltaTime * 300f;
 		
 		// Circle of radius 0.1 around (0.9, -0.4) in world units, drawn at absolute coordinates
 		// rather than relative to any widget.
 		finger.transform.position = new UnityEngine.Vector3(
-			Mathf.Sin(statisticAnimateTimer * Mathf.Deg2Rad)+9,
-			Mathf.Cos(statisticAnimateTimer * Mathf.Deg2Rad)-4,
+			Mathf.Sin(stepTimer * Mathf.Deg2Rad)+9,
+			Mathf.Cos(stepTimer * Mathf.Deg2Rad)-4,
 			0
 			)*0.1f;
 	}
@@ -354,11 +354,11 @@ public class GameTutorialController : MonoBehaviour {
 			arrow.transform.eulerAngles = new Vector3(0,0,180);
 			arrow.transform.position = labelKillCount.transform.position + new Vector3(0, -0.1f,0);
 
-			statisticAnimateTimer = 4f;
+			stepTimer = 4f;
 		}
 
-		statisticAnimateTimer -= Time.deltaTime;
-		if (statisticAnimateTimer <= 0) {	
+		stepTimer -= Time.deltaTime;
+		if (stepTimer <= 0) {	
 			arrow.SetActive(false);
 			stepDone [tutorialCurrentStep] = true;			
 		}
@@ -398,10 +398,10 @@ public class GameTutorialController : MonoBehaviour {
 		if (!stepDone.ContainsKey(tutorialCurrentStep)) {
 			stepDone.Add(tutorialCurrentStep, false);
 			ShowMessage(message[messageIdx], "Tutorial");
-			statisticAnimateTimer = 3f;
+			stepTimer = 3f;
 		}
-		statisticAnimateTimer -= Time.deltaTime;
-		if (statisticAnimateTimer <= 0) {	
+		stepTimer -= Time.deltaTime;
+		if (stepTimer <= 0) {	
 			stepDone [tutorialCurrentStep] = true;	
 			arrow.SetActive(false);
 		}
@@ -497,10 +497,10 @@ public class GameTutorialController : MonoBehaviour {
 			stepDone.Add(tutorialCurrentStep, false);
 
 			ShowMessage(message[messageIdx], "Tutorial");
-			statisticAnimateTimer = 5f;
+			stepTimer = 5f;
 		}
-		statisticAnimateTimer -= Time.deltaTime;
-		if (statisticAnimateTimer <= 0) {	
+		stepTimer -= Time.deltaTime;
+		if (stepTimer <= 0) {	
 			stepDone [tutorialCurrentStep] = true;			
 		}
 		if (stepDone [tutorialCurrentStep]) {	
