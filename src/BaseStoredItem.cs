@@ -71,7 +71,7 @@ public class BaseStoredItem : MonoBehaviour
 	public string abilityDescription;
 	public string abilityTextureName;
 
-	public static ShopCategorySettings[] shopCategorySettings_ =
+	public static ShopCategorySettings[] shopCategorySettings =
 	{
 		new ShopCategorySettings {catName = "MELEE", shopCategoryPrefabFullPath = "Shop/WeaponMelee", categoryType = "Melee", fireMode = true},
 		new ShopCategorySettings {catName = "STAFFS", shopCategoryPrefabFullPath = "Shop/WeaponRange", categoryType = "Range", fireMode = true},
@@ -86,9 +86,9 @@ public class BaseStoredItem : MonoBehaviour
 	public static ShopCategorySettings GetShopCategorySettings(ShopItemTypes shopItemType)
 	{
 		// Indexes the table by the enum's integer value, so ShopItemTypes values must stay in the
-		// same order as shopCategorySettings_; a value past its end throws
+		// same order as shopCategorySettings; a value past its end throws
 		// IndexOutOfRangeException.
-		return shopCategorySettings_[(int)shopItemType];
+		return shopCategorySettings[(int)shopItemType];
 	}
 
 	public GradeSettings[] gradeSettings;

@@ -33,14 +33,14 @@ public class PlayerActionStatistics
 		DevToDevCustomEventParams devToDevCustomEventParams = new DevToDevCustomEventParams();
 		if (!firstBuy)
 		{
-			dictionary.Add(BaseStoredItem.shopCategorySettings_[(int)currentType].catName.ToUpper(), price);
-			devToDevCustomEventParams.Put(BaseStoredItem.shopCategorySettings_[(int)currentType].catName.ToUpper(), price);
+			dictionary.Add(BaseStoredItem.shopCategorySettings[(int)currentType].catName.ToUpper(), price);
+			devToDevCustomEventParams.Put(BaseStoredItem.shopCategorySettings[(int)currentType].catName.ToUpper(), price);
 		}
 		else
 		{
 			// firstBuy adds " (UP)" to the key, so first buys and repeat buys are counted apart.
-			dictionary.Add(BaseStoredItem.shopCategorySettings_[(int)currentType].catName.ToUpper() + FIRST_PAY, price);
-			devToDevCustomEventParams.Put(BaseStoredItem.shopCategorySettings_[(int)currentType].catName.ToUpper() + FIRST_PAY, price);
+			dictionary.Add(BaseStoredItem.shopCategorySettings[(int)currentType].catName.ToUpper() + FIRST_PAY, price);
+			devToDevCustomEventParams.Put(BaseStoredItem.shopCategorySettings[(int)currentType].catName.ToUpper() + FIRST_PAY, price);
 		}
 		Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
 		Dictionary<string, string> dictionary3 = new Dictionary<string, string>();

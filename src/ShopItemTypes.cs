@@ -1,5 +1,5 @@
 /// <summary>
-/// Shop categories. The order must match BaseStoredItem.shopCategorySettings_ (indexed by value),
+/// Shop categories. The order must match BaseStoredItem.shopCategorySettings (indexed by value),
 /// and the value is also the equipped slot index ("SlotNumber" + value).
 /// </summary>
 public enum ShopItemTypes
